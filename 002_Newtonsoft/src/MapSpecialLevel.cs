@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Adds nothing to MapBaseLevel.
+/// </summary>
+public class MapSpecialLevel : MapBaseLevel
+{
+}

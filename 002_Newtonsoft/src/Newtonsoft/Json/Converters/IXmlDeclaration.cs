@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Newtonsoft.Json.Converters
+{
+    internal interface IXmlDeclaration : IXmlNode
+    {
+        /// <summary>
+        /// Version is read-only, while Encoding and Standalone can also be set.
+        /// </summary>
+        string Version { get; }
+
+        string Encoding { get; set; }
+
+        string Standalone { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine.UI;
+using UnityEngine;
+using DG.Tweening;
+using Bolt;
+
+/// <summary>
+/// Opens the settings screen from a button.
+/// </summary>
+public class SettingButtonScript : MonoBehaviour
+{
+    public Transform ParenTransform;
+
+    public void SettingButtonClick()
+    {
+        MonoSingleton<StaticUI>.Instance.ShowSetting(true);
+        Sound.instance.Play(Sound.Others.PanelShow);
+    }
+
+
+}

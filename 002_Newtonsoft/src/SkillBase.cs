@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty common base type for the skill buttons.
+/// </summary>
+public class SkillBase : MonoBehaviour
+{
+
+}
