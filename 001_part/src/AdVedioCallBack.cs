@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using AdUnionPlugin;
 
 public class AdVedioCallBack : MonoBehaviour {
 
@@ -14,7 +15,12 @@ public class AdVedioCallBack : MonoBehaviour {
         Reward100,
         Reward200,
         Reward300,
-        RewardHint
+        RewardHint,
+        Coins,
+        SHOP,
+        WinPanel,
+        UnlockHint,
+        Memory
     }
     public static Video videoType = Video.Reward100;
 
@@ -91,14 +97,14 @@ public class AdVedioCallBack : MonoBehaviour {
     {
         Debug.Log("+++ ad delay 0.3s");
         yield return new WaitForSeconds(adTime);
-        Evledex4Unity.Instance.ShowFullScreenAd(type);
+        Adunion4Unity.Instance.ShowFullScreenAd(type);
     }
 
     void Update()
     {
         if (pause && Time.realtimeSinceStartup - pauseTime >= 5)
         {
-            Evledex4Unity.Instance.ShowFullScreenAd("11");
+            Adunion4Unity.Instance.ShowFullScreenAd("11");
             pause = false;
         }
     }

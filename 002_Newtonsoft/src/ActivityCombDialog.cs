@@ -19,7 +19,7 @@ public class ActivityCombDialog : Dialog
         mapslideButton = FindObjectOfType<MapSlideButton>();
         if (mapslideButton)
         {
-          mapslideButton.AddAction(ActivityEnum.Combo, ShowTime);
+          mapslideButton.AddAction(ActivityEnum.Combo, ShowTime, true);
         }  
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.DailySignParticleSystemVisible, false);
     }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TalvoZa;
-using GameLib.Data.Saves;
 using Newtonsoft.Json;
 #endregion
 

@@ -104,7 +104,7 @@ public class ActivityItemData
     {
         // Combo and level progress count only on the newest unlocked level, so replaying an older
         // level adds nothing.
-        if (activityenum == ActivityEnum.comb || activityenum == ActivityEnum.Level)
+        if (activityenum == ActivityEnum.Combo || activityenum == ActivityEnum.Level)
         {
             if (AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel !=
                 AppFacade.Instance.GetDataManager().LevelData.CurrentAbsLevel)
@@ -121,7 +121,7 @@ public class ActivityItemData
             // nothing.
             if (activityenum.ToString().Equals(activityType))
             {
-                if (activityenum == ActivityEnum.comb)
+                if (activityenum == ActivityEnum.Combo)
                 {
                     TalvoZa.Log.Error("Comb:" + progress);
                     IncreaseCombProgress(selfProgress, progress);

@@ -16,7 +16,7 @@ public class ActivityLevelDialog:Dialog
         // Unlike the combo dialog there is no null check, so a scene without MapSlideButton throws
         // here and in Close.
         mapslideButton = FindObjectOfType<MapSlideButton>() ;
-        mapslideButton.AddAction(ActivityEnum.Level,ShowTime);
+        mapslideButton.AddAction(ActivityEnum.Level,ShowTime, true);
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.DailySignParticleSystemVisible, false);
     }
     private void ShowTime(string time)

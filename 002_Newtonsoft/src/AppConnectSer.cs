@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using SyreDor;
 using jaltavex.AssetBundlePacker;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -33,7 +33,7 @@ public class AppResetDataManager : MonoBehaviour
                 AppFacade.Instance.GetAdManager().Init();
                 break;
             case "PlayScene":
-                if (AppFacade.Instance.GetDataManager().LevelData.gameMode == GameMode.QuickAnswer)
+                if (AppFacade.Instance.GetDataManager().LevelData.gameMode == LevelData.GameMode.Classic)
                 {
                     GetAppStartFrom();
                 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using SyreDor;
 using System.Security.Cryptography;
 using Facebook.Unity;
 

@@ -38,7 +38,7 @@ public class BackDialog : Dialog
 	{
 		Transform targetTrans = AdsOnSaleIconCtrl.instance.coinTransform;
 		//leftUp
-		Vector3 middlePoint = XUtils.GetMiddlePoint(coinsStartTrans.position, targetTrans.position, -0.4f);
+		Vector3 middlePoint = CUtils.GetMiddlePoint(coinsStartTrans.position, targetTrans.position, -0.4f);
 		Vector3[] path = new Vector3[] { coinsStartTrans.position, middlePoint, targetTrans.position };
 
 		// Launches 5 coins along a curved path, each delay growing by 0.01s: 0.06, 0.07 and so on,

@@ -473,8 +473,8 @@ public class BaseGame : MonoBehaviour
 		{
 			if (!cell.isShown)
 			{
-				cell.AnswerAnimate(timeCount);
-				cell.SetShown(timeCount);
+				cell.AnswerAnimate((int)Math.Round(timeCount * 10f));
+				cell.SetShown((int)Math.Round(timeCount * 10f));
 				cell.transform.SetParent(cellShowTrans);
 				timeCount += 0.1f;
 			}
@@ -508,12 +508,12 @@ public class BaseGame : MonoBehaviour
 				new ValueByType<int>(LocalPreference.coin, 100 + (int)_comboManager.animIndex * 10)
 			};
 			UnlockPack pack = new UnlockPack(string.Empty, anims);
-			Dialog.instance.GetPropPanel().SetProp(pack);
-			Dialog.instance.GetPropPanel().BtnEventSetClose(delegate
+			DialogController.instance.ShowDialog(DialogType.ShopSuccessDialog, DialogShow.OVER_CURRENT, new DialogData(anims[0].value));
+			DialogController.instance.current.onDialogClosed += delegate
 			{
 				// With a coin reward, the level completes only when the prop panel is closed.
 				GameComplete();
-			});
+			};
 			pack.Redeem();
 			// The +1 counts the last word itself in the combo shown.
 			_comboManager.Show(list.Count + 1);

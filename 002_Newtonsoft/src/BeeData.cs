@@ -9,7 +9,11 @@ public enum HintPayType
     /// </summary>
     COSTCOINS,//花金币
     SALE,//广告
-    FREE//免费提示
+    FREE,//免费提示
+    /// <summary>
+    /// Another name for COSTCOINS: the hint is paid with coins.
+    /// </summary>
+    NEED_COIN = COSTCOINS
 }
 
 public enum HintType

@@ -18,7 +18,7 @@ public class ButterFlyGame : BaseGame
     private void InitItem()
     {
         ItemLayout itemLayout = AppFacade.Instance.GetDataManager().LevelData.gameLevelData.itemLayout;
-        for (int i = 0; i < itemLayout.itemDataList.Count; i++)
+        for (int i = 0; i < itemLayout.itemDataList.Length; i++)
         {
             // Type 0 places a PreCell, type 1 places a ButterFly, and other types are ignored.
             if (itemLayout.itemDataList[i].type == 0)

@@ -12,7 +12,7 @@ public class ButtonGotoScene : MyButton
     {
         base.OnButtonClick();
 
-        XUtils.LoadScene(sceneIndex, useScreenFader);
+        CUtils.LoadScene(sceneIndex, useScreenFader);
     }
 
     void Update()

@@ -14,6 +14,6 @@ public class ButtonPlay : MyButton
         Debug.Log("+++ OnClickPlay");
         base.OnButtonClick();
 
-        XUtils.LoadScene(gotoIndex, useScreenFader);
+        CUtils.LoadScene(gotoIndex, useScreenFader);
     }
 }

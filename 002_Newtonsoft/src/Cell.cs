@@ -4,9 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using EventUtil;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Core.PathCore;
-using DG.Tweening.Plugins.Options;
 
 /// <summary>
 /// A grid cell that shows its letter, plays reveal and hint animations with pooled effects, and
@@ -136,6 +133,23 @@ public class Cell : MonoBehaviour
 
     void OnDestroy() {
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.PassLevelItemShake, PassLevelShake);
+    }
+
+    /// <summary>
+    /// Marks the cell as part of the last word after the given delay, before the word is revealed.
+    /// </summary>
+    public void LastWordAnimate(float delay)
+    {
+        Timer.Schedule(this, delay, () =>
+        {
+            LastwordImage.gameObject.SetActive(true);
+            Sound.instance.Play(Sound.Others.LastWord);
+        });
+    }
+
+    public void HideLastWordImage()
+    {
+        LastwordImage.gameObject.SetActive(false);
     }
 
     public void DoSliderAnim()

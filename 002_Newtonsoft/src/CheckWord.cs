@@ -49,12 +49,12 @@ public class CheckWord : MonoBehaviour
     {
         for (int i = 0; i < wordlib.worldlist.Count ; i++)
         {
-            WorldLevel world1 = wordlib.worldlist[i];
+            World world1 = wordlib.worldlist[i];
             // The sub-world count is fixed at 5 and indexed before any bounds check, so a world
             // with fewer than five sub-worlds throws here.
             for (int j = 0; j < 5; j++)
             {
-                SubWorldLevel subworldlist = world1.subworldlist[j];
+                SubWorld subworldlist = world1.subworldlist[j];
                 yield return new WaitForSeconds(0.2f);
                 for (int k = 0; k < 18; k++)
                 {
@@ -91,10 +91,10 @@ public class CheckWord : MonoBehaviour
     {
         for (int i = 0; i < wordlib.worldlist.Count; i++)
         {
-            WorldLevel world1 = wordlib.worldlist[i];
+            World world1 = wordlib.worldlist[i];
             for (int j = 0; j < 5; j++)
             {
-                SubWorldLevel subworldlist = world1.subworldlist[j];
+                SubWorld subworldlist = world1.subworldlist[j];
                 yield return new WaitForSeconds(0.2f);
                 for (int k = 0; k < 18; k++)
                 {

@@ -3,7 +3,11 @@ using UnityEngine;
 public enum CodeType
 {
     /// <summary>
-    /// This is the only member, so every CodeType value, including the default, is coins.
+    /// The default value.
     /// </summary>
-    coins
+    coins,
+    /// <summary>
+    /// A gift code was accepted.
+    /// </summary>
+    Success
 }

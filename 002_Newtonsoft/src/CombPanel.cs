@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using TalvoZa;
 using Facebook.Unity;
 using DG.Tweening;
-using Tweens;
 
 /// <summary>
 /// Panel for the combo event: builds one row per tier group, grants finished tiers once, saves

@@ -1,4 +1,3 @@
-using ADUnion;
 using DG.Tweening;
 using EventUtil;
 using System.Collections;

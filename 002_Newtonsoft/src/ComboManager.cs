@@ -56,6 +56,26 @@ public class ComboManager : MonoBehaviour
         ReportDataManager.Combo(_comboNum);
     }
 
+    /// <summary>
+    /// The praise of the current run: Good for two words in a row up to Outstanding.
+    /// </summary>
+    public complimentPack.Type animIndex
+    {
+        get { return (complimentPack.Type)Mathf.Clamp(_comboNum - 2, 0, (int)complimentPack.Type.Outstanding); }
+    }
+
+    /// <summary>
+    /// Shows the praise for a run of the given length without counting it; a single word shows
+    /// nothing.
+    /// </summary>
+    public void Show(int times)
+    {
+        if (times > 1)
+        {
+            _compliment.Show(times);
+        }
+    }
+
     public bool IsComboStatus()
     {
         return isComboStatus;

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using com.adjust.sdk;
 using System.Collections.Generic;
-using LitJson;
 using TalvoZa;
 using UnityEngine.SceneManagement;
-using Stores;
 using SimpleJson;
 
 /// <summary>

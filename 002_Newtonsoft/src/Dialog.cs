@@ -33,8 +33,8 @@ public class DialogData
 
 
     //4中参数构造
-    public DialogData(Dictionary<string, int> RewarDictionary, string RewardDes, int RewardType,
-        Action ondialogclosed)
+    public DialogData(Dictionary<string, int> RewarDictionary, string RewardDes, int RewardType = 0,
+        Action ondialogclosed = null)
     {
         this.RewarDictionary = RewarDictionary;
         this.RewardDes = RewardDes;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using SyreDor;
 using System.Collections.Generic;
 using DG.Tweening;
 

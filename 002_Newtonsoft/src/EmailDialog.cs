@@ -1,7 +1,5 @@
 using System.Runtime.CompilerServices;
 using DG.Tweening;
-using MiriVel;
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

@@ -15,18 +15,22 @@ public class EventQuestItem {
         Claimed, //已经领取
         Finished,//已经完成，未领取
         ClaimedReward,//已经领取过奖励
+        NoEvent,//in the config, not taken into play yet
 
     }
     public enum ShowingState
     {
         NotShowed = 0,
         Showed,
+        Never,
+        New,
     }
 
     public enum DifficultyDegree
     {
         Common = 0,
         Special,
+        Normal,
 
     }
     public string DES; //任务文字描述

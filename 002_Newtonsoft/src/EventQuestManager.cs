@@ -1,8 +1,7 @@
 using UnityEngine;
-using Const;
+using static Const;
 using System;
 using System.Collections.Generic;
-using Math;
 using DG.Tweening;
 
 /// <summary>

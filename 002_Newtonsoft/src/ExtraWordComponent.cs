@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using EventUtil;
-using Storage;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Linq;
@@ -138,7 +137,7 @@ public class ExtraWordComponent : MonoBehaviour
                     tf.DOScale(0.4f, 0.5f);
                     // The offset middle point makes the Catmull-Rom path curve instead of running
                     // straight.
-                    Vector3 middlePoint = XUtils.GetMiddlePoint(tf.position, scoreFlowerTrans.position, -0.4f);
+                    Vector3 middlePoint = CUtils.GetMiddlePoint(tf.position, scoreFlowerTrans.position, -0.4f);
                     Vector3[] lists = new Vector3[] { tf.position, middlePoint, scoreFlowerTrans.position };
                     tf.DOPath(lists, 0.4f, PathType.CatmullRom).OnComplete(() => 
                     {

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DG.Tweening;
-using SDK;
 /// <summary>
 /// Lists the bonus words found on the current level and pays coins each time progress reaches the
 /// target. Targets step from first to second to third, then stay on the normal target.
@@ -157,7 +156,7 @@ public class ExtraWordDialog : Dialog
     IEnumerator CoinsFly(int reward)
     {
         Transform adsTrans = AdsOnSaleIconCtrl.instance.coinTransform;
-        Vector3 middlePoint = XUtils.GetMiddlePoint(coins.position, adsTrans.position, -0.4f);
+        Vector3 middlePoint = CUtils.GetMiddlePoint(coins.position, adsTrans.position, -0.4f);
         Vector3[] paths = new Vector3[] { coins.position, middlePoint, adsTrans.position };
 
         // Ten coins fly with growing gaps of 0.06 s, 0.07 s and so on. The balance is credited

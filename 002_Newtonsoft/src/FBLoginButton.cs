@@ -1,5 +1,4 @@
 using UnityEngine;
-using SolvodexPlayerPrefs;
 using EventUtil;
 [RequireComponent(typeof(UIButton))]
 public class FBLoginButton : MonoBehaviour {
@@ -69,7 +68,7 @@ public class FBLoginButton : MonoBehaviour {
     public void OnButtonClick()
     {
         AppFacade.Instance.GetFaceBookManager().OnLoginClick();
-        Sound.Sound.instance.PlayButton(Sound.Sound.Button.Default);
+        Sound.instance.PlayButton(Sound.Button.Default);
     }
 
 }

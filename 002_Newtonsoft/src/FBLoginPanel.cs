@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TalvoZa;
 using Facebook.Unity;
-using Tweens;
 
 public class FBLoginPanel : BasePanel
 {

@@ -58,7 +58,7 @@ public class GiftDialog : Dialog
     IEnumerator ClaimCoroutine()
     {
         Transform adsTrans = AdsOnSaleIconCtrl.instance.coinTransform;
-        Vector3 middlePoint = XUtils.GetMiddlePoint(coinsStartTrans.position, adsTrans.position, -0.4f);
+        Vector3 middlePoint = CUtils.GetMiddlePoint(coinsStartTrans.position, adsTrans.position, -0.4f);
         Vector3[] paths = new Vector3[] { coinsStartTrans.position, middlePoint, adsTrans.position };
 
         for (int i = 0; i < 5; i++)

@@ -18,4 +18,8 @@ public class GiftItem : MonoBehaviour {
 
         }
     }
+
+    public void SetTittleText(string tittle) {
+        transform.Find("NameText").GetComponent<Text>().text = tittle;
+    }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic.Extention;
 using System.Security.Cryptography;
 
 using UnityEngine;

@@ -5,6 +5,8 @@ public enum IapType
     /// </summary>
     e_Normal, e_NoAds, e_Promotion, e_Promotion_NoAds, e_Promotion_HalfHint, e_Promotion_FreeHint, e_Subscription,
 
+    e_Coupon = 7,//优惠券
+
     e_MaxSale = 50,//超大优惠
 
     e_MoreItemsSale = 51,//超多多

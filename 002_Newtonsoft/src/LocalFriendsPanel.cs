@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Facebook.Unity;
-using Model;
 using Newtonsoft.Json;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using System;
-using SyreDor;
 using UnityEngine;
-using com.calberia.garden;
 
 public class LoginPerDay
 {

@@ -1,5 +1,3 @@
-using AppUtil;
-using SolvodexPlayerPrefs;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using UnityEngine;
@@ -63,7 +61,7 @@ public class LoginSceneController : MonoBehaviour
     {
         ReportDataManager.HomeGamePlay();
         AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("Map");
-        Sound.Sound.instance.PlayButton(Sound.Sound.Button.Default);
+        Sound.instance.PlayButton(Sound.Button.Default);
     }
 
     void OnShowPromoteDialog()

@@ -1,5 +1,3 @@
-using TalvoZa.Interface;
-using Sound;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

@@ -9,6 +9,7 @@ using TalvoZa;
 using UnityEngine.EventSystems;
 using SimpleJson;
 using Firebase.Database;
+using Facebook.Unity;
 
 /// <summary>
 /// Side panel on the level map: opens one feature panel at a time, tracks the gift red dot, and

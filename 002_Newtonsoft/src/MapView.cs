@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 using EventUtil;
-using DigitalRubyShared;
 using System.Collections.Generic;
-using FrameOutput;
 using UnityEngine.UI;
 
 public class MapView : MonoBehaviour

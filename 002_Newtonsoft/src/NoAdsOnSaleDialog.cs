@@ -67,7 +67,7 @@ public class NoAdsOnSaleDialog : Dialog
     IEnumerator ShopGetCoinAni(Transform coinsStartTrans, int index, int itemValue)
     {
         Transform adsTrans = AdsOnSaleIconCtrl.instance.coinTransform;
-        Vector3 middlePoint = XUtils.GetMiddlePoint(coinsStartTrans.position, adsTrans.position, -0.4f);
+        Vector3 middlePoint = CUtils.GetMiddlePoint(coinsStartTrans.position, adsTrans.position, -0.4f);
         Vector3[] paths = new Vector3[] { coinsStartTrans.position, middlePoint, adsTrans.position };
 
        

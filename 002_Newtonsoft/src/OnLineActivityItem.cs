@@ -32,7 +32,7 @@ public class OnLineActivityItem : MonoBehaviour {
         // reference to a destroyed Text.
         switch (type)
         {
-            case ActivityEnum.Comb:
+            case ActivityEnum.Combo:
                 AppFacade.Instance.GetDataManager().CurrentActivityData.CombText = null;
                 break;
             case ActivityEnum.Coin:
@@ -52,7 +52,7 @@ public class OnLineActivityItem : MonoBehaviour {
         // Other activity types register no text, and OnDestroy clears nothing for them.
         switch (type)
         {
-            case ActivityEnum.Comb:
+            case ActivityEnum.Combo:
                 AppFacade.Instance.GetDataManager().CurrentActivityData.CombText = TimeText;
 
                 break;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Model;
 using UnityEngine.UI;
 using System;
 using Facebook.Unity;

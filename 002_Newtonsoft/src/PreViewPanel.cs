@@ -8,9 +8,7 @@ using Random = UnityEngine.Random;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine;
-using Bolt;
 using System.Linq;
-using Solider;
 
 /// <summary>
 /// Shows last week's ranking in a recycled list, with the player's own last-week rank in a header

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SolvodexPlayerPrefs;
 
 /// <summary>
 /// Seeds default save keys and grants the update gift once per app version.

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
 using System;
-using LitJson;
 using System.Collections.Generic;
 using TalvoZa;
 using Exception = System.Exception;

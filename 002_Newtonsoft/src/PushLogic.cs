@@ -81,7 +81,7 @@ public class PushLogic : MonoBehaviour
             if (state == 0)
             {
                 DialogController.instance.ShowDialog(DialogType.PushContinueDialog);
-                MonoSingleton<StaticUI>.Instance.ShowSetting();
+                MonoSingleton<StaticUI>.Instance.ShowSetting(true);
             }
             else if (state == 1)
             {

@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using GameDataEditor;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;

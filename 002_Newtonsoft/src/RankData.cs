@@ -305,7 +305,7 @@ public class RankData
     /// Uploads only the score gained since the last successful upload; with forceUpload false,
     /// nothing is sent when the score has not changed.
     /// </summary>
-    public void UpLoadInfos(bool forceUpload)
+    public void UpLoadInfos(bool forceUpload = false)
     {
         
         if (!forceUpload && PreviousScore == PlayerScore.All_PlayerScore + string.Empty)

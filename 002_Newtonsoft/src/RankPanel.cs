@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using Solider;
 /// <summary>
 /// Friend ranking panel: lists friends and the player by score, using gift send state kept for six
 /// hours.

@@ -54,7 +54,7 @@ public class RateGiftDialog : Dialog
     IEnumerator ClaimCoroutine()
     {
         Transform coinsEndTrans = AdsOnSaleIconCtrl.instance.coinTransform;
-        Vector3 middlePoint = XUtils.GetMiddlePoint(coinsStartTrans.position, coinsEndTrans.position, -0.4f);
+        Vector3 middlePoint = CUtils.GetMiddlePoint(coinsStartTrans.position, coinsEndTrans.position, -0.4f);
         Vector3[] points = new Vector3[] { coinsStartTrans.position, middlePoint, coinsEndTrans.position };
         // Five icons start with growing gaps of 0.06 to 0.10 s. Each flies the curved path in 1 s,
         // shrinks to 0.2 in 0.3 s and is destroyed on arrival.

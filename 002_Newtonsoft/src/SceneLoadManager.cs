@@ -68,7 +68,7 @@ public class SceneLoadManager : MonoBehaviour {
 		case "PlayScene":
 
 			// Endless mode plays the music of the current sub-world. Every other mode plays Daily.
-			if (AppFacade.Instance.GetDataManager ().LevelData.gameMode == GameConstDefine.GameType.Endless) {
+			if (AppFacade.Instance.GetDataManager ().LevelData.gameMode == LevelData.GameMode.Classic) {
 				Music.instance.Play (Music.instance.GetMusicTypeByWorld(AppFacade.Instance.GetDataManager ().LevelData.CurrentSubWorld));
 			} else {
 				Music.instance.Play (Music.Type.Daily);

@@ -149,7 +149,7 @@ public class ScorePack : MonoBehaviour
     {
         // Popular mode flies to flowerTarget. Every other game mode flies to dailyFlowerTarget.
         Transform target;
-        if (AppFacade.Instance.GetDataManager().LevelData.gameMode == Game_Mode.POPULAR)
+        if (AppFacade.Instance.GetDataManager().LevelData.gameMode == LevelData.GameMode.Classic)
         {
             target = flowerTarget;
         }
@@ -160,7 +160,7 @@ public class ScorePack : MonoBehaviour
 
         // The middle waypoint is offset by -0.4 so the three-point path bends instead of running
         // straight.
-        Vector3 tagretPos = XUtils.GetMiddlePoint(transform.position, target.position, -0.4f);
+        Vector3 tagretPos = CUtils.GetMiddlePoint(transform.position, target.position, -0.4f);
 
         Vector3[] wayPoints = new Vector3[] {
             flower.transform.position,

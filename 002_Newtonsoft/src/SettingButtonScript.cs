@@ -1,7 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
 using DG.Tweening;
-using Bolt;
 
 /// <summary>
 /// Opens the settings screen from a button.

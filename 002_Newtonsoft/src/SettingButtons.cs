@@ -1,4 +1,3 @@
-using SolvodexPlayerPrefs;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

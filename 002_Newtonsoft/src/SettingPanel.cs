@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
-using ConsoleBeta;
 using UnityEngine.SceneManagement;
 using EventUtil;
 using TalvoZa;

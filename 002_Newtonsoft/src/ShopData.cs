@@ -1,4 +1,3 @@
-using Config;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;

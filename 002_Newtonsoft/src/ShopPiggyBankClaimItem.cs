@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
-using DataModel;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

@@ -10,6 +10,8 @@ public class SkillManager : MonoBehaviour
 
     public GameObject BackSkill;
 
+    private bool skillReady;
+
     /// <summary>
     /// Every listener added here is removed in OnDestroy, so a destroyed manager receives no
     /// further events.
@@ -53,6 +55,15 @@ public class SkillManager : MonoBehaviour
             _specificHint.gameObject.SetActive(false);
             _multiHint.gameObject.SetActive(false);
         }
+        skillReady = true;
+    }
+
+    /// <summary>
+    /// True once InitStatus has set up the hint buttons.
+    /// </summary>
+    public bool SkillReady()
+    {
+        return skillReady;
     }
 
     private void OnAddHintHalfTime()

@@ -1,6 +1,3 @@
-using TalvoZa.Interface;
-using BriraTra.LitJson;
-using Sound;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -113,12 +110,12 @@ public class StaticUI : MonoSingleton<StaticUI>
         if (showOrHide)
         {
             settingPanel.ShowOrHide(true, immediate);
-            Sound.Sound.instance.Play(Sound.Sound.Others.PanelShow);
+            Sound.instance.Play(Sound.Others.PanelShow);
         }
         else
         {
             settingPanel.ShowOrHide(false, immediate);
-            Sound.Sound.instance.Play(Sound.Sound.Others.PanelClose);
+            Sound.instance.Play(Sound.Others.PanelClose);
         }
     }
 

@@ -1,5 +1,4 @@
 using System;
-using Common;
 using DG.Tweening;
 using EventUtil;
 using System.Collections;

@@ -11,6 +11,7 @@ public class WWWFormUtils
 	public const int IapVersion = 9;
 	public const int BusinessVersion = 9;
 	public const int ActivityVersion = 11;
+	public const string URL_GETSERVERTIME = "http://game.online.example/api/wordMania/checkCurTime";
 
 	public static WWWForm GetMainForm()
 	{

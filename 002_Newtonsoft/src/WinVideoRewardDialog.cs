@@ -34,7 +34,7 @@ public class WinVideoRewardDialog : Dialog
         EventUtil.EventDispatcher.TriggerEvent<bool, bool>(GlobalEvents.RubyBalanceSet, true, true);
         var endTransform = AdsOnSaleIconCtrl.instance.coinTransform;
 
-        var m = XUtils.GetMiddlePoint(coins.position, endTransform.position, -0.4f);
+        var m = CUtils.GetMiddlePoint(coins.position, endTransform.position, -0.4f);
         Vector3[] nextPos = { coins.position, m, endTransform.position };
         // Ten coins fly start → midpoint → target in 1 s each and are destroyed after 1 s. Gaps
         // grow from 0.06 s to 0.15 s, 1.05 s in total.

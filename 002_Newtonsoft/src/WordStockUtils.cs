@@ -1,12 +1,8 @@
 using TalvoZa;
-using Localization;
 using Newtonsoft.Json;
-using ObmeRex.Utilities.Localization;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
-using PuzzleLib;
-using ObmeRex.Utilities.Extra;
 
 public class WordStockUtils
 {

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using DG.Tweening.Core;
 using EventUtil;
 
 using UnityEngine.Networking;

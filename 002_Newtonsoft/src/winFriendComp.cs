@@ -102,7 +102,7 @@ public class winFriendComp : MonoBehaviour
 
     public void FBButtonClick()
     {
-        ButtonClickFB.Instance.OnButtonClick();
+        AppFacade.Instance.GetFaceBookManager().OnLoginClick();
     }
 
     /// <summary>

@@ -342,7 +342,7 @@ namespace FenbeTor
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.RubyBalanceSet, false, false);
 
             Close();
-            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(GameConst.Scene.Map);
+            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(WordScene.MapScene);
         }
 
     }

@@ -6,6 +6,7 @@ using System.Collections;
 using DG.Tweening;
 using Facebook.Unity;
 using System.Linq;
+using AdUnionPlugin;
 
 namespace FenbeTor
 {
@@ -399,7 +400,7 @@ public class WinDialog : MonoBehaviour
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.RubyBalanceSet, true, true);
 
         Transform endPos = AdsOnSaleIconCtrl.instance.coinTransform;
-        Vector3 middle = XUtils.GetMiddlePoint(coins.position, endPos.position, -0.4f);
+        Vector3 middle = CUtils.GetMiddlePoint(coins.position, endPos.position, -0.4f);
         Vector3[] v = new Vector3[]
         { coins.position, middle, endPos.position };
 

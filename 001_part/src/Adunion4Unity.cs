@@ -1,8 +1,10 @@
 using UnityEngine;
 
-public class Evledex4Unity {
+namespace AdUnionPlugin;
 
-    private static Evledex4Unity mInstance;
+public class Adunion4Unity {
+
+    private static Adunion4Unity mInstance;
 
     private readonly string AdndroidAdPackageName = "com.aug_sdkcall.UnityCallAug";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
@@ -18,14 +20,14 @@ public class Evledex4Unity {
     private bool isShowVideoIcon = false;
     private bool notLogin = false;
 
-    public static Evledex4Unity Instance
+    public static Adunion4Unity Instance
     {
         get
         {
 
             if (mInstance == null)
             {
-                mInstance = new Evledex4Unity();
+                mInstance = new Adunion4Unity();
                 mInstance.Init();
             }
             return mInstance;

@@ -1,0 +1,7 @@
+/// <summary>
+/// The server addresses UrlDataManager gives.
+/// </summary>
+public enum UrlType
+{
+    InsertComments,
+}

@@ -1,0 +1,28 @@
+// Stands in for UnityEngine.Networking DownloadHandler/DownloadHandlerBuffer and UploadHandler/UploadHandlerRaw: plain byte holders.
+using System.Text;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+        public string text => data == null ? null : Encoding.UTF8.GetString(data);
+    }
+
+    public class DownloadHandlerBuffer : DownloadHandler
+    {
+    }
+
+    public class UploadHandler
+    {
+        public byte[] data { get; protected set; }
+    }
+
+    public class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data)
+        {
+            this.data = data;
+        }
+    }
+}

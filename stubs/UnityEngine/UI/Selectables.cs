@@ -1,0 +1,109 @@
+// Stands in for UnityEngine.UI's Selectable, Button, Toggle, InputField and ScrollRect: clicks and values change real state.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        Image m_Image;
+
+        /// <summary>The target graphic; a button that has no Image gets one, as every Button prefab holds one.</summary>
+        public Image image
+        {
+            get
+            {
+                if (m_Image == null)
+                {
+                    m_Image = GetComponent<Image>();
+                }
+                if (m_Image == null)
+                {
+                    m_Image = gameObject.AddComponent<Image>();
+                }
+                return m_Image;
+            }
+            set => m_Image = value;
+        }
+
+        /// <summary>Interactable unless switched off here or by an enabled CanvasGroup above, as in Unity.</summary>
+        public bool IsInteractable()
+        {
+            if (!interactable)
+            {
+                return false;
+            }
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && !group.interactable)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        ButtonClickedEvent m_OnClick;
+        public ButtonClickedEvent onClick => m_OnClick ??= new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+            {
+                onClick.Invoke();
+            }
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        ToggleEvent m_OnValueChanged;
+        public ToggleEvent onValueChanged => m_OnValueChanged ??= new ToggleEvent();
+        [SerializeField] bool m_IsOn;
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn != value)
+                {
+                    m_IsOn = value;
+                    onValueChanged.Invoke(value);
+                }
+            }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+            {
+                isOn = !isOn;
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        public RectTransform content;
+        public RectTransform viewport;
+        ScrollRectEvent m_OnValueChanged;
+        public ScrollRectEvent onValueChanged => m_OnValueChanged ??= new ScrollRectEvent();
+    }
+}

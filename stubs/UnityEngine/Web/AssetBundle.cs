@@ -1,0 +1,74 @@
+// Stands in for UnityEngine.AssetBundle/AssetBundleManifest/AssetBundleRequest: a bundle is a plain folder (its path without ".unity3d") of files named after its assets.
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        readonly string folder;
+
+        AssetBundle(string folder)
+        {
+            this.folder = folder;
+        }
+
+        /// <summary>The bundle folder at path without ".unity3d"; art-only bundles are not shipped, so a missing folder is an empty bundle.</summary>
+        public static AssetBundle LoadFromFile(string path)
+        {
+            return new AssetBundle(path.EndsWith(".unity3d") ? path.Substring(0, path.Length - 8) : path);
+        }
+
+        /// <summary>Downloaded bytes are never a bundle here.</summary>
+        public static AssetBundle LoadFromMemory(byte[] binary)
+        {
+            return null;
+        }
+
+        /// <summary>AssetBundleManifest: an empty manifest; Texture2D: a blank texture; TextAsset: the text of the file &lt;name&gt;.*; else null.</summary>
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            if (typeof(T) == typeof(AssetBundleManifest))
+            {
+                return new AssetBundleManifest() as T;
+            }
+            if (typeof(T) == typeof(Texture2D))
+            {
+                return new Texture2D(2, 2) as T;
+            }
+            string file = Directory.Exists(folder)
+                ? Directory.GetFiles(folder).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, System.StringComparison.OrdinalIgnoreCase))
+                : null;
+            return file != null && typeof(T) == typeof(TextAsset) ? new TextAsset(File.ReadAllText(file)) as T : null;
+        }
+
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
+        {
+            return new AssetBundleRequest(LoadAsset<T>(name));
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+        }
+    }
+
+    /// <summary>Stands in for UnityEngine.AssetBundleManifest: folder bundles have no dependencies or variants.</summary>
+    public class AssetBundleManifest : Object
+    {
+        public string[] GetAllAssetBundles() => new string[0];
+        public string[] GetAllDependencies(string assetBundleName) => new string[0];
+        public string[] GetAllAssetBundlesWithVariant() => new string[0];
+    }
+
+    /// <summary>Stands in for UnityEngine.AssetBundleRequest: loads at once, so it is already done.</summary>
+    public class AssetBundleRequest : AsyncOperation
+    {
+        internal AssetBundleRequest(Object asset)
+        {
+            this.asset = asset;
+            SetDone();
+        }
+
+        public Object asset { get; }
+    }
+}
