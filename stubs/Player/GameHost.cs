@@ -29,17 +29,18 @@ public class GameHost
     /// <summary>The scene table: root objects and their scripts (by name; scripts not in the build are skipped when the scene loads).</summary>
     public void RegisterScenes()
     {
-        string[] hints = { "SkillManager", "NormalHint", "SpecificHint", "MultiHint", "ComboManager" };
+        string[] hints = { "SkillManager", "NormalHint", "SpecificHint", "MultiHint", "ComboManager", "ObjectPool" };
+        string[] audio = { "Sound", "Music" };
         SceneManager.RegisterScene("SplashScene", Roots("Skip", "LogoSwitch"));
-        SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "AppConnectSer", "LoginBgController", "StaticUI", "DialogController", "PromoteController"));
-        SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript"));
+        SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "AppConnectSer", "LoginBgController", "StaticUI", "DialogController", "PromoteController").Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript").Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Map", Roots("MapView", "MapWorld", "MapSidebar", "MapSlideButton", "MapActivityCanvas")
-            .Append(Root("MapDailySlider", "DailySelectController")).Concat(Roots("MapPiggyBankButton", "MapSceneAdapt")).ToArray());
+            .Append(Root("MapDailySlider", "DailySelectController")).Concat(Roots("MapPiggyBankButton", "MapSceneAdapt")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("PlayScene", Roots(hints).Prepend(Root("LevelMaster", "ClassicGame"))
-            .Concat(Roots("GameAniComp", "ScorePack", "ExtraWordComponent", "FenbeTor.WinDialog", "FenbeTor.UserGuid", "CellPool", "PlaySceneAdapt")).ToArray());
+            .Concat(Roots("GameAniComp", "ScorePack", "ExtraWordComponent", "FenbeTor.WinDialog", "FenbeTor.UserGuid", "CellPool", "PlaySceneAdapt")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("DailyGameScene", Roots(hints).Prepend(Root("LevelMaster", "DailyGame"))
-            .Concat(Roots("DailyProgressBar", "Flower", "FenbeTor.DailyWinDialog")).ToArray());
-        SceneManager.RegisterScene("ButterFlyGameScene", Root("LevelMaster", "ButterFlyGame"), Root("ItemPool"));
+            .Concat(Roots("DailyProgressBar", "Flower", "FenbeTor.DailyWinDialog")).Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("ButterFlyGameScene", Roots("ItemPool", "ObjectPool").Prepend(Root("LevelMaster", "ButterFlyGame")).Concat(Roots(audio)).ToArray());
     }
 
     /// <summary>A root object named after its first script (without namespace).</summary>

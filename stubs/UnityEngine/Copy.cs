@@ -12,6 +12,7 @@ namespace UnityEngine
     internal static class Copy
     {
         internal const int FillDepth = 3;
+        const int ArtArrayLength = 64;
         static readonly Assembly stubs = typeof(Copy).Assembly;
 
         internal static bool IsArt(Type t) => t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Material);
@@ -36,7 +37,7 @@ namespace UnityEngine
         /// <summary>
         /// Fills null saved fields as a scene file would: a GameObject/Component field gets a matching component of the
         /// scene, else a new child named after the field (a prefab outside the scene when the name ends with "Prefab"),
-        /// its own fields filled with depth-1; art gets placeholders; arrays, lists, strings and [Serializable] classes
+        /// its own fields filled with depth-1; art gets placeholders (art arrays 64 of them); other arrays, lists, strings and [Serializable] classes
         /// are empty, never null (as Unity loads them).
         /// </summary>
         internal static void Fill(Component c, List<Component> scene, int depth)
@@ -96,7 +97,13 @@ namespace UnityEngine
             }
             if (t.IsArray)
             {
-                return Array.CreateInstance(t.GetElementType(), 0);
+                // Missing art: an art array gets enough blank placeholders for any index the scripts use.
+                var array = Array.CreateInstance(t.GetElementType(), IsArt(t.GetElementType()) ? ArtArrayLength : 0);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    array.SetValue(Placeholder(t.GetElementType()), i);
+                }
+                return array;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {

@@ -60,6 +60,7 @@ namespace UnityEngine
             try
             {
                 var go = new GameObject(name);
+                go.AddComponent<Canvas>();
                 Type script = Engine.FindType(name);
                 if (script != null && typeof(MonoBehaviour).IsAssignableFrom(script))
                 {

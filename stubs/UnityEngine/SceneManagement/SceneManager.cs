@@ -107,6 +107,7 @@ namespace UnityEngine.SceneManagement
                 foreach (var (rootName, types) in roots)
                 {
                     var go = new GameObject(rootName);
+                    go.AddComponent<Canvas>();
                     made.Add(go);
                     foreach (string typeName in types)
                     {
