@@ -26,7 +26,7 @@ namespace UnityEngine
             Console.WriteLine(type == LogType.Log ? message : type + ": " + (type == LogType.Exception ? stackTrace : message));
             if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
             {
-                Engine.Record(type == LogType.Exception ? stackTrace : message);
+                Engine.Record(type + ": " + (type == LogType.Exception ? stackTrace : message));
             }
             if (inHandler)
             {

@@ -28,6 +28,7 @@ namespace WordCrossy.Tests
             }
         }
 
+        /// <summary>Logged exceptions (Engine.Errors holds "Error: ..." and "Exception: ..." entries).</summary>
         public static string[] Exceptions => Engine.Errors.Where(e => e.StartsWith("Exception")).ToArray();
 
         public static void NoExceptions() => Assert.True(Exceptions.Length == 0, string.Join("\n", Exceptions));
