@@ -67,7 +67,7 @@ public class SceneLoadManager : MonoBehaviour {
 			break;
 		case "PlayScene":
 
-			// Endless mode plays the music of the current sub-world. Every other mode plays Daily.
+			// Classic mode plays the music of the current sub-world. Every other mode plays Daily.
 			if (AppFacade.Instance.GetDataManager ().LevelData.gameMode == LevelData.GameMode.Classic) {
 				Music.instance.Play (Music.instance.GetMusicTypeByWorld(AppFacade.Instance.GetDataManager ().LevelData.CurrentSubWorld));
 			} else {

@@ -147,7 +147,7 @@ public class ScorePack : MonoBehaviour
 
     private IEnumerator AddScore()
     {
-        // Popular mode flies to flowerTarget. Every other game mode flies to dailyFlowerTarget.
+        // Classic mode flies to flowerTarget. Every other game mode flies to dailyFlowerTarget.
         Transform target;
         if (AppFacade.Instance.GetDataManager().LevelData.gameMode == LevelData.GameMode.Classic)
         {
