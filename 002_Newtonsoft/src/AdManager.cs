@@ -3,9 +3,9 @@ using AdUnionPlugin;
 using UnityEngine;
 
 /// <summary>
-/// Rewarded videos and interstitials through the ad bridge (Adunion4Unity), within the limits of
-/// the business config's ADsConfig. Bought "remove ads" (remove_ads / AdFree) stops
-/// interstitials; reward videos stay, being the player's choice.
+/// Rewarded videos, interstitials and the banner through the ad bridge (Adunion4Unity), within the
+/// limits of the business config's ADsConfig. Bought "remove ads" (remove_ads / AdFree) stops them
+/// all, as LevelMaster hides its video button on RemoveAd.
 /// </summary>
 public class AdManager : MonoBehaviour
 {
@@ -30,6 +30,11 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public void Init()
     {
+        // Ads removed by the store (remove_ads) are off for the bridge too, which reads AdFree.
+        if (AppFacade.Instance.GetDataManager().PlayerData.IsRemoveAd && PlayerPrefs.GetInt("AdFree", 0) != 1)
+        {
+            DisableAD();
+        }
         LoadRewardVideo();
         LoadInterstitial("complete");
     }
@@ -91,7 +96,7 @@ public class AdManager : MonoBehaviour
 
     private bool VideoIsAvailable(BaseRewardVideoConfig config)
     {
-        return config != null && config.IsShown && gameLevel >= config.BeginLevel && HasVideoLeft();
+        return !IsAdRemoved() && config != null && config.IsShown && gameLevel >= config.BeginLevel && HasVideoLeft();
     }
 
     public bool ShopVideoIsAvailable()
@@ -191,6 +196,7 @@ public class AdManager : MonoBehaviour
 
     /// <summary>
     /// The bridge reports a watched video to AdVedioCallBack, which runs the callback set here.
+    /// The video is unavailable while it plays; the bridge then loads the next one.
     /// </summary>
     private void ShowRewardVideo(Action reward)
     {
@@ -199,7 +205,9 @@ public class AdManager : MonoBehaviour
         {
             CountVideo();
             reward();
+            IronSourceEvents.RewardedVideoAvailabilityChanged(true);
         });
+        IronSourceEvents.RewardedVideoAvailabilityChanged(false);
         bridge.ShowVideoAd(VideoPlacement);
     }
 
@@ -212,9 +220,14 @@ public class AdManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// RewardedVideoDialog credits the coins when it closes.
+    /// </summary>
     private void GiveCoins(int coins)
     {
-        DialogController.instance.ShowDialog(DialogType.Gift, DialogShow.STACK, new DialogData(coins));
+        RewardedVideoDialog dialog = Instantiate(Resources.Load<GameObject>("Dialogs/RewardedVideoDialog")).GetComponent<RewardedVideoDialog>();
+        dialog.SetAmount(coins);
+        DialogController.instance.ShowDialog(dialog, DialogShow.STACK);
     }
 
     /// <summary>
@@ -258,11 +271,11 @@ public class AdManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The bridge has no banner.
+    /// The banner runs from BannerBeginLevel on.
     /// </summary>
     public bool IsBannerAvailable()
     {
-        return false;
+        return !IsAdRemoved() && AdsConfig != null && gameLevel >= AdsConfig.BannerBeginLevel;
     }
 
     public float GetBannerHeight()

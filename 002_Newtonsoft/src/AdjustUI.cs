@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the layouts that make room for the banner ad: ShowAd moves the items up when the banner
-/// shows, RemoveAd moves them back when it hides.
+/// shows (at start or on ShowBanner, when AdManager has one), RemoveAd moves them back when it hides.
 /// </summary>
 public class AdjustUI : MonoBehaviour
 {
@@ -19,10 +19,7 @@ public class AdjustUI : MonoBehaviour
         EventDispatcher.AddEventListener(GlobalEvents.ShowBanner, OnShowBanner);
         EventDispatcher.AddEventListener(GlobalEvents.HideBanner, OnHideBanner);
         DoSthWhenStart();
-        if (AppFacade.Instance.GetAdManager().IsBannerAvailable())
-        {
-            OnShowBanner();
-        }
+        OnShowBanner();
     }
 
     protected virtual void OnDestroy()
@@ -46,7 +43,7 @@ public class AdjustUI : MonoBehaviour
 
     private void OnShowBanner()
     {
-        if (!adShown)
+        if (!adShown && AppFacade.Instance.GetAdManager().IsBannerAvailable())
         {
             adShown = ShowAd();
         }

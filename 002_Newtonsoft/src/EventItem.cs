@@ -94,6 +94,8 @@ public class EventItem : EventQuestItem
 		public string ClickGetReward()
 		{
 
+			foreach (var pair in GetRewarDictionary ())
+				CUtils.ActivitysRewardGifts (int.Parse (pair.Key), pair.Value);
 			DialogData d = new DialogData (GetRewarDictionary (), "Reward Gift", 1);
 			DialogController.instance.ShowDialog (DialogType.ActivityReward, DialogShow.STACK, d);
 

@@ -109,6 +109,7 @@ public class FaceBookManager : MonoBehaviour
         if (!FB.IsLoggedIn)
         {
             TalvoZa.Log.Info("FB login cancelled");
+            FBEvents.LoginFaild(result.Error);
             return;
         }
         DataManager dataManager = AppFacade.Instance.GetDataManager();
@@ -120,6 +121,7 @@ public class FaceBookManager : MonoBehaviour
             DialogController.instance.ShowDialog(DialogType.Gift, DialogShow.STACK, new DialogData(Const.FBLogin_REWARD));
         }
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookLoginedSuccessful);
+        FBEvents.LoginSucceed();
         FBGraph.GetPlayerInfo();
         FBGraph.GetFriends();
     }

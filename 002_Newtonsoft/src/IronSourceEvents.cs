@@ -10,4 +10,15 @@ public static class IronSourceEvents
     public static event Action onUnityViewDisAppearEvent;
     /// <summary>The game is visible again after an ad.</summary>
     public static event Action onUnityViewDidAppearEvent;
+
+    /// <summary>
+    /// The bridge reports whether a reward video is ready (AdManager, around each video).
+    /// </summary>
+    public static void RewardedVideoAvailabilityChanged(bool available)
+    {
+        if (onRewardedVideoAvailabilityChangedEvent != null)
+        {
+            onRewardedVideoAvailabilityChangedEvent(available);
+        }
+    }
 }

@@ -30,10 +30,14 @@ public class QuestItem : EventQuestItem
     }
 
     /// <summary>
-    /// Opens the reward dialog (which pays the rewards) and marks the quest claimed.
+    /// Pays the rewards (item id, count), shows them in the reward dialog and marks the quest claimed.
     /// </summary>
     public void ClickGetReward()
     {
+        foreach (var pair in GetRewarDictionary())
+        {
+            CUtils.ActivitysRewardGifts(int.Parse(pair.Key), pair.Value);
+        }
         DialogData data = new DialogData(GetRewarDictionary(), "Reward Gift", 1, null);
         DialogController.instance.ShowDialog(DialogType.ActivityReward, DialogShow.STACK, data);
         ItemState = EventQuestItemState.ClaimedReward;

@@ -6,7 +6,7 @@ namespace jaltavex.AssetBundlePacker
 {
     public static class Common
     {
-        /// <summary>The downloaded bundles (the stand-in downloads none, so it stays absent unless something else made it).</summary>
+        /// <summary>The downloaded bundles (the stand-in downloads none; the game's word bank update saves its libraries here).</summary>
         public static string PATH
         {
             get { return Path.Combine(Application.persistentDataPath, "AssetBundle"); }

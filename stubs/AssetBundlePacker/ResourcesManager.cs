@@ -17,14 +17,14 @@ namespace jaltavex.AssetBundlePacker
 
         /// <summary>
         /// Loads the asset named by assetPath (e.g. "Assets/Resources/data/wordlib0_A.asset") from the file
-        /// &lt;name&gt;.json in any bundle folder under StreamingAssets/Android/local, or, once the bundles are launched,
+        /// &lt;name&gt;.json in the downloaded bundles (Common.PATH) or else in any bundle folder under StreamingAssets/Android/local, or, once the bundles are launched,
         /// from the project asset itself (assetPath with .json), a ScriptableObject filled from that JSON. Null when
         /// there is no such file.
         /// </summary>
         public static T Load<T>(string assetPath) where T : Object
         {
             string name = Path.GetFileNameWithoutExtension(assetPath) + ".json";
-            string file = Directory.Exists(Common.LOCAL_PATH) ? Directory.EnumerateFiles(Common.LOCAL_PATH, name, SearchOption.AllDirectories).FirstOrDefault() : null;
+            string file = new[] { Common.PATH, Common.LOCAL_PATH }.Where(Directory.Exists).SelectMany(d => Directory.EnumerateFiles(d, name, SearchOption.AllDirectories)).FirstOrDefault();
             // The bundles are built from the project's assets: an asset path under Assets/ is read from that asset's JSON.
             string source = Path.Combine(Path.GetDirectoryName(Application.dataPath), Path.ChangeExtension(assetPath, ".json"));
             file = file ?? (AssetBundleManager.Instance.IsReady && File.Exists(source) ? source : null);

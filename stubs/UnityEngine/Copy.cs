@@ -15,7 +15,7 @@ namespace UnityEngine
         const int ArtArrayLength = 64;
         static readonly Assembly stubs = typeof(Copy).Assembly;
 
-        internal static bool IsArt(Type t) => t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Material);
+        internal static bool IsArt(Type t) => t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Material) || t == typeof(AnimationClip);
 
         internal static Object Placeholder(Type t) => typeof(Texture).IsAssignableFrom(t) ? new Texture2D(2, 2) : (Object)Activator.CreateInstance(t, true);
 
@@ -219,8 +219,8 @@ namespace UnityEngine
                 case Object o:
                     result = map.TryGetValue(o, out Object m) ? m : o;
                     return true;
-                case UnityEventBase _:
-                    result = Activator.CreateInstance(v.GetType(), true);
+                case UnityEventBase e:
+                    result = e.CopyPersistent(t => t is Object target && map.TryGetValue(target, out Object copied) ? copied : t);
                     return true;
                 case Array a:
                     var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);

@@ -326,6 +326,11 @@ namespace UnityEngine
                     {
                         DestroyNow(child.gameObject);
                     }
+                    // As in Unity, every script of the object gets OnDisable before any of them is removed.
+                    foreach (var b in go.components.OfType<MonoBehaviour>().ToArray())
+                    {
+                        Sleep(b);
+                    }
                     foreach (var c in go.components.ToArray())
                     {
                         DestroyNow(c);

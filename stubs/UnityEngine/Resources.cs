@@ -54,8 +54,16 @@ namespace UnityEngine
             return asset;
         }
 
+        /// <summary>
+        /// Stand-in only: what a prefab file holds beyond its script (the host's part, as the scene table is). Raised when
+        /// Load makes a prefab, after its script is added and before its saved fields are filled; objects made meanwhile
+        /// (new objects, Load, Instantiate) belong to the prefab.
+        /// </summary>
+        public static event Action<GameObject> PrefabMade;
+
         static GameObject Prefab(string name)
         {
+            bool building = Engine.BuildingAsset;
             Engine.BuildingAsset = true;
             try
             {
@@ -65,13 +73,14 @@ namespace UnityEngine
                 if (script != null && typeof(MonoBehaviour).IsAssignableFrom(script))
                 {
                     var c = go.AddComponent(script);
+                    PrefabMade?.Invoke(go);
                     Copy.Fill(c, new List<Component> { c }, Copy.FillDepth);
                 }
                 return go;
             }
             finally
             {
-                Engine.BuildingAsset = false;
+                Engine.BuildingAsset = building;
             }
         }
 

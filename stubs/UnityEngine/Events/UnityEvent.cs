@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity engine, not shipped): UnityAction delegates and UnityEvent listener lists.
+// Stand-in for UnityEngine.Events (Unity engine, not shipped): UnityAction delegates and UnityEvent listener lists; UnityEditor.Events.UnityEventTools wires persistent (Inspector) listeners.
 using System;
 using System.Collections.Generic;
 
@@ -7,9 +7,21 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>Runtime listeners only (they are not copied by Instantiate, as in Unity).</summary>
+    /// <summary>Runtime listeners are not copied by Instantiate, as in Unity; persistent ones (the Inspector's) are, onto the copy's targets.</summary>
     public abstract class UnityEventBase
     {
+        internal readonly List<Delegate> persistent = new List<Delegate>();
+
+        /// <summary>A new event with the persistent listeners, each called on map(its target).</summary>
+        internal UnityEventBase CopyPersistent(Func<object, object> map)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            foreach (Delegate d in persistent)
+            {
+                copy.persistent.Add(Delegate.CreateDelegate(d.GetType(), map(d.Target), d.Method));
+            }
+            return copy;
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -22,6 +34,10 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            foreach (UnityAction l in persistent.ToArray())
+            {
+                l();
+            }
             foreach (var l in listeners.ToArray())
             {
                 l();
@@ -44,5 +60,16 @@ namespace UnityEngine.Events
                 l(arg0);
             }
         }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    using UnityEngine.Events;
+
+    public static class UnityEventTools
+    {
+        /// <summary>Wires a listener as the Inspector does (saved with the object: Instantiate calls it on the copy of its target).</summary>
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.persistent.Add(call);
     }
 }

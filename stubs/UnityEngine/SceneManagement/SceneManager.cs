@@ -69,7 +69,7 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>
-        /// Each frame the first queued load advances 0.3 towards 0.9; then, when activation is allowed, the scene loads:
+        /// Each frame the first queued load advances 0.1 towards 0.9 (a load takes some frames, as in Unity, where the Login scene starts after Firebase, begun 0.3 s before); then, when activation is allowed, the scene loads:
         /// the old scene's objects (not DontDestroyOnLoad ones) are destroyed, the new roots are built and woken, then
         /// sceneLoaded is raised and OnLevelWasLoaded(build index) sent.
         /// </summary>
@@ -82,7 +82,7 @@ namespace UnityEngine.SceneManagement
             var (op, index) = loads[0];
             if (op.progress < 0.9f)
             {
-                op.progress = Math.Min(0.9f, op.progress + 0.3f);
+                op.progress = Math.Min(0.9f, op.progress + 0.1f);
             }
             else if (op.allowSceneActivation)
             {

@@ -92,9 +92,14 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : Selectable, IPointerClickHandler
     {
         public string text = "";
+
+        /// <summary>Unity focuses the field for typing here; the host's "type" sets the text.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+        }
     }
 
     public class ScrollRect : UIBehaviour

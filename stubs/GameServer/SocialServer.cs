@@ -1,0 +1,94 @@
+// Stands in for the rank server (score/getListV2, uploadScore) and the Firebase Cloud Function uploadAndroidSyncData: answers from what was uploaded.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Firebase.Database;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    static class SocialServer
+    {
+        const long Week = 7 * 24 * 3600;
+
+        /// <summary>A device's week: its last row and the score it gained from each baseline (lastScore) it uploaded from.</summary>
+        sealed class Entry
+        {
+            public JObject Row;
+            public readonly Dictionary<string, int> Gains = new Dictionary<string, int>();
+        }
+
+        /// <summary>Each week's entries (by the week's first second, Monday 00:00) by device id.</summary>
+        static readonly Dictionary<long, Dictionary<string, Entry>> weeks = new Dictionary<long, Dictionary<string, Entry>>();
+
+        static long Seconds => new DateTimeOffset(GameServer.Now()).ToUnixTimeSeconds();
+
+        /// <summary>1970-01-05 (second 345600) was a Monday.</summary>
+        static long WeekStart(long seconds) => seconds - ((seconds - 345600) % Week + Week) % Week;
+
+        /// <summary>
+        /// row: the player's fields, "lastScore" (their total at their last stored upload) and "score" (gained since). A new
+        /// upload from the same baseline replaces the gain it told before, so a resend is not counted twice.
+        /// </summary>
+        internal static (int, byte[]) UploadScore(Request r)
+        {
+            JObject row = JObject.Parse(r.Fields["row"]);
+            long week = WeekStart(Seconds);
+            if (!weeks.TryGetValue(week, out var entries))
+            {
+                weeks[week] = entries = new Dictionary<string, Entry>();
+            }
+            string id = (string)row["deviceId"];
+            if (!entries.TryGetValue(id, out Entry entry))
+            {
+                entries[id] = entry = new Entry();
+            }
+            entry.Gains[(string)row["lastScore"] ?? ""] = (int)row["score"];
+            row.Remove("lastScore");
+            entry.Row = row;
+            return Json(new { code = 200, msg = "ok" });
+        }
+
+        /// <summary>This week's and last week's entries by score, the asking device's places (0: not listed) and the week's start.</summary>
+        internal static (int, byte[]) GetList(Request r)
+        {
+            long now = Seconds, week = WeekStart(now);
+            r.Fields.TryGetValue("deviceId", out string id);
+            List<JObject> current = Ranked(week), last = Ranked(week - Week);
+            return Json(new
+            {
+                code = 200,
+                data = new
+                {
+                    currentLists = current,
+                    lastWeekLists = last,
+                    time = now,
+                    myRanking = current.FindIndex(e => (string)e["deviceId"] == id) + 1,
+                    lastWeekRanking = last.FindIndex(e => (string)e["deviceId"] == id) + 1,
+                    refersTime = week,
+                }
+            });
+        }
+
+        static List<JObject> Ranked(long week)
+        {
+            if (!weeks.TryGetValue(week, out var entries))
+            {
+                return new List<JObject>();
+            }
+            return entries.Values.Select(e => new JObject(e.Row) { ["score"] = e.Gains.Values.Sum().ToString() }).OrderByDescending(e => (int)e["score"]).ToList();
+        }
+
+        /// <summary>msg: a player's sync data, stored at AndroidSyncData/&lt;its UserId&gt;.</summary>
+        internal static (int, byte[]) UploadSyncData(Request r)
+        {
+            string msg = r.Fields["msg"];
+            FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/" + (string)JObject.Parse(msg)["UserId"]).SetRawJsonValueAsync(msg);
+            return Json(new { code = 200, msg = "ok" });
+        }
+
+        static (int, byte[]) Json(object value) => (200, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value)));
+    }
+}

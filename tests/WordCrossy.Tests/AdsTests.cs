@@ -1,0 +1,155 @@
+// Job tests for reward videos, interstitials and the banner (JOBS.md jobs 23 and 24); the ad bridge stand-in plays every video to its end.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace WordCrossy.Tests
+{
+    public class AdsTests
+    {
+        static PlayerData Player => AppFacade.Instance.GetDataManager().PlayerData;
+
+        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
+
+        static GameObject TV => Object.FindObjectOfType<LevelMaster>().gameTV.gameObject;
+
+        static LevelData Progress => AppFacade.Instance.GetDataManager().LevelData;
+
+        /// <summary>The bridge's full-screen ads of the placement (11: AdManager's interstitial, 12: the win panel's own).</summary>
+        static int FullScreenAds(string placement) => UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd ") && c.EndsWith(", " + placement));
+
+        /// <summary>Banner room on the home screen: how far AdjustLoginUI moved the Play button up.</summary>
+        static float LoginBannerShift => Object.FindObjectOfType<AdjustLoginUI>().playObj.transform.localPosition.y;
+
+        /// <summary>
+        /// A returning player on level index (world 0, sub-world 0) goes from Login (where atLogin looks) through the map
+        /// into that level.
+        /// </summary>
+        static GameHost StartLevel(int level, System.Action atLogin = null)
+        {
+            CPlayerPrefs.SetInt("unlocked_level", level);
+            CPlayerPrefs.SetInt("current_level", level);
+            PlayerPrefs.Save();
+            var host = Game.Start("Login");
+            host.Wait(5);
+            atLogin?.Invoke();
+            Assert.True(host.Click("PlayButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            host.Wait(2);
+            Assert.True(host.Click("Level" + (level + 1)));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            return host;
+        }
+
+        /// <summary>Swipes the level's answers but the last (which then shows itself) over the wheel (Letter{i}_{L}), then clicks Next on the win screen.</summary>
+        static void WinAndNext(GameHost host)
+        {
+            host.Wait(2);
+            string letters = Progress.gameLevelData.word.ToUpper();
+            foreach (string word in Progress.gameLevelData.answerList.SkipLast(1).ToArray())
+            {
+                var used = new bool[letters.Length];
+                host.Drag(word.Select(ch =>
+                {
+                    int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
+                    used[i] = true;
+                    return "Letter" + i + "_" + ch;
+                }).ToArray());
+                host.Wait(1);
+            }
+            Game.RunUntil(() => Object.FindObjectOfType<ClassicGame>().winDialog.gameObject.activeSelf, 5);
+            host.Wait(5);
+            Assert.True(host.Click("Btn_Next"));
+        }
+
+        /// <summary>
+        /// Job 23: at level 6 (the game video begins at 5) the TV button shows; its video pays the config's 25 coins once,
+        /// through the reward dialog's claim, and counts one video; the button hides and comes back after the 60 s wait, at the next 10 s check.
+        /// </summary>
+        [Fact]
+        public void Job23_TVVideoPaysOnceAndCounts() => Sandbox.Run(() =>
+        {
+            var host = StartLevel(5);
+            Game.RunUntil(() => TV.activeSelf, 3);
+            int coins = Coins;
+            Assert.True(host.Click("gameTV"));
+            Assert.False(TV.activeSelf);
+            Game.RunUntil(() => host.Find("ClaimButton") != null, 2);
+            Assert.Equal(coins, Coins);
+            Assert.True(host.Click("ClaimButton"));
+            host.Wait(3);
+            Assert.Equal(coins + 25, Coins);
+            Assert.Equal(1, Player.VideoShowTimes);
+            Assert.Null(host.Find("ClaimButton"));
+            Assert.False(TV.activeSelf);
+            // The next 10 s check after the 60 s wait shows it again.
+            Game.RunUntil(() => TV.activeSelf, 71);
+            Assert.Equal(coins + 25, Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 23's limits: the config's 10th video of the cycle (VideoMaxCount) hides the TV button, and the check forced by
+        /// WrongTimes (5) wrong words, which ignores the wait, keeps it hidden; once the cycle began 8 hours ago
+        /// (VideoCycleHours) the count starts again and the next forced check shows the button.
+        /// </summary>
+        [Fact]
+        public void Job23_DailyLimitAndCycleReset() => Sandbox.Run(() =>
+        {
+            // Nine videos in a cycle begun an hour ago, by a player last seen an hour ago (LoginPerDay's 8 hours not up).
+            CPlayerPrefs.SetInt("shop_video_showtimes", 9);
+            CPlayerPrefs.SetString("Info_playernearloginPayTime", System.DateTime.Now.AddHours(-1).ToString());
+            CPlayerPrefs.SetString("ResetRewardVideoTime", System.DateTime.Now.AddHours(-1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            var host = StartLevel(5);
+            Game.RunUntil(() => TV.activeSelf, 3);
+            host.Click("gameTV");
+            Game.RunUntil(() => host.Click("ClaimButton"), 2);
+            Assert.Equal(10, Player.VideoShowTimes);
+            for (int i = 0; i < 5; i++)
+            {
+                host.Drag("Letter1_T", "Letter0_S");
+            }
+            host.Wait(2);
+            Assert.False(TV.activeSelf);
+
+            Player.ResetVideoTime = System.DateTime.Now.AddHours(-8);
+            host.Drag("Letter1_T", "Letter0_S");
+            Assert.True(TV.activeSelf);
+            Assert.Equal(0, Player.VideoShowTimes);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 24: Next on the win screen shows AdManager's interstitial only from the config's InterstitialBeginLevel (12):
+        /// none on unlocking level 11, one on unlocking level 12; the banner's room is made from BannerBeginLevel (5).
+        /// </summary>
+        [Fact]
+        public void Job24_InterstitialAfterWinFollowsLevelRules() => Sandbox.Run(() =>
+        {
+            var host = StartLevel(9, () => Assert.Equal(50f, LoginBannerShift));
+            WinAndNext(host);
+            Assert.Equal(11, Progress.CurrentAbsUnlockLevel);
+            Assert.Equal(0, FullScreenAds("11"));
+            Game.RunUntil(() => Progress.gameLevelData.word == "GARDEN" && Object.FindObjectOfType<ClassicGame>() != null, 5);
+            WinAndNext(host);
+            Assert.Equal(12, Progress.CurrentAbsUnlockLevel);
+            Assert.Equal(1, FullScreenAds("11"));
+            Game.NoExceptions();
+        });
+
+        /// <summary>Job 24: a player who bought remove-ads (remove_ads) gets no TV video, no banner room and no full-screen ad after a win.</summary>
+        [Fact]
+        public void Job24_RemoveAdsStopsAds() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetBool("remove_ads", true);
+            var host = StartLevel(10, () => Assert.Equal(0f, LoginBannerShift));
+            WinAndNext(host);
+            Assert.False(TV.activeSelf);
+            Assert.Equal(12, Progress.CurrentAbsUnlockLevel);
+            Assert.DoesNotContain(UnityCallAug.Calls, c => c.StartsWith("showFullAd "));
+            Game.NoExceptions();
+        });
+    }
+}

@@ -1,0 +1,174 @@
+// Job tests for the daily sign-in, daily gift, activities and quests (JOBS.md jobs 30-33), on the Map of a returning player.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace WordCrossy.Tests
+{
+    public class DailyTests
+    {
+        /// <summary>A returning player (level 2 unlocked): the start goes to Login, its play button to Map.</summary>
+        static GameHost StartOnMap()
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 1);
+            var host = Game.Start("Login");
+            Game.RunUntil(() => host.Click("PlayButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            return host;
+        }
+
+        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
+
+        /// <summary>
+        /// Job 30: on the Map the due sign-in panel opens by itself; its claim pays day 1 of the business config (50 coins)
+        /// and shows the gift dialog. The same day nothing is claimable. With the last claim a day back (as the debug
+        /// console's roll-back sets it), the reopened panel pays day 2 (80 coins).
+        /// </summary>
+        [Fact]
+        public void Job30_SignInPaysEachDayOnce() => Sandbox.Run(() =>
+        {
+            var host = StartOnMap();
+            Game.RunUntil(() => host.Find("Claim") != null);
+            int coins = Coins;
+            Assert.True(host.Click("Claim"));
+            Assert.Equal(coins + 50, Coins);
+            Assert.IsType<DailyGiftDialog>(DialogController.instance.current);
+            host.Wait(1);
+            host.Key(KeyCode.Escape);
+            Assert.True(host.Click("ClickLayerButton"));
+            host.Wait(2);
+
+            Assert.True(host.Click("SidebarButton6"));
+            host.Wait(1);
+            Assert.NotNull(host.Find("DailySignController(Clone)"));
+            Assert.Null(host.Find("Claim"));
+            Assert.True(host.Click("SidebarButton6"));
+            host.Wait(2);
+
+            AppFacade.Instance.GetDataManager().PlayerData.LastDailySignClaimDate = DateTime.Now.AddDays(-1);
+            Assert.True(host.Click("SidebarButton6"));
+            host.Wait(1);
+            Assert.True(host.Click("Claim"));
+            Assert.Equal(coins + 130, Coins);
+            Assert.Equal(2, AppFacade.Instance.GetDataManager().PlayerData.DailySignClaimCount);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 31: the daily gift button picks its dialog by the main config's Rate_HintHalf: at 100 the half-price hint
+        /// dialog, whose claim turns "HintHalf" on and closes it; at 0 the coin dialog. Each click saves the time and
+        /// schedules the answer notification. (No scene here holds the button: it is made from its prefab.)
+        /// </summary>
+        [Fact]
+        public void Job31_DailyGiftPicksDialogByRate() => Sandbox.Run(() =>
+        {
+            var host = StartOnMap();
+            host.Wait(3);
+            var config = AppFacade.Instance.GetDataManager().SourceData.dailyRewardData;
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DailyGiftButton")).AddComponent<UnityEngine.UI.Button>();
+            host.Wait(0.1f);
+            LocalNotification.Scheduled.Clear();
+
+            config.Rate_HintHalf = "100";
+            Assert.True(host.Click("DailyGiftButton(Clone)"));
+            var costLess = Assert.IsType<DailyRewardCostLessDialog>(DialogController.instance.current);
+            Assert.True(CPlayerPrefs.HasKey("DailyRewardTime"));
+            Assert.Contains(LocalNotification.Scheduled, n => n.Tag == "Answer");
+            Assert.False(CPlayerPrefs.GetBool("HintHalf", false));
+            costLess.Claim();
+            Assert.True(CPlayerPrefs.GetBool("HintHalf", false));
+            Assert.False(costLess.IsShowing());
+
+            config.Rate_HintHalf = "0";
+            Assert.True(host.Click("DailyGiftButton(Clone)"));
+            Assert.IsType<DailyRewardDialog>(DialogController.instance.current);
+            host.Wait(1);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 32: the activity config (the game server's initConfig answering the activity form, ver 11) runs a level
+        /// activity on the Map: its button shows the time left and opens the level panel, whose Go plays the newest level.
+        /// Winning it counts one level; back on the Map the panel opens by itself, pays the one-level gear (50 coins) with
+        /// the reward dialog, and a reopened panel pays nothing more.
+        /// </summary>
+        [Fact]
+        public void Job32_LevelActivityPaysAtTarget() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
+            var host = StartOnMap();
+            host.Wait(1);
+            Assert.Contains(GameServer.GameServer.Received, r => r.Url.Contains("puzzlehost.example/api/wordMania/initConfig") && r.Fields["ver"] == "11");
+            Assert.EndsWith("Days Left", host.Find("levelTimeShowText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(host.Click("levelButton"));
+            host.Wait(1);
+            Assert.True(host.Click("GoButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            host.Wait(2);
+            host.Drag("Letter0_D", "Letter1_O", "Letter2_G");
+            host.Wait(1);
+            host.Drag("Letter2_G", "Letter1_O", "Letter0_D");
+            host.Wait(6);
+            var gear = CUtils.GetNecessaryData(ActivityEnum.Level).SelfProgress.GearDictionary[1];
+            Assert.True(gear.Finish);
+            Assert.False(gear.rewarded);
+
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
+            Assert.True(host.Click("bottomButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            int coins = Coins;
+            Game.RunUntil(() => DialogController.instance.current is ActivitysRewardDialog);
+            Assert.Equal(coins + 50, Coins);
+            Assert.True(gear.rewarded);
+            host.Wait(1);
+            host.Key(KeyCode.Escape);
+            host.Wait(3);
+            Assert.Null(host.Find("LevelPanel(Clone)"));
+            Assert.True(host.Click("levelButton"));
+            host.Wait(3);
+            Assert.NotNull(host.Find("LevelPanel(Clone)"));
+            Assert.Null(DialogController.instance.current);
+            Assert.Equal(coins + 50, Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 33: the daily quests shown on the Map count the coins credited ("Collect 100 coins" finishes at 100);
+        /// its row then reads CLAIM and claiming pays its reward (one hint) and takes it off the list, so it cannot be
+        /// claimed again. (No panel here lists the quest rows: the row is made from its prefab.)
+        /// </summary>
+        [Fact]
+        public void Job33_QuestCountsCoinsAndPaysOnce() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
+            var host = StartOnMap();
+            host.Wait(1);
+            var quests = AppFacade.Instance.GetEventQuestManager();
+            QuestItem coinQuest = quests.GetCurrentDailyQuest().Single(q => q.itemType == Const.EventQuestType.COIN);
+            var currency = AppFacade.Instance.GetDataManager().CurrencyData;
+            currency.CreditBalance(60);
+            Assert.Equal(60, coinQuest.CurrentSubTaskFinishCount);
+            Assert.False(coinQuest.EventQuestItemFinished());
+            currency.CreditBalance(40);
+            Assert.True(coinQuest.EventQuestItemFinished());
+            Assert.True(quests.HasDailyFinished());
+
+            var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("QuestPanelItem")).GetComponent<QuestPanelItem>();
+            row.SetInfo(coinQuest, null);
+            Assert.Equal("CLAIM", row.ButtonDes.text);
+            var skills = AppFacade.Instance.GetDataManager().SkillData;
+            int hints = skills.NormalHintRemainCount;
+            row.GoClick();
+            Assert.Equal(hints + 1, skills.NormalHintRemainCount);
+            Assert.IsType<ActivitysRewardDialog>(DialogController.instance.current);
+            Assert.DoesNotContain(coinQuest, quests.GetCurrentDailyQuest());
+            Assert.DoesNotContain("\"" + coinQuest.itemID + "\"", CPlayerPrefs.GetString("currentShowDailyQuest"));
+            Assert.False(coinQuest.EventQuestItemFinished());
+            host.Wait(1);
+            Game.NoExceptions();
+        });
+    }
+}

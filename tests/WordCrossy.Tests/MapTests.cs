@@ -1,0 +1,73 @@
+// Job tests for the home screen, the world map and its sidebar (JOBS.md jobs 11-13).
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace WordCrossy.Tests
+{
+    public class MapTests
+    {
+        /// <summary>A returning player at level 5 (world 0, sub-world 0, level index 4) clicks Play once the home screen has settled (configs and word library loaded).</summary>
+        static GameHost OpenMap()
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 4);
+            CPlayerPrefs.SetInt("current_level", 4);
+            PlayerPrefs.Save();
+            var host = Game.Start("Login");
+            host.Wait(5);
+            Assert.True(host.Click("PlayButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            return host;
+        }
+
+        /// <summary>Jobs 11 and 12: Play opens the map of the word library's sub-worlds with the player's progress; a locked node loads nothing, an unlocked one sets its level and loads PlayScene.</summary>
+        [Fact]
+        public void Job11_12_PlayOpensMapAndNodeStartsLevel() => Sandbox.Run(() =>
+        {
+            var host = OpenMap();
+            host.Wait(2);
+            Assert.Equal("Sunrise", Object.FindObjectOfType<MapView>().WorldName.text);
+            Assert.NotNull(host.Find("SubWorld0_1"));
+            Assert.NotNull(host.Find("Level14"));
+            Assert.Null(host.Find("Level15"));
+            Assert.NotNull(host.Find("Level5/curLevelParticlePrefab(Clone)"));
+            Assert.Null(host.Find("Level5/lockedRender"));
+            Assert.NotNull(host.Find("Level6/lockedRender"));
+
+            var loaded = new List<string>();
+            SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
+            LevelData level = AppFacade.Instance.GetDataManager().LevelData;
+            host.Click("Level6");
+            host.Wait(2);
+            Assert.Empty(loaded);
+            Assert.Equal(4, level.CurrentLevel);
+            Game.NoExceptions();
+
+            host.Click("Level3");
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            Assert.Equal(LevelData.GameMode.Classic, level.gameMode);
+            Assert.Equal((0, 0, 2), (level.CurrentWorld, level.CurrentSubWorld, level.CurrentLevel));
+        });
+
+        /// <summary>Job 13: the daily sign opens by itself on the first visit and its click layer closes it; a sidebar tab opens its panel (the worlds with the player's progress, 5 of 14 levels), a second click closes it.</summary>
+        [Fact]
+        public void Job13_SidebarOpensPanels() => Sandbox.Run(() =>
+        {
+            var host = OpenMap();
+            Game.RunUntil(() => host.Find("SlideCase/DailySignController(Clone)") != null, 5);
+            Assert.True(host.Click("ClickLayerButton"));
+            Game.RunUntil(() => host.Find("SlideCase/DailySignController(Clone)") == null, 5);
+            host.Wait(2);
+
+            Assert.True(host.Click("SidebarButton0"));
+            host.Wait(3);
+            var card = Object.FindObjectOfType<WorldsInfoCard>();
+            Assert.Equal(("Sunrise", "35%"), (card.worldNameText.text, card.progressText.text));
+            host.Click("SidebarButton0");
+            host.Wait(1);
+            Assert.Null(host.Find("WorldsPanel(Clone)"));
+            Game.NoExceptions();
+        });
+    }
+}

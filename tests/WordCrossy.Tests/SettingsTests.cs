@@ -1,0 +1,183 @@
+// Job tests for the settings panel, the email gift and gift codes, rating and comments, local notifications (JOBS.md jobs 34, 35, 41 and 42).
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace WordCrossy.Tests
+{
+    public class SettingsTests
+    {
+        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
+
+        static string ToastText => Toast.instance.messageText.gameObject.activeSelf ? Toast.instance.messageText.text : null;
+
+        /// <summary>A returning player (level 2) on the home screen with the settings panel open.</summary>
+        static GameHost OpenSettings()
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 1);
+            CPlayerPrefs.SetInt("current_level", 1);
+            PlayerPrefs.Save();
+            var host = Game.Start("Login");
+            host.Wait(3);
+            Assert.True(host.Click("SettingButtonScript"));
+            host.Wait(1);
+            Assert.True(StaticUI.Instance.IsSettingShowing());
+            return host;
+        }
+
+        static void Type(GameHost host, string field, string text) => Assert.Equal("", host.Execute("type " + field + " " + text));
+
+        /// <summary>
+        /// Job 41: the settings' sound toggle mutes the scene's Sound and keeps "sound_enabled" off; the next scene's
+        /// fresh Sound reads it back muted.
+        /// </summary>
+        [Fact]
+        public void Job41_SoundOffKeptAcrossSceneLoad() => Sandbox.Run(() =>
+        {
+            var host = OpenSettings();
+            Sound login = Sound.instance;
+            Assert.False(login.audioSource.mute);
+            Assert.True(host.Click("SoundToggle"));
+            Assert.True(login.audioSource.mute);
+            Assert.Equal("Sound: off", host.Find("SoundToggle/Label").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(host.Click("SettingCloseButton"));
+            host.Wait(1);
+
+            Assert.True(host.Click("PlayButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            host.Wait(1);
+            Assert.NotSame(login, Sound.instance);
+            Assert.True(Sound.instance.audioSource.mute);
+            Assert.False(CPlayerPrefs.GetBool("sound_enabled", true));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 41: a stored French choice ("Player_Languages_info_word" 1) switches the text tables and the word library:
+        /// the Login's answer notification is French and names level 2's answer in the French library.
+        /// </summary>
+        [Fact]
+        public void Job41_StoredFrenchSwitchesTables() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("Player_Languages_info_word", 1);
+            CPlayerPrefs.SetInt("unlocked_level", 1);
+            CPlayerPrefs.SetInt("current_level", 1);
+            PlayerPrefs.Save();
+            var host = Game.Start("Login");
+            host.Wait(3);
+            Assert.Equal("FR", Language.settings.defaultLangCode);
+            var answer = LocalNotification.Scheduled.Single(e => e.Id == 1);
+            Assert.Equal(("Besoin d'un indice ?", "Bloqué ? Essayez le mot « RAT » !"), (answer.Subtitle, answer.Message));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 34: with an email kept, the settings' email gift opens the code dialog; a valid code (codes.json: 500 coins)
+        /// pays through the gift dialog, the same code again and an unknown code get the server's refusal and pay nothing.
+        /// </summary>
+        [Fact]
+        public void Job34_GiftCodePaysOnce() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetString("UserEmail", "player@example.com");
+            var host = OpenSettings();
+            int coins = Coins;
+            foreach (string code in new[] { "WELCOME500", "WELCOME500", "NOPE42" })
+            {
+                Assert.True(host.Click("EmailGift"));
+                Type(host, "CodeEditor", code);
+                Assert.True(host.Click("ClaimButton"));
+                host.Wait(1);
+                if (code == "WELCOME500" && coins == Coins)
+                {
+                    Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
+                    host.Wait(2);
+                    Assert.Equal(coins + 500, Coins);
+                }
+            }
+            Assert.Equal("Invalid code!", ToastText);
+            Assert.Equal(coins + 500, Coins);
+            var checks = GameServer.GameServer.Received.Where(r => r.Url.EndsWith("/checkCode")).Select(r => (string)JObject.Parse(r.Fields["row"])["code"]);
+            Assert.Equal(new[] { "WELCOME500", "WELCOME500", "NOPE42" }, checks);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 34: the email gift refuses an address typed differently the second time (nothing kept or sent); typed the
+        /// same, it is kept, sent to userEmail and pays the email gift's 1000 coins.
+        /// </summary>
+        [Fact]
+        public void Job34_EmailTypedTwice() => Sandbox.Run(() =>
+        {
+            var host = OpenSettings();
+            int coins = Coins;
+            Assert.True(host.Click("EmailGift"));
+            Type(host, "Email1Editor", "player@example.com");
+            Type(host, "Email2Editor", "player@exmaple.com");
+            Assert.True(host.Click("ConfirmButton"));
+            Assert.Equal("Different eMail address, please check!", ToastText);
+            Assert.Equal("", AppFacade.Instance.GetEmailGatherManager().GetEmail());
+
+            Type(host, "Email2Editor", "player@example.com");
+            Assert.True(host.Click("ConfirmButton"));
+            host.Wait(1);
+            Assert.Equal("player@example.com", AppFacade.Instance.GetEmailGatherManager().GetEmail());
+            var sent = GameServer.GameServer.Received.Single(r => r.Url.EndsWith("/userEmail"));
+            Assert.Equal("player@example.com", (string)JObject.Parse(sent.Fields["row"])["email"]);
+            Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
+            host.Wait(2);
+            Assert.Equal(coins + 1000, Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>Job 35: a comment is posted with its stars; two stars pay nothing, five pay 25 coins through RateGiftDialog.</summary>
+        [Fact]
+        public void Job35_CommentStarsPay() => Sandbox.Run(() =>
+        {
+            var host = OpenSettings();
+            int coins = Coins;
+            foreach (int stars in new[] { 2, 5 })
+            {
+                DialogController.instance.ShowDialog(DialogType.CommentText, new DialogParams().putExtraInt("rateStarCount", stars));
+                host.Wait(1);
+                Type(host, "input", "nice words");
+                Assert.True(host.Click("CommentButton"));
+                host.Wait(1);
+            }
+            Assert.Equal(coins, Coins);
+            Assert.True(host.Click("RateGiftDialog(Clone)/claimButton"));
+            host.Wait(2);
+            Assert.Equal(coins + 25, Coins);
+            var rates = GameServer.GameServer.Received.Where(r => r.Url.EndsWith("/insertcomments")).Select(r => JObject.Parse(r.Fields["row"]));
+            Assert.Equal(new[] { "2|nice words", "5|nice words" }, rates.Select(r => r["rate"] + "|" + r["comment"]));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 42: on Login the answer notification names the first answer of the unlocked level that progress shows
+        /// unsolved (DOG found, GOD not); opened from that notification, the level shows the same answer in AnswerDialog.
+        /// </summary>
+        [Fact]
+        public void Job42_AnswerNotificationNamesFirstUnsolved() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 1);
+            CPlayerPrefs.SetInt("current_level", 1);
+            CryptoPlayerPrefsX.SetStringArray("level_progress", new[] { "111", "100" });
+            PlayerPrefs.Save();
+            var host = Game.Start("Login");
+            host.Wait(3);
+            var answer = LocalNotification.Scheduled.Single(e => e.Id == 1);
+            Assert.Equal("Stuck? Try the word \"GOD\"!", answer.Message);
+
+            IronSourceAgent.SetNotificationBackId(1);
+            Assert.True(host.Click("PlayButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            host.Wait(2);
+            Assert.True(host.Click("Level2"));
+            Game.RunUntil(() => host.Find("AnswerDialog(Clone)/answerText") != null, 10);
+            Assert.Equal("GOD", host.Find("AnswerDialog(Clone)/answerText").GetComponent<UnityEngine.UI.Text>().text);
+            Game.NoExceptions();
+        });
+    }
+}

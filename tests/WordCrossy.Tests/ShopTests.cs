@@ -1,0 +1,260 @@
+// Job tests for the shop, in-app purchases, promotions, subscription and piggy bank (JOBS.md jobs 26-29). Billing
+// answers unpaid; a test sets PayCalls.AnswerPaid itself to prove the crediting.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace WordCrossy.Tests
+{
+    public class ShopTests
+    {
+        static DataManager Data => AppFacade.Instance.GetDataManager();
+
+        static int Coins => Data.CurrencyData.CurrentBalance;
+
+        static T Shown<T>() where T : Dialog => DialogController.instance.current as T;
+
+        /// <summary>A returning player (level 2 unlocked): the start goes to Login, its play button to Map.</summary>
+        static GameHost StartOnMap()
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 1);
+            var host = Game.Start("Login");
+            Game.RunUntil(() => host.Click("PlayButton"));
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            return host;
+        }
+
+        static void Click(GameHost host, Component target)
+        {
+            Assert.True(PointerInput.Click(target.gameObject));
+            host.Wait(1);
+        }
+
+        /// <summary>
+        /// Job 26: the Map's shop button opens the shop listing the business config's store with the store's prices; a
+        /// coin pack's click charges the pay SDK, which answers unpaid: nothing changes. With a paid answer the same
+        /// clicks credit the remove-ads item (ads go off) and the coin pack.
+        /// </summary>
+        [Fact]
+        public void Job26_ShopListsTheStoreAndCreditsOnlyAPaidAnswer() => Sandbox.Run(() =>
+        {
+            var host = StartOnMap();
+            Assert.True(host.Click("ShopButton"));
+            host.Wait(1);
+            var rows = UnityEngine.Object.FindObjectsOfType<ShopBaseItem>();
+            Assert.Equal(new[] { "74", "75", "76", "77", "78", "83" }, rows.Select(r => r.iapItem.id));
+            Assert.Equal(new[] { "500", "1800", "6500" }, rows.OfType<ShopNormalItem>().Select(r => r.textCoins.text));
+            Assert.Equal("1200", ((ShopSaleItem)rows[4]).textCoins.text);
+            Assert.All(rows.Take(5), r => Assert.Equal("$0.99", r.textPrice.text));
+            Assert.Equal("$0.99/week", ((ShopSubscriptionItem)rows[5]).m_textPrice.text);
+            int coins = Coins;
+            int ads = UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd"));
+            AppFacade.Instance.GetAdManager().ShowInterstitialIgnoreCondition("complete");
+            Assert.Equal(ads + 1, UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd")));
+
+            Click(host, rows[0]);
+            Assert.Equal("doCharge 1", PayCalls.Calls.Last());
+            Assert.Equal(coins, Coins);
+            Assert.Empty(Data.ShopData.PurchasedItems);
+            Assert.False(Data.PlayerData.IsBuy);
+            Assert.Equal(0, PlayerPrefs.GetInt("AdFree", 0));
+
+            PayCalls.AnswerPaid = true;
+            Click(host, rows[3]);
+            Assert.Equal("doCharge 4", PayCalls.Calls.Last());
+            Assert.Equal(coins + 300, Coins);
+            AppFacade.Instance.GetAdManager().ShowInterstitialIgnoreCondition("complete");
+            Assert.Equal(ads + 1, UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd")));
+            Click(host, rows[0]);
+            Assert.Equal(coins + 800, Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>Job 26: the settings' restore button with nothing bought restores nothing (Google Play restores at the store's start).</summary>
+        [Fact]
+        public void Job26_RestoreWithNothingBoughtRestoresNothing() => Sandbox.Run(() =>
+        {
+            var host = StartOnMap();
+            int coins = Coins;
+            Assert.True(host.Click("RestoreButton"));
+            host.Wait(1);
+            Assert.Equal(coins, Coins);
+            Assert.False(Data.PlayerData.IsRemoveAd);
+            Assert.Empty(Data.ShopData.PurchasedItems);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 27: at the offers' begin level (9) Login shows the first offer of iapPopupOrder (78, the sale pack) and counts
+        /// the view; buying it is charged and answers unpaid.
+        /// </summary>
+        [Fact]
+        public void Job27_PromotionOpensAtTheBeginLevel() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 8);
+            var host = Game.Start("Login");
+            Game.RunUntil(() => Shown<PromoteDialog>() != null);
+            host.Wait(1);
+            var offer = Shown<PromoteDialog>();
+            Assert.Equal(DialogType.PromotionNormal, offer.dialogType);
+            var item = (ShopSaleItem)offer.promotionItem;
+            Assert.Equal("78", item.iapItem.id);
+            Assert.Equal("1200", item.textCoins.text);
+            Assert.Equal(1, Data.ShopData.PromotePopupTimes);
+            int coins = Coins;
+            Click(host, item);
+            Assert.Equal("doCharge 5", PayCalls.Calls.Last());
+            Assert.Equal(coins, Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>Job 27: the order's next slot (-1) opens the limited sale (the default offer 79), which starts its 24-hour clock.</summary>
+        [Fact]
+        public void Job27_LimitSaleStartsItsClock() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 8);
+            CPlayerPrefs.SetInt("P_PopupProgress", 1);
+            var host = Game.Start("Login");
+            Game.RunUntil(() => Shown<LimitSaleDialog>() != null);
+            host.Wait(1);
+            Assert.Equal("79", Shown<LimitSaleDialog>().promotionItem.iapItem.id);
+            Assert.True(Data.ShopData.LimitSaleIsActive);
+            int left = PromoteController.Instance.limitSaleRemainingTime;
+            Assert.InRange(left, 24 * 3600 - 5, 24 * 3600);
+            host.Wait(3);
+            Assert.Equal(left - 3, PromoteController.Instance.limitSaleRemainingTime);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 28: the shop's subscription row with a paid answer (pay id 10) credits its coins and hints, halves the
+        /// multi-hint cost and grants the subscriber's first multi-hint.
+        /// </summary>
+        [Fact]
+        public void Job28_SubscriptionBoughtInTheShop() => Sandbox.Run(() =>
+        {
+            var host = StartOnMap();
+            Assert.True(host.Click("ShopButton"));
+            host.Wait(1);
+            var row = UnityEngine.Object.FindObjectOfType<ShopSubscriptionItem>();
+            int coins = Coins, multi = Data.SkillData.MultiHintRemainCount, cost = Data.SkillData.MultiHintCost;
+            PayCalls.AnswerPaid = true;
+            Click(host, row);
+            Assert.Equal("doCharge 10", PayCalls.Calls.Last());
+            Assert.True(Data.PlayerData.IsSubscription);
+            Assert.Equal(coins + 500, Coins);
+            Assert.Equal(multi + 2 + 1, Data.SkillData.MultiHintRemainCount);
+            Assert.Equal(cost / 2, Data.SkillData.MultiHintCost);
+            Assert.Equal(1, Data.SkillData.SubscriptionMultiHintCount);
+            Game.NoExceptions();
+        });
+
+        /// <summary>Job 28: a subscriber whose multi-hint was used 7 hours ago gets the next one when Login first loads (every 6 hours).</summary>
+        [Fact]
+        public void Job28_SubscriberGetsAMultiHintAfterSixHours() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetBool("Player_Subscription", true);
+            CPlayerPrefs.SetString("sub_multihint_begin_time", DateTime.Now.AddHours(-7).ToString());
+            CPlayerPrefs.SetInt("unlocked_level", 1);
+            Game.Start("Login");
+            Assert.Equal(1, Data.SkillData.SubscriptionMultiHintCount);
+            Assert.Equal(1, Data.SkillData.MultiHintRemainCount);
+            Game.NoExceptions();
+        });
+
+        /// <summary>Job 28: a store subscription the store no longer holds a receipt for expires when the store starts: the privileges go.</summary>
+        [Fact]
+        public void Job28_SubscriptionExpiresWithoutAReceipt() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetBool("Player_Subscription", true);
+            CPlayerPrefs.SetString("SubscriptionItem", "GPA.0000-0000");
+            CPlayerPrefs.SetInt("multihint_cost", 140);
+            CPlayerPrefs.SetInt("unlocked_level", 1);
+            Game.Start("Login");
+            Assert.False(Data.PlayerData.IsSubscription);
+            Assert.Equal(280, Data.SkillData.MultiHintCost);
+            Assert.Equal("", Data.ShopData.SubscriptionItems);
+            Game.NoExceptions();
+        });
+
+        static void Spell(GameHost host, string word)
+        {
+            string letters = Data.LevelData.gameLevelData.word.ToUpper();
+            var used = new bool[letters.Length];
+            host.Drag(word.Select(ch =>
+            {
+                int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
+                used[i] = true;
+                return "Letter" + i + "_" + ch;
+            }).ToArray());
+        }
+
+        /// <summary>
+        /// Job 29: level 13's load turns the piggy bank on and shows it; winning the level pours its flowers into the
+        /// bank (coinaccumulation 2 per flower, at most 200).
+        /// </summary>
+        [Fact]
+        public void Job29_PiggyBankFillsOnAWinFromLevel13() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("unlocked_sub_world", 1);
+            CPlayerPrefs.SetInt("current_sub_world", 1);
+            var host = Game.Start("Login");
+            host.Wait(3);
+            CUtils.Go(0);
+            Game.RunUntil(() => Shown<PiggyBankDialog>() != null);
+            PiggyBankData bank = Data.PiggyBankData;
+            Assert.True(bank.IsActive);
+            Assert.Equal(0, bank.CurrencyBalance);
+            Assert.True(host.Click("CloseButton"));
+            foreach (string word in Data.LevelData.gameLevelData.answerList)
+            {
+                Spell(host, word);
+                host.Wait(0.5f);
+            }
+            Game.RunUntil(() => Shown<PiggyBankAccountDialog>() != null, 10);
+            host.Wait(3);
+            Assert.True(bank.FlowerScore > 0);
+            Assert.Equal(Math.Min(bank.FlowerScore * 2, 200), bank.CurrencyBalance);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 29: the first free claim needs a full bank (3000); it pays the bank out and the next claim waits the
+        /// second cooldown (172800 s) from the server's time.
+        /// </summary>
+        [Fact]
+        public void Job29_PiggyBankClaimNeedsAFullBankThenWaits() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetBool("pb_active", true);
+            CPlayerPrefs.SetInt("pb_currency", 2999);
+            var host = StartOnMap();
+            PiggyBankData bank = Data.PiggyBankData;
+            Assert.True(host.Click("PiggyBankButton"));
+            host.Wait(1);
+            var claim = (ShopPiggyBankClaimItem)Shown<PiggyBankDialog>().claimItem;
+            Assert.False(claim.claimButton.interactable);
+            Assert.True(host.Click("CloseButton"));
+            host.Wait(1);
+
+            bank.CurrencyBalance = 3000;
+            int coins = Coins;
+            Assert.True(host.Click("PiggyBankButton"));
+            host.Wait(1);
+            claim = (ShopPiggyBankClaimItem)Shown<PiggyBankDialog>().claimItem;
+            Assert.True(claim.claimButton.interactable);
+            Click(host, claim.claimButton);
+            host.Wait(2);
+            Assert.Equal(coins + 3000, Coins);
+            Assert.Equal(0, bank.CurrencyBalance);
+            Assert.Equal(1, bank.FreeClaimTimes);
+            Assert.True(claim.textClock.gameObject.activeSelf);
+            Assert.StartsWith("47:59:", claim.textClock.text);
+            Assert.False(claim.claimObject.activeSelf);
+            Game.NoExceptions();
+        });
+    }
+}
