@@ -1,11 +1,13 @@
-// Stands in for the rank server (score/getListV2, uploadScore) and the Firebase Cloud Function uploadAndroidSyncData: answers from what was uploaded.
+// Stands in for the rank server (score/getListV2, uploadScore; kept in rank-server.json under Application.persistentDataPath) and the Firebase Cloud Function uploadAndroidSyncData: answers from what was uploaded.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using Firebase.Database;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 namespace GameServer
 {
@@ -17,11 +19,17 @@ namespace GameServer
         sealed class Entry
         {
             public JObject Row;
-            public readonly Dictionary<string, int> Gains = new Dictionary<string, int>();
+            public Dictionary<string, int> Gains = new Dictionary<string, int>();
         }
 
+        static string Saved => Path.Combine(Application.persistentDataPath, "rank-server.json");
+
+        static Dictionary<long, Dictionary<string, Entry>> weeks;
+
         /// <summary>Each week's entries (by the week's first second, Monday 00:00) by device id.</summary>
-        static readonly Dictionary<long, Dictionary<string, Entry>> weeks = new Dictionary<long, Dictionary<string, Entry>>();
+        static Dictionary<long, Dictionary<string, Entry>> Weeks => weeks ??= File.Exists(Saved)
+            ? JsonConvert.DeserializeObject<Dictionary<long, Dictionary<string, Entry>>>(File.ReadAllText(Saved))
+            : new Dictionary<long, Dictionary<string, Entry>>();
 
         static long Seconds => new DateTimeOffset(GameServer.Now()).ToUnixTimeSeconds();
 
@@ -36,9 +44,9 @@ namespace GameServer
         {
             JObject row = JObject.Parse(r.Fields["row"]);
             long week = WeekStart(Seconds);
-            if (!weeks.TryGetValue(week, out var entries))
+            if (!Weeks.TryGetValue(week, out var entries))
             {
-                weeks[week] = entries = new Dictionary<string, Entry>();
+                Weeks[week] = entries = new Dictionary<string, Entry>();
             }
             string id = (string)row["deviceId"];
             if (!entries.TryGetValue(id, out Entry entry))
@@ -48,6 +56,7 @@ namespace GameServer
             entry.Gains[(string)row["lastScore"] ?? ""] = (int)row["score"];
             row.Remove("lastScore");
             entry.Row = row;
+            File.WriteAllText(Saved, JsonConvert.SerializeObject(Weeks));
             return Json(new { code = 200, msg = "ok" });
         }
 
@@ -74,7 +83,7 @@ namespace GameServer
 
         static List<JObject> Ranked(long week)
         {
-            if (!weeks.TryGetValue(week, out var entries))
+            if (!Weeks.TryGetValue(week, out var entries))
             {
                 return new List<JObject>();
             }

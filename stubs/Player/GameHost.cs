@@ -40,7 +40,7 @@ public class GameHost
         SceneManager.RegisterScene("PlayScene", Roots(hints).Prepend(Root("LevelMaster", "ClassicGame"))
             .Concat(Roots("GameAniComp", "ScorePack", "ExtraWordComponent", "FenbeTor.WinDialog", "FenbeTor.UserGuid", "CellPool", "PlaySceneAdapt", "BackgroundChanger", "AdsOnSaleIconCtrl", "AdjustPlaceScene")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("DailyGameScene", Roots(hints).Prepend(Root("LevelMaster", "DailyGame"))
-            .Concat(Roots("DailyProgressBar", "Flower", "FenbeTor.DailyWinDialog")).Concat(Roots(audio)).ToArray());
+            .Concat(Roots("DailyProgressBar", "FenbeTor.DailyWinDialog", "GameAniComp", "ScorePack", "FenbeTor.UserGuid", "CellPool", "AdsOnSaleIconCtrl")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("ButterFlyGameScene", Roots("ItemPool", "ObjectPool").Prepend(Root("LevelMaster", "ButterFlyGame")).Concat(Roots(audio)).ToArray());
         SceneManager.sceneLoaded += (scene, mode) => Wire(scene.name);
         Resources.PrefabMade += WireShop;
@@ -49,6 +49,92 @@ public class GameHost
         SceneManager.sceneLoaded += (scene, mode) => WireSocial(scene.name);
         Resources.PrefabMade += WireSocial;
         Resources.PrefabMade += WireQuit;
+        SceneManager.sceneLoaded += (scene, mode) => WireHints(scene.name);
+        Resources.PrefabMade += WireHints;
+        SceneManager.sceneLoaded += (scene, mode) => WireModes(scene.name);
+        Resources.PrefabMade += WireModes;
+    }
+
+    /// <summary>
+    /// The daily puzzle's scene beyond the table: the win dialog saved hidden with its Next button and coin; the butterfly
+    /// prefab; the progress bar's three stars and the catch's target; the score flower's flight path; the daily word guides.
+    /// The Map's daily calendar: its play button, today's stars, the stones (each a button with a text) and the help button.
+    /// </summary>
+    static void WireModes(string scene)
+    {
+        if (scene == "DailyGameScene")
+        {
+            var game = UnityEngine.Object.FindObjectOfType<DailyGame>();
+            game.ButterflyGameObject = Resources.Load<GameObject>("Flower");
+            FenbeTor.DailyWinDialog win = game.dailyWinDialog;
+            win.gameObject.SetActive(false);
+            win.stars = Enumerable.Range(0, 3).Select(i => AddChild(win.transform, "Star" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+            win.rubyFly = Resources.Load<GameObject>("RubyFly");
+            win.dailyNextButton.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(win.NextButton);
+            var bar = game._dailyProgressComp;
+            bar.stars = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "Star" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+            bar.starts_bac = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "StarBack" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+            foreach (var star in bar.stars)
+            {
+                star.gameObject.SetActive(false);
+            }
+            AddChild(bar.DailyGameObject.transform, "CenterPoint");
+            ObjectPool.instance.cellPrefab.letterText.gameObject.AddComponent<Animator>();
+            var score = UnityEngine.Object.FindObjectOfType<ScorePack>();
+            score.path.wps.AddRange(new[] { Vector3.zero, Vector3.zero, Vector3.zero });
+            score._flyFlowerPool.flyFlowerListPrefab.AddComponent<SpriteRenderer>();
+            var guide = UnityEngine.Object.FindObjectOfType<FenbeTor.UserGuid>();
+            guide._pan = game._pan;
+            Guide<DailyWordGuide>(guide.DailyWord).text = AddChild(guide.DailyWord.transform, "text").AddComponent<UnityEngine.UI.Text>();
+            Guide<NoviceGuide>(guide.DailyMore);
+        }
+        else if (scene == "Map")
+        {
+            // The calendar lives on the panel's content (kept off-screen until the panel slides in).
+            var slider = UnityEngine.Object.FindObjectOfType<MapDailySlider>();
+            var calendar = slider.GetComponent<DailySelectController>();
+            var play = AddChild(slider.content, "PlayButtonBack").AddComponent<UnityEngine.UI.Image>();
+            calendar.PlayButtonGameObject.transform.SetParent(play.transform, false);
+            calendar.PlayButtonGameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(calendar.PlayClick);
+            foreach (Component part in new Component[] { calendar.exitButton, calendar.monthNameText, calendar.TodayGameObject, calendar.StoneUnlockToast,
+                calendar.textcontent.transform, calendar.Imagecontent.transform, calendar.StoneGameObject.transform, calendar.curser.transform })
+            {
+                part.transform.SetParent(slider.content, false);
+            }
+            calendar.exitButton.onClick.AddListener(slider.CloseDailyPanel);
+            // The star total beside its star image (the target of today's stars flying in).
+            var total = AddChild(slider.content, "AllStars").transform;
+            calendar.AllstarsText.transform.SetParent(total, false);
+            AddChild(total, "Image");
+            for (int i = 0; i < calendar.starsTransform.Length; i++)
+            {
+                AddChild(calendar.textcontent.transform, "Date" + i).AddComponent<UnityEngine.UI.Text>();
+            }
+            calendar.TodayGameObject.gameObject.AddComponent<MapDailyTodayStars>().stars = Enumerable.Range(0, 3).Select(i => AddChild(calendar.TodayGameObject.transform, "TodayStar" + i)).ToArray();
+            for (int i = 1; i <= 3; i++)
+            {
+                AddChild(calendar.TodayGameObject.transform, "pos" + i);
+            }
+            calendar.StoneUnlockToast.alpha = 0;
+            for (int i = 0; i < 30; i++)
+            {
+                int stone = i;
+                var go = AddChild(calendar.StoneGameObject.transform, "Stone" + i);
+                AddChild(go.transform, "Text").AddComponent<UnityEngine.UI.Text>();
+                AddChild(go.transform, "Image").AddComponent<UnityEngine.UI.Image>();
+                go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => calendar.ClickStone(stone));
+            }
+            AddButton(slider.content, "DailyHelpButton", slider.ClickHelp);
+        }
+    }
+
+    /// <summary>The daily entry of the Map's event panel (its prefab beyond the script): a button that opens the daily panel.</summary>
+    static void WireModes(GameObject prefab)
+    {
+        if (prefab.GetComponent<DailyItem>() is DailyItem item)
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(prefab.AddComponent<UnityEngine.UI.Button>().onClick, item.Go);
+        }
     }
 
     /// <summary>
@@ -176,7 +262,7 @@ public class GameHost
         }
     }
 
-    /// <summary>The Inspector's buttons of the reward-video, gift, email and comment dialog prefabs (Resources.PrefabMade).</summary>
+    /// <summary>The Inspector's buttons of the reward-video, gift, email, rate, comment and push dialog prefabs (Resources.PrefabMade).</summary>
     static void WireAdsAndGifts(GameObject prefab)
     {
         UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
@@ -212,6 +298,10 @@ public class GameHost
                 break;
             case OldRateDialog rate:
                 Button(rate, "RateButton", rate.OnClickRate);
+                break;
+            case PushDialog push:
+                Button(push, "SureButton", push.OnSureClick);
+                Button(push, "CloseButton", push.CloseButton);
                 break;
             case CommentDialog comment:
                 Button(comment, "CommentButton", comment.OnClickComment);
@@ -256,9 +346,11 @@ public class GameHost
             go.name = name;
             return go.GetComponent<T>();
         }
-        void Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
+        GameObject Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>().onClick, onClick);
+            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
+            return button.gameObject;
         }
         UIWarpContent List<T>(Component owner) where T : Component
         {
@@ -276,8 +368,9 @@ public class GameHost
                 break;
             case GloFriendsPanel glo:
                 Set(glo, "warpContent", List<RankGloInfoCard>(glo));
-                Item<RankGloInfoCard>(glo.transform, "Self").gameObject.AddComponent<CanvasGroup>();
-                Set(glo, "selfGameObject", glo.transform.Find("Self").GetComponent<RankGloInfoCard>());
+                var self = Item<RankGloInfoCard>(glo.transform, "Self");
+                self.gameObject.AddComponent<CanvasGroup>();
+                Set(glo, "selfGameObject", self);
                 Set(glo, "previewItems", Enumerable.Range(1, 3).Select(i => Item<PreviewItem>(glo.transform, "Top" + i)).ToArray());
                 GameObject holder = AddChild(glo.transform, "LastWeek");
                 holder.SetActive(false);
@@ -289,8 +382,7 @@ public class GameHost
                 Button(preview, "CloseButton", preview.Close);
                 break;
             case RankGloInfoCard card:
-                Button(card, "LoginFB", card.LoginFBClick);
-                Set(card, "LoginFB", card.transform.Find("LoginFB").gameObject);
+                Set(card, "LoginFB", Button(card, "LoginFB", card.LoginFBClick));
                 break;
             case ChooseSyncDataDialog choose:
                 Button(choose, "OnlineButton", choose.OnChooseOnlineData);
@@ -314,6 +406,74 @@ public class GameHost
         share.loading = AddChild(go.transform, "loading");
         share.loading.SetActive(false);
         UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<UnityEngine.UI.Button>().onClick, click(share));
+    }
+
+    /// <summary>
+    /// The play scenes' hint buttons (the specific hint's confirm box too) and their half-price badges, the combo's
+    /// praise pop-up, the cells' click (the specific hint's pick; a placed cell is named Cell{row}_{col}), the bonus-word
+    /// button, its "already found" message and its reward box (saved hidden, with its buttons).
+    /// </summary>
+    static void WireHints(string scene)
+    {
+        var skills = UnityEngine.Object.FindObjectOfType<SkillManager>();
+        if (skills == null)
+        {
+            return;
+        }
+        skills._normalHint.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(skills._normalHint.HintClick);
+        SpecificHint specific = skills._specificHint;
+        specific.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(specific.SpecificHintClick);
+        AddButton(specific._confirmBox.transform, "YesButton", specific.YesButtonClick);
+        AddButton(specific._confirmBox.transform, "NoButton", specific.NoButtonClick);
+        specific._confirmBox.SetActive(false);
+        skills._multiHint.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(skills._multiHint.MultiHintClick);
+        foreach (HintBase hint in new HintBase[] { skills._normalHint, specific, skills._multiHint })
+        {
+            // Each button's half-price badge, hidden, holds its countdown.
+            HintHalfComp half = hint._hintHalfComp;
+            half._hintBase = hint;
+            half.hintHalfTime.transform.SetParent(half.hintHalfObject.transform, false);
+            half.hintHalfObject.SetActive(false);
+        }
+        // The praise pop-up that the combo shows.
+        FenbeTor.Compliment compliment = UnityEngine.Object.FindObjectOfType<ComboManager>()._compliment;
+        compliment.complimentPackList.Add(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("complimentPack"), compliment.transform).GetComponent<complimentPack>());
+        Cell cell = ObjectPool.instance.cellPrefab;
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(cell.gameObject.AddComponent<UnityEngine.UI.Button>().onClick, cell.SpecificClick);
+        cell.gameObject.AddComponent<CellName>();
+        var extra = UnityEngine.Object.FindObjectOfType<ExtraWordComponent>();
+        if (extra != null)
+        {
+            extra.extraWordButton.onClick.AddListener(extra.ShowExtrawordDialog);
+            extra.existMessage.AddComponent<CanvasGroup>();
+            ExtraWordBox box = extra.extraWordBox;
+            box.gameObject.SetActive(false);
+            box.closeButton.gameObject.AddComponent<CanvasGroup>().alpha = 0;
+            box.closeButton.onClick.AddListener(box.Close);
+            box.watchButton.gameObject.AddComponent<CanvasGroup>().alpha = 0;
+            box.watchButton.onClick.AddListener(box.WatchVideo);
+        }
+    }
+
+    /// <summary>The bonus-word list dialog's claim button and coin (its prefab beyond the script).</summary>
+    static void WireHints(GameObject prefab)
+    {
+        if (prefab.GetComponent<ExtraWordDialog>() is ExtraWordDialog words)
+        {
+            words.rubyFly = Resources.Load<GameObject>("RubyFly");
+            words.ClaimButton = AddChild(words.transform, "ClaimButton").AddComponent<UnityEngine.UI.Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(words.ClaimButton.onClick, words.ClickClaimButton);
+        }
+    }
+
+    /// <summary>Names a placed cell after its grid position, so the player can pick it.</summary>
+    class CellName : MonoBehaviour
+    {
+        void Start()
+        {
+            Cell cell = GetComponent<Cell>();
+            name = "Cell" + cell.row + "_" + cell.col;
+        }
     }
 
     /// <summary>The quit dialog's buttons (its prefab beyond the script).</summary>

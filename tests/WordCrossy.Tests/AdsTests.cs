@@ -66,7 +66,8 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 23: at level 6 (the game video begins at 5) the TV button shows; its video pays the config's 25 coins once,
-        /// through the reward dialog's claim, and counts one video; the button hides and comes back after the 60 s wait, at the next 10 s check.
+        /// through the reward dialog's claim, and counts one video; the button hides and comes back after the 60 s wait
+        /// (VideoWaitTime), at the next 10 s check.
         /// </summary>
         [Fact]
         public void Job23_TVVideoPaysOnceAndCounts() => Sandbox.Run(() =>
@@ -104,7 +105,7 @@ namespace WordCrossy.Tests
             CPlayerPrefs.SetString("ResetRewardVideoTime", System.DateTime.Now.AddHours(-1).ToString(System.Globalization.CultureInfo.InvariantCulture));
             var host = StartLevel(5);
             Game.RunUntil(() => TV.activeSelf, 3);
-            host.Click("gameTV");
+            Assert.True(host.Click("gameTV"));
             Game.RunUntil(() => host.Click("ClaimButton"), 2);
             Assert.Equal(10, Player.VideoShowTimes);
             for (int i = 0; i < 5; i++)

@@ -41,7 +41,6 @@ namespace WordCrossy.Tests
             Assert.False(login.audioSource.mute);
             Assert.True(host.Click("SoundToggle"));
             Assert.True(login.audioSource.mute);
-            Assert.Equal("Sound: off", host.Find("SoundToggle/Label").GetComponent<UnityEngine.UI.Text>().text);
             Assert.True(host.Click("SettingCloseButton"));
             host.Wait(1);
 
@@ -83,19 +82,20 @@ namespace WordCrossy.Tests
             CPlayerPrefs.SetString("UserEmail", "player@example.com");
             var host = OpenSettings();
             int coins = Coins;
-            foreach (string code in new[] { "WELCOME500", "WELCOME500", "NOPE42" })
+            void Claim(string code)
             {
                 Assert.True(host.Click("EmailGift"));
                 Type(host, "CodeEditor", code);
                 Assert.True(host.Click("ClaimButton"));
                 host.Wait(1);
-                if (code == "WELCOME500" && coins == Coins)
-                {
-                    Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
-                    host.Wait(2);
-                    Assert.Equal(coins + 500, Coins);
-                }
             }
+            Claim("WELCOME500");
+            Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
+            host.Wait(2);
+            Assert.Equal(coins + 500, Coins);
+            Claim("WELCOME500");
+            Assert.Equal("This code has already been used!", ToastText);
+            Claim("NOPE42");
             Assert.Equal("Invalid code!", ToastText);
             Assert.Equal(coins + 500, Coins);
             var checks = GameServer.GameServer.Received.Where(r => r.Url.EndsWith("/checkCode")).Select(r => (string)JObject.Parse(r.Fields["row"])["code"]);

@@ -1,0 +1,216 @@
+// Job tests for hints, extra words, combos and the tutorials inside a level (JOBS.md jobs 16-18 and 22).
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace WordCrossy.Tests
+{
+    public class HintTests
+    {
+        static ClassicGame Level => Object.FindObjectOfType<ClassicGame>();
+
+        static DataManager Data => AppFacade.Instance.GetDataManager();
+
+        static int Coins => Data.CurrencyData.CurrentBalance;
+
+        static Cell[] Shown => Level.GetCellsHad().Where(c => c.isShown).ToArray();
+
+        /// <summary>
+        /// A returning player with the given coins at level index 4 of the first sub-world (SEAT: SEAT, EAST, EAT, SEA, TEA;
+        /// extra SAT, SET, ATE, EATS, TEAS), opened through the game's "continue" (CUtils.Go(0)) once Login is up.
+        /// </summary>
+        static GameHost Continue(int coins)
+        {
+            CPlayerPrefs.SetInt("unlocked_level", 4);
+            CPlayerPrefs.SetInt("current_level", 4);
+            CPlayerPrefs.SetInt("coins", coins);
+            PlayerPrefs.Save();
+            var host = Game.Start("Login");
+            host.Wait(3);
+            CUtils.Go(0);
+            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            host.Wait(2);
+            return host;
+        }
+
+        /// <summary>Swipes the word over the wheel's letters (Letter{i}_{L}), each letter used once.</summary>
+        static void Spell(GameHost host, string word)
+        {
+            string letters = Data.LevelData.gameLevelData.word.ToUpper();
+            var used = new bool[letters.Length];
+            host.Drag(word.Select(ch =>
+            {
+                int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
+                used[i] = true;
+                return "Letter" + i + "_" + ch;
+            }).ToArray());
+        }
+
+        /// <summary>
+        /// Job 17: the normal hint spends a free count first (coins kept), then 50 coins; each reveals the first hidden cell
+        /// of the first unfound word, whose letter lands on the grid. With 20 coins left it reveals nothing, keeps the coins
+        /// and offers the reward video instead.
+        /// </summary>
+        [Fact]
+        public void Job17_NormalHintUsesCountThenCoinsThenOffersVideo() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("normalhint_remain_count", 1);
+            var host = Continue(70);
+            Assert.True(host.Click("NormalHint"));
+            Assert.Equal(new[] { Level.GetCellsDictionary()[0][0] }, Shown);
+            Assert.Equal((70, 0), (Coins, Data.SkillData.NormalHintRemainCount));
+
+            host.Click("NormalHint");
+            Assert.Equal(Level.GetCellsDictionary()[0].Take(2), Shown);
+            Assert.Equal(20, Coins);
+            host.Wait(1);
+            Assert.Equal("SE", string.Concat(Shown.Select(c => c.letterText.text)));
+
+            host.Click("NormalHint");
+            Assert.Equal(2, Shown.Length);
+            Assert.Equal(20, Coins);
+            Assert.IsType<RewardVideoDialog>(DialogController.instance.current);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 17: the specific hint highlights the hidden cells; No after picking one reveals nothing, Yes after picking a
+        /// cell reveals that cell and spends one of the two counts a new player gets, not coins.
+        /// </summary>
+        [Fact]
+        public void Job17_SpecificHintRevealsThePickedCell() => Sandbox.Run(() =>
+        {
+            var host = Continue(200);
+            Assert.Equal(2, Data.SkillData.SpecificHintRemainCount);
+            host.Click("SpecificHint");
+            Assert.True(host.Click("Cell0_2"));
+            Assert.True(host.Click("NoButton"));
+            Assert.Empty(Shown);
+            Assert.Equal(2, Data.SkillData.SpecificHintRemainCount);
+
+            host.Click("SpecificHint");
+            host.Click("Cell0_2");
+            Assert.True(host.Click("YesButton"));
+            Assert.Equal(new[] { "Cell0_2" }, Shown.Select(c => c.name));
+            host.Wait(1);
+            Assert.Equal("T", host.Find("Cell0_2/letterText").GetComponent<Text>().text);
+            Assert.Equal((200, 1), (Coins, Data.SkillData.SpecificHintRemainCount));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 17: a locked multi hint opens its guide dialog and spends nothing; once unlocked it reveals one cell in each
+        /// of the five unfound words for 280 coins.
+        /// </summary>
+        [Fact]
+        public void Job17_MultiHintLockedSpendsNothingUnlockedRevealsEachWord() => Sandbox.Run(() =>
+        {
+            var host = Continue(300);
+            Assert.True(host.Click("MultiHint"));
+            Assert.IsType<MultiHintGuideDialog>(DialogController.instance.current);
+            Assert.Empty(Shown);
+            Assert.Equal(300, Coins);
+
+            DialogController.instance.CloseCurrentDialog();
+            Data.SkillData.MultiHintUnlock = true;
+            host.Wait(1);
+            host.Click("MultiHint");
+            Assert.Equal(5, Shown.Length);
+            Assert.All(Level.GetCellsDictionary().Values, word => Assert.Contains(word, c => c.isShown));
+            Assert.Equal(20, Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 18 (and 22's bonus guide): the first extra word opens the bonus guide, which Got it closes, and counts once;
+        /// the same word again does not count. The fifth pays the first target's 25 coins through the reward box and the
+        /// target moves to 10; the ExtraWord dialog lists the words found and the new progress.
+        /// </summary>
+        [Fact]
+        public void Job18_ExtraWordCountsOnceAndTargetPays() => Sandbox.Run(() =>
+        {
+            var host = Continue(100);
+            Spell(host, "SAT");
+            Assert.Equal(1, Data.PlayerData.ExtraProgress);
+            host.Wait(1);
+            Assert.NotNull(host.Find("Bonus"));
+            Assert.True(host.Click("GotItButton"));
+            host.Wait(1);
+            Assert.Null(host.Find("Bonus"));
+
+            Spell(host, "SAT");
+            Assert.Equal(1, Data.PlayerData.ExtraProgress);
+            foreach (string word in new[] { "SET", "ATE", "EATS", "TEAS" })
+            {
+                Spell(host, word);
+                host.Wait(2);
+            }
+            Game.RunUntil(() => Coins == 125, 10);
+            Assert.Equal((0, 10), (Data.PlayerData.ExtraProgress, Data.PlayerData.ExtraTarget));
+            host.Wait(1);
+            Assert.True(host.Click("closeButton"));
+            host.Wait(1);
+            Assert.True(host.Click("extraWordButton"));
+            host.Wait(1);
+            Assert.Equal("Sat\nSet\nAte\nEats\nTeas\n", host.Find("BonusWordListText").GetComponent<Text>().text);
+            Assert.Equal("0/10", host.Find("ProgressText").GetComponent<Text>().text);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 16: a right word scores 1; a second right word in a row makes a combo ("Good") worth one more point on the
+        /// furthest level; a wrong word breaks it, so the next right word scores 1 alone.
+        /// </summary>
+        [Fact]
+        public void Job16_TwoRightWordsMakeAComboAWrongOneBreaksIt() => Sandbox.Run(() =>
+        {
+            var host = Continue(100);
+            var combo = Object.FindObjectOfType<ComboManager>();
+            Spell(host, "SEAT");
+            Assert.False(combo.IsComboStatus());
+            Spell(host, "EAST");
+            Assert.True(combo.IsComboStatus());
+            Assert.Equal(complimentPack.Type.Good, combo.animIndex);
+            host.Wait(4);
+            Assert.Equal(3, PlayerScore.Playerscore);
+
+            Spell(host, "TAE");
+            Assert.False(combo.IsComboStatus());
+            Spell(host, "EAT");
+            host.Wait(4);
+            Assert.False(combo.IsComboStatus());
+            Assert.Equal(4, PlayerScore.Playerscore);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 22: a new player's first level shows the first-word guide (CAT); once CAT is made it gives way to the
+        /// second-word guide (ACT). Once the level is passed, level 1 played again shows no guide, not even after a wrong word.
+        /// </summary>
+        [Fact]
+        public void Job22_FirstLevelGuideShowsUntilPassed() => Sandbox.Run(() =>
+        {
+            var host = Game.Start("PlayScene");
+            host.Wait(2);
+            Assert.Equal("Swipe the letters to make the word CAT.", host.Find("FirstWord/Hand").GetComponent<Text>().text);
+            Assert.True(StaticUI.Instance.isUserGuideShowing);
+            Spell(host, "CAT");
+            Assert.Equal("Now make the word ACT.", host.Find("FirstWord/Hand").GetComponent<Text>().text);
+            Game.RunUntil(() => Level.winDialog.gameObject.activeSelf, 5);
+            host.Wait(1);
+
+            ClassicGame passed = Level;
+            CPlayerPrefs.SetBool("noviceguidance_firstlevel", false); Data.LevelData.CurrentLevel = 0;
+            AppFacade.Instance.GetSceneLoadManager().LoadScene("PlayScene");
+            Game.RunUntil(() => Level != null && !ReferenceEquals(Level, passed));
+            host.Wait(2);
+            Spell(host, "TA");
+            host.Wait(2);
+            Assert.Equal("LEVEL 1", Level.levelName.text);
+            Assert.Null(host.Find("FirstWord"));
+            Game.NoExceptions();
+        });
+    }
+}
