@@ -12,8 +12,8 @@ public class BusinessData : IData
     /// <summary>
     /// Player tags, matched against the config's UserLevelMap.
     /// </summary>
-    public const string FreeTag = "free";
-    public const string PayTag = "pay";
+    public static readonly string FreeTag = PlayerTagEnum.user_free.ToString();
+    public static readonly string PayTag = PlayerTagEnum.highiap.ToString();
 
     private string m_PlayerTag;
     private string m_FirstTag;
@@ -58,7 +58,7 @@ public class BusinessData : IData
     }
 
     /// <summary>
-    /// "pay" once anything was bought, else "free".
+    /// highiap once anything was bought, else user_free (PlayerTagEnum).
     /// </summary>
     public string PlayerTag
     {

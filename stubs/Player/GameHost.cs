@@ -36,12 +36,13 @@ public class GameHost
             .Append(Root("DialogController", "PromoteController", "PurchedController")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript", "AdjustLoginUI", "AdsOnSaleIconCtrl").Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Map", Roots("MapView", "MapWorld", "MapSidebar", "MapSlideButton", "MapActivityCanvas")
-            .Append(Root("MapDailySlider", "DailySelectController")).Concat(Roots("MapPiggyBankButton", "MapSceneAdapt", "BackgroundChanger", "AdjustMapUI", "PushLogic", "AdsOnSaleIconCtrl")).Concat(Roots(audio)).ToArray());
+            .Append(Root("MapDailySlider", "DailySelectController")).Concat(Roots("MapPiggyBankButton", "MapSceneAdapt", "BackgroundChanger", "AdjustMapUI", "PushLogic", "AdsOnSaleIconCtrl", "TestButterFly")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("PlayScene", Roots(hints).Prepend(Root("LevelMaster", "ClassicGame"))
             .Concat(Roots("GameAniComp", "ScorePack", "ExtraWordComponent", "FenbeTor.WinDialog", "FenbeTor.UserGuid", "CellPool", "PlaySceneAdapt", "BackgroundChanger", "AdsOnSaleIconCtrl", "AdjustPlaceScene")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("DailyGameScene", Roots(hints).Prepend(Root("LevelMaster", "DailyGame"))
             .Concat(Roots("DailyProgressBar", "FenbeTor.DailyWinDialog", "GameAniComp", "ScorePack", "FenbeTor.UserGuid", "CellPool", "AdsOnSaleIconCtrl")).Concat(Roots(audio)).ToArray());
-        SceneManager.RegisterScene("ButterFlyGameScene", Roots("ItemPool", "ObjectPool").Prepend(Root("LevelMaster", "ButterFlyGame")).Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("ButterFlyGameScene", Roots(hints).Prepend(Root("LevelMaster", "ButterFlyGame"))
+            .Concat(Roots("ItemPool", "GameAniComp", "ScorePack", "FenbeTor.UserGuid", "CellPool")).Concat(Roots(audio)).ToArray());
         SceneManager.sceneLoaded += (scene, mode) => Wire(scene.name);
         Resources.PrefabMade += WireShop;
         SceneManager.sceneLoaded += (scene, mode) => WireSettingsAndAds(scene.name);
@@ -56,9 +57,10 @@ public class GameHost
     }
 
     /// <summary>
-    /// The daily puzzle's scene beyond the table: the win dialog saved hidden with its Next button and coin; the butterfly
-    /// prefab; the progress bar's three stars and the catch's target; the score flower's flight path; the daily word guides.
-    /// The Map's daily calendar: its play button, today's stars, the stones (each a button with a text) and the help button.
+    /// The daily puzzle's scene beyond the table: the win dialog saved hidden with its Next button, stars and coin; the
+    /// butterfly prefab; the progress bar's three stars and the catch's target; the score flower's flight path; the daily
+    /// word guides. The Map's daily calendar on the sliding panel: date texts, the play button on its backing image, today's
+    /// stars, the star total, the 30 stones (each a button with a text and an image), exit and help; the butterfly test button.
     /// </summary>
     static void WireModes(string scene)
     {
@@ -74,7 +76,7 @@ public class GameHost
             var bar = game._dailyProgressComp;
             bar.stars = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "Star" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
             bar.starts_bac = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "StarBack" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
-            foreach (var star in bar.stars)
+            foreach (var star in bar.stars.Concat(win.stars))
             {
                 star.gameObject.SetActive(false);
             }
@@ -105,6 +107,7 @@ public class GameHost
             // The star total beside its star image (the target of today's stars flying in).
             var total = AddChild(slider.content, "AllStars").transform;
             calendar.AllstarsText.transform.SetParent(total, false);
+            calendar.AllstarsText.text = "0";
             AddChild(total, "Image");
             for (int i = 0; i < calendar.starsTransform.Length; i++)
             {
@@ -125,6 +128,9 @@ public class GameHost
                 go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => calendar.ClickStone(stone));
             }
             AddButton(slider.content, "DailyHelpButton", slider.ClickHelp);
+            // The butterfly mode's only entry, a test button.
+            var butterfly = UnityEngine.Object.FindObjectOfType<TestButterFly>();
+            butterfly.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(butterfly.EnterButterFlyMode);
         }
     }
 
@@ -455,14 +461,41 @@ public class GameHost
         }
     }
 
-    /// <summary>The bonus-word list dialog's claim button and coin (its prefab beyond the script).</summary>
+    /// <summary>
+    /// Prefabs beyond their script (Resources.PrefabMade): the bonus-word list dialog's claim button and coin; the
+    /// how-to-play menu's buttons; a how-to-play dialog's page navigation (three page dots, back and next buttons).
+    /// </summary>
     static void WireHints(GameObject prefab)
     {
-        if (prefab.GetComponent<ExtraWordDialog>() is ExtraWordDialog words)
+        UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
         {
-            words.rubyFly = Resources.Load<GameObject>("RubyFly");
-            words.ClaimButton = AddChild(words.transform, "ClaimButton").AddComponent<UnityEngine.UI.Button>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(words.ClaimButton.onClick, words.ClickClaimButton);
+            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
+            return button;
+        }
+        switch (prefab.GetComponent<Dialog>())
+        {
+            case ExtraWordDialog words:
+                words.rubyFly = Resources.Load<GameObject>("RubyFly");
+                words.ClaimButton = Button(words, "ClaimButton", words.ClickClaimButton);
+                break;
+            case SelectHowToPlay select:
+                Button(select, "HowToPlayButton", select.OpenHowToPlayDialog);
+                Button(select, "SpecialLevelButton", select.OpenSpecialLevelDialog);
+                Button(select, "BonusWordButton", select.OpenBonusWorldDialog);
+                Button(select, "CloseButton", select.CloseButton);
+                break;
+            case HowToPlayDialog howTo:
+                var navigation = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("HowToPlayNavigation"), howTo.transform).GetComponent<HowToPlayNavigation>();
+                navigation.name = "Navigation";
+                for (int i = 0; i < 3; i++)
+                {
+                    AddChild(navigation.transform.Find("content"), "Dot" + i).AddComponent<UnityEngine.UI.Image>();
+                }
+                typeof(HowToPlayNavigation).GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(navigation,
+                    new[] { Button(navigation, "BackButton", navigation.PreviousPage), Button(navigation, "NextButton", navigation.NextPage) });
+                Button(howTo, "CloseButton", howTo.CloseButton);
+                break;
         }
     }
 
@@ -513,6 +546,7 @@ public class GameHost
             // UserGuid.FirstWord over the level's own letter wheel.
             UnityEngine.Object.FindObjectOfType<FenbeTor.WinDialog>().gameObject.SetActive(false);
             var guide = UnityEngine.Object.FindObjectOfType<FenbeTor.UserGuid>();
+            UnityEngine.Object.Destroy(guide._pan.gameObject);
             guide._pan = guide._levelMaster.gamePtr._pan;
             GameObject first = guide.FirstWord;
             first.SetActive(false);

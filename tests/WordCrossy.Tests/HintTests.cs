@@ -76,6 +76,25 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
+        /// Job 17: an hour of half-price hints (as a purchase or a daily gift grants) shows the badge with its countdown
+        /// and the price 25, which the next hint costs.
+        /// </summary>
+        [Fact]
+        public void Job17_HalfPriceHintShowsCountdownAndCostsHalf() => Sandbox.Run(() =>
+        {
+            var host = Continue(100);
+            Assert.Null(host.Find("NormalHint/_hintHalfComp/hintHalfObject"));
+            Data.SkillData.AddHintHalfTime(1);
+            host.Wait(1);
+            Assert.StartsWith("00:59:", host.Find("NormalHint/_hintHalfComp/hintHalfObject/hintHalfTime").GetComponent<Text>().text);
+            Assert.Equal("25", host.Find("NormalHint/_hint_Cost").GetComponent<Text>().text);
+            host.Click("NormalHint");
+            Assert.Equal(75, Coins);
+            Assert.Single(Shown);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
         /// Job 17: the specific hint highlights the hidden cells; No after picking one reveals nothing, Yes after picking a
         /// cell reveals that cell and spends one of the two counts a new player gets, not coins.
         /// </summary>
@@ -102,7 +121,7 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 17: a locked multi hint opens its guide dialog and spends nothing; once unlocked it reveals one cell in each
-        /// of the five unfound words for 280 coins.
+        /// of the five unfound words for 280 coins; with 20 coins left it reveals nothing and opens the shop.
         /// </summary>
         [Fact]
         public void Job17_MultiHintLockedSpendsNothingUnlockedRevealsEachWord() => Sandbox.Run(() =>
@@ -120,6 +139,11 @@ namespace WordCrossy.Tests
             Assert.Equal(5, Shown.Length);
             Assert.All(Level.GetCellsDictionary().Values, word => Assert.Contains(word, c => c.isShown));
             Assert.Equal(20, Coins);
+
+            host.Click("MultiHint");
+            Assert.Equal(5, Shown.Length);
+            Assert.Equal(20, Coins);
+            Assert.IsType<StoreDialog>(DialogController.instance.current);
             Game.NoExceptions();
         });
 
@@ -202,7 +226,7 @@ namespace WordCrossy.Tests
             host.Wait(1);
 
             ClassicGame passed = Level;
-            CPlayerPrefs.SetBool("noviceguidance_firstlevel", false); Data.LevelData.CurrentLevel = 0;
+            Data.LevelData.CurrentLevel = 0;
             AppFacade.Instance.GetSceneLoadManager().LoadScene("PlayScene");
             Game.RunUntil(() => Level != null && !ReferenceEquals(Level, passed));
             host.Wait(2);

@@ -9,25 +9,43 @@ namespace WordCrossy.Tests
 {
     public class ModesTests
     {
+        static LevelData Progress => AppFacade.Instance.GetDataManager().LevelData;
+
+        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
+
+        static string Scene => SceneManager.GetActiveScene().name;
+
+        /// <summary>A returning player at the given level of world 0 (the daily sign already seen) goes from Login to the Map.</summary>
         static GameHost OpenMap(int subWorld, int level)
         {
-            CPlayerPrefs.SetInt("unlocked_sub_world", subWorld);
-            CPlayerPrefs.SetInt("unlocked_level", level);
-            CPlayerPrefs.SetInt("current_world", 0);
-            CPlayerPrefs.SetInt("current_sub_world", subWorld);
-            CPlayerPrefs.SetInt("current_level", level);
+            foreach (string key in new[] { "unlocked", "current" })
+            {
+                CPlayerPrefs.SetInt(key + "_world", 0);
+                CPlayerPrefs.SetInt(key + "_sub_world", subWorld);
+                CPlayerPrefs.SetInt(key + "_level", level);
+            }
             CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
             PlayerPrefs.Save();
             var host = Game.Start("Login");
             host.Wait(5);
             Assert.True(host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            Game.RunUntil(() => Scene == "Map");
+            host.Wait(2);
             return host;
+        }
+
+        /// <summary>The daily entry of the sidebar's event panel opens the daily panel.</summary>
+        static void OpenDailyPanel(GameHost host)
+        {
+            Assert.True(host.Click("eventwindow"));
+            host.Wait(1);
+            Assert.True(host.Click("DailyItem(Clone)"));
+            host.Wait(1);
         }
 
         static void Spell(GameHost host, string word)
         {
-            string letters = AppFacade.Instance.GetDataManager().LevelData.gameLevelData.word.ToUpper();
+            string letters = Progress.gameLevelData.word.ToUpper();
             var used = new bool[letters.Length];
             host.Drag(word.Select(ch =>
             {
@@ -37,45 +55,121 @@ namespace WordCrossy.Tests
             }).ToArray());
         }
 
+        /// <summary>
+        /// Job 20: at level 22 the daily panel's play loads today's daily level (DayOfYear % 7) with the butterfly on the
+        /// first word; each word found under it catches it (5 coins) and it moves on to the next word. Six catches of
+        /// seven words record three stars for today; Next pays 25 and the Map shows today as played with its stars.
+        /// </summary>
         [Fact]
-        public void Explore() => Sandbox.Run(() =>
+        public void Job20_DailyPuzzlePaysAndRecordsTheDay() => Sandbox.Run(() =>
         {
             var host = OpenMap(1, 9);
-            host.Wait(3);
-            Console.WriteLine(host.Look());
-            Console.WriteLine("CLICK7 " + host.Click("eventwindow"));
-            host.Wait(2);
-            Console.WriteLine(host.Look());
-            Console.WriteLine("CLICKDAILY " + host.Click("DailyItem(Clone)"));
-            host.Wait(2);
-            Console.WriteLine(host.Look());
-            Console.WriteLine("CLICKPLAY " + host.Click("PlayButtonGameObject"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "DailyGameScene");
-            host.Wait(3);
-            Console.WriteLine(host.Look());
-            var wd = AppFacade.Instance.GetDataManager().WordData;
-            host.Click("GotItButton");
+            Assert.Equal(22, Progress.CurrentAbsUnlockLevel);
+            OpenDailyPanel(host);
+            Assert.True(StaticUI.Instance.isMapDailyShowing);
+            Assert.True(host.Click("PlayButtonGameObject"));
+            Game.RunUntil(() => Scene == "DailyGameScene");
             host.Wait(1);
+            Assert.Equal(LevelData.GameMode.Daily, Progress.gameMode);
+            Assert.Equal(DateTime.Today.DayOfYear % 7, Progress.DailyLevelIndex);
+            GameLevel today = AppFacade.Instance.GetDataManager().WordData.DailyWordInfo.GetGameLevel(0, 0, Progress.DailyLevelIndex);
+            Assert.Equal(today.word, Progress.gameLevelData.word);
             var game = UnityEngine.Object.FindObjectOfType<DailyGame>();
-            var data = AppFacade.Instance.GetDataManager().LevelData.gameLevelData;
-            for (int n = 0; n < 20 && !game.IsGameFinish(); n++)
+            var words = Progress.gameLevelData.answerList;
+            Assert.Equal(7, words.Count);
+            Assert.True(game.GetCellsDictionary()[0][0].hasButterfly);
+            Assert.Equal("Play the word " + words[0] + " to collect a flower!", host.Find("DailyWord/text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(host.Click("GotItButton"));
+
+            int coins = Coins;
+            for (int i = 0; i < 6; i++)
             {
-                var dict = game.GetCellsDictionary();
-                int i = Enumerable.Range(0, dict.Count).FirstOrDefault(k => dict[k].Any(c => c.hasButterfly) && dict[k].Any(c => !c.isShown), -1);
-                if (i < 0) i = Enumerable.Range(0, dict.Count).First(k => dict[k].Any(c => !c.isShown));
-                Console.WriteLine("SPELL " + data.answerList[i] + " coins " + AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance + " catched " + game._dailyProgressComp.CurrentLenth);
-                Spell(host, data.answerList[i]);
+                Spell(host, words[i]);
+                Assert.Equal(coins + 5 * (i + 1), Coins);
+                Assert.True(i == 5 || game.GetCellsDictionary()[i + 1].Any(c => c.hasButterfly && !c.isShown));
                 host.Wait(2);
             }
-            host.Wait(8);
-            Console.WriteLine(host.Look());
-            Console.WriteLine("CLICKNEXT " + host.Click("dailyNextButton") + " coins " + AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance);
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            Game.RunUntil(() => game.dailyWinDialog.gameObject.activeSelf, 10);
+            DateTime now = DateTime.Now;
+            Assert.Equal(3, CUtils.GetDailyStars(now.Year, now.Month, now.Day));
+            Assert.True(CUtils.GetTodayisnotPlayed(now.Year, now.Month, now.Day)); // true: played
+            Assert.Equal(3, CUtils.DailyChallengeStarts);
+            host.Wait(5);
+            Assert.True(host.Click("dailyNextButton"));
+            Game.RunUntil(() => Scene == "Map");
+            Assert.Equal(coins + 30 + 25, Coins);
+
             host.Wait(4);
-            Console.WriteLine(host.Look());
-            Console.WriteLine("coins " + AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance);
-            Console.WriteLine(string.Join("\n", Engine.Errors.Where(e => e.StartsWith("Exception"))));
-            Console.WriteLine("DAILY " + (wd.DailyWordInfo == null ? "null" : wd.DailyWordInfo.worldName[0]) + " word " + AppFacade.Instance.GetDataManager().LevelData.gameLevelData.word + " idx " + AppFacade.Instance.GetDataManager().LevelData.DailyLevelIndex);
+            Assert.True(StaticUI.Instance.isMapDailyShowing);
+            Assert.Null(host.Find("PlayButtonGameObject"));
+            Assert.Equal(3, Enumerable.Range(0, 3).Count(i => host.Find("TodayGameObject/TodayStar" + i) != null));
+            Assert.Equal("3", host.Find("AllstarsText").GetComponent<UnityEngine.UI.Text>().text);
+            Game.NoExceptions();
+        });
+
+        /// <summary>Job 20: at level 21 the daily entry only tells when the daily puzzle unlocks; the panel stays closed.</summary>
+        [Fact]
+        public void Job20_DailyStaysLockedBelowLevel22() => Sandbox.Run(() =>
+        {
+            var host = OpenMap(1, 8);
+            OpenDailyPanel(host);
+            Assert.False(StaticUI.Instance.isMapDailyShowing);
+            Assert.Equal("The daily puzzle unlocks at level 22.", Toast.instance.messageText.text);
+            Assert.True(Toast.instance.messageText.gameObject.activeSelf);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 20: the panel's stones unlock by the total of daily stars (5 stars: the first); an unlocked stone opens
+        /// StoneDialog with its theme, a locked one opens nothing; help opens SpecialLevelDialog.
+        /// </summary>
+        [Fact]
+        public void Job20_StonesUnlockByStarsAndHelpOpens() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("DialyChallengeStars", 5);
+            var host = OpenMap(1, 9);
+            OpenDailyPanel(host);
+            Assert.Equal("5", host.Find("AllstarsText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("Deer", host.Find("Stone0/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("", host.Find("Stone1/Text").GetComponent<UnityEngine.UI.Text>().text);
+
+            Assert.True(host.Click("Stone1"));
+            Assert.Null(DialogController.instance.current);
+            Assert.True(host.Click("Stone0"));
+            var stone = Assert.IsType<StoneClickDialog>(DialogController.instance.current);
+            Assert.Equal(DialogType.StoneDialog, stone.dialogType);
+            Assert.Equal("PEACE", stone.textTheme.text);
+            stone.Close();
+            host.Wait(1);
+
+            Assert.True(host.Click("DailyHelpButton"));
+            Assert.Equal(DialogType.SpecialLevelDialog, Assert.IsType<HowToPlayDialog>(DialogController.instance.current).dialogType);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 21: the Map's butterfly test button sets the mode and loads level 1 of the butterfly library (GARDEN, 6 moves)
+        /// with its items on their cells: butterflies at (3,1) and (0,1), a PreCell at (5,0).
+        /// </summary>
+        [Fact]
+        public void Job21_ButterflyModeLoadsItsLevelWithItems() => Sandbox.Run(() =>
+        {
+            var host = OpenMap(0, 4);
+            Assert.True(host.Click("TestButterFly"));
+            Game.RunUntil(() => Scene == "ButterFlyGameScene");
+            host.Wait(1);
+            Assert.Equal(LevelData.GameMode.ButterFly, Progress.gameMode);
+            GameLevelData level = Progress.gameLevelData;
+            Assert.Equal(("GARDEN", 6), (level.word, level.moves));
+            Assert.Equal(new[] { "GARDEN", "DANGER", "RANGE", "GRAND", "DEAR" }, level.answerList);
+            (int, int) At(Cell cell) => (cell.row, cell.col);
+            var butterflies = UnityEngine.Object.FindObjectsOfType<ButterFly>();
+            Assert.Equal(new[] { (0, 1), (3, 1) }, butterflies.Select(b => At(b.AttachedCell)).OrderBy(p => p).ToArray());
+            Assert.All(butterflies, b => Assert.Same(b.AttachedCell.transform, b.transform.parent));
+            PreCell pre = Assert.Single(UnityEngine.Object.FindObjectsOfType<PreCell>());
+            Assert.Equal((5, 0), At(pre.AttachedCell));
+            Assert.Same(pre.AttachedCell.transform, pre.transform.parent);
+            Game.NoExceptions();
         });
     }
 }
