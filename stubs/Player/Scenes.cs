@@ -1,0 +1,747 @@
+// The scene and prefab files the build lacks, as the start holds them: each scene's root objects and scripts, and the
+// buttons and child objects those files wired up (added when a scene loads or a prefab is made).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public partial class GameHost
+{
+    /// <summary>The scene table: root objects and their scripts (by name; scripts not in the build are skipped when the scene loads).</summary>
+    public void RegisterScenes()
+    {
+        string[] hints = { "SkillManager", "NormalHint", "SpecificHint", "MultiHint", "ComboManager", "ObjectPool" };
+        string[] audio = { "Sound", "Music", "Camera" }; // with the scene's camera
+        SceneManager.RegisterScene("SplashScene", Roots("Skip", "LogoSwitch"));
+        SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "AppConnectSer", "LoginBgController", "StaticUI")
+            .Append(Root("DialogController", "PromoteController", "PurchedController")).Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript", "AdjustLoginUI", "AdsOnSaleIconCtrl").Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("Map", Roots("MapView", "MapWorld", "MapSidebar", "MapSlideButton", "MapActivityCanvas")
+            .Append(Root("MapDailySlider", "DailySelectController")).Concat(Roots("MapPiggyBankButton", "MapSceneAdapt", "BackgroundChanger", "AdjustMapUI", "PushLogic", "AdsOnSaleIconCtrl", "TestButterFly")).Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("PlayScene", Roots(hints).Prepend(Root("LevelMaster", "ClassicGame"))
+            .Concat(Roots("GameAniComp", "ScorePack", "ExtraWordComponent", "FenbeTor.WinDialog", "FenbeTor.UserGuid", "CellPool", "PlaySceneAdapt", "BackgroundChanger", "AdsOnSaleIconCtrl", "AdjustPlaceScene")).Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("DailyGameScene", Roots(hints).Prepend(Root("LevelMaster", "DailyGame"))
+            .Concat(Roots("DailyProgressBar", "FenbeTor.DailyWinDialog", "GameAniComp", "ScorePack", "FenbeTor.UserGuid", "CellPool", "AdsOnSaleIconCtrl")).Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("ButterFlyGameScene", Roots(hints).Prepend(Root("LevelMaster", "ButterFlyGame"))
+            .Concat(Roots("ItemPool", "GameAniComp", "ScorePack", "FenbeTor.UserGuid", "CellPool")).Concat(Roots(audio)).ToArray());
+        SceneManager.sceneLoaded += (scene, mode) => Wire(scene.name);
+        Resources.PrefabMade += WireShop;
+        SceneManager.sceneLoaded += (scene, mode) => WireSettingsAndAds(scene.name);
+        Resources.PrefabMade += WireAdsAndGifts;
+        SceneManager.sceneLoaded += (scene, mode) => WireSocial(scene.name);
+        Resources.PrefabMade += WireSocial;
+        Resources.PrefabMade += WireQuit;
+        SceneManager.sceneLoaded += (scene, mode) => WireHints(scene.name);
+        Resources.PrefabMade += WireHints;
+        SceneManager.sceneLoaded += (scene, mode) => WireModes(scene.name);
+        Resources.PrefabMade += WireModes;
+    }
+
+    /// <summary>
+    /// The daily puzzle's scene beyond the table: the win dialog saved hidden with its Next button, stars and coin; the
+    /// butterfly prefab; the progress bar's three stars and the catch's target; the score flower's flight path; the daily
+    /// word guides. The Map's daily calendar on the sliding panel: date texts, the play button on its backing image, today's
+    /// stars, the star total, the 30 stones (each a button with a text and an image), exit and help; the butterfly test button.
+    /// </summary>
+    static void WireModes(string scene)
+    {
+        if (scene == "DailyGameScene")
+        {
+            var game = UnityEngine.Object.FindObjectOfType<DailyGame>();
+            game.ButterflyGameObject = Resources.Load<GameObject>("Flower");
+            FenbeTor.DailyWinDialog win = game.dailyWinDialog;
+            win.gameObject.SetActive(false);
+            win.stars = Enumerable.Range(0, 3).Select(i => AddChild(win.transform, "Star" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+            win.rubyFly = Resources.Load<GameObject>("RubyFly");
+            win.dailyNextButton.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(win.NextButton);
+            var bar = game._dailyProgressComp;
+            bar.stars = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "Star" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+            bar.starts_bac = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "StarBack" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+            foreach (var star in bar.stars.Concat(win.stars))
+            {
+                star.gameObject.SetActive(false);
+            }
+            AddChild(bar.DailyGameObject.transform, "CenterPoint");
+            ObjectPool.instance.cellPrefab.letterText.gameObject.AddComponent<Animator>();
+            var score = UnityEngine.Object.FindObjectOfType<ScorePack>();
+            score.path.wps.AddRange(new[] { Vector3.zero, Vector3.zero, Vector3.zero });
+            score._flyFlowerPool.flyFlowerListPrefab.AddComponent<SpriteRenderer>();
+            var guide = UnityEngine.Object.FindObjectOfType<FenbeTor.UserGuid>();
+            guide._pan = game._pan;
+            Guide<DailyWordGuide>(guide.DailyWord).text = AddChild(guide.DailyWord.transform, "text").AddComponent<UnityEngine.UI.Text>();
+            Guide<NoviceGuide>(guide.DailyMore);
+        }
+        else if (scene == "Map")
+        {
+            // The calendar lives on the panel's content (kept off-screen until the panel slides in).
+            var slider = UnityEngine.Object.FindObjectOfType<MapDailySlider>();
+            var calendar = slider.GetComponent<DailySelectController>();
+            var play = AddChild(slider.content, "PlayButtonBack").AddComponent<UnityEngine.UI.Image>();
+            calendar.PlayButtonGameObject.transform.SetParent(play.transform, false);
+            calendar.PlayButtonGameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(calendar.PlayClick);
+            foreach (Component part in new Component[] { calendar.exitButton, calendar.monthNameText, calendar.TodayGameObject, calendar.StoneUnlockToast,
+                calendar.textcontent.transform, calendar.Imagecontent.transform, calendar.StoneGameObject.transform, calendar.curser.transform })
+            {
+                part.transform.SetParent(slider.content, false);
+            }
+            calendar.exitButton.onClick.AddListener(slider.CloseDailyPanel);
+            // The star total beside its star image (the target of today's stars flying in).
+            var total = AddChild(slider.content, "AllStars").transform;
+            calendar.AllstarsText.transform.SetParent(total, false);
+            calendar.AllstarsText.text = "0";
+            AddChild(total, "Image");
+            for (int i = 0; i < calendar.starsTransform.Length; i++)
+            {
+                AddChild(calendar.textcontent.transform, "Date" + i).AddComponent<UnityEngine.UI.Text>();
+            }
+            calendar.TodayGameObject.gameObject.AddComponent<MapDailyTodayStars>().stars = Enumerable.Range(0, 3).Select(i => AddChild(calendar.TodayGameObject.transform, "TodayStar" + i)).ToArray();
+            for (int i = 1; i <= 3; i++)
+            {
+                AddChild(calendar.TodayGameObject.transform, "pos" + i);
+            }
+            calendar.StoneUnlockToast.alpha = 0;
+            for (int i = 0; i < 30; i++)
+            {
+                int stone = i;
+                var go = AddChild(calendar.StoneGameObject.transform, "Stone" + i);
+                AddChild(go.transform, "Text").AddComponent<UnityEngine.UI.Text>();
+                AddChild(go.transform, "Image").AddComponent<UnityEngine.UI.Image>();
+                go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => calendar.ClickStone(stone));
+            }
+            AddButton(slider.content, "DailyHelpButton", slider.ClickHelp);
+            // The butterfly mode's only entry, a test button.
+            var butterfly = UnityEngine.Object.FindObjectOfType<TestButterFly>();
+            butterfly.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(butterfly.EnterButterFlyMode);
+        }
+    }
+
+    /// <summary>The daily entry of the Map's event panel (its prefab beyond the script): a button that opens the daily panel.</summary>
+    static void WireModes(GameObject prefab)
+    {
+        if (prefab.GetComponent<DailyItem>() is DailyItem item)
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(prefab.AddComponent<UnityEngine.UI.Button>().onClick, item.Go);
+        }
+    }
+
+    /// <summary>
+    /// The shop's prefabs beyond their script (Resources.PrefabMade): shop rows are buttons; StoreDialog's row prefabs;
+    /// the offer dialogs' item rows; the Inspector's buttons (claim, close).
+    /// </summary>
+    static void WireShop(GameObject prefab)
+    {
+        T Item<T>(Component dialog, string name) where T : Component
+        {
+            var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), dialog.transform);
+            go.name = name;
+            return go.GetComponent<T>();
+        }
+        UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
+        {
+            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
+            return button;
+        }
+        switch (prefab.GetComponent<MonoBehaviour>())
+        {
+            case ShopBaseItem item:
+                item.rubyFly = Resources.Load<GameObject>("RubyFly");
+                if (item is ShopPiggyBankClaimItem claim)
+                {
+                    claim.claimButton = Button(claim, "claimButton", claim.Claim);
+                    break;
+                }
+                prefab.AddComponent<UnityEngine.UI.Button>();
+                if (item is ShopSubscriptionItem subscriptionItem)
+                {
+                    // The price text is a template for the price per period.
+                    subscriptionItem.m_textPrice = AddChild(item.transform, "m_textPrice").AddComponent<LinkImageText>();
+                    subscriptionItem.m_textPrice.text = "{0}";
+                }
+                break;
+            case StoreDialog store:
+                // As Build indexes them: 0 normal, 1 no-ads, 2 promotion, 3 half hint, 4 free hint, 5 header,
+                // 6 promotion no-ads, 7 sale backdrop, 8 subscription, 9 festival.
+                store.listPrefabs = new[] { "ShopNormalItem", "ShopRemoveAdItem", "ShopSaleItem", "ShopSaleItem", "ShopSaleItem", "ShopHeader",
+                    "ShopSaleItem", "ShopSaleBg", "ShopSubscriptionItem", "ShopNormalItem" }.Select(Resources.Load<GameObject>).ToList();
+                Button(store, "CloseButton", store.CloseButtonClick);
+                store.saleBg = (RectTransform)AddChild(store.transform, "saleBg").AddComponent<UnityEngine.UI.Image>().transform;
+                break;
+            case PiggyBankDialog piggy:
+                piggy.claimItem = Item<ShopPiggyBankClaimItem>(piggy, "claimItem");
+                piggy.promotionItemList = new List<ShopBaseItem> { Item<ShopPiggyBankItem>(piggy, "promotionItem") };
+                Button(piggy, "CloseButton", piggy.CloseButton);
+                break;
+            case LimitSaleDialog sale:
+                sale.promotionItem = Item<ShopLimitSaleItem>(sale, "promotionItem");
+                Button(sale, "CloseButton", sale.CloseButton);
+                break;
+            case SubscriptionDialog subscription:
+                subscription.promotionItem = Item<ShopSubscriptionItem>(subscription, "promotionItem");
+                subscription.TextPrivilege = AddChild(subscription.transform, "TextPrivilege").AddComponent<UnityEngine.UI.Text>();
+                subscription.TextPrivilege.text = "{0}-day privileges";
+                Button(subscription, "PrivilegeButton", subscription.ShowSubscriptionPrivilegeDialog);
+                Button(subscription, "CloseButton", subscription.CloseButton);
+                break;
+            case PromoteDialog promote:
+                promote.promotionItem = Item<ShopSaleItem>(promote, "promotionItem");
+                Button(promote, "CloseButton", promote.CloseButton);
+                break;
+            case SubscriptionPrivilegeDialog privilege:
+                Button(privilege, "PrivacyButton", privilege.OpenPrivacyPilicyUrl);
+                Button(privilege, "TermsButton", privilege.OpenTermsOfServiceUrl);
+                Button(privilege, "CloseButton", privilege.CloseButton);
+                break;
+            case HalfHintDialog halfHint:
+                halfHint.text = AddChild(halfHint.transform, "text").AddComponent<UnityEngine.UI.Text>();
+                halfHint.text.text = "{0} hours of half-price hints";
+                Button(halfHint, "CloseButton", halfHint.CloseButton);
+                break;
+            case ShopSuccessDialog success:
+                success.claimButton = Button(success, "claimButton", success.Claim).gameObject;
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The video (TV) button of the play scenes, Login's settings button and the settings panel (kept from Init): its
+    /// buttons and its sound and music toggles, each with a label telling its state.
+    /// </summary>
+    static void WireSettingsAndAds(string scene)
+    {
+        if (scene == "PlayScene" || scene == "DailyGameScene")
+        {
+            var master = UnityEngine.Object.FindObjectOfType<LevelMaster>();
+            master.gameTV.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(master.TVButtonClick);
+        }
+        else if (scene == "Login")
+        {
+            var setting = UnityEngine.Object.FindObjectOfType<SettingButtonScript>();
+            setting.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(setting.SettingButtonClick);
+        }
+        else if (scene == "Init")
+        {
+            SettingPanel panel = UnityEngine.Object.FindObjectOfType<StaticUI>().settingPanel;
+            Transform list = panel.buttonlist;
+            AddButton(list, "SettingShopButton", panel.OnClickShop);
+            AddButton(list, "SettingFacebookButton", panel.OnClickFaceBook);
+            AddButton(list, "SettingHowToPlayButton", panel.ClickSelectHowToPlay);
+            AddButton(panel.transform, "SettingCloseButton", panel.CloseSetting);
+            panel.RestoreButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(panel.RestoreButtonClick);
+            panel.EmailGift.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(panel.EmailGiftClick);
+            panel.ConsoleEntryGameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(panel.ClickCommondButton);
+            panel.bottomButton.onClick.AddListener(panel.BottomButtonClick);
+            panel.rateButton.AddComponent<ButtonOpenDialog>().dialogType = DialogType.rate;
+            void Toggle(string name, bool on, Action<bool> set)
+            {
+                var toggle = AddChild(list, name + "Toggle").AddComponent<UnityEngine.UI.Toggle>();
+                var label = AddChild(toggle.transform, "Label").AddComponent<UnityEngine.UI.Text>();
+                toggle.isOn = on;
+                label.text = name + (on ? ": on" : ": off");
+                toggle.onValueChanged.AddListener(value =>
+                {
+                    set(value);
+                    label.text = name + (value ? ": on" : ": off");
+                });
+            }
+            Toggle("Sound", Sound.instance.IsEnabled(), on => Sound.instance.SetEnabled(on));
+            Toggle("Music", Music.instance.IsEnabled(), on => Music.instance.SetEnabled(on, true));
+        }
+    }
+
+    /// <summary>The Inspector's buttons of the reward-video, gift, email, rate, comment and push dialog prefabs (Resources.PrefabMade).</summary>
+    static void WireAdsAndGifts(GameObject prefab)
+    {
+        UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
+        {
+            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
+            return button;
+        }
+        switch (prefab.GetComponent<Dialog>())
+        {
+            case RewardVideoDialog offer:
+                GameObject claim = offer.claimButton = AddChild(offer.transform, "claimButton");
+                claim.AddComponent<RewardedButton>().rewardButton = claim;
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(claim.AddComponent<UnityEngine.UI.Button>().onClick, claim.AddComponent<VideoOfferButton>().OnClick);
+                Button(offer, "CloseButton", offer.CloseButton);
+                break;
+            case RewardedVideoDialog reward:
+                Button(reward, "ClaimButton", reward.Claim);
+                break;
+            case WinVideoRewardDialog win:
+                win.ClaimButton = Button(win, "ClaimButton", win.ClaimButtonClick);
+                break;
+            case GiftDialog gift:
+                gift.claimButton = Button(gift, "claimButton", gift.Claim).gameObject;
+                break;
+            case MailGiftDialog mail:
+                Button(mail, "ConfirmButton", mail.OnConfirm);
+                Button(mail, "CloseButton", mail.CloseButton);
+                break;
+            case MailCodeDialog code:
+                Button(code, "ClaimButton", code.OnClaim);
+                Button(code, "CloseButton", code.CloseButton);
+                break;
+            case OldRateDialog rate:
+                Button(rate, "RateButton", rate.OnClickRate);
+                break;
+            case PushDialog push:
+                Button(push, "SureButton", push.OnSureClick);
+                Button(push, "CloseButton", push.CloseButton);
+                break;
+            case CommentDialog comment:
+                Button(comment, "CommentButton", comment.OnClickComment);
+                break;
+            case RateGiftDialog rateGift:
+                rateGift.claimButton = Button(rateGift, "claimButton", rateGift.Claim).gameObject;
+                break;
+        }
+    }
+
+    /// <summary>The scenes' social buttons: Login's score share, the Map's global rank, the level win's Facebook share.</summary>
+    static void WireSocial(string scene)
+    {
+        if (scene == "Login")
+        {
+            var login = UnityEngine.Object.FindObjectOfType<LoginSceneController>();
+            AddButton(login.transform, "ScoreButton", login.ShowScoreDialog);
+        }
+        else if (scene == "Map")
+        {
+            var canvas = UnityEngine.Object.FindObjectOfType<MapActivityCanvas>();
+            AddButton(canvas.transform, "RankButton", canvas.ShowRankPanel);
+        }
+        else if (scene == "PlayScene")
+        {
+            var win = ((ClassicGame)UnityEngine.Object.FindObjectOfType<LevelMaster>().gamePtr).winDialog; // saved hidden (Wire)
+            AddShareButton(win.fbRegionPart, (RectTransform)win.transform, share => share.ShareLevelWin);
+        }
+    }
+
+    /// <summary>
+    /// The social prefabs beyond their script (Resources.PrefabMade): the global rank panel's global tab and close button;
+    /// that tab's recycled list of rank cards, its pinned "Self" card, last week's top three and last week's list (under
+    /// an inactive holder, as ClickMoreInfo copies it); a rank card's login button; the sync choice dialogs' buttons; the
+    /// score share dialog's share button.
+    /// </summary>
+    static void WireSocial(GameObject prefab)
+    {
+        T Item<T>(Transform parent, string name) where T : Component
+        {
+            var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), parent);
+            go.name = name;
+            return go.GetComponent<T>();
+        }
+        GameObject Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
+        {
+            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
+            return button.gameObject;
+        }
+        UIWarpContent List<T>(Component owner) where T : Component
+        {
+            var list = AddChild(owner.transform, "List").AddComponent<UIWarpContent>();
+            list.content = (RectTransform)AddChild(list.transform, "content").transform;
+            list.goItemPrefab = Item<T>(list.transform, "Item").gameObject;
+            return list;
+        }
+        void Set(object target, string field, object value) => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        switch (prefab.GetComponent<MonoBehaviour>())
+        {
+            case GlobalRankPanel rank:
+                Set(rank, "gloPanel", Resources.Load<GameObject>("GloFriendsPanel"));
+                Button(rank, "CloseButton", rank.Close);
+                break;
+            case GloFriendsPanel glo:
+                Set(glo, "warpContent", List<RankGloInfoCard>(glo));
+                var self = Item<RankGloInfoCard>(glo.transform, "Self");
+                self.gameObject.AddComponent<CanvasGroup>();
+                Set(glo, "selfGameObject", self);
+                Set(glo, "previewItems", Enumerable.Range(1, 3).Select(i => Item<PreviewItem>(glo.transform, "Top" + i)).ToArray());
+                GameObject holder = AddChild(glo.transform, "LastWeek");
+                holder.SetActive(false);
+                Set(glo, "PreViewPanel", Item<PreViewPanel>(holder.transform, "PreViewPanel"));
+                Button(glo, "MoreInfoButton", glo.ClickMoreInfo);
+                break;
+            case PreViewPanel preview:
+                Set(preview, "warpContent", List<PreviewItem>(preview));
+                Button(preview, "CloseButton", preview.Close);
+                break;
+            case RankGloInfoCard card:
+                Set(card, "LoginFB", Button(card, "LoginFB", card.LoginFBClick));
+                break;
+            case ChooseSyncDataDialog choose:
+                Button(choose, "OnlineButton", choose.OnChooseOnlineData);
+                Button(choose, "LocalButton", choose.OnChooseLocalData);
+                break;
+            case ChooseSyncDataTipDialog tip:
+                Button(tip, "ConfirmButton", tip.OnConfirm);
+                break;
+            case ShareScoreDialog score:
+                AddShareButton(score, (RectTransform)score.transform, share => share.ShareMain);
+                break;
+        }
+    }
+
+    /// <summary>A button under parent whose ButtonFBShare captures area and shares through the method click names.</summary>
+    static void AddShareButton(Component parent, RectTransform area, Func<ButtonFBShare, UnityEngine.Events.UnityAction> click)
+    {
+        GameObject go = AddChild(parent.transform, "ShareButton");
+        var share = go.AddComponent<ButtonFBShare>();
+        share.share = area;
+        share.loading = AddChild(go.transform, "loading");
+        share.loading.SetActive(false);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<UnityEngine.UI.Button>().onClick, click(share));
+    }
+
+    /// <summary>
+    /// The play scenes' hint buttons (the specific hint's confirm box too) and their half-price badges, the combo's
+    /// praise pop-up, the cells' click (the specific hint's pick; a placed cell is named Cell{row}_{col}), the bonus-word
+    /// button, its "already found" message and its reward box (saved hidden, with its buttons).
+    /// </summary>
+    static void WireHints(string scene)
+    {
+        var skills = UnityEngine.Object.FindObjectOfType<SkillManager>();
+        if (skills == null)
+        {
+            return;
+        }
+        skills._normalHint.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(skills._normalHint.HintClick);
+        SpecificHint specific = skills._specificHint;
+        specific.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(specific.SpecificHintClick);
+        AddButton(specific._confirmBox.transform, "YesButton", specific.YesButtonClick);
+        AddButton(specific._confirmBox.transform, "NoButton", specific.NoButtonClick);
+        specific._confirmBox.SetActive(false);
+        skills._multiHint.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(skills._multiHint.MultiHintClick);
+        foreach (HintBase hint in new HintBase[] { skills._normalHint, specific, skills._multiHint })
+        {
+            // Each button's half-price badge, hidden, holds its countdown.
+            HintHalfComp half = hint._hintHalfComp;
+            half._hintBase = hint;
+            half.hintHalfTime.transform.SetParent(half.hintHalfObject.transform, false);
+            half.hintHalfObject.SetActive(false);
+        }
+        // The praise pop-up that the combo shows.
+        FenbeTor.Compliment compliment = UnityEngine.Object.FindObjectOfType<ComboManager>()._compliment;
+        compliment.complimentPackList.Add(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("complimentPack"), compliment.transform).GetComponent<complimentPack>());
+        Cell cell = ObjectPool.instance.cellPrefab;
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(cell.gameObject.AddComponent<UnityEngine.UI.Button>().onClick, cell.SpecificClick);
+        cell.gameObject.AddComponent<CellName>();
+        var extra = UnityEngine.Object.FindObjectOfType<ExtraWordComponent>();
+        if (extra != null)
+        {
+            extra.extraWordButton.onClick.AddListener(extra.ShowExtrawordDialog);
+            extra.existMessage.AddComponent<CanvasGroup>();
+            ExtraWordBox box = extra.extraWordBox;
+            box.gameObject.SetActive(false);
+            box.closeButton.gameObject.AddComponent<CanvasGroup>().alpha = 0;
+            box.closeButton.onClick.AddListener(box.Close);
+            box.watchButton.gameObject.AddComponent<CanvasGroup>().alpha = 0;
+            box.watchButton.onClick.AddListener(box.WatchVideo);
+        }
+    }
+
+    /// <summary>
+    /// Prefabs beyond their script (Resources.PrefabMade): the bonus-word list dialog's claim button and coin; the
+    /// how-to-play menu's buttons; a how-to-play dialog's page navigation (three page dots, back and next buttons).
+    /// </summary>
+    static void WireHints(GameObject prefab)
+    {
+        UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
+        {
+            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
+            return button;
+        }
+        switch (prefab.GetComponent<Dialog>())
+        {
+            case ExtraWordDialog words:
+                words.rubyFly = Resources.Load<GameObject>("RubyFly");
+                words.ClaimButton = Button(words, "ClaimButton", words.ClickClaimButton);
+                break;
+            case SelectHowToPlay select:
+                Button(select, "HowToPlayButton", select.OpenHowToPlayDialog);
+                Button(select, "SpecialLevelButton", select.OpenSpecialLevelDialog);
+                Button(select, "BonusWordButton", select.OpenBonusWorldDialog);
+                Button(select, "CloseButton", select.CloseButton);
+                break;
+            case HowToPlayDialog howTo:
+                var navigation = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("HowToPlayNavigation"), howTo.transform).GetComponent<HowToPlayNavigation>();
+                navigation.name = "Navigation";
+                for (int i = 0; i < 3; i++)
+                {
+                    AddChild(navigation.transform.Find("content"), "Dot" + i).AddComponent<UnityEngine.UI.Image>();
+                }
+                typeof(HowToPlayNavigation).GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(navigation,
+                    new[] { Button(navigation, "BackButton", navigation.PreviousPage), Button(navigation, "NextButton", navigation.NextPage) });
+                Button(howTo, "CloseButton", howTo.CloseButton);
+                break;
+        }
+    }
+
+    /// <summary>Names a placed cell after its grid position, so the player can pick it.</summary>
+    class CellName : MonoBehaviour
+    {
+        void Start()
+        {
+            Cell cell = GetComponent<Cell>();
+            name = "Cell" + cell.row + "_" + cell.col;
+        }
+    }
+
+    /// <summary>The quit dialog's buttons (its prefab beyond the script).</summary>
+    static void WireQuit(GameObject prefab)
+    {
+        if (prefab.GetComponent<QuitDialog>() is QuitDialog quit)
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(quit.transform, "QuitButton").AddComponent<UnityEngine.UI.Button>().onClick, quit.OnQuit);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(quit.transform, "CancelButton").AddComponent<UnityEngine.UI.Button>().onClick, quit.Close);
+        }
+    }
+
+    /// <summary>What the scene files hold beyond the table, set when the scene loads (before Start): buttons whose onClick calls a root script, and a root script's arrays.</summary>
+    static void Wire(string scene)
+    {
+        var background = UnityEngine.Object.FindObjectOfType<BackgroundChanger>();
+        if (background != null)
+        {
+            // The background's two picture layers: a RawImage under each CanvasGroup.
+            background.canvasGroupOne.gameObject.AddComponent<UnityEngine.UI.RawImage>();
+            background.canvasGroupTwo.gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        }
+        if (scene == "Init")
+        {
+            // The settings panel is saved hidden (StaticUI.InitStatUI shows it once the managers exist), its own
+            // CanvasGroup faded out until it slides in.
+            SettingPanel settings = UnityEngine.Object.FindObjectOfType<StaticUI>().settingPanel;
+            settings.gameObject.SetActive(false);
+            settings.canvasGroup = settings.gameObject.AddComponent<CanvasGroup>();
+            settings.canvasGroup.alpha = 0;
+            // Kept across scenes: AppSDK.FBInitFinish finds it later and its background download runs on after Init.
+            UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.FindObjectOfType<AppConnectSer>().gameObject);
+        }
+        else if (scene == "PlayScene")
+        {
+            // Saved hidden: the win dialog (ClassicGame shows it) and the first level's guide, a WordSliceGuide on
+            // UserGuid.FirstWord over the level's own letter wheel.
+            UnityEngine.Object.FindObjectOfType<FenbeTor.WinDialog>().gameObject.SetActive(false);
+            var guide = UnityEngine.Object.FindObjectOfType<FenbeTor.UserGuid>();
+            UnityEngine.Object.Destroy(guide._pan.gameObject);
+            guide._pan = guide._levelMaster.gamePtr._pan;
+            GameObject first = guide.FirstWord;
+            first.SetActive(false);
+            first.AddComponent<DrawLines>();
+            var slice = first.AddComponent<WordSliceGuide>();
+            slice.BaseBoardAni = first.AddComponent<Animator>();
+            slice.hidingAnimation = new AnimationClip();
+            slice.Hand = AddChild(first.transform, "Hand");
+            slice.Hand.AddComponent<CanvasGroup>();
+            slice._AnswerText = slice.Hand.AddComponent<UnityEngine.UI.Text>();
+            // The win dialog's buttons and coin; the cell prefab's letter is animated; the score flower's flight path and sprite.
+            var win = guide._levelMaster.gamePtr.GetComponent<ClassicGame>().winDialog;
+            win.Btn_Next.onClick.AddListener(win.NextClick);
+            win.Btn_GroupNext.onClick.AddListener(win.NextClick);
+            win.Btn_Video.onClick.AddListener(win.VideoButtonClick);
+            AddChild(win.Btn_Video.transform, "Text").AddComponent<UnityEngine.UI.Text>();
+            win.rubyFly = Resources.Load<GameObject>("RubyFly");
+            ObjectPool.instance.cellPrefab.letterText.gameObject.AddComponent<Animator>();
+            var score = UnityEngine.Object.FindObjectOfType<ScorePack>();
+            score.path.wps.AddRange(new[] { Vector3.zero, Vector3.zero, Vector3.zero });
+            score._flyFlowerPool.flyFlowerListPrefab.AddComponent<SpriteRenderer>();
+            // An extra word flies in as a FlyText along the component's path.
+            var extra = UnityEngine.Object.FindObjectOfType<ExtraWordComponent>();
+            extra.TextGameObject = Resources.Load<GameObject>("FlyText");
+            extra.path.wps.AddRange(new[] { Vector3.zero, Vector3.zero, Vector3.zero });
+            // The coin word's and the first extra word's guides.
+            Guide<ChallengeGuid>(guide.ChallengeWord);
+            Guide<BonusGuide>(guide.Bonus).fakeExtraWordIconTrans = AddChild(guide.Bonus.transform, "fakeExtraWordIconTrans").transform;
+        }
+        if (scene == "Map" || scene == "PlayScene")
+        {
+            // The coin bar's shop button.
+            AddChild(null, "ShopButton").AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<ButtonOpenDialog>().dialogType = DialogType.Shop;
+        }
+        if (scene == "Login")
+        {
+            var login = UnityEngine.Object.FindObjectOfType<LoginSceneController>();
+            AddButton(login.transform, "PlayButton", login.ClickPlayButton);
+        }
+        else if (scene == "Map")
+        {
+            UnityEngine.Object.FindObjectOfType<MapView>().SlideSliceNum = new int[3];
+            UnityEngine.Object.FindObjectOfType<MapSlideButton>().gameObject.AddComponent<CanvasGroup>();
+            // The daily calendar's 42 day cells, each holding its stars.
+            var calendar = UnityEngine.Object.FindObjectOfType<DailySelectController>();
+            for (int i = 0; i < calendar.starsTransform.Length; i++)
+            {
+                var day = new GameObject("Day" + i).transform;
+                day.SetParent(calendar.Imagecontent.transform, false);
+                new GameObject("Stars").transform.SetParent(day, false);
+            }
+            var sidebar = UnityEngine.Object.FindObjectOfType<MapSidebar>();
+            foreach (GameObject off in new[] { sidebar.ClickLayer, sidebar.ClickLayer_ipad, sidebar.BlockObj })
+            {
+                off.SetActive(false);
+            }
+            AddButton(sidebar.ClickLayer.transform, "ClickLayerButton", sidebar.ClickLayerClickOn);
+            // Tabs: ClickButton(i) opens PanelPrefabList[i] (1 rank and 2 inbox as FBLoginPanel tells, 6 the daily sign);
+            // 7 and 8 are the event and quest windows. Panels 3-5 and 8 have no class here.
+            var windows = sidebar.EventQuestWindow;
+            windows.gameObject.AddComponent<CanvasGroup>();
+            foreach (EventQuestWindowParent window in new EventQuestWindowParent[] { windows.eventwindow, windows.questWindow })
+            {
+                window.gameObject.AddComponent<Animator>();
+                window.TargetWindow.gameObject.AddComponent<CanvasGroup>();
+            }
+            sidebar.SlideCaseButtonList = Enumerable.Range(0, 9).Select(i => (i == 7 ? windows.eventwindow.transform : i == 8 ? windows.questWindow.transform : null)
+                ?? new GameObject("SidebarButton" + i).transform).Select((tab, i) =>
+                {
+                    tab.SetParent(tab.parent ?? sidebar.transform, false);
+                    tab.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => sidebar.ClickButton(i));
+                    return tab.gameObject.AddComponent<SlideCaseButton>();
+                }).ToArray();
+            sidebar.PanelPrefabList = new[] { "WorldsPanel", "RankPanel", "InboxPanel", null, null, null, "DailySignController", "EventPanel", null }
+                .Select(p => p == null ? null : Resources.Load<GameObject>(p)).ToArray();
+            sidebar.PanelPrefabList[0].GetComponent<WorldsPanel>().infocard_worlds = Resources.Load<GameObject>("WorldsInfoCard");
+            if (sidebar.PanelPrefabList[6].GetComponent<BasePanel>() == null)
+            {
+                sidebar.PanelPrefabList[6].AddComponent<BasePanel>().multiLanguage = new MultiLanguage[0];
+            }
+            WireDaily();
+        }
+    }
+
+    /// <summary>
+    /// The Map's daily sign and activity prefabs (jobs 30-33): the sign panel's day tile, gift dialogs, gift icon and help
+    /// button; the wheel's eight slots and prize panels; the daily gift's coin dialog with its two animations; the activity
+    /// buttons, panels (rows, reward icons for reward ids 0-7, Go/Close) and the event panel's rows; the reward dialog's
+    /// gift items with their name text.
+    /// </summary>
+    static void WireDaily()
+    {
+        GameObject Load(string name) => Resources.Load<GameObject>(name);
+        foreach (GameObject gift in new[] { Load("GiftItem"), Load("GiftItemEvent") }.Where(g => g.transform.Find("NameText") == null))
+        {
+            var item = gift.GetComponent<GiftItem>() ?? gift.AddComponent<GiftItem>();
+            item.giftNum ??= AddChild(gift.transform, "giftNum").AddComponent<UnityEngine.UI.Text>();
+            AddChild(gift.transform, "NameText").AddComponent<UnityEngine.UI.Text>();
+        }
+        var sign = Load("DailySignController").GetComponent<DailySignController>();
+        sign.DailySignItemPrefabs = Load("DailySignItem");
+        sign.GiftDialog = Load("DailyGiftDialog");
+        sign.Hint3UnlockDialog = Load("Hint3UnlockDialog");
+        if (sign.transform.Find("HelpButton") == null)
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(sign.transform, "HelpButton").AddComponent<UnityEngine.UI.Button>().onClick, sign.OnHelpClicked);
+        }
+        var day = sign.DailySignItemPrefabs.GetComponent<DailySignItem>();
+        day.IconNumPrefab = day.IconSalePrefab = Load("DailySignChildGift");
+        foreach (var dialog in new[] { sign.GiftDialog, sign.Hint3UnlockDialog }.Select(g => g.GetComponent<DailyGiftDialog>()))
+        {
+            dialog.IconNumPrefab = dialog.IconSalePrefab = day.IconNumPrefab;
+        }
+        var wheel = Load("Dialogs/DailySignGiftWheelDialog").GetComponent<DailySignGiftWheelDialog>();
+        if (wheel.Awards.Length == 0)
+        {
+            wheel.WheelItemText = Enumerable.Range(0, 8).Select(i => AddChild(wheel.RotationView, "Slot" + i).AddComponent<UnityEngine.UI.Text>()).ToArray();
+            wheel.Awards = Enumerable.Range(0, 8).Select(i => AddChild(wheel.transform, "Award" + i)).ToArray();
+            foreach (GameObject award in wheel.Awards)
+            {
+                AddChild(award.transform, "Count").AddComponent<UnityEngine.UI.Text>();
+            }
+        }
+        var coinGift = Load("Dialogs/DailyRewardDialog").GetComponent<DailyRewardDialog>();
+        if (coinGift.SpinesGameObjects.Length == 0)
+        {
+            coinGift.SpinesGameObjects = new[] { AddChild(coinGift.transform, "Spine0"), AddChild(coinGift.transform, "Spine1") };
+        }
+        // The map's coin, rank and piggy buttons fade with the activity panels (MapView.ActivityPanelShow).
+        var map = UnityEngine.Object.FindObjectOfType<MapView>();
+        foreach (Transform fading in new[] { map.RubyBalanceTrans, map.RankButtonTrans, map.PiggyButtonTrans }.Where(t => t.GetComponent<CanvasGroup>() == null))
+        {
+            fading.gameObject.AddComponent<CanvasGroup>();
+        }
+        var canvas = UnityEngine.Object.FindObjectOfType<MapActivityCanvas>();
+        var buttons = UnityEngine.Object.FindObjectOfType<MapSlideButton>();
+        buttons.coinButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => canvas.ShowPanel(ActivityEnum.Coin));
+        buttons.comobButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => canvas.ShowPanel(ActivityEnum.Combo));
+        buttons.levelButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => canvas.ShowPanel(ActivityEnum.Level));
+        GameObject[] rewards = Enumerable.Repeat(Load("GiftItem"), 8).ToArray();
+        canvas.CoinPanel = Load("CoinsPanel");
+        canvas.CombPanel = Load("CombPanel");
+        canvas.LevelPanel = Load("LevelPanel");
+        canvas.RankPanel = Load("GlobalRankPanel");
+        foreach (GameObject panel in new[] { canvas.CoinPanel, canvas.CombPanel, canvas.LevelPanel, canvas.RankPanel }.Where(p => p.GetComponent<Animator>() == null))
+        {
+            panel.AddComponent<Animator>();
+        }
+        var coins = canvas.CoinPanel.GetComponent<CoinsPanel>();
+        coins.ActivityItmes = Load("CoinPanelContent");
+        coins.ActivityGiftItmes = rewards;
+        var level = canvas.LevelPanel.GetComponent<LevelPanel>();
+        level.ActivityItmes = Load("LevelPanelContent");
+        level.ActivityGiftItmes = rewards;
+        if (level.transform.Find("GoButton") == null)
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(level.transform, "GoButton").AddComponent<UnityEngine.UI.Button>().onClick, level.Go);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(level.transform, "CloseButton").AddComponent<UnityEngine.UI.Button>().onClick, level.CloseThisPanel);
+        }
+        foreach (GameObject go in new[] { level.ActivityItmes.GetComponent<LevelPanelContent>().Getbutton, Load("CombPanelContent").GetComponent<CombPanelContent>().Getbutton }
+            .Where(g => g.GetComponent<UnityEngine.UI.Button>() == null))
+        {
+            go.AddComponent<UnityEngine.UI.Button>();
+        }
+        var comb = canvas.CombPanel.GetComponent<CombPanel>();
+        comb.Comb_imageItem_content = Load("CombPanelContent");
+        comb.Gift_Item = rewards;
+        comb.Comb_imageItem_content.GetComponent<CombPanelContent>().ProgressBar.length = new[] { 0, 400 };
+        // The event panel (sidebar): timed event rows with their claim button, the activity rows opening their panels.
+        var events = Load("EventPanel").GetComponent<EventPanel>();
+        events.EventItem = Load("EventPanelItem");
+        events.DailyItem = Load("DailyItem");
+        foreach (GameObject row in new[] { events.CoinActivityItem, events.LevelActivityItem, events.CombActivityItem }.Where(g => g.GetComponent<OnLineActivityItem>() == null))
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(row.AddComponent<UnityEngine.UI.Button>().onClick, row.AddComponent<OnLineActivityItem>().ClickGo);
+        }
+        GameObject eventClaim = events.EventItem.transform.Find("GetRewardButton").gameObject;
+        if (eventClaim.GetComponent<UnityEngine.UI.Button>() == null)
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(eventClaim.AddComponent<UnityEngine.UI.Button>().onClick, events.EventItem.GetComponent<EventPanelItem>().GetReward);
+        }
+    }
+
+    /// <summary>A tutorial panel, saved hidden: its NoviceGuide script with the board's animator, and a GotItButton that closes it.</summary>
+    static T Guide<T>(GameObject panel) where T : NoviceGuide
+    {
+        panel.SetActive(false);
+        var guide = panel.AddComponent<T>();
+        guide.BaseBoardAni = panel.AddComponent<Animator>();
+        guide.hidingAnimation = new AnimationClip();
+        AddChild(panel.transform, "GotItButton").AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<GotItButton>();
+        return guide;
+    }
+
+    static GameObject AddChild(Transform parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static UnityEngine.UI.Button AddButton(Transform parent, string name, UnityEngine.Events.UnityAction onClick)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        var button = go.AddComponent<UnityEngine.UI.Button>();
+        button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    /// <summary>A root object named after its first script (without namespace).</summary>
+    static (string, string[]) Root(params string[] scripts) => (scripts[0].Split('.').Last(), scripts);
+
+    static (string, string[])[] Roots(params string[] scripts) => scripts.Select(s => Root(s)).ToArray();
+}
