@@ -540,6 +540,9 @@ public partial class GameHost
             slice.Hand = AddChild(first.transform, "Hand");
             slice.Hand.AddComponent<CanvasGroup>();
             slice._AnswerText = slice.Hand.AddComponent<UnityEngine.UI.Text>();
+            // The wheel's shuffle button.
+            FenbeTor.Pan pan = guide._levelMaster.gamePtr._pan;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(pan.transform.parent, "ShuffleButton").AddComponent<UnityEngine.UI.Button>().onClick, pan.Shuffle);
             // The win dialog's buttons and coin; the cell prefab's letter is animated; the score flower's flight path and sprite.
             var win = guide._levelMaster.gamePtr.GetComponent<ClassicGame>().winDialog;
             win.Btn_Next.onClick.AddListener(win.NextClick);

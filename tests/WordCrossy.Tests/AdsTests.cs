@@ -2,20 +2,15 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Android;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace WordCrossy.Tests
 {
     public class AdsTests
     {
-        static PlayerData Player => AppFacade.Instance.GetDataManager().PlayerData;
-
-        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
+        static PlayerData Player => Game.Data.PlayerData;
 
         static GameObject TV => Object.FindObjectOfType<LevelMaster>().gameTV.gameObject;
-
-        static LevelData Progress => AppFacade.Instance.GetDataManager().LevelData;
 
         /// <summary>The bridge's full-screen ads of the placement (11: AdManager's interstitial, 12: the win panel's own).</summary>
         static int FullScreenAds(string placement) => UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd ") && c.EndsWith(", " + placement));
@@ -29,37 +24,19 @@ namespace WordCrossy.Tests
         /// </summary>
         static GameHost StartLevel(int level, System.Action atLogin = null)
         {
-            CPlayerPrefs.SetInt("unlocked_level", level);
-            CPlayerPrefs.SetInt("current_level", level);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(5);
+            var host = Game.Login(level, settle: 5);
             atLogin?.Invoke();
-            Assert.True(host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            Game.ToMap(host);
             host.Wait(2);
             Assert.True(host.Click("Level" + (level + 1)));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            Game.RunUntil(() => Game.Scene == "PlayScene");
             return host;
         }
 
-        /// <summary>Swipes the level's answers but the last (which then shows itself) over the wheel (Letter{i}_{L}), then clicks Next on the win screen.</summary>
+        /// <summary>Wins the level (Game.Win), then clicks Next on the win screen.</summary>
         static void WinAndNext(GameHost host)
         {
-            host.Wait(2);
-            string letters = Progress.gameLevelData.word.ToUpper();
-            foreach (string word in Progress.gameLevelData.answerList.SkipLast(1).ToArray())
-            {
-                var used = new bool[letters.Length];
-                host.Drag(word.Select(ch =>
-                {
-                    int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
-                    used[i] = true;
-                    return "Letter" + i + "_" + ch;
-                }).ToArray());
-                host.Wait(1);
-            }
-            Game.RunUntil(() => Object.FindObjectOfType<ClassicGame>().winDialog.gameObject.activeSelf, 5);
+            Game.Win(host);
             host.Wait(5);
             Assert.True(host.Click("Btn_Next"));
         }
@@ -74,20 +51,20 @@ namespace WordCrossy.Tests
         {
             var host = StartLevel(5);
             Game.RunUntil(() => TV.activeSelf, 3);
-            int coins = Coins;
+            int coins = Game.Coins;
             Assert.True(host.Click("gameTV"));
             Assert.False(TV.activeSelf);
             Game.RunUntil(() => host.Find("ClaimButton") != null, 2);
-            Assert.Equal(coins, Coins);
+            Assert.Equal(coins, Game.Coins);
             Assert.True(host.Click("ClaimButton"));
             host.Wait(3);
-            Assert.Equal(coins + 25, Coins);
+            Assert.Equal(coins + 25, Game.Coins);
             Assert.Equal(1, Player.VideoShowTimes);
             Assert.Null(host.Find("ClaimButton"));
             Assert.False(TV.activeSelf);
             // The next 10 s check after the 60 s wait shows it again.
             Game.RunUntil(() => TV.activeSelf, 71);
-            Assert.Equal(coins + 25, Coins);
+            Assert.Equal(coins + 25, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -131,11 +108,11 @@ namespace WordCrossy.Tests
         {
             var host = StartLevel(9, () => Assert.Equal(50f, LoginBannerShift));
             WinAndNext(host);
-            Assert.Equal(11, Progress.CurrentAbsUnlockLevel);
+            Assert.Equal(11, Game.Progress.CurrentAbsUnlockLevel);
             Assert.Equal(0, FullScreenAds("11"));
-            Game.RunUntil(() => Progress.gameLevelData.word == "GARDEN" && Object.FindObjectOfType<ClassicGame>() != null, 5);
+            Game.RunUntil(() => Game.Progress.gameLevelData.word == "GARDEN" && Game.Level != null, 5);
             WinAndNext(host);
-            Assert.Equal(12, Progress.CurrentAbsUnlockLevel);
+            Assert.Equal(12, Game.Progress.CurrentAbsUnlockLevel);
             Assert.Equal(1, FullScreenAds("11"));
             Game.NoExceptions();
         });
@@ -148,8 +125,27 @@ namespace WordCrossy.Tests
             var host = StartLevel(10, () => Assert.Equal(0f, LoginBannerShift));
             WinAndNext(host);
             Assert.False(TV.activeSelf);
-            Assert.Equal(12, Progress.CurrentAbsUnlockLevel);
+            Assert.Equal(12, Game.Progress.CurrentAbsUnlockLevel);
             Assert.DoesNotContain(UnityCallAug.Calls, c => c.StartsWith("showFullAd "));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 25: through the injected bridge (Adunion4Unity) a reward video plays and reaches AdVedioCallBack's callback
+        /// once, while a payment stays unpaid and never reaches AdPayCallback's callback.
+        /// </summary>
+        [Fact]
+        public void Job25_BridgeVideoRewardsPaymentStaysUnpaid() => Sandbox.Run(() =>
+        {
+            var host = Game.Start("Init");
+            int rewarded = 0, paid = 0;
+            AdVedioCallBack.Instance.SetCallback(() => rewarded++);
+            AdUnionPlugin.Adunion4Unity.Instance.ShowVideoAd("12");
+            AdPayCallback.Instance.SetCallback(id => paid++);
+            AdUnionPlugin.Adunion4Unity.Instance.Pay(74);
+            host.Wait(1);
+            Assert.Equal((1, 0), (rewarded, paid));
+            Assert.Equal("doCharge 1", PayCalls.Calls.Last());
             Game.NoExceptions();
         });
     }

@@ -2,25 +2,12 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace WordCrossy.Tests
 {
     public class DailyTests
     {
-        /// <summary>A returning player (level 2 unlocked): the start goes to Login, its play button to Map.</summary>
-        static GameHost StartOnMap()
-        {
-            CPlayerPrefs.SetInt("unlocked_level", 1);
-            var host = Game.Start("Login");
-            Game.RunUntil(() => host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
-            return host;
-        }
-
-        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
-
         /// <summary>
         /// Job 30: on the Map the due sign-in panel opens by itself; its claim pays day 1 of the business config (50 coins)
         /// and shows the gift dialog. The same day nothing is claimable. With the last claim a day back (as the debug
@@ -29,11 +16,11 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job30_SignInPaysEachDayOnce() => Sandbox.Run(() =>
         {
-            var host = StartOnMap();
+            var host = Game.Map(1);
             Game.RunUntil(() => host.Find("Claim") != null);
-            int coins = Coins;
+            int coins = Game.Coins;
             Assert.True(host.Click("Claim"));
-            Assert.Equal(coins + 50, Coins);
+            Assert.Equal(coins + 50, Game.Coins);
             Assert.IsType<DailyGiftDialog>(DialogController.instance.current);
             host.Wait(1);
             host.Key(KeyCode.Escape);
@@ -47,12 +34,12 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("SidebarButton6"));
             host.Wait(2);
 
-            AppFacade.Instance.GetDataManager().PlayerData.LastDailySignClaimDate = DateTime.Now.AddDays(-1);
+            Game.Data.PlayerData.LastDailySignClaimDate = DateTime.Now.AddDays(-1);
             Assert.True(host.Click("SidebarButton6"));
             host.Wait(1);
             Assert.True(host.Click("Claim"));
-            Assert.Equal(coins + 130, Coins);
-            Assert.Equal(2, AppFacade.Instance.GetDataManager().PlayerData.DailySignClaimCount);
+            Assert.Equal(coins + 130, Game.Coins);
+            Assert.Equal(2, Game.Data.PlayerData.DailySignClaimCount);
             Game.NoExceptions();
         });
 
@@ -64,9 +51,9 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job31_DailyGiftPicksDialogByRate() => Sandbox.Run(() =>
         {
-            var host = StartOnMap();
+            var host = Game.Map(1);
             host.Wait(3);
-            var config = AppFacade.Instance.GetDataManager().SourceData.dailyRewardData;
+            var config = Game.Data.SourceData.dailyRewardData;
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DailyGiftButton")).AddComponent<UnityEngine.UI.Button>();
             host.Wait(0.1f);
             LocalNotification.Scheduled.Clear();
@@ -97,19 +84,15 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job32_LevelActivityPaysAtTarget() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
-            var host = StartOnMap();
+            var host = Game.Map(1, signSeen: true);
             host.Wait(1);
             Assert.Contains(GameServer.GameServer.Received, r => r.Url.Contains("puzzlehost.example/api/wordMania/initConfig") && r.Fields["ver"] == "11");
             Assert.EndsWith("Days Left", host.Find("levelTimeShowText").GetComponent<UnityEngine.UI.Text>().text);
             Assert.True(host.Click("levelButton"));
             host.Wait(1);
             Assert.True(host.Click("GoButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
-            host.Wait(2);
-            host.Drag("Letter0_D", "Letter1_O", "Letter2_G");
-            host.Wait(1);
-            host.Drag("Letter2_G", "Letter1_O", "Letter0_D");
+            Game.RunUntil(() => Game.Scene == "PlayScene");
+            Game.Win(host);
             host.Wait(6);
             var gear = CUtils.GetNecessaryData(ActivityEnum.Level).SelfProgress.GearDictionary[1];
             Assert.True(gear.Finish);
@@ -118,10 +101,10 @@ namespace WordCrossy.Tests
             host.Key(KeyCode.Escape);
             host.Wait(1);
             Assert.True(host.Click("bottomButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
-            int coins = Coins;
+            Game.RunUntil(() => Game.Scene == "Map");
+            int coins = Game.Coins;
             Game.RunUntil(() => DialogController.instance.current is ActivitysRewardDialog);
-            Assert.Equal(coins + 50, Coins);
+            Assert.Equal(coins + 50, Game.Coins);
             Assert.True(gear.rewarded);
             host.Wait(1);
             host.Key(KeyCode.Escape);
@@ -131,7 +114,7 @@ namespace WordCrossy.Tests
             host.Wait(3);
             Assert.NotNull(host.Find("LevelPanel(Clone)"));
             Assert.Null(DialogController.instance.current);
-            Assert.Equal(coins + 50, Coins);
+            Assert.Equal(coins + 50, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -143,12 +126,11 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job33_QuestCountsCoinsAndPaysOnce() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
-            var host = StartOnMap();
+            var host = Game.Map(1, signSeen: true);
             host.Wait(1);
             var quests = AppFacade.Instance.GetEventQuestManager();
             QuestItem coinQuest = quests.GetCurrentDailyQuest().Single(q => q.itemType == Const.EventQuestType.COIN);
-            var currency = AppFacade.Instance.GetDataManager().CurrencyData;
+            var currency = Game.Data.CurrencyData;
             currency.CreditBalance(60);
             Assert.Equal(60, coinQuest.CurrentSubTaskFinishCount);
             Assert.False(coinQuest.EventQuestItemFinished());
@@ -159,7 +141,7 @@ namespace WordCrossy.Tests
             var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("QuestPanelItem")).GetComponent<QuestPanelItem>();
             row.SetInfo(coinQuest, null);
             Assert.Equal("CLAIM", row.ButtonDes.text);
-            var skills = AppFacade.Instance.GetDataManager().SkillData;
+            var skills = Game.Data.SkillData;
             int hints = skills.NormalHintRemainCount;
             row.GoClick();
             Assert.Equal(hints + 1, skills.NormalHintRemainCount);

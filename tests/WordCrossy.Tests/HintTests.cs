@@ -1,7 +1,6 @@
 // Job tests for hints, extra words, combos and the tutorials inside a level (JOBS.md jobs 16-18 and 22).
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,43 +8,27 @@ namespace WordCrossy.Tests
 {
     public class HintTests
     {
-        static ClassicGame Level => Object.FindObjectOfType<ClassicGame>();
-
-        static DataManager Data => AppFacade.Instance.GetDataManager();
-
-        static int Coins => Data.CurrencyData.CurrentBalance;
-
-        static Cell[] Shown => Level.GetCellsHad().Where(c => c.isShown).ToArray();
+        static Cell[] Shown => Game.Level.GetCellsHad().Where(c => c.isShown).ToArray();
 
         /// <summary>
         /// A returning player with the given coins at level index 4 of the first sub-world (SEAT: SEAT, EAST, EAT, SEA, TEA;
-        /// extra SAT, SET, ATE, EATS, TEAS), opened through the game's "continue" (CUtils.Go(0)) once Login is up.
+        /// extra SAT, SET, ATE, EATS, TEAS), opened through the game's "continue" (Game.Continue).
         /// </summary>
         static GameHost Continue(int coins)
         {
-            CPlayerPrefs.SetInt("unlocked_level", 4);
-            CPlayerPrefs.SetInt("current_level", 4);
             CPlayerPrefs.SetInt("coins", coins);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(3);
-            CUtils.Go(0);
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            var host = Game.Continue(4);
             host.Wait(2);
             return host;
         }
 
-        /// <summary>Swipes the word over the wheel's letters (Letter{i}_{L}), each letter used once.</summary>
-        static void Spell(GameHost host, string word)
+        /// <summary>The hint clicked with 20 coins left: the shown cells stay shown, the coins are kept and dialog T opens instead.</summary>
+        static void RefusedOpens<T>(GameHost host, string hint, int shown) where T : Dialog
         {
-            string letters = Data.LevelData.gameLevelData.word.ToUpper();
-            var used = new bool[letters.Length];
-            host.Drag(word.Select(ch =>
-            {
-                int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
-                used[i] = true;
-                return "Letter" + i + "_" + ch;
-            }).ToArray());
+            host.Click(hint);
+            Assert.Equal(shown, Shown.Length);
+            Assert.Equal(20, Game.Coins);
+            Assert.IsType<T>(DialogController.instance.current);
         }
 
         /// <summary>
@@ -59,19 +42,16 @@ namespace WordCrossy.Tests
             CPlayerPrefs.SetInt("normalhint_remain_count", 1);
             var host = Continue(70);
             Assert.True(host.Click("NormalHint"));
-            Assert.Equal(new[] { Level.GetCellsDictionary()[0][0] }, Shown);
-            Assert.Equal((70, 0), (Coins, Data.SkillData.NormalHintRemainCount));
+            Assert.Equal(new[] { Game.Level.GetCellsDictionary()[0][0] }, Shown);
+            Assert.Equal((70, 0), (Game.Coins, Game.Data.SkillData.NormalHintRemainCount));
 
             host.Click("NormalHint");
-            Assert.Equal(Level.GetCellsDictionary()[0].Take(2), Shown);
-            Assert.Equal(20, Coins);
+            Assert.Equal(Game.Level.GetCellsDictionary()[0].Take(2), Shown);
+            Assert.Equal(20, Game.Coins);
             host.Wait(1);
             Assert.Equal("SE", string.Concat(Shown.Select(c => c.letterText.text)));
 
-            host.Click("NormalHint");
-            Assert.Equal(2, Shown.Length);
-            Assert.Equal(20, Coins);
-            Assert.IsType<RewardVideoDialog>(DialogController.instance.current);
+            RefusedOpens<RewardVideoDialog>(host, "NormalHint", 2);
             Game.NoExceptions();
         });
 
@@ -84,12 +64,12 @@ namespace WordCrossy.Tests
         {
             var host = Continue(100);
             Assert.Null(host.Find("NormalHint/_hintHalfComp/hintHalfObject"));
-            Data.SkillData.AddHintHalfTime(1);
+            Game.Data.SkillData.AddHintHalfTime(1);
             host.Wait(1);
             Assert.StartsWith("00:59:", host.Find("NormalHint/_hintHalfComp/hintHalfObject/hintHalfTime").GetComponent<Text>().text);
             Assert.Equal("25", host.Find("NormalHint/_hint_Cost").GetComponent<Text>().text);
             host.Click("NormalHint");
-            Assert.Equal(75, Coins);
+            Assert.Equal(75, Game.Coins);
             Assert.Single(Shown);
             Game.NoExceptions();
         });
@@ -102,12 +82,12 @@ namespace WordCrossy.Tests
         public void Job17_SpecificHintRevealsThePickedCell() => Sandbox.Run(() =>
         {
             var host = Continue(200);
-            Assert.Equal(2, Data.SkillData.SpecificHintRemainCount);
+            Assert.Equal(2, Game.Data.SkillData.SpecificHintRemainCount);
             host.Click("SpecificHint");
             Assert.True(host.Click("Cell0_2"));
             Assert.True(host.Click("NoButton"));
             Assert.Empty(Shown);
-            Assert.Equal(2, Data.SkillData.SpecificHintRemainCount);
+            Assert.Equal(2, Game.Data.SkillData.SpecificHintRemainCount);
 
             host.Click("SpecificHint");
             host.Click("Cell0_2");
@@ -115,7 +95,7 @@ namespace WordCrossy.Tests
             Assert.Equal(new[] { "Cell0_2" }, Shown.Select(c => c.name));
             host.Wait(1);
             Assert.Equal("T", host.Find("Cell0_2/letterText").GetComponent<Text>().text);
-            Assert.Equal((200, 1), (Coins, Data.SkillData.SpecificHintRemainCount));
+            Assert.Equal((200, 1), (Game.Coins, Game.Data.SkillData.SpecificHintRemainCount));
             Game.NoExceptions();
         });
 
@@ -130,20 +110,17 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("MultiHint"));
             Assert.IsType<MultiHintGuideDialog>(DialogController.instance.current);
             Assert.Empty(Shown);
-            Assert.Equal(300, Coins);
+            Assert.Equal(300, Game.Coins);
 
             DialogController.instance.CloseCurrentDialog();
-            Data.SkillData.MultiHintUnlock = true;
+            Game.Data.SkillData.MultiHintUnlock = true;
             host.Wait(1);
             host.Click("MultiHint");
             Assert.Equal(5, Shown.Length);
-            Assert.All(Level.GetCellsDictionary().Values, word => Assert.Contains(word, c => c.isShown));
-            Assert.Equal(20, Coins);
+            Assert.All(Game.Level.GetCellsDictionary().Values, word => Assert.Contains(word, c => c.isShown));
+            Assert.Equal(20, Game.Coins);
 
-            host.Click("MultiHint");
-            Assert.Equal(5, Shown.Length);
-            Assert.Equal(20, Coins);
-            Assert.IsType<StoreDialog>(DialogController.instance.current);
+            RefusedOpens<StoreDialog>(host, "MultiHint", 5);
             Game.NoExceptions();
         });
 
@@ -156,23 +133,23 @@ namespace WordCrossy.Tests
         public void Job18_ExtraWordCountsOnceAndTargetPays() => Sandbox.Run(() =>
         {
             var host = Continue(100);
-            Spell(host, "SAT");
-            Assert.Equal(1, Data.PlayerData.ExtraProgress);
+            Game.Spell(host, "SAT");
+            Assert.Equal(1, Game.Data.PlayerData.ExtraProgress);
             host.Wait(1);
             Assert.NotNull(host.Find("Bonus"));
             Assert.True(host.Click("GotItButton"));
             host.Wait(1);
             Assert.Null(host.Find("Bonus"));
 
-            Spell(host, "SAT");
-            Assert.Equal(1, Data.PlayerData.ExtraProgress);
+            Game.Spell(host, "SAT");
+            Assert.Equal(1, Game.Data.PlayerData.ExtraProgress);
             foreach (string word in new[] { "SET", "ATE", "EATS", "TEAS" })
             {
-                Spell(host, word);
+                Game.Spell(host, word);
                 host.Wait(2);
             }
-            Game.RunUntil(() => Coins == 125, 10);
-            Assert.Equal((0, 10), (Data.PlayerData.ExtraProgress, Data.PlayerData.ExtraTarget));
+            Game.RunUntil(() => Game.Coins == 125, 10);
+            Assert.Equal((0, 10), (Game.Data.PlayerData.ExtraProgress, Game.Data.PlayerData.ExtraTarget));
             host.Wait(1);
             Assert.True(host.Click("closeButton"));
             host.Wait(1);
@@ -192,17 +169,17 @@ namespace WordCrossy.Tests
         {
             var host = Continue(100);
             var combo = Object.FindObjectOfType<ComboManager>();
-            Spell(host, "SEAT");
+            Game.Spell(host, "SEAT");
             Assert.False(combo.IsComboStatus());
-            Spell(host, "EAST");
+            Game.Spell(host, "EAST");
             Assert.True(combo.IsComboStatus());
             Assert.Equal(complimentPack.Type.Good, combo.animIndex);
             host.Wait(4);
             Assert.Equal(3, PlayerScore.Playerscore);
 
-            Spell(host, "TAE");
+            Game.Spell(host, "TAE");
             Assert.False(combo.IsComboStatus());
-            Spell(host, "EAT");
+            Game.Spell(host, "EAT");
             host.Wait(4);
             Assert.False(combo.IsComboStatus());
             Assert.Equal(4, PlayerScore.Playerscore);
@@ -220,19 +197,19 @@ namespace WordCrossy.Tests
             host.Wait(2);
             Assert.Equal("Swipe the letters to make the word CAT.", host.Find("FirstWord/Hand").GetComponent<Text>().text);
             Assert.True(StaticUI.Instance.isUserGuideShowing);
-            Spell(host, "CAT");
+            Game.Spell(host, "CAT");
             Assert.Equal("Now make the word ACT.", host.Find("FirstWord/Hand").GetComponent<Text>().text);
-            Game.RunUntil(() => Level.winDialog.gameObject.activeSelf, 5);
+            Game.RunUntil(() => Game.Level.winDialog.gameObject.activeSelf, 5);
             host.Wait(1);
 
-            ClassicGame passed = Level;
-            Data.LevelData.CurrentLevel = 0;
+            ClassicGame passed = Game.Level;
+            Game.Progress.CurrentLevel = 0;
             AppFacade.Instance.GetSceneLoadManager().LoadScene("PlayScene");
-            Game.RunUntil(() => Level != null && !ReferenceEquals(Level, passed));
+            Game.RunUntil(() => Game.Level != null && !ReferenceEquals(Game.Level, passed));
             host.Wait(2);
-            Spell(host, "TA");
+            Game.Spell(host, "TA");
             host.Wait(2);
-            Assert.Equal("LEVEL 1", Level.levelName.text);
+            Assert.Equal("LEVEL 1", Game.Level.levelName.text);
             Assert.Null(host.Find("FirstWord"));
             Game.NoExceptions();
         });

@@ -8,24 +8,11 @@ namespace WordCrossy.Tests
 {
     public class MapTests
     {
-        /// <summary>A returning player at level 5 (world 0, sub-world 0, level index 4) clicks Play once the home screen has settled (configs and word library loaded).</summary>
-        static GameHost OpenMap()
-        {
-            CPlayerPrefs.SetInt("unlocked_level", 4);
-            CPlayerPrefs.SetInt("current_level", 4);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(5);
-            Assert.True(host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
-            return host;
-        }
-
         /// <summary>Jobs 11 and 12: Play opens the map of the word library's sub-worlds with the player's progress; a locked node loads nothing, an unlocked one sets its level and loads PlayScene.</summary>
         [Fact]
         public void Job11_12_PlayOpensMapAndNodeStartsLevel() => Sandbox.Run(() =>
         {
-            var host = OpenMap();
+            var host = Game.Map(4);
             host.Wait(2);
             Assert.Equal("Sunrise", Object.FindObjectOfType<MapView>().WorldName.text);
             Assert.NotNull(host.Find("SubWorld0_1"));
@@ -37,7 +24,7 @@ namespace WordCrossy.Tests
 
             var loaded = new List<string>();
             SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
-            LevelData level = AppFacade.Instance.GetDataManager().LevelData;
+            LevelData level = Game.Progress;
             host.Click("Level6");
             host.Wait(2);
             Assert.Empty(loaded);
@@ -45,7 +32,7 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
 
             host.Click("Level3");
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            Game.RunUntil(() => Game.Scene == "PlayScene");
             Assert.Equal(LevelData.GameMode.Classic, level.gameMode);
             Assert.Equal((0, 0, 2), (level.CurrentWorld, level.CurrentSubWorld, level.CurrentLevel));
         });
@@ -54,7 +41,7 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job13_SidebarOpensPanels() => Sandbox.Run(() =>
         {
-            var host = OpenMap();
+            var host = Game.Map(4);
             Game.RunUntil(() => host.Find("SlideCase/DailySignController(Clone)") != null, 5);
             Assert.True(host.Click("ClickLayerButton"));
             Game.RunUntil(() => host.Find("SlideCase/DailySignController(Clone)") == null, 5);

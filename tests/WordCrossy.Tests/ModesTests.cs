@@ -2,34 +2,16 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace WordCrossy.Tests
 {
     public class ModesTests
     {
-        static LevelData Progress => AppFacade.Instance.GetDataManager().LevelData;
-
-        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
-
-        static string Scene => SceneManager.GetActiveScene().name;
-
         /// <summary>A returning player at the given level of world 0 (the daily sign already seen) goes from Login to the Map.</summary>
         static GameHost OpenMap(int subWorld, int level)
         {
-            foreach (string key in new[] { "unlocked", "current" })
-            {
-                CPlayerPrefs.SetInt(key + "_world", 0);
-                CPlayerPrefs.SetInt(key + "_sub_world", subWorld);
-                CPlayerPrefs.SetInt(key + "_level", level);
-            }
-            CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(5);
-            Assert.True(host.Click("PlayButton"));
-            Game.RunUntil(() => Scene == "Map");
+            var host = Game.Map(level, subWorld, signSeen: true);
             host.Wait(2);
             return host;
         }
@@ -43,18 +25,6 @@ namespace WordCrossy.Tests
             host.Wait(1);
         }
 
-        static void Spell(GameHost host, string word)
-        {
-            string letters = Progress.gameLevelData.word.ToUpper();
-            var used = new bool[letters.Length];
-            host.Drag(word.Select(ch =>
-            {
-                int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
-                used[i] = true;
-                return "Letter" + i + "_" + ch;
-            }).ToArray());
-        }
-
         /// <summary>
         /// Job 20: at level 22 the daily panel's play loads today's daily level (DayOfYear % 7) with the butterfly on the
         /// first word; each word found under it catches it (5 coins) and it moves on to the next word. Six catches of
@@ -64,28 +34,28 @@ namespace WordCrossy.Tests
         public void Job20_DailyPuzzlePaysAndRecordsTheDay() => Sandbox.Run(() =>
         {
             var host = OpenMap(1, 9);
-            Assert.Equal(22, Progress.CurrentAbsUnlockLevel);
+            Assert.Equal(22, Game.Progress.CurrentAbsUnlockLevel);
             OpenDailyPanel(host);
             Assert.True(StaticUI.Instance.isMapDailyShowing);
             Assert.True(host.Click("PlayButtonGameObject"));
-            Game.RunUntil(() => Scene == "DailyGameScene");
+            Game.RunUntil(() => Game.Scene == "DailyGameScene");
             host.Wait(1);
-            Assert.Equal(LevelData.GameMode.Daily, Progress.gameMode);
-            Assert.Equal(DateTime.Today.DayOfYear % 7, Progress.DailyLevelIndex);
-            GameLevel today = AppFacade.Instance.GetDataManager().WordData.DailyWordInfo.GetGameLevel(0, 0, Progress.DailyLevelIndex);
-            Assert.Equal(today.word, Progress.gameLevelData.word);
+            Assert.Equal(LevelData.GameMode.Daily, Game.Progress.gameMode);
+            Assert.Equal(DateTime.Today.DayOfYear % 7, Game.Progress.DailyLevelIndex);
+            GameLevel today = Game.Data.WordData.DailyWordInfo.GetGameLevel(0, 0, Game.Progress.DailyLevelIndex);
+            Assert.Equal(today.word, Game.Progress.gameLevelData.word);
             var game = UnityEngine.Object.FindObjectOfType<DailyGame>();
-            var words = Progress.gameLevelData.answerList;
+            var words = Game.Progress.gameLevelData.answerList;
             Assert.Equal(7, words.Count);
             Assert.True(game.GetCellsDictionary()[0][0].hasButterfly);
             Assert.Equal("Play the word " + words[0] + " to collect a flower!", host.Find("DailyWord/text").GetComponent<UnityEngine.UI.Text>().text);
             Assert.True(host.Click("GotItButton"));
 
-            int coins = Coins;
+            int coins = Game.Coins;
             for (int i = 0; i < 6; i++)
             {
-                Spell(host, words[i]);
-                Assert.Equal(coins + 5 * (i + 1), Coins);
+                Game.Spell(host, words[i]);
+                Assert.Equal(coins + 5 * (i + 1), Game.Coins);
                 Assert.True(i == 5 || game.GetCellsDictionary()[i + 1].Any(c => c.hasButterfly && !c.isShown));
                 host.Wait(2);
             }
@@ -96,8 +66,8 @@ namespace WordCrossy.Tests
             Assert.Equal(3, CUtils.DailyChallengeStarts);
             host.Wait(5);
             Assert.True(host.Click("dailyNextButton"));
-            Game.RunUntil(() => Scene == "Map");
-            Assert.Equal(coins + 30 + 25, Coins);
+            Game.RunUntil(() => Game.Scene == "Map");
+            Assert.Equal(coins + 30 + 25, Game.Coins);
 
             host.Wait(4);
             Assert.True(StaticUI.Instance.isMapDailyShowing);
@@ -156,10 +126,10 @@ namespace WordCrossy.Tests
         {
             var host = OpenMap(0, 4);
             Assert.True(host.Click("TestButterFly"));
-            Game.RunUntil(() => Scene == "ButterFlyGameScene");
+            Game.RunUntil(() => Game.Scene == "ButterFlyGameScene");
             host.Wait(1);
-            Assert.Equal(LevelData.GameMode.ButterFly, Progress.gameMode);
-            GameLevelData level = Progress.gameLevelData;
+            Assert.Equal(LevelData.GameMode.ButterFly, Game.Progress.gameMode);
+            GameLevelData level = Game.Progress.gameLevelData;
             Assert.Equal(("GARDEN", 6), (level.word, level.moves));
             Assert.Equal(new[] { "GARDEN", "DANGER", "RANGE", "GRAND", "DEAR" }, level.answerList);
             (int, int) At(Cell cell) => (cell.row, cell.col);

@@ -1,44 +1,13 @@
 // Job tests for playing a classic level (JOBS.md jobs 14-16 and 19): level data, the letter wheel, the answer check, the win screen.
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace WordCrossy.Tests
 {
     public class PlayTests
     {
-        static ClassicGame Level => Object.FindObjectOfType<ClassicGame>();
-
-        static LevelData Progress => AppFacade.Instance.GetDataManager().LevelData;
-
-        /// <summary>Swipes the word over the wheel's letters (Letter{i}_{L}), each letter used once.</summary>
-        static void Spell(GameHost host, string word)
-        {
-            string letters = Progress.gameLevelData.word.ToUpper();
-            var used = new bool[letters.Length];
-            host.Drag(word.Select(ch =>
-            {
-                int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
-                used[i] = true;
-                return "Letter" + i + "_" + ch;
-            }).ToArray());
-        }
-
-        /// <summary>A returning player at level index `level` of the first sub-world: the start reaches Login, then the game's "continue" (CUtils.Go(0)) opens that level.</summary>
-        static GameHost Continue(int level)
-        {
-            CPlayerPrefs.SetInt("unlocked_level", level);
-            CPlayerPrefs.SetInt("current_level", level);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(3);
-            CUtils.Go(0);
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
-            return host;
-        }
-
-        static bool[] Shown(int answer) => Level.GetCellsDictionary()[answer].Select(c => c.isShown).ToArray();
+        static bool[] Shown(int answer) => Game.Level.GetCellsDictionary()[answer].Select(c => c.isShown).ToArray();
 
         /// <summary>
         /// Jobs 14, 15 and 19: a new player's first level (CAT, ACT, extra AT) loads with its grid; a non-word counts as wrong,
@@ -49,40 +18,59 @@ namespace WordCrossy.Tests
         public void Job14_15_19_FirstLevelPlayedToTheNext() => Sandbox.Run(() =>
         {
             var host = Game.Start("PlayScene");
-            PlayerData player = AppFacade.Instance.GetDataManager().PlayerData;
-            Assert.Equal("LEVEL 1", Level.levelName.text);
-            Assert.Equal(new[] { "CAT", "ACT" }, Progress.gameLevelData.answerList);
-            Assert.Equal(5, Level.GetCellsHad().Count);
-            Assert.DoesNotContain(Level.GetCellsHad(), c => c.isShown);
+            PlayerData player = Game.Data.PlayerData;
+            Assert.Equal("LEVEL 1", Game.Level.levelName.text);
+            Assert.Equal(new[] { "CAT", "ACT" }, Game.Progress.gameLevelData.answerList);
+            Assert.Equal(5, Game.Level.GetCellsHad().Count);
+            Assert.DoesNotContain(Game.Level.GetCellsHad(), c => c.isShown);
             host.Wait(2);
 
             host.Drag("Letter2_T", "Letter0_C");
             Assert.Equal(1, player.WordWrongTimes);
-            Assert.DoesNotContain(Level.GetCellsHad(), c => c.isShown);
-            Assert.Empty(Level.GetAnswerHasFindIndex());
-            Spell(host, "AT");
+            Assert.DoesNotContain(Game.Level.GetCellsHad(), c => c.isShown);
+            Assert.Empty(Game.Level.GetAnswerHasFindIndex());
+            Game.Spell(host, "AT");
             Assert.Equal(1, player.WordWrongTimes);
-            Assert.Equal(new[] { "AT" }, Level._extraWord.extraWords);
+            Assert.Equal(new[] { "AT" }, Game.Level._extraWord.extraWords);
             host.Wait(3);
             Assert.True(host.Click("GotItButton"));
 
-            Spell(host, "CAT");
+            Game.Spell(host, "CAT");
             Assert.Equal(new[] { true, true, true }, Shown(0));
-            Assert.Equal(new[] { 0 }, Level.GetAnswerHasFindIndex());
+            Assert.Equal(new[] { 0 }, Game.Level.GetAnswerHasFindIndex());
             Assert.Equal(0, player.WordWrongTimes);
-            Spell(host, "CAT");
+            Game.Spell(host, "CAT");
             Assert.Equal(1, player.WordWrongTimes);
-            Assert.Equal(new[] { 0 }, Level.GetAnswerHasFindIndex());
+            Assert.Equal(new[] { 0 }, Game.Level.GetAnswerHasFindIndex());
 
-            Game.RunUntil(() => Level.winDialog.gameObject.activeSelf, 5);
-            Assert.All(Level.GetCellsHad(), c => Assert.True(c.isShown && c.letterText.text == c.letter));
-            Assert.Equal(2, Progress.CurrentAbsUnlockLevel);
-            Assert.Equal(2, Progress.CurrentAbsLevel);
+            Game.RunUntil(() => Game.Level.winDialog.gameObject.activeSelf, 5);
+            Assert.All(Game.Level.GetCellsHad(), c => Assert.True(c.isShown && c.letterText.text == c.letter));
+            Assert.Equal(2, Game.Progress.CurrentAbsUnlockLevel);
+            Assert.Equal(2, Game.Progress.CurrentAbsLevel);
             host.Wait(5);
-            Assert.Equal("2", Level.winDialog.TotalText.text);
+            Assert.Equal("2", Game.Level.winDialog.TotalText.text);
             Assert.True(host.Click("Btn_Next"));
             Game.RunUntil(() => Object.FindObjectOfType<ClassicGame>()?.levelName.text == "LEVEL 2", 5);
             Assert.NotNull(host.Find("Letter0_D"));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 15: on level 5 (SEAT) the wheel's shuffle button keeps the level's letters but moves them to other places on
+        /// the wheel, and a swipe over the moved letters still finds the answer.
+        /// </summary>
+        [Fact]
+        public void Job15_ShuffleMovesLettersAndSwipeStillWorks() => Sandbox.Run(() =>
+        {
+            var host = Game.Continue(4);
+            host.Wait(2);
+            var letters = Game.Level._pan.panLettersList.ToDictionary(l => l, l => l.transform.localPosition);
+            Assert.True(host.Click("ShuffleButton"));
+            host.Wait(1);
+            Assert.Equal(letters.Keys.OrderBy(l => l.index), Game.Level._pan.panLettersList.OrderBy(l => l.index));
+            Assert.Contains(letters, l => l.Key.transform.localPosition != l.Value);
+            Game.Spell(host, "SEAT");
+            Assert.Equal(new[] { 0 }, Game.Level.GetAnswerHasFindIndex());
             Game.NoExceptions();
         });
 
@@ -93,19 +81,19 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job16_CoinWordPaysAndCompletesTheLevel() => Sandbox.Run(() =>
         {
-            var host = Continue(3);
-            Assert.All(Level.GetCellsDictionary()[1], c => Assert.True(c.isCoin));
+            var host = Game.Continue(3);
+            Assert.All(Game.Level.GetCellsDictionary()[1], c => Assert.True(c.isCoin));
             host.Wait(2);
             Assert.True(host.Click("GotItButton"));
-            int coins = AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
+            int coins = Game.Coins;
 
-            Spell(host, "TEN");
+            Game.Spell(host, "TEN");
             Game.RunUntil(() => DialogController.instance.current is ShopSuccessDialog, 5);
-            Assert.False(Level.winDialog.gameObject.activeSelf);
+            Assert.False(Game.Level.winDialog.gameObject.activeSelf);
             Assert.True(host.Click("claimButton"));
-            Game.RunUntil(() => Level.winDialog.gameObject.activeSelf, 5);
-            Assert.Equal(coins + 3 + 100, AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance);
-            Assert.Equal(5, Progress.CurrentAbsUnlockLevel);
+            Game.RunUntil(() => Game.Level.winDialog.gameObject.activeSelf, 5);
+            Assert.Equal(coins + 3 + 100, Game.Coins);
+            Assert.Equal(5, Game.Progress.CurrentAbsUnlockLevel);
             Game.NoExceptions();
         });
 
@@ -113,18 +101,14 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job19_SubWorldEndPaysAndGoesToMap() => Sandbox.Run(() =>
         {
-            var host = Continue(11);
-            foreach (string answer in Progress.gameLevelData.answerList.Take(Progress.gameLevelData.answerList.Count - 1))
-            {
-                Spell(host, answer);
-            }
-            Game.RunUntil(() => Level.winDialog.gameObject.activeSelf, 5);
-            Assert.Equal((0, 1, 0), (Progress.UnlockedWorld, Progress.UnlockedSubWorld, Progress.UnlockedLevel));
-            int coins = AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
+            var host = Game.Continue(11);
+            Game.Win(host);
+            Assert.Equal((0, 1, 0), (Game.Progress.UnlockedWorld, Game.Progress.UnlockedSubWorld, Game.Progress.UnlockedLevel));
+            int coins = Game.Coins;
             host.Wait(5);
             Assert.True(host.Click("Btn_Next"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 5);
-            Assert.Equal(coins + 25, AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance);
+            Game.RunUntil(() => Game.Scene == "Map", 5);
+            Assert.Equal(coins + 25, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -135,18 +119,18 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job14_HalfDoneLevelIsRestored() => Sandbox.Run(() =>
         {
-            var host = Continue(2);
+            var host = Game.Continue(2);
             host.Wait(1);
-            Spell(host, "RAT");
-            Assert.Equal(new[] { "111", "010", "100" }, Progress.LevelProgress);
+            Game.Spell(host, "RAT");
+            Assert.Equal(new[] { "111", "010", "100" }, Game.Progress.LevelProgress);
             host.Wait(1);
 
-            ClassicGame left = Level;
+            ClassicGame left = Game.Level;
             CUtils.Go(0);
-            Game.RunUntil(() => Level != null && !ReferenceEquals(Level, left));
+            Game.RunUntil(() => Game.Level != null && !ReferenceEquals(Game.Level, left));
             Assert.Equal(new[] { true, true, true }, Shown(0));
-            Assert.Equal(new[] { 0 }, Level.GetAnswerHasFindIndex());
-            Assert.Equal(4, Level.GetCellsHad().Count(c => !c.isShown));
+            Assert.Equal(new[] { 0 }, Game.Level.GetAnswerHasFindIndex());
+            Assert.Equal(4, Game.Level.GetCellsHad().Count(c => !c.isShown));
             Game.NoExceptions();
         });
     }

@@ -1,5 +1,6 @@
 // Job tests for the background services (JOBS.md jobs 3-7, 43, 44): config, word bank, server time, reports, console.
 using System;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -24,7 +25,7 @@ namespace WordCrossy.Tests
         {
             Game.Start("PlayScene");
             Game.RunUntil(BankChecked);
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = Game.Data;
             var main = GameServer.GameServer.Received.Single(r => r.Url == "http://game.online.example/api/wordMania/initConfig");
             Assert.Equal(new[] { "android", "9" }, new[] { main.Fields["platform"], main.Fields["ver"] });
             Assert.True(data.ProcessData.GetMainConfig);
@@ -39,7 +40,7 @@ namespace WordCrossy.Tests
             GameServer.GameServer.Refused.Add("initConfig");
             Game.Start("PlayScene");
             Game.RunUntil(BankChecked);
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = Game.Data;
             Assert.False(data.ProcessData.GetMainConfig);
             Assert.Equal("40,30,30", data.SourceData.FileInit.ENWordABCLibprobability);
             Game.NoExceptions();
@@ -51,7 +52,7 @@ namespace WordCrossy.Tests
         {
             CPlayerPrefs.SetString("PlayerWordGroup", "B");
             Game.Start("PlayScene");
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = Game.Data;
             Game.RunUntil(() => data.WordData.WordInfo.wordVersion == 2);
             Assert.NotNull(data.WordData.AttatchWordInfo);
             Assert.Contains(GameServer.GameServer.Received, r => r.Url == "http://files.cdn.example/WordCrossy_ABC_Android/wordlib0_B.json");
@@ -59,13 +60,77 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
+        /// <summary>
+        /// Job 5: when the local config arrives (AppsflyerManager) an English player of a non-organic channel draws the word
+        /// group from the A/B/C odds (pinned here to C) and gets the C library; a stored group (B) is kept under the same
+        /// odds; a French player is set to A.
+        /// </summary>
+        [Fact]
+        public void Job05_WordGroupFromChannelOdds()
+        {
+            Sandbox.Run(() => Grouped(null, 0, "C", "wordlib0_C"));
+            Sandbox.Run(() => Grouped("B", 0, "B", "wordlib0_B"));
+            Sandbox.Run(() => Grouped(null, 1, "A", "wordlib0_fr_A"));
+        }
+
+        /// <summary>A non-organic player (stored group, language choice) starts with the local config's A/B/C odds set to 0,0,100.</summary>
+        static void Grouped(string stored, int language, string group, string library)
+        {
+            CPlayerPrefs.SetString("channel_organic", "Non-organic");
+            CPlayerPrefs.SetString("channel_conversion", "Facebook Ads");
+            if (stored != null)
+            {
+                CPlayerPrefs.SetString("PlayerWordGroup", stored);
+            }
+            CPlayerPrefs.SetInt("Player_Languages_info_word", language);
+            EventUtil.EventDispatcher.AddEventListener(GlobalEvents.LoadLocalJson, () => Game.Data.SourceData.FileInit.ENWordABCLibprobability = "0,0,100");
+            Game.Start("PlayScene");
+            Game.RunUntil(BankChecked);
+            Assert.Equal(group, Game.Data.PlayerData.PlayerWordGroup);
+            Assert.Equal(library, Game.Data.WordData.WordInfo.name);
+            Game.NoExceptions();
+        }
+
+        /// <summary>
+        /// Job 6: on Wi-Fi the start downloads the onlineimg list's backgrounds named "1_..." into the data folder and sets
+        /// "downloadbackground"; a start with that flag set downloads none, and neither does one on mobile data.
+        /// </summary>
+        [Fact]
+        public void Job06_BackgroundsDownloadOnceOnWiFi()
+        {
+            Sandbox.Run(() =>
+            {
+                Game.Start("PlayScene");
+                Game.RunUntil(() => Game.Data.PlayerData.Downloadbackground);
+                Assert.Equal(new[] { "1_1.jpg", "1_1_1.jpg", "1_1_2.jpg", "1_1_3.jpg", "1_2.jpg", "1_3.jpg" },
+                    Directory.GetFiles(Application.persistentDataPath, "*.jpg").Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+                Assert.True(CPlayerPrefs.GetBool("downloadbackground", false));
+                Game.NoExceptions();
+            });
+            Sandbox.Run(() => NoBackgrounds(NetworkReachability.ReachableViaLocalAreaNetwork, true));
+            Sandbox.Run(() => NoBackgrounds(NetworkReachability.ReachableViaCarrierDataNetwork, false));
+        }
+
+        /// <summary>A start on network (with the flag as an earlier start left it) fetches the list but downloads none of its backgrounds.</summary>
+        static void NoBackgrounds(NetworkReachability network, bool downloaded)
+        {
+            Application.internetReachability = network;
+            CPlayerPrefs.SetBool("downloadbackground", downloaded);
+            var host = Game.Start("PlayScene");
+            Game.RunUntil(() => Game.Data.ListBackgroundData != null);
+            host.Wait(3);
+            // Only the level's own background (BackgroundChanger) is fetched.
+            Assert.Equal(new[] { "1_1_1.jpg" }, GameServer.GameServer.Received.Where(r => r.Url.Contains("/puzzlebg/")).Select(r => Path.GetFileName(r.Url)).Distinct());
+            Game.NoExceptions();
+        }
+
         /// <summary>Job 7: checkCurTime's time (not the device's) becomes the activities' server time and RetentionLogic's first-open time.</summary>
         [Fact]
         public void Job07_ServerTimeReachesTimers() => Sandbox.Run(() =>
         {
             GameServer.GameServer.Now = () => new DateTime(2031, 5, 6, 12, 0, 0, DateTimeKind.Utc);
             Game.Start("PlayScene");
-            CurrentActivityData activity = AppFacade.Instance.GetDataManager().CurrentActivityData;
+            CurrentActivityData activity = Game.Data.CurrentActivityData;
             Game.RunUntil(() => activity.ServerTimeSynchroed && CPlayerPrefs.HasKey("uFirstOpenApp"));
             Assert.Equal(new DateTime(2031, 5, 6), activity.ServerTime.Date);
             Assert.Equal(new DateTime(2031, 5, 6), DateTime.FromBinary(CPlayerPrefs.GetLong("uFirstOpenApp")).Date);
@@ -77,10 +142,7 @@ namespace WordCrossy.Tests
         public void Job43_FinishedLevelReportsLevel() => Sandbox.Run(() =>
         {
             GameHost host = Game.Start("PlayScene");
-            Game.RunUntil(() => host.Find("Letter2_T") != null);
-            host.Drag("Letter0_C", "Letter1_A", "Letter2_T");
-            host.Wait(2);
-            host.Drag("Letter1_A", "Letter0_C", "Letter2_T");
+            Game.Win(host);
             Game.RunUntil(() => GameServer.GameServer.Received.Any(r => r.Url.EndsWith("/insertlevel")));
             JObject row = JObject.Parse(GameServer.GameServer.Received.Single(r => r.Url.EndsWith("/insertlevel")).Fields["row"]);
             Assert.Equal(1, (int)row["levelNum"]);

@@ -2,25 +2,18 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace WordCrossy.Tests
 {
     public class SettingsTests
     {
-        static int Coins => AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance;
-
         static string ToastText => Toast.instance.messageText.gameObject.activeSelf ? Toast.instance.messageText.text : null;
 
         /// <summary>A returning player (level 2) on the home screen with the settings panel open.</summary>
         static GameHost OpenSettings()
         {
-            CPlayerPrefs.SetInt("unlocked_level", 1);
-            CPlayerPrefs.SetInt("current_level", 1);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(3);
+            var host = Game.Login(1);
             Assert.True(host.Click("SettingButtonScript"));
             host.Wait(1);
             Assert.True(StaticUI.Instance.IsSettingShowing());
@@ -44,8 +37,7 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("SettingCloseButton"));
             host.Wait(1);
 
-            Assert.True(host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            Game.ToMap(host);
             host.Wait(1);
             Assert.NotSame(login, Sound.instance);
             Assert.True(Sound.instance.audioSource.mute);
@@ -61,11 +53,7 @@ namespace WordCrossy.Tests
         public void Job41_StoredFrenchSwitchesTables() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetInt("Player_Languages_info_word", 1);
-            CPlayerPrefs.SetInt("unlocked_level", 1);
-            CPlayerPrefs.SetInt("current_level", 1);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(3);
+            var host = Game.Login(1);
             Assert.Equal("FR", Language.settings.defaultLangCode);
             var answer = LocalNotification.Scheduled.Single(e => e.Id == 1);
             Assert.Equal(("Besoin d'un indice ?", "Bloqué ? Essayez le mot « RAT » !"), (answer.Subtitle, answer.Message));
@@ -81,7 +69,7 @@ namespace WordCrossy.Tests
         {
             CPlayerPrefs.SetString("UserEmail", "player@example.com");
             var host = OpenSettings();
-            int coins = Coins;
+            int coins = Game.Coins;
             void Claim(string code)
             {
                 Assert.True(host.Click("EmailGift"));
@@ -92,12 +80,12 @@ namespace WordCrossy.Tests
             Claim("WELCOME500");
             Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
             host.Wait(2);
-            Assert.Equal(coins + 500, Coins);
+            Assert.Equal(coins + 500, Game.Coins);
             Claim("WELCOME500");
             Assert.Equal("This code has already been used!", ToastText);
             Claim("NOPE42");
             Assert.Equal("Invalid code!", ToastText);
-            Assert.Equal(coins + 500, Coins);
+            Assert.Equal(coins + 500, Game.Coins);
             var checks = GameServer.GameServer.Received.Where(r => r.Url.EndsWith("/checkCode")).Select(r => (string)JObject.Parse(r.Fields["row"])["code"]);
             Assert.Equal(new[] { "WELCOME500", "WELCOME500", "NOPE42" }, checks);
             Game.NoExceptions();
@@ -111,7 +99,7 @@ namespace WordCrossy.Tests
         public void Job34_EmailTypedTwice() => Sandbox.Run(() =>
         {
             var host = OpenSettings();
-            int coins = Coins;
+            int coins = Game.Coins;
             Assert.True(host.Click("EmailGift"));
             Type(host, "Email1Editor", "player@example.com");
             Type(host, "Email2Editor", "player@exmaple.com");
@@ -127,7 +115,7 @@ namespace WordCrossy.Tests
             Assert.Equal("player@example.com", (string)JObject.Parse(sent.Fields["row"])["email"]);
             Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
             host.Wait(2);
-            Assert.Equal(coins + 1000, Coins);
+            Assert.Equal(coins + 1000, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -136,7 +124,7 @@ namespace WordCrossy.Tests
         public void Job35_CommentStarsPay() => Sandbox.Run(() =>
         {
             var host = OpenSettings();
-            int coins = Coins;
+            int coins = Game.Coins;
             foreach (int stars in new[] { 2, 5 })
             {
                 DialogController.instance.ShowDialog(DialogType.CommentText, new DialogParams().putExtraInt("rateStarCount", stars));
@@ -145,10 +133,10 @@ namespace WordCrossy.Tests
                 Assert.True(host.Click("CommentButton"));
                 host.Wait(1);
             }
-            Assert.Equal(coins, Coins);
+            Assert.Equal(coins, Game.Coins);
             Assert.True(host.Click("RateGiftDialog(Clone)/claimButton"));
             host.Wait(2);
-            Assert.Equal(coins + 25, Coins);
+            Assert.Equal(coins + 25, Game.Coins);
             var rates = GameServer.GameServer.Received.Where(r => r.Url.EndsWith("/insertcomments")).Select(r => JObject.Parse(r.Fields["row"]));
             Assert.Equal(new[] { "2|nice words", "5|nice words" }, rates.Select(r => r["rate"] + "|" + r["comment"]));
             Game.NoExceptions();
@@ -161,18 +149,13 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job42_AnswerNotificationNamesFirstUnsolved() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("unlocked_level", 1);
-            CPlayerPrefs.SetInt("current_level", 1);
             CryptoPlayerPrefsX.SetStringArray("level_progress", new[] { "111", "100" });
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            host.Wait(3);
+            var host = Game.Login(1);
             var answer = LocalNotification.Scheduled.Single(e => e.Id == 1);
             Assert.Equal("Stuck? Try the word \"GOD\"!", answer.Message);
 
             IronSourceAgent.SetNotificationBackId(1);
-            Assert.True(host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
+            Game.ToMap(host);
             host.Wait(2);
             Assert.True(host.Click("Level2"));
             Game.RunUntil(() => host.Find("AnswerDialog(Clone)/answerText") != null, 10);

@@ -5,33 +5,27 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace WordCrossy.Tests
 {
     public class ShopTests
     {
-        static DataManager Data => AppFacade.Instance.GetDataManager();
-
-        static int Coins => Data.CurrencyData.CurrentBalance;
-
         static T Shown<T>() where T : Dialog => DialogController.instance.current as T;
-
-        /// <summary>A returning player (level 2 unlocked): the start goes to Login, its play button to Map.</summary>
-        static GameHost StartOnMap()
-        {
-            CPlayerPrefs.SetInt("unlocked_level", 1);
-            var host = Game.Start("Login");
-            Game.RunUntil(() => host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map");
-            return host;
-        }
 
         static void Click(GameHost host, Component target)
         {
             Assert.True(PointerInput.Click(target.gameObject));
             host.Wait(1);
+        }
+
+        /// <summary>A returning player (level 2) opens the shop with the Map's shop button.</summary>
+        static GameHost OpenShop()
+        {
+            var host = Game.Map(1);
+            Assert.True(host.Click("ShopButton"));
+            host.Wait(1);
+            return host;
         }
 
         /// <summary>
@@ -42,35 +36,33 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job26_ShopListsTheStoreAndCreditsOnlyAPaidAnswer() => Sandbox.Run(() =>
         {
-            var host = StartOnMap();
-            Assert.True(host.Click("ShopButton"));
-            host.Wait(1);
+            var host = OpenShop();
             var rows = UnityEngine.Object.FindObjectsOfType<ShopBaseItem>();
             Assert.Equal(new[] { "74", "75", "76", "77", "78", "83" }, rows.Select(r => r.iapItem.id));
             Assert.Equal(new[] { "500", "1800", "6500" }, rows.OfType<ShopNormalItem>().Select(r => r.textCoins.text));
             Assert.Equal("1200", ((ShopSaleItem)rows[4]).textCoins.text);
             Assert.All(rows.Take(5), r => Assert.Equal("$0.99", r.textPrice.text));
             Assert.Equal("$0.99/week", ((ShopSubscriptionItem)rows[5]).m_textPrice.text);
-            int coins = Coins;
+            int coins = Game.Coins;
             int ads = UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd"));
             AppFacade.Instance.GetAdManager().ShowInterstitialIgnoreCondition("complete");
             Assert.Equal(ads + 1, UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd")));
 
             Click(host, rows[0]);
             Assert.Equal("doCharge 1", PayCalls.Calls.Last());
-            Assert.Equal(coins, Coins);
-            Assert.Empty(Data.ShopData.PurchasedItems);
-            Assert.False(Data.PlayerData.IsBuy);
+            Assert.Equal(coins, Game.Coins);
+            Assert.Empty(Game.Data.ShopData.PurchasedItems);
+            Assert.False(Game.Data.PlayerData.IsBuy);
             Assert.Equal(0, PlayerPrefs.GetInt("AdFree", 0));
 
             PayCalls.AnswerPaid = true;
             Click(host, rows[3]);
             Assert.Equal("doCharge 4", PayCalls.Calls.Last());
-            Assert.Equal(coins + 300, Coins);
+            Assert.Equal(coins + 300, Game.Coins);
             AppFacade.Instance.GetAdManager().ShowInterstitialIgnoreCondition("complete");
             Assert.Equal(ads + 1, UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd")));
             Click(host, rows[0]);
-            Assert.Equal(coins + 800, Coins);
+            Assert.Equal(coins + 800, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -78,13 +70,13 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job26_RestoreWithNothingBoughtRestoresNothing() => Sandbox.Run(() =>
         {
-            var host = StartOnMap();
-            int coins = Coins;
+            var host = Game.Map(1);
+            int coins = Game.Coins;
             Assert.True(host.Click("RestoreButton"));
             host.Wait(1);
-            Assert.Equal(coins, Coins);
-            Assert.False(Data.PlayerData.IsRemoveAd);
-            Assert.Empty(Data.ShopData.PurchasedItems);
+            Assert.Equal(coins, Game.Coins);
+            Assert.False(Game.Data.PlayerData.IsRemoveAd);
+            Assert.Empty(Game.Data.ShopData.PurchasedItems);
             Game.NoExceptions();
         });
 
@@ -95,7 +87,7 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job27_PromotionOpensAtTheBeginLevel() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("unlocked_level", 8);
+            Game.Returning(8);
             var host = Game.Start("Login");
             Game.RunUntil(() => Shown<PromoteDialog>() != null);
             host.Wait(1);
@@ -104,11 +96,11 @@ namespace WordCrossy.Tests
             var item = (ShopSaleItem)offer.promotionItem;
             Assert.Equal("78", item.iapItem.id);
             Assert.Equal("1200", item.textCoins.text);
-            Assert.Equal(1, Data.ShopData.PromotePopupTimes);
-            int coins = Coins;
+            Assert.Equal(1, Game.Data.ShopData.PromotePopupTimes);
+            int coins = Game.Coins;
             Click(host, item);
             Assert.Equal("doCharge 5", PayCalls.Calls.Last());
-            Assert.Equal(coins, Coins);
+            Assert.Equal(coins, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -116,13 +108,13 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job27_LimitSaleStartsItsClock() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("unlocked_level", 8);
             CPlayerPrefs.SetInt("P_PopupProgress", 1);
+            Game.Returning(8);
             var host = Game.Start("Login");
             Game.RunUntil(() => Shown<LimitSaleDialog>() != null);
             host.Wait(1);
             Assert.Equal("79", Shown<LimitSaleDialog>().promotionItem.iapItem.id);
-            Assert.True(Data.ShopData.LimitSaleIsActive);
+            Assert.True(Game.Data.ShopData.LimitSaleIsActive);
             int left = PromoteController.Instance.limitSaleRemainingTime;
             Assert.InRange(left, 24 * 3600 - 5, 24 * 3600);
             host.Wait(3);
@@ -137,19 +129,17 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job28_SubscriptionBoughtInTheShop() => Sandbox.Run(() =>
         {
-            var host = StartOnMap();
-            Assert.True(host.Click("ShopButton"));
-            host.Wait(1);
+            var host = OpenShop();
             var row = UnityEngine.Object.FindObjectOfType<ShopSubscriptionItem>();
-            int coins = Coins, multi = Data.SkillData.MultiHintRemainCount, cost = Data.SkillData.MultiHintCost;
+            int coins = Game.Coins, multi = Game.Data.SkillData.MultiHintRemainCount, cost = Game.Data.SkillData.MultiHintCost;
             PayCalls.AnswerPaid = true;
             Click(host, row);
             Assert.Equal("doCharge 10", PayCalls.Calls.Last());
-            Assert.True(Data.PlayerData.IsSubscription);
-            Assert.Equal(coins + 500, Coins);
-            Assert.Equal(multi + 2 + 1, Data.SkillData.MultiHintRemainCount);
-            Assert.Equal(cost / 2, Data.SkillData.MultiHintCost);
-            Assert.Equal(1, Data.SkillData.SubscriptionMultiHintCount);
+            Assert.True(Game.Data.PlayerData.IsSubscription);
+            Assert.Equal(coins + 500, Game.Coins);
+            Assert.Equal(multi + 2 + 1, Game.Data.SkillData.MultiHintRemainCount);
+            Assert.Equal(cost / 2, Game.Data.SkillData.MultiHintCost);
+            Assert.Equal(1, Game.Data.SkillData.SubscriptionMultiHintCount);
             Game.NoExceptions();
         });
 
@@ -159,10 +149,10 @@ namespace WordCrossy.Tests
         {
             CPlayerPrefs.SetBool("Player_Subscription", true);
             CPlayerPrefs.SetString("sub_multihint_begin_time", DateTime.Now.AddHours(-7).ToString());
-            CPlayerPrefs.SetInt("unlocked_level", 1);
+            Game.Returning(1);
             Game.Start("Login");
-            Assert.Equal(1, Data.SkillData.SubscriptionMultiHintCount);
-            Assert.Equal(1, Data.SkillData.MultiHintRemainCount);
+            Assert.Equal(1, Game.Data.SkillData.SubscriptionMultiHintCount);
+            Assert.Equal(1, Game.Data.SkillData.MultiHintRemainCount);
             Game.NoExceptions();
         });
 
@@ -173,25 +163,13 @@ namespace WordCrossy.Tests
             CPlayerPrefs.SetBool("Player_Subscription", true);
             CPlayerPrefs.SetString("SubscriptionItem", "GPA.0000-0000");
             CPlayerPrefs.SetInt("multihint_cost", 140);
-            CPlayerPrefs.SetInt("unlocked_level", 1);
+            Game.Returning(1);
             Game.Start("Login");
-            Assert.False(Data.PlayerData.IsSubscription);
-            Assert.Equal(280, Data.SkillData.MultiHintCost);
-            Assert.Equal("", Data.ShopData.SubscriptionItems);
+            Assert.False(Game.Data.PlayerData.IsSubscription);
+            Assert.Equal(280, Game.Data.SkillData.MultiHintCost);
+            Assert.Equal("", Game.Data.ShopData.SubscriptionItems);
             Game.NoExceptions();
         });
-
-        static void Spell(GameHost host, string word)
-        {
-            string letters = Data.LevelData.gameLevelData.word.ToUpper();
-            var used = new bool[letters.Length];
-            host.Drag(word.Select(ch =>
-            {
-                int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
-                used[i] = true;
-                return "Letter" + i + "_" + ch;
-            }).ToArray());
-        }
 
         /// <summary>
         /// Job 29: level 13's load turns the piggy bank on and shows it; winning the level pours its flowers into the
@@ -200,21 +178,13 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job29_PiggyBankFillsOnAWinFromLevel13() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("unlocked_sub_world", 1);
-            CPlayerPrefs.SetInt("current_sub_world", 1);
-            var host = Game.Start("Login");
-            host.Wait(3);
-            CUtils.Go(0);
+            var host = Game.Continue(0, 1);
             Game.RunUntil(() => Shown<PiggyBankDialog>() != null);
-            PiggyBankData bank = Data.PiggyBankData;
+            PiggyBankData bank = Game.Data.PiggyBankData;
             Assert.True(bank.IsActive);
             Assert.Equal(0, bank.CurrencyBalance);
             Assert.True(host.Click("CloseButton"));
-            foreach (string word in Data.LevelData.gameLevelData.answerList)
-            {
-                Spell(host, word);
-                host.Wait(0.5f);
-            }
+            Game.Win(host);
             Game.RunUntil(() => Shown<PiggyBankAccountDialog>() != null, 10);
             host.Wait(3);
             Assert.True(bank.FlowerScore > 0);
@@ -231,8 +201,8 @@ namespace WordCrossy.Tests
         {
             CPlayerPrefs.SetBool("pb_active", true);
             CPlayerPrefs.SetInt("pb_currency", 2999);
-            var host = StartOnMap();
-            PiggyBankData bank = Data.PiggyBankData;
+            var host = Game.Map(1);
+            PiggyBankData bank = Game.Data.PiggyBankData;
             Assert.True(host.Click("PiggyBankButton"));
             host.Wait(1);
             var claim = (ShopPiggyBankClaimItem)Shown<PiggyBankDialog>().claimItem;
@@ -241,14 +211,14 @@ namespace WordCrossy.Tests
             host.Wait(1);
 
             bank.CurrencyBalance = 3000;
-            int coins = Coins;
+            int coins = Game.Coins;
             Assert.True(host.Click("PiggyBankButton"));
             host.Wait(1);
             claim = (ShopPiggyBankClaimItem)Shown<PiggyBankDialog>().claimItem;
             Assert.True(claim.claimButton.interactable);
             Click(host, claim.claimButton);
             host.Wait(2);
-            Assert.Equal(coins + 3000, Coins);
+            Assert.Equal(coins + 3000, Game.Coins);
             Assert.Equal(0, bank.CurrencyBalance);
             Assert.Equal(1, bank.FreeClaimTimes);
             Assert.True(claim.textClock.gameObject.activeSelf);

@@ -3,24 +3,12 @@ using System;
 using System.Linq;
 using Firebase.Database;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace WordCrossy.Tests
 {
     public class SocialTests
     {
-        /// <summary>A returning player (level 2 unlocked), who starts at the Login scene.</summary>
-        static GameHost StartAtLogin()
-        {
-            CPlayerPrefs.SetInt("unlocked_level", 1);
-            CPlayerPrefs.SetInt("current_level", 1);
-            PlayerPrefs.Save();
-            var host = Game.Start("Login");
-            Game.RunUntil(() => AppFacade.Instance.GetFaceBookManager() != null && FireBaseGragh.data != null, 5);
-            return host;
-        }
-
         /// <summary>
         /// Job 36: the settings panel's Facebook button logs in through the stand-in; the first login brings the login gift
         /// (Const.FBLogin_REWARD coins, paid on claim), the player's record goes to Firebase; a second login pays nothing.
@@ -28,14 +16,14 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job36_LoginPaysGiftOnce() => Sandbox.Run(() =>
         {
-            var host = StartAtLogin();
+            var host = Game.Login(1);
             int coins = CPlayerPrefs.GetInt("coins", 200);
             Assert.True(host.Click("SettingButtonScript"));
             host.Wait(1);
             Assert.True(host.Click("SettingFacebookButton"));
             Game.RunUntil(() => DialogController.instance.current is GiftDialog, 2);
             Assert.True(Facebook.Unity.FB.IsLoggedIn);
-            Assert.True(AppFacade.Instance.GetDataManager().PlayerData.FbLogined);
+            Assert.True(Game.Data.PlayerData.FbLogined);
             Assert.True(host.Click("claimButton"));
             host.Wait(2);
             Assert.Equal(coins + Const.FBLogin_REWARD, CPlayerPrefs.GetInt("coins", 0));
@@ -57,7 +45,7 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job37_InviteGoesOutInBatches() => Sandbox.Run(() =>
         {
-            var host = StartAtLogin();
+            var host = Game.Login(1);
             FBGraph.InvitaFriendWithIDs(Enumerable.Range(0, 120).Select(i => "friend" + i).ToList());
             host.Wait(1);
             var kept = Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(CPlayerPrefs.GetString("FBInvitedFriends", "[]"));
@@ -85,11 +73,10 @@ namespace WordCrossy.Tests
                 string row = "{\"deviceId\":\"" + id + "\",\"fbName\":\"\",\"tempName\":\"" + id + "\",\"headUrl\":\"\",\"score\":\"" + score + "\"}";
                 GameServer.GameServer.Handle("POST", "https://scores.example/uploadScore", new System.Collections.Generic.Dictionary<string, string> { ["row"] = row }, null);
             }
-            var host = StartAtLogin();
+            var host = Game.Login(1);
             host.Wait(2);
-            Assert.Equal("120", AppFacade.Instance.GetDataManager().RankData.PreviousScore);
-            Assert.True(host.Click("PlayButton"));
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 10);
+            Assert.Equal("120", Game.Data.RankData.PreviousScore);
+            Game.ToMap(host);
             host.Wait(2);
             Assert.True(host.Click("RankButton"));
             host.Wait(2);
@@ -109,13 +96,7 @@ namespace WordCrossy.Tests
         public void Job38_WinShareEndsAtStorage() => Sandbox.Run(() =>
         {
             var host = Game.Start("PlayScene");
-            LevelData progress = AppFacade.Instance.GetDataManager().LevelData;
-            host.Wait(2);
-            foreach (string word in progress.gameLevelData.answerList)
-            {
-                Spell(host, word);
-            }
-            Game.RunUntil(() => UnityEngine.Object.FindObjectOfType<ClassicGame>().winDialog.gameObject.activeSelf, 5);
+            Game.Win(host);
             host.Wait(3);
             Assert.True(host.Click("ShareButton"));
             host.Wait(1);
@@ -141,17 +122,13 @@ namespace WordCrossy.Tests
             Sandbox.Run(() =>
             {
                 CPlayerPrefs.SetBool("UserChooseOver", true);
-                var host = StartAtLogin();
+                var host = Game.Login(1);
                 Assert.True(host.Click("SettingButtonScript"));
                 Assert.True(host.Click("SettingFacebookButton"));
                 Game.RunUntil(() => Facebook.Unity.FB.IsLoggedIn, 1);
                 CUtils.Go(0);
-                Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
-                host.Wait(2);
-                foreach (string word in AppFacade.Instance.GetDataManager().LevelData.gameLevelData.answerList)
-                {
-                    Spell(host, word);
-                }
+                Game.RunUntil(() => Game.Scene == "PlayScene");
+                Game.Win(host);
                 Game.RunUntil(() => GameServer.GameServer.Received.Any(r => r.Url.EndsWith("uploadAndroidSyncData")), 5);
                 host.Wait(1);
                 var saved = FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++").GetValueAsync().Result;
@@ -162,14 +139,14 @@ namespace WordCrossy.Tests
             Sandbox.Run(() =>
             {
                 System.IO.File.Move(Cloud, System.IO.Path.Combine(Sandbox.DataFolder, "firebase-db.json"));
-                var host = StartAtLogin();
+                var host = Game.Login(1);
                 Game.RunUntil(() => DialogController.instance.current is ChooseSyncDataDialog, 5);
                 Assert.Equal("3", host.Find("WebLevel").GetComponent<UnityEngine.UI.Text>().text);
                 Assert.Equal("2", host.Find("LocalLevel").GetComponent<UnityEngine.UI.Text>().text);
                 Assert.True(host.Click("OnlineButton"));
                 Assert.True(host.Click("ConfirmButton"));
                 host.Wait(3);
-                LevelData progress = AppFacade.Instance.GetDataManager().LevelData;
+                LevelData progress = Game.Progress;
                 Assert.Equal(3, progress.CurrentAbsUnlockLevel);
                 Assert.Equal(2, CPlayerPrefs.GetInt("unlocked_level", 0));
                 Assert.True(CPlayerPrefs.GetBool("UserChooseOver", false));
@@ -194,27 +171,14 @@ namespace WordCrossy.Tests
         {
             CPlayerPrefs.SetBool("UserChooseOver", true);
             FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++").SetRawJsonValueAsync("{\"UserId\":\"+++\",\"SyncDateTime\":\"1797206400\",\"UnlockedLevel\":" + online + ",\"UnlockedMapLevel\":" + online + ",\"LastDailySignClaimDate\":\"\"}");
-            var host = StartAtLogin();
+            var host = Game.Login(1);
             host.Wait(2);
             Assert.Null(DialogController.instance.current);
-            Assert.Equal(Math.Max(online, 1), AppFacade.Instance.GetDataManager().LevelData.UnlockedLevel);
+            Assert.Equal(Math.Max(online, 1), Game.Progress.UnlockedLevel);
             Assert.Equal((long)Math.Max(online, 1), FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++/UnlockedLevel").GetValueAsync().Result.Value);
             // The purchase records' sync (BusinessDataSyncManager.DoSync) found none online and put the local one.
             Assert.True(FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++_Business").GetValueAsync().Result.Exists);
             Game.NoExceptions();
-        }
-
-        /// <summary>Swipes the word over the wheel's letters (Letter{i}_{L}), each letter used once.</summary>
-        static void Spell(GameHost host, string word)
-        {
-            string letters = AppFacade.Instance.GetDataManager().LevelData.gameLevelData.word.ToUpper();
-            var used = new bool[letters.Length];
-            host.Drag(word.Select(ch =>
-            {
-                int i = Enumerable.Range(0, letters.Length).First(j => !used[j] && letters[j] == ch);
-                used[i] = true;
-                return "Letter" + i + "_" + ch;
-            }).ToArray());
         }
     }
 }

@@ -33,7 +33,7 @@ namespace WordCrossy.Tests
             {
                 Engine.Step();
             }
-            Assert.Equal("Init", SceneManager.GetActiveScene().name);
+            Assert.Equal("Init", Game.Scene);
             Assert.Equal(new[] { "SplashScene", "Init" }, loaded);
             Assert.True(errorsAtInit.Length == 0, string.Join("\n", errorsAtInit));
         });
@@ -51,12 +51,12 @@ namespace WordCrossy.Tests
                 {
                     texts.Add(main.progressText.text);
                 }
-                return SceneManager.GetActiveScene().name == "PlayScene";
+                return Game.Scene == "PlayScene";
             });
             Assert.Equal("99%", texts.Last());
             host.Wait(10);
-            Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
-            Assert.Equal(1, AppFacade.Instance.GetDataManager().LevelData.CurrentAbsLevel);
+            Assert.Equal("PlayScene", Game.Scene);
+            Assert.Equal(1, Game.Progress.CurrentAbsLevel);
             Assert.Contains("Swipe the letters to make the word CAT.", host.Look());
             Game.NoExceptions();
         });
@@ -65,11 +65,8 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job02_ReturningPlayerStartsInLogin() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("unlocked_level", 4);
-            CPlayerPrefs.SetInt("current_level", 4);
-            var host = Game.Start("Login");
-            host.Wait(10);
-            Assert.Equal("Login", SceneManager.GetActiveScene().name);
+            var host = Game.Login(4, settle: 10);
+            Assert.Equal("Login", Game.Scene);
             Game.NoExceptions();
         });
 
@@ -80,7 +77,7 @@ namespace WordCrossy.Tests
             var host = new GameHost();
             host.Start();
             Game.RunUntil(() => CPlayerPrefs.GetBool("give_update_reward"));
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = Game.Data;
             Assert.Equal(1, data.PlayerData.LoginDays);
             Assert.Equal(1, data.PlayerData.PlaerOpenGameTimes);
             Assert.Equal(2, data.SkillData.SpecificHintRemainCount);
@@ -102,9 +99,9 @@ namespace WordCrossy.Tests
             Engine.Pause(true);
             Engine.Pause(false);
             host.Wait(2);
-            Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
+            Assert.Equal("PlayScene", Game.Scene);
 
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = Game.Data;
             int before = GameServer.GameServer.Received.Count;
             DialogController.instance.ShowDialog(DialogType.QuitDialog);
             Dialog dialog = DialogController.instance.current;
@@ -113,7 +110,7 @@ namespace WordCrossy.Tests
             FieldInfo away = typeof(AppResetDataManager).GetField("playergoHomeDateTime", BindingFlags.Instance | BindingFlags.NonPublic);
             away.SetValue(reset, DateTime.Now.AddHours(-2.5));
             Engine.Pause(false);
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Login");
+            Game.RunUntil(() => Game.Scene == "Login");
             host.Wait(2);
             Assert.False(dialog.IsShowing());
             Assert.Equal(new[] { "http://game.online.example/api/wordMania/initConfig", "http://game.online.puzzlehost.example/api/wordMania/initConfig" },
@@ -131,12 +128,7 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job10_SceneMusicAndBackKey() => Sandbox.Run(() =>
         {
-            CPlayerPrefs.SetInt("unlocked_level", 4);
-            CPlayerPrefs.SetInt("current_world", 0);
-            CPlayerPrefs.SetInt("current_sub_world", 0);
-            CPlayerPrefs.SetInt("current_level", 4);
-            var host = Game.Start("Login");
-            host.Wait(5);
+            var host = Game.Login(4, settle: 5);
             Assert.Same(Music.instance.musicClips[(int)Music.Type.Menu], Music.instance.audioSource.clip);
             Assert.True(Music.instance.audioSource.isPlaying);
             host.Key(KeyCode.Escape);
@@ -148,7 +140,7 @@ namespace WordCrossy.Tests
             Assert.False(DialogController.instance.IsDialogShowing());
 
             AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("PlayScene");
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "PlayScene");
+            Game.RunUntil(() => Game.Scene == "PlayScene");
             host.Wait(3);
             Assert.Same(Music.instance.musicClips[(int)Music.Type.Main_0], Music.instance.audioSource.clip);
             host.Key(KeyCode.Escape);
@@ -159,7 +151,7 @@ namespace WordCrossy.Tests
             Assert.False(StaticUI.Instance.IsSettingShowing());
 
             AppFacade.Instance.GetSceneLoadManager().LoadScene("Login");
-            Game.RunUntil(() => SceneManager.GetActiveScene().name == "Login");
+            Game.RunUntil(() => Game.Scene == "Login");
             host.Key(KeyCode.Escape);
             host.Wait(1);
             Game.NoExceptions();
