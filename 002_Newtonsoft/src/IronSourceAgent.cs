@@ -48,14 +48,6 @@ public static class IronSourceAgent
     }
 
     /// <summary>
-    /// Set when the app is opened from a notification.
-    /// </summary>
-    public static void SetNotificationBackId(int id)
-    {
-        s_notificationBackId = id;
-    }
-
-    /// <summary>
     /// Whether the word fails the check: true when it holds anything but letters.
     /// </summary>
     public static bool WordCheck(string word)

@@ -154,7 +154,8 @@ namespace WordCrossy.Tests
             var answer = LocalNotification.Scheduled.Single(e => e.Id == 1);
             Assert.Equal("Stuck? Try the word \"GOD\"!", answer.Message);
 
-            IronSourceAgent.SetNotificationBackId(1);
+            // The app is opened from that notification (the native side's answer).
+            typeof(IronSourceAgent).GetField("s_notificationBackId", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, 1);
             Game.ToMap(host);
             host.Wait(2);
             Assert.True(host.Click("Level2"));
