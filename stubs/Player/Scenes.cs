@@ -55,7 +55,7 @@ public partial class GameHost
             win.gameObject.SetActive(false);
             win.stars = Enumerable.Range(0, 3).Select(i => AddChild(win.transform, "Star" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
             win.rubyFly = Resources.Load<GameObject>("RubyFly");
-            win.dailyNextButton.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(win.NextButton);
+            OnClick(win.dailyNextButton.gameObject, win.NextButton);
             var bar = game._dailyProgressComp;
             bar.stars = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "Star" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
             bar.starts_bac = Enumerable.Range(0, 3).Select(i => AddChild(bar.transform, "StarBack" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
@@ -80,7 +80,7 @@ public partial class GameHost
             var calendar = slider.GetComponent<DailySelectController>();
             var play = AddChild(slider.content, "PlayButtonBack").AddComponent<UnityEngine.UI.Image>();
             calendar.PlayButtonGameObject.transform.SetParent(play.transform, false);
-            calendar.PlayButtonGameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(calendar.PlayClick);
+            OnClick(calendar.PlayButtonGameObject, calendar.PlayClick);
             foreach (Component part in new Component[] { calendar.exitButton, calendar.monthNameText, calendar.TodayGameObject, calendar.StoneUnlockToast,
                 calendar.textcontent.transform, calendar.Imagecontent.transform, calendar.StoneGameObject.transform, calendar.curser.transform })
             {
@@ -108,12 +108,12 @@ public partial class GameHost
                 var go = AddChild(calendar.StoneGameObject.transform, "Stone" + i);
                 AddChild(go.transform, "Text").AddComponent<UnityEngine.UI.Text>();
                 AddChild(go.transform, "Image").AddComponent<UnityEngine.UI.Image>();
-                go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => calendar.ClickStone(stone));
+                OnClick(go, () => calendar.ClickStone(stone));
             }
-            AddButton(slider.content, "DailyHelpButton", slider.ClickHelp);
+            Button(slider.content, "DailyHelpButton", slider.ClickHelp);
             // The butterfly mode's only entry, a test button.
             var butterfly = UnityEngine.Object.FindObjectOfType<TestButterFly>();
-            butterfly.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(butterfly.EnterButterFlyMode);
+            OnClick(butterfly.gameObject, butterfly.EnterButterFlyMode);
         }
     }
 
@@ -122,7 +122,7 @@ public partial class GameHost
     {
         if (prefab.GetComponent<DailyItem>() is DailyItem item)
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(prefab.AddComponent<UnityEngine.UI.Button>().onClick, item.Go);
+            OnClick(prefab, item.Go);
         }
     }
 
@@ -132,18 +132,6 @@ public partial class GameHost
     /// </summary>
     static void WireShop(GameObject prefab)
     {
-        T Item<T>(Component dialog, string name) where T : Component
-        {
-            var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), dialog.transform);
-            go.name = name;
-            return go.GetComponent<T>();
-        }
-        UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
-        {
-            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
-            return button;
-        }
         switch (prefab.GetComponent<MonoBehaviour>())
         {
             case ShopBaseItem item:
@@ -214,24 +202,24 @@ public partial class GameHost
         if (scene == "PlayScene" || scene == "DailyGameScene")
         {
             var master = UnityEngine.Object.FindObjectOfType<LevelMaster>();
-            master.gameTV.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(master.TVButtonClick);
+            OnClick(master.gameTV.gameObject, master.TVButtonClick);
         }
         else if (scene == "Login")
         {
             var setting = UnityEngine.Object.FindObjectOfType<SettingButtonScript>();
-            setting.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(setting.SettingButtonClick);
+            OnClick(setting.gameObject, setting.SettingButtonClick);
         }
         else if (scene == "Init")
         {
             SettingPanel panel = UnityEngine.Object.FindObjectOfType<StaticUI>().settingPanel;
             Transform list = panel.buttonlist;
-            AddButton(list, "SettingShopButton", panel.OnClickShop);
-            AddButton(list, "SettingFacebookButton", panel.OnClickFaceBook);
-            AddButton(list, "SettingHowToPlayButton", panel.ClickSelectHowToPlay);
-            AddButton(panel.transform, "SettingCloseButton", panel.CloseSetting);
-            panel.RestoreButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(panel.RestoreButtonClick);
-            panel.EmailGift.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(panel.EmailGiftClick);
-            panel.ConsoleEntryGameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(panel.ClickCommondButton);
+            Button(list, "SettingShopButton", panel.OnClickShop);
+            Button(list, "SettingFacebookButton", panel.OnClickFaceBook);
+            Button(list, "SettingHowToPlayButton", panel.ClickSelectHowToPlay);
+            Button(panel.transform, "SettingCloseButton", panel.CloseSetting);
+            OnClick(panel.RestoreButton, panel.RestoreButtonClick);
+            OnClick(panel.EmailGift, panel.EmailGiftClick);
+            OnClick(panel.ConsoleEntryGameObject, panel.ClickCommondButton);
             panel.bottomButton.onClick.AddListener(panel.BottomButtonClick);
             panel.rateButton.AddComponent<ButtonOpenDialog>().dialogType = DialogType.rate;
             void Toggle(string name, bool on, Action<bool> set)
@@ -254,18 +242,12 @@ public partial class GameHost
     /// <summary>The Inspector's buttons of the reward-video, gift, email, rate, comment and push dialog prefabs (Resources.PrefabMade).</summary>
     static void WireAdsAndGifts(GameObject prefab)
     {
-        UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
-        {
-            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
-            return button;
-        }
         switch (prefab.GetComponent<Dialog>())
         {
             case RewardVideoDialog offer:
                 GameObject claim = offer.claimButton = AddChild(offer.transform, "claimButton");
                 claim.AddComponent<RewardedButton>().rewardButton = claim;
-                UnityEditor.Events.UnityEventTools.AddPersistentListener(claim.AddComponent<UnityEngine.UI.Button>().onClick, claim.AddComponent<VideoOfferButton>().OnClick);
+                OnClick(claim, claim.AddComponent<VideoOfferButton>().OnClick);
                 Button(offer, "CloseButton", offer.CloseButton);
                 break;
             case RewardedVideoDialog reward:
@@ -307,12 +289,12 @@ public partial class GameHost
         if (scene == "Login")
         {
             var login = UnityEngine.Object.FindObjectOfType<LoginSceneController>();
-            AddButton(login.transform, "ScoreButton", login.ShowScoreDialog);
+            Button(login.transform, "ScoreButton", login.ShowScoreDialog);
         }
         else if (scene == "Map")
         {
             var canvas = UnityEngine.Object.FindObjectOfType<MapActivityCanvas>();
-            AddButton(canvas.transform, "RankButton", canvas.ShowRankPanel);
+            Button(canvas.transform, "RankButton", canvas.ShowRankPanel);
         }
         else if (scene == "PlayScene")
         {
@@ -329,23 +311,11 @@ public partial class GameHost
     /// </summary>
     static void WireSocial(GameObject prefab)
     {
-        T Item<T>(Transform parent, string name) where T : Component
-        {
-            var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), parent);
-            go.name = name;
-            return go.GetComponent<T>();
-        }
-        GameObject Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
-        {
-            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
-            return button.gameObject;
-        }
         UIWarpContent List<T>(Component owner) where T : Component
         {
             var list = AddChild(owner.transform, "List").AddComponent<UIWarpContent>();
             list.content = (RectTransform)AddChild(list.transform, "content").transform;
-            list.goItemPrefab = Item<T>(list.transform, "Item").gameObject;
+            list.goItemPrefab = Item<T>(list, "Item").gameObject;
             return list;
         }
         void Set(object target, string field, object value) => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
@@ -371,7 +341,7 @@ public partial class GameHost
                 Button(preview, "CloseButton", preview.Close);
                 break;
             case RankGloInfoCard card:
-                Set(card, "LoginFB", Button(card, "LoginFB", card.LoginFBClick));
+                Set(card, "LoginFB", Button(card, "LoginFB", card.LoginFBClick).gameObject);
                 break;
             case ChooseSyncDataDialog choose:
                 Button(choose, "OnlineButton", choose.OnChooseOnlineData);
@@ -394,7 +364,7 @@ public partial class GameHost
         share.share = area;
         share.loading = AddChild(go.transform, "loading");
         share.loading.SetActive(false);
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<UnityEngine.UI.Button>().onClick, click(share));
+        OnClick(go, click(share));
     }
 
     /// <summary>
@@ -409,13 +379,13 @@ public partial class GameHost
         {
             return;
         }
-        skills._normalHint.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(skills._normalHint.HintClick);
+        OnClick(skills._normalHint.gameObject, skills._normalHint.HintClick);
         SpecificHint specific = skills._specificHint;
-        specific.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(specific.SpecificHintClick);
-        AddButton(specific._confirmBox.transform, "YesButton", specific.YesButtonClick);
-        AddButton(specific._confirmBox.transform, "NoButton", specific.NoButtonClick);
+        OnClick(specific.gameObject, specific.SpecificHintClick);
+        Button(specific._confirmBox.transform, "YesButton", specific.YesButtonClick);
+        Button(specific._confirmBox.transform, "NoButton", specific.NoButtonClick);
         specific._confirmBox.SetActive(false);
-        skills._multiHint.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(skills._multiHint.MultiHintClick);
+        OnClick(skills._multiHint.gameObject, skills._multiHint.MultiHintClick);
         foreach (HintBase hint in new HintBase[] { skills._normalHint, specific, skills._multiHint })
         {
             // Each button's half-price badge, hidden, holds its countdown.
@@ -428,7 +398,7 @@ public partial class GameHost
         FenbeTor.Compliment compliment = UnityEngine.Object.FindObjectOfType<ComboManager>()._compliment;
         compliment.complimentPackList.Add(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("complimentPack"), compliment.transform).GetComponent<complimentPack>());
         Cell cell = ObjectPool.instance.cellPrefab;
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(cell.gameObject.AddComponent<UnityEngine.UI.Button>().onClick, cell.SpecificClick);
+        OnClick(cell.gameObject, cell.SpecificClick);
         cell.gameObject.AddComponent<CellName>();
         var extra = UnityEngine.Object.FindObjectOfType<ExtraWordComponent>();
         if (extra != null)
@@ -450,12 +420,6 @@ public partial class GameHost
     /// </summary>
     static void WireHints(GameObject prefab)
     {
-        UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick)
-        {
-            var button = AddChild(parent.transform, name).AddComponent<UnityEngine.UI.Button>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
-            return button;
-        }
         switch (prefab.GetComponent<Dialog>())
         {
             case ExtraWordDialog words:
@@ -497,8 +461,8 @@ public partial class GameHost
     {
         if (prefab.GetComponent<QuitDialog>() is QuitDialog quit)
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(quit.transform, "QuitButton").AddComponent<UnityEngine.UI.Button>().onClick, quit.OnQuit);
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(quit.transform, "CancelButton").AddComponent<UnityEngine.UI.Button>().onClick, quit.Close);
+            Button(quit.transform, "QuitButton", quit.OnQuit);
+            Button(quit.transform, "CancelButton", quit.Close);
         }
     }
 
@@ -542,7 +506,7 @@ public partial class GameHost
             slice._AnswerText = slice.Hand.AddComponent<UnityEngine.UI.Text>();
             // The wheel's shuffle button.
             FenbeTor.Pan pan = guide._levelMaster.gamePtr._pan;
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(pan.transform.parent, "ShuffleButton").AddComponent<UnityEngine.UI.Button>().onClick, pan.Shuffle);
+            Button(pan.transform.parent, "ShuffleButton", pan.Shuffle);
             // The win dialog's buttons and coin; the cell prefab's letter is animated; the score flower's flight path and sprite.
             var win = guide._levelMaster.gamePtr.GetComponent<ClassicGame>().winDialog;
             win.Btn_Next.onClick.AddListener(win.NextClick);
@@ -570,7 +534,7 @@ public partial class GameHost
         if (scene == "Login")
         {
             var login = UnityEngine.Object.FindObjectOfType<LoginSceneController>();
-            AddButton(login.transform, "PlayButton", login.ClickPlayButton);
+            Button(login.transform, "PlayButton", login.ClickPlayButton);
         }
         else if (scene == "Map")
         {
@@ -589,7 +553,7 @@ public partial class GameHost
             {
                 off.SetActive(false);
             }
-            AddButton(sidebar.ClickLayer.transform, "ClickLayerButton", sidebar.ClickLayerClickOn);
+            Button(sidebar.ClickLayer.transform, "ClickLayerButton", sidebar.ClickLayerClickOn);
             // Tabs: ClickButton(i) opens PanelPrefabList[i] (1 rank and 2 inbox as FBLoginPanel tells, 6 the daily sign);
             // 7 and 8 are the event and quest windows. Panels 3-5 and 8 have no class here.
             var windows = sidebar.EventQuestWindow;
@@ -603,7 +567,7 @@ public partial class GameHost
                 ?? new GameObject("SidebarButton" + i).transform).Select((tab, i) =>
                 {
                     tab.SetParent(tab.parent ?? sidebar.transform, false);
-                    tab.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => sidebar.ClickButton(i));
+                    OnClick(tab.gameObject, () => sidebar.ClickButton(i));
                     return tab.gameObject.AddComponent<SlideCaseButton>();
                 }).ToArray();
             sidebar.PanelPrefabList = new[] { "WorldsPanel", "RankPanel", "InboxPanel", null, null, null, "DailySignController", "EventPanel", null }
@@ -638,7 +602,7 @@ public partial class GameHost
         sign.Hint3UnlockDialog = Load("Hint3UnlockDialog");
         if (sign.transform.Find("HelpButton") == null)
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(sign.transform, "HelpButton").AddComponent<UnityEngine.UI.Button>().onClick, sign.OnHelpClicked);
+            Button(sign.transform, "HelpButton", sign.OnHelpClicked);
         }
         var day = sign.DailySignItemPrefabs.GetComponent<DailySignItem>();
         day.IconNumPrefab = day.IconSalePrefab = Load("DailySignChildGift");
@@ -669,9 +633,9 @@ public partial class GameHost
         }
         var canvas = UnityEngine.Object.FindObjectOfType<MapActivityCanvas>();
         var buttons = UnityEngine.Object.FindObjectOfType<MapSlideButton>();
-        buttons.coinButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => canvas.ShowPanel(ActivityEnum.Coin));
-        buttons.comobButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => canvas.ShowPanel(ActivityEnum.Combo));
-        buttons.levelButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => canvas.ShowPanel(ActivityEnum.Level));
+        OnClick(buttons.coinButton, () => canvas.ShowPanel(ActivityEnum.Coin));
+        OnClick(buttons.comobButton, () => canvas.ShowPanel(ActivityEnum.Combo));
+        OnClick(buttons.levelButton, () => canvas.ShowPanel(ActivityEnum.Level));
         GameObject[] rewards = Enumerable.Repeat(Load("GiftItem"), 8).ToArray();
         canvas.CoinPanel = Load("CoinsPanel");
         canvas.CombPanel = Load("CombPanel");
@@ -689,8 +653,8 @@ public partial class GameHost
         level.ActivityGiftItmes = rewards;
         if (level.transform.Find("GoButton") == null)
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(level.transform, "GoButton").AddComponent<UnityEngine.UI.Button>().onClick, level.Go);
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(AddChild(level.transform, "CloseButton").AddComponent<UnityEngine.UI.Button>().onClick, level.CloseThisPanel);
+            Button(level.transform, "GoButton", level.Go);
+            Button(level.transform, "CloseButton", level.CloseThisPanel);
         }
         foreach (GameObject go in new[] { level.ActivityItmes.GetComponent<LevelPanelContent>().Getbutton, Load("CombPanelContent").GetComponent<CombPanelContent>().Getbutton }
             .Where(g => g.GetComponent<UnityEngine.UI.Button>() == null))
@@ -707,12 +671,12 @@ public partial class GameHost
         events.DailyItem = Load("DailyItem");
         foreach (GameObject row in new[] { events.CoinActivityItem, events.LevelActivityItem, events.CombActivityItem }.Where(g => g.GetComponent<OnLineActivityItem>() == null))
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(row.AddComponent<UnityEngine.UI.Button>().onClick, row.AddComponent<OnLineActivityItem>().ClickGo);
+            OnClick(row, row.AddComponent<OnLineActivityItem>().ClickGo);
         }
         GameObject eventClaim = events.EventItem.transform.Find("GetRewardButton").gameObject;
         if (eventClaim.GetComponent<UnityEngine.UI.Button>() == null)
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(eventClaim.AddComponent<UnityEngine.UI.Button>().onClick, events.EventItem.GetComponent<EventPanelItem>().GetReward);
+            OnClick(eventClaim, events.EventItem.GetComponent<EventPanelItem>().GetReward);
         }
     }
 
@@ -734,13 +698,23 @@ public partial class GameHost
         return go;
     }
 
-    static UnityEngine.UI.Button AddButton(Transform parent, string name, UnityEngine.Events.UnityAction onClick)
+    /// <summary>Adds a Button to go whose click calls onClick, wired as the Inspector does (the listener survives Instantiate).</summary>
+    static UnityEngine.UI.Button OnClick(GameObject go, UnityEngine.Events.UnityAction onClick)
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
         var button = go.AddComponent<UnityEngine.UI.Button>();
-        button.onClick.AddListener(onClick);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
         return button;
+    }
+
+    /// <summary>A child button of parent named name.</summary>
+    static UnityEngine.UI.Button Button(Component parent, string name, UnityEngine.Events.UnityAction onClick) => OnClick(AddChild(parent.transform, name), onClick);
+
+    /// <summary>A copy of the prefab of script T under parent, named name.</summary>
+    static T Item<T>(Component parent, string name) where T : Component
+    {
+        var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), parent.transform);
+        go.name = name;
+        return go.GetComponent<T>();
     }
 
     /// <summary>A root object named after its first script (without namespace).</summary>
