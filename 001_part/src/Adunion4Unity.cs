@@ -1,7 +1,7 @@
 using UnityEngine;
 
-namespace AdUnionPlugin;
-
+namespace AdUnionPlugin
+{
 public class Adunion4Unity {
 
     private static Adunion4Unity mInstance;
@@ -389,4 +389,5 @@ public class Adunion4Unity {
         return false;
 
     }
+}
 }

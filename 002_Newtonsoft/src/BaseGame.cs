@@ -511,7 +511,7 @@ public class BaseGame : MonoBehaviour
 			DialogController.instance.ShowDialog(DialogType.ShopSuccessDialog, DialogShow.OVER_CURRENT, new DialogData(anims[0].value));
 			DialogController.instance.current.onDialogClosed += delegate
 			{
-				// With a coin reward, the level completes only when the prop panel is closed.
+				// With a coin reward, the level completes only when the coin dialog (ShopSuccessDialog) is closed.
 				GameComplete();
 			};
 			pack.Redeem();

@@ -7,9 +7,6 @@ public class Guide : MonoBehaviour
 {
     public enum Type
     {
-        Play,
-        Hint,
-        Shuffle,
     }
 
     public Type type;

@@ -11,8 +11,6 @@ public static class IronSourceAgent
     private const string DeviceIdKey = "IronSourceAgent_DeviceId";
     private const string BuildId = "1";
 
-    private static int s_notificationBackId;
-
     /// <summary>
     /// A random id made on first use and kept in PlayerPrefs, so it stays for the install.
     /// </summary>
@@ -44,7 +42,7 @@ public static class IronSourceAgent
     /// </summary>
     public static int GetNotificationBackId()
     {
-        return s_notificationBackId;
+        return LocalNotification.OpenedId;
     }
 
     /// <summary>

@@ -23,7 +23,6 @@ public partial class GameHost
         AssemblyLoadContext.GetLoadContext(typeof(GameHost).Assembly).LoadFromAssemblyName(new AssemblyName("WordCrossy"));
     }
 
-    public IReadOnlyList<string> Errors => Engine.Errors;
     public bool HasQuit => Engine.HasQuit;
 
     /// <summary>Registers the scenes and runs the first frame, which loads the scene.</summary>

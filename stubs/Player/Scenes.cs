@@ -15,8 +15,8 @@ public partial class GameHost
         string[] hints = { "SkillManager", "NormalHint", "SpecificHint", "MultiHint", "ComboManager", "ObjectPool" };
         string[] audio = { "Sound", "Music", "Camera" }; // with the scene's camera
         SceneManager.RegisterScene("SplashScene", Roots("Skip", "LogoSwitch"));
-        SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "AppConnectSer", "LoginBgController", "StaticUI")
-            .Append(Root("DialogController", "PromoteController", "PurchedController")).Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "LoginBgController", "StaticUI")
+            .Append(Root("DialogController", "PromoteController", "PurchedController", "AppConnectSer")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript", "AdjustLoginUI", "AdsOnSaleIconCtrl").Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Map", Roots("MapView", "MapWorld", "MapSidebar", "MapSlideButton", "MapActivityCanvas")
             .Append(Root("MapDailySlider", "DailySelectController")).Concat(Roots("MapPiggyBankButton", "MapSceneAdapt", "BackgroundChanger", "AdjustMapUI", "PushLogic", "AdsOnSaleIconCtrl", "TestButterFly")).Concat(Roots(audio)).ToArray());
@@ -246,8 +246,11 @@ public partial class GameHost
         {
             case RewardVideoDialog offer:
                 GameObject claim = offer.claimButton = AddChild(offer.transform, "claimButton");
-                claim.AddComponent<RewardedButton>().rewardButton = claim;
-                OnClick(claim, claim.AddComponent<VideoOfferButton>().OnClick);
+                // One prefab for the shop's and PromoteVideoDialog's offers; its button is set to the shop video.
+                var video = claim.AddComponent<RewardedButton>();
+                video.rewardButton = claim;
+                video.buttonType = RewardedButton.RewardVideoType.ShopVideo;
+                OnClick(claim, video.OnClick);
                 Button(offer, "CloseButton", offer.CloseButton);
                 break;
             case RewardedVideoDialog reward:
@@ -484,8 +487,6 @@ public partial class GameHost
             settings.gameObject.SetActive(false);
             settings.canvasGroup = settings.gameObject.AddComponent<CanvasGroup>();
             settings.canvasGroup.alpha = 0;
-            // Kept across scenes: AppSDK.FBInitFinish finds it later and its background download runs on after Init.
-            UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.FindObjectOfType<AppConnectSer>().gameObject);
         }
         else if (scene == "PlayScene")
         {

@@ -119,26 +119,29 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 35: a comment is posted with its stars; two stars pay nothing, five pay 25 coins through RateGiftDialog.</summary>
+        /// <summary>Job 35: the settings' rate button opens the rate dialog; rating pays the configured 50 coins once, through RateGiftDialog.</summary>
         [Fact]
-        public void Job35_CommentStarsPay() => Sandbox.Run(() =>
+        public void Job35_RatePaysOnce() => Sandbox.Run(() =>
         {
             var host = OpenSettings();
             int coins = Game.Coins;
-            foreach (int stars in new[] { 2, 5 })
-            {
-                DialogController.instance.ShowDialog(DialogType.CommentText, new DialogParams().putExtraInt("rateStarCount", stars));
-                host.Wait(1);
-                Type(host, "input", "nice words");
-                Assert.True(host.Click("CommentButton"));
-                host.Wait(1);
-            }
-            Assert.Equal(coins, Game.Coins);
+            Assert.True(host.Click("rateButton"));
+            host.Wait(1);
+            Assert.Equal("x50", host.Find("OldRateDialog(Clone)/rateNumber").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(host.Click("OldRateDialog(Clone)/RateButton"));
+            host.Wait(1);
             Assert.True(host.Click("RateGiftDialog(Clone)/claimButton"));
             host.Wait(2);
-            Assert.Equal(coins + 25, Game.Coins);
-            var rates = GameServer.GameServer.Received.Where(r => r.Url.EndsWith("/insertcomments")).Select(r => JObject.Parse(r.Fields["row"]));
-            Assert.Equal(new[] { "2|nice words", "5|nice words" }, rates.Select(r => r["rate"] + "|" + r["comment"]));
+            Assert.Equal(coins + 50, Game.Coins);
+            Assert.True(Game.Data.PlayerData.RateGame);
+
+            Assert.True(host.Click("rateButton"));
+            host.Wait(1);
+            Assert.Null(host.Find("OldRateDialog(Clone)/rewardCoins"));
+            Assert.True(host.Click("OldRateDialog(Clone)/RateButton"));
+            host.Wait(2);
+            Assert.Null(host.Find("RateGiftDialog(Clone)"));
+            Assert.Equal(coins + 50, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -154,8 +157,7 @@ namespace WordCrossy.Tests
             var answer = LocalNotification.Scheduled.Single(e => e.Id == 1);
             Assert.Equal("Stuck? Try the word \"GOD\"!", answer.Message);
 
-            // The app is opened from that notification (the native side's answer).
-            typeof(IronSourceAgent).GetField("s_notificationBackId", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, 1);
+            LocalNotification.Open(1);
             Game.ToMap(host);
             host.Wait(2);
             Assert.True(host.Click("Level2"));

@@ -7,12 +7,10 @@ namespace BetaFramework
     /// </summary>
     public class UnlockPack
     {
-        public string name;
         public ValueByType<int>[] values;
 
         public UnlockPack(string name, ValueByType<int>[] values)
         {
-            this.name = name;
             this.values = values;
         }
 

@@ -10,7 +10,6 @@ namespace TalvoZa
     public static class Log
     {
         private static LogFileWriter s_writer;
-        private static string s_writerPath;
 
         public static void Info(object msg, object ctx = null)
         {
@@ -30,19 +29,10 @@ namespace TalvoZa
             Write("EXCEPTION", e);
         }
 
-        /// <summary>
-        /// The writer is made again when persistentDataPath changes, so each data folder gets its
-        /// own log.
-        /// </summary>
         private static void Write(string level, object msg)
         {
-            if (s_writer == null || s_writerPath != Application.persistentDataPath)
+            if (s_writer == null)
             {
-                if (s_writer != null)
-                {
-                    s_writer.Release();
-                }
-                s_writerPath = Application.persistentDataPath;
                 s_writer = new LogFileWriter();
             }
             s_writer.WriteLog(string.Format("[{0:yyyy-MM-dd HH:mm:ss}] [{1}] {2}", DateTime.Now, level, msg));

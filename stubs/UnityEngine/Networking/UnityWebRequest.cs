@@ -42,7 +42,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var operation = new UnityWebRequestAsyncOperation(this);
+            var operation = new UnityWebRequestAsyncOperation();
             call = new WebCall(method, url, null, uploadHandler?.data, () =>
             {
                 if (downloadHandler != null)
@@ -63,11 +63,5 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
-        {
-            webRequest = request;
-        }
-
-        public UnityWebRequest webRequest { get; }
     }
 }

@@ -11,13 +11,11 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             call = new WebCall("GET", url, null, null);
         }
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             call = new WebCall("POST", url, form.fields, null);
         }
 
@@ -27,10 +25,8 @@ namespace UnityEngine
             return new WWW(url);
         }
 
-        public string url { get; }
         public override bool keepWaiting => !call.IsDone;
         public bool isDone => call.IsDone;
-        public float progress => call.IsDone ? 1f : 0f;
         public string error => call.Error;
         public byte[] bytes => call.Bytes;
         public string text => Encoding.UTF8.GetString(call.Bytes);
