@@ -35,7 +35,7 @@ public partial class GameHost
     }
 
     /// <summary>
-    /// One command: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | type NAME TEXT (into an input field) | look | pause | quit.
+    /// One command: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | tap X Y (a finger at screen pixel X, Y) | type NAME TEXT (into an input field) | look | pause | quit.
     /// Names may be quoted. Returns what to show ("" when nothing).
     /// </summary>
     public string Execute(string line)
@@ -64,6 +64,11 @@ public partial class GameHost
             case "key" when words.Count == 2 && Enum.TryParse(words[1], true, out KeyCode key):
                 Key(key);
                 return "";
+            case "tap" when words.Count == 3 && float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float x)
+                && float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float y):
+                Input.Tap(new Vector2(x, y));
+                Engine.Step();
+                return "";
             case "type" when words.Count > 2 && Find(words[1])?.GetComponent<UnityEngine.UI.InputField>() is UnityEngine.UI.InputField field:
                 field.text = string.Join(" ", words.Skip(2));
                 Engine.Step();
@@ -80,7 +85,7 @@ public partial class GameHost
                 Application.Quit();
                 return "";
         }
-        return "commands: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | type NAME TEXT | look | pause | quit";
+        return "commands: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | tap X Y | type NAME TEXT | look | pause | quit";
     }
 
     public void Wait(float seconds) => Engine.Run(seconds);
@@ -123,6 +128,11 @@ public partial class GameHost
             .Where(t => (!string.IsNullOrEmpty(t.Text) || t.Click) && !Faded(t.Object.transform))
             .OrderBy(t => t.Object.GetComponentInParent<Dialog>() == null).ToList();
         var sb = new StringBuilder("scene: " + SceneManager.GetActiveScene().name);
+        // The ad SDK's native video icon, drawn over the game while it shows: its rectangle, for tap.
+        if (UnityEngine.Android.UnityCallAug.VideoIcon is Rect icon)
+        {
+            sb.Append($"\nvideo icon (native, over the screen): x {icon.xMin}-{icon.xMax}, y {icon.yMin}-{icon.yMax} [tap]");
+        }
         foreach (var (go, path, text, click) in shown)
         {
             string[] parts = path.Split('/');

@@ -15,7 +15,7 @@ public partial class GameHost
         string[] hints = { "SkillManager", "NormalHint", "SpecificHint", "MultiHint", "ComboManager", "ObjectPool" };
         string[] audio = { "Sound", "Music", "Camera" }; // with the scene's camera
         SceneManager.RegisterScene("SplashScene", Roots("Skip", "LogoSwitch"));
-        SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "AppConnectSer", "LoginBgController", "StaticUI")
+        SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "AppConnectSer", "LoginBgController", "StaticUI", "ConsoleManager")
             .Append(Root("DialogController", "PromoteController", "PurchedController")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript", "AdjustLoginUI", "AdsOnSaleIconCtrl").Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Map", Roots("MapView", "MapWorld", "MapSidebar", "MapSlideButton", "MapActivityCanvas")
@@ -220,6 +220,11 @@ public partial class GameHost
             OnClick(panel.RestoreButton, panel.RestoreButtonClick);
             OnClick(panel.EmailGift, panel.EmailGiftClick);
             OnClick(panel.ConsoleEntryGameObject, panel.ClickCommondButton);
+            // ConsoleManager's switches, set on the scene object as its Inspector did: WORDCROSSY_CONSOLE="AppIsRelease=false ..." (a debug build).
+            foreach (string[] pair in (Environment.GetEnvironmentVariable("WORDCROSSY_CONSOLE") ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => s.Split('=')))
+            {
+                typeof(ConsoleManager).GetField(pair[0]).SetValue(UnityEngine.Object.FindObjectOfType<ConsoleManager>(), bool.Parse(pair[1]));
+            }
             panel.bottomButton.onClick.AddListener(panel.BottomButtonClick);
             panel.rateButton.AddComponent<ButtonOpenDialog>().dialogType = DialogType.rate;
             void Toggle(string name, bool on, Action<bool> set)
@@ -239,7 +244,7 @@ public partial class GameHost
         }
     }
 
-    /// <summary>The Inspector's buttons of the reward-video, gift, email, rate, comment and push dialog prefabs (Resources.PrefabMade).</summary>
+    /// <summary>The Inspector's buttons of the reward-video, gift, email, rate, comment, push and console dialog prefabs (Resources.PrefabMade).</summary>
     static void WireAdsAndGifts(GameObject prefab)
     {
         switch (prefab.GetComponent<Dialog>())
@@ -279,6 +284,13 @@ public partial class GameHost
                 break;
             case RateGiftDialog rateGift:
                 rateGift.claimButton = Button(rateGift, "claimButton", rateGift.Claim).gameObject;
+                break;
+            case ConsoleDialog console:
+                // The command is typed into an input field that shows it in commondText.
+                var command = AddChild(console.transform, "CommandInput").AddComponent<UnityEngine.UI.InputField>();
+                command.textComponent = console.commondText = AddChild(command.transform, "commondText").AddComponent<UnityEngine.UI.Text>();
+                Button(console, "CommandButton", console.ClickCommond);
+                Button(console, "CloseButton", console.CloseButton);
                 break;
         }
     }

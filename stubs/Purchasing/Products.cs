@@ -47,8 +47,8 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
+        public string receipt { get; }
+        public string transactionID { get; }
         public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
@@ -69,11 +69,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
         public Product purchasedProduct { get; }
     }
 

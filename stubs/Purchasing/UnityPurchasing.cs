@@ -1,6 +1,7 @@
-// Stands in for Unity IAP's store (UnityEngine.Purchasing): lists the configured products at $0.99 USD; every purchase answers unpaid unless a test sets StandardPurchasingModule.AnswerPaid.
+// Stands in for Unity IAP's store (UnityEngine.Purchasing): lists the configured products that its catalogue (catalogue.json beside this file) prices, each at its own price; nothing can be bought through it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine.Purchasing.Extension;
@@ -18,7 +19,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(string productId);
     }
 
     public interface IExtensionProvider
@@ -38,9 +38,6 @@ namespace UnityEngine.Purchasing
 
     public class StandardPurchasingModule : IPurchasingModule
     {
-        /// <summary>Stand-in only, for tests: when true, InitiatePurchase answers paid (ProcessPurchase with a receipt). Nothing in the game or the start sets it.</summary>
-        public static bool AnswerPaid;
-
         public static StandardPurchasingModule Instance()
         {
             return new StandardPurchasingModule();
@@ -77,10 +74,16 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        /// <summary>Answers the listener on the next frame: OnInitialized with the builder's products, or OnInitializeFailed when there are none.</summary>
+        /// <summary>
+        /// Answers the listener on the next frame: OnInitialized with the builder's products that the catalogue prices (product id -&gt;
+        /// price in its currency), or OnInitializeFailed when there are none.
+        /// </summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            var store = new LocalStore(listener, builder.products.Select(d => new Product(d, new ProductMetadata(0.99m, "USD"))).ToArray());
+            string file = Path.Combine(Path.GetDirectoryName(Application.dataPath), "stubs", "Purchasing", "catalogue.json");
+            var catalogue = JsonConvert.DeserializeObject<Catalogue>(File.ReadAllText(file));
+            var store = new LocalStore(builder.products.Where(d => catalogue.prices.ContainsKey(d.id))
+                .Select(d => new Product(d, new ProductMetadata(catalogue.prices[d.id], catalogue.currency))).ToArray());
             LocalStore.Later(() =>
             {
                 if (store.products.all.Length == 0)
@@ -93,16 +96,18 @@ namespace UnityEngine.Purchasing
                 }
             });
         }
+
+        class Catalogue
+        {
+            public string currency;
+            public Dictionary<string, decimal> prices;
+        }
     }
 
     class LocalStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        readonly IStoreListener listener;
-        int transactions;
-
-        internal LocalStore(IStoreListener listener, Product[] products)
+        internal LocalStore(Product[] products)
         {
-            this.listener = listener;
             this.products = new ProductCollection(products);
         }
 
@@ -117,27 +122,6 @@ namespace UnityEngine.Purchasing
         public void RestoreTransactions(Action<bool> callback)
         {
             Later(() => callback(true));
-        }
-
-        public void InitiatePurchase(string productId)
-        {
-            Product known = products.WithID(productId);
-            Product product = known ?? new Product(new ProductDefinition(productId, ProductType.Consumable), new ProductMetadata(0m, "USD"));
-            Later(() =>
-            {
-                if (known == null || !StandardPurchasingModule.AnswerPaid)
-                {
-                    Debug.Log("IAP stand-in: purchase of " + productId + " answered unpaid");
-                    listener.OnPurchaseFailed(product, known == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);
-                    return;
-                }
-                product.transactionID = "GPA.standin." + ++transactions;
-                string purchase = JsonConvert.SerializeObject(new { orderId = product.transactionID, packageName = Application.identifier, productId, purchaseState = 0 });
-                string payload = JsonConvert.SerializeObject(new UnityChannelPurchaseReceipt { json = purchase, signature = string.Empty });
-                product.receipt = JsonConvert.SerializeObject(new UnifiedReceipt { Store = "GooglePlay", TransactionID = product.transactionID, Payload = payload });
-                Debug.Log("IAP stand-in: purchase of " + productId + " answered paid (AnswerPaid is set)");
-                listener.ProcessPurchase(new PurchaseEventArgs(product));
-            });
         }
 
         /// <summary>The store answers through the native side, so listeners hear back on a later frame.</summary>

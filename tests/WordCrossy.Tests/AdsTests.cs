@@ -100,6 +100,30 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
+        /// Job 23: the win screen shows the native 50-coin video icon (look gives its rectangle); a tap outside it does
+        /// nothing, a tap inside plays the video, which pays 50 coins and hides the icon.
+        /// </summary>
+        [Fact]
+        public void Job23_WinScreenVideoIconPaysFiftyCoins() => Sandbox.Run(() =>
+        {
+            var host = Game.Start("PlayScene");
+            Game.Win(host);
+            Game.RunUntil(() => UnityCallAug.VideoIcon != null, 5);
+            host.Wait(2);
+            Assert.Contains("video icon (native, over the screen): x 50-650, y 98-338 [tap]", host.Look());
+            int coins = Game.Coins;
+            Assert.Equal("", host.Execute("tap 10 10"));
+            host.Wait(1);
+            Assert.Equal(coins, Game.Coins);
+            Assert.DoesNotContain(UnityCallAug.Calls, c => c.StartsWith("showVideo "));
+            Assert.Equal("", host.Execute("tap 300 200"));
+            host.Wait(1);
+            Assert.Equal(coins + 50, Game.Coins);
+            Assert.Null(UnityCallAug.VideoIcon);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
         /// Job 24: Next on the win screen shows AdManager's interstitial only from the config's InterstitialBeginLevel (12):
         /// none on unlocking level 11, one on unlocking level 12; the banner's room is made from BannerBeginLevel (5).
         /// </summary>

@@ -150,23 +150,43 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 44: in a non-release build the settings' console entry opens ConsoleDialog, whose Addcoin command adds coins.</summary>
+        /// <summary>
+        /// Job 44: a debug start (WORDCROSSY_CONSOLE="AppIsRelease=false") shows the settings' console button, which opens
+        /// ConsoleDialog, whose Addcoin command adds coins; a release start (the default) shows no console button.
+        /// </summary>
         [Fact]
-        public void Job44_ConsoleAddsCoins() => Sandbox.Run(() =>
+        public void Job44_ConsoleOnlyInADebugStart()
         {
-            ConsoleManager._instacne.AppIsRelease = false;
-            Game.Start("PlayScene");
-            Game.RunUntil(BankChecked);
-            SettingPanel settings = StaticUI.Instance.settingPanel;
-            Assert.True(settings.ConsoleEntryGameObject.activeSelf);
-            settings.ClickCommondButton();
-            Engine.Step();
-            var console = (ConsoleDialog)DialogController.instance.current;
-            int coins = CPlayerPrefs.GetInt("coins", 200);
-            console.commondText.text = "Addcoin,100";
-            console.ClickCommond();
-            Assert.Equal(coins + 100, CPlayerPrefs.GetInt("coins", 200));
+            Sandbox.Run(() => ConsoleStart(true));
+            Sandbox.Run(() => ConsoleStart(false));
+        }
+
+        static void ConsoleStart(bool debug)
+        {
+            Environment.SetEnvironmentVariable("WORDCROSSY_CONSOLE", debug ? "AppIsRelease=false" : null);
+            GameHost host;
+            try
+            {
+                host = Game.Login(1);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WORDCROSSY_CONSOLE", null);
+            }
+            Assert.True(host.Click("SettingButtonScript"));
+            host.Wait(1);
+            Assert.True(StaticUI.Instance.IsSettingShowing());
+            Assert.Equal(debug, host.Click("ConsoleEntryGameObject"));
+            if (debug)
+            {
+                host.Wait(1);
+                Assert.IsType<ConsoleDialog>(DialogController.instance.current);
+                int coins = Game.Coins;
+                Assert.Equal("", host.Execute("type CommandInput Addcoin,100"));
+                Assert.True(host.Click("CommandButton"));
+                Assert.Equal(coins + 100, Game.Coins);
+            }
             Game.NoExceptions();
-        });
+        }
     }
 }

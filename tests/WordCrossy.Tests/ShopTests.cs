@@ -29,20 +29,22 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 26: the Map's shop button opens the shop listing the business config's store with the store's prices; a
-        /// coin pack's click charges the pay SDK, which answers unpaid: nothing changes. With a paid answer the same
+        /// Job 26: the Map's shop button opens the shop listing the business config's store, each row at its store price; a
+        /// coin pack's click charges the pay SDK, which answers unpaid ("0,1"): nothing changes. With a paid answer the same
         /// clicks credit the remove-ads item (ads go off) and the coin pack.
         /// </summary>
         [Fact]
         public void Job26_ShopListsTheStoreAndCreditsOnlyAPaidAnswer() => Sandbox.Run(() =>
         {
+            var logs = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, stack, type) => logs.Add(message);
             var host = OpenShop();
             var rows = UnityEngine.Object.FindObjectsOfType<ShopBaseItem>();
-            Assert.Equal(new[] { "74", "75", "76", "77", "78", "83" }, rows.Select(r => r.iapItem.id));
+            Assert.Equal(new[] { "74", "75", "76", "77", "78", "80", "86", "87", "83" }, rows.Select(r => r.iapItem.id));
             Assert.Equal(new[] { "500", "1800", "6500" }, rows.OfType<ShopNormalItem>().Select(r => r.textCoins.text));
             Assert.Equal("1200", ((ShopSaleItem)rows[4]).textCoins.text);
-            Assert.All(rows.Take(5), r => Assert.Equal("$0.99", r.textPrice.text));
-            Assert.Equal("$0.99/week", ((ShopSubscriptionItem)rows[5]).m_textPrice.text);
+            Assert.Equal(new[] { "$0.99", "$2.99", "$8.99", "$2.99", "$1.99", "$3.99", "$1.99", "$2.99" }, rows.SkipLast(1).Select(r => r.textPrice.text));
+            Assert.Equal("$4.99/week", ((ShopSubscriptionItem)rows[8]).m_textPrice.text);
             int coins = Game.Coins;
             int ads = UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd"));
             AppFacade.Instance.GetAdManager().ShowInterstitialIgnoreCondition("complete");
@@ -50,6 +52,7 @@ namespace WordCrossy.Tests
 
             Click(host, rows[0]);
             Assert.Equal("doCharge 1", PayCalls.Calls.Last());
+            Assert.Contains("+++AdPayCallback handleResult: 0,1", logs);
             Assert.Equal(coins, Game.Coins);
             Assert.Empty(Game.Data.ShopData.PurchasedItems);
             Assert.False(Game.Data.PlayerData.IsBuy);
@@ -103,6 +106,39 @@ namespace WordCrossy.Tests
             Assert.Equal(coins, Game.Coins);
             Game.NoExceptions();
         });
+
+        /// <summary>
+        /// Job 27: the order's later slots, at the begin level, open the no-ads offer (80, its remove-ads extras shown), the
+        /// half-price-hint offer (86) and the free-hint offer (87); buying is charged and answers unpaid: no coins, no ad
+        /// removal, no hint time.
+        /// </summary>
+        [Fact]
+        public void Job27_NoAdsHalfHintAndFreeHintOffers()
+        {
+            Sandbox.Run(() => Offer(2, DialogType.PromotionNoAds, "80", "doCharge 7"));
+            Sandbox.Run(() => Offer(3, DialogType.PromotionHalfHint, "86", "doCharge 13"));
+            Sandbox.Run(() => Offer(4, DialogType.PromotionFreeHint, "87", "doCharge 14"));
+        }
+
+        static void Offer(int progress, DialogType type, string id, string charge)
+        {
+            CPlayerPrefs.SetInt("P_PopupProgress", progress);
+            Game.Returning(8);
+            var host = Game.Start("Login");
+            Game.RunUntil(() => Shown<PromoteDialog>() != null);
+            host.Wait(1);
+            var offer = Shown<PromoteDialog>();
+            Assert.Equal(type, offer.dialogType);
+            Assert.Equal(id, offer.promotionItem.iapItem.id);
+            Assert.Equal(type != DialogType.PromotionNoAds, offer.promotionItem.isRemoveAds);
+            int coins = Game.Coins;
+            Click(host, offer.promotionItem);
+            Assert.Equal(charge, PayCalls.Calls.Last());
+            Assert.Equal(coins, Game.Coins);
+            Assert.Equal(0, PlayerPrefs.GetInt("AdFree", 0));
+            Assert.Equal((0, 0), (Game.Data.ShopData.PurchaseHalfHourTimes, Game.Data.ShopData.PurchaseOneHourTimes));
+            Game.NoExceptions();
+        }
 
         /// <summary>Job 27: the order's next slot (-1) opens the limited sale (the default offer 79), which starts its 24-hour clock.</summary>
         [Fact]

@@ -1,11 +1,11 @@
-// Stands in for the Java billing class com.aug_payfunc.aug_paysdk.PayCalls: every charge stays unpaid unless a test sets AnswerPaid.
+// Stands in for the Java billing class com.aug_payfunc.aug_paysdk.PayCalls: every charge answers unpaid ("0,<payid>") unless a test sets AnswerPaid.
 using System.Collections.Generic;
 
 namespace UnityEngine.Android
 {
     public static class PayCalls
     {
-        /// <summary>Test-only switch: when true, doCharge reports "1,&lt;payid&gt;" (paid) to the pay handler. Nothing in the game or the start sets it.</summary>
+        /// <summary>Test-only switch: when true, doCharge reports "1,&lt;payid&gt;" (paid) to the pay handler, else "0,&lt;payid&gt;" (unpaid). Nothing in the game or the start sets it.</summary>
         public static bool AnswerPaid;
         /// <summary>Name of the GameObject given by setHandleName ("PayCallback").</summary>
         public static string HandleName;
@@ -19,9 +19,9 @@ namespace UnityEngine.Android
             {
                 HandleName = (string)args[0];
             }
-            else if (method == "doCharge" && AnswerPaid)
+            else if (method == "doCharge")
             {
-                UnityCallAug.SendMessage(HandleName, "handleResult", "1," + args[0]);
+                UnityCallAug.SendMessage(HandleName, "handleResult", (AnswerPaid ? "1," : "0,") + args[0]);
             }
             return null;
         }

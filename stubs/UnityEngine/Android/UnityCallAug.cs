@@ -1,4 +1,5 @@
-// Stands in for the Java ad SDK class com.aug_sdkcall.UnityCallAug: a video plays and reports "1" to the handler object's handleResult; other ads show and close.
+// Stands in for the Java ad SDK class com.aug_sdkcall.UnityCallAug: a video plays and reports "1" to the handler object's handleResult; other ads show and
+// close; the video icon keeps its rectangle (x, y, width, height as given; position codes are not known here) and answers whether a touch falls inside it.
 using System.Collections.Generic;
 
 namespace UnityEngine.Android
@@ -7,7 +8,8 @@ namespace UnityEngine.Android
     {
         /// <summary>Name of the GameObject given by setHandleName ("AdVedioCallBack").</summary>
         public static string HandleName;
-        public static bool VideoIconShown;
+        /// <summary>The shown video icon's rectangle in screen pixels; null while it is hidden.</summary>
+        public static Rect? VideoIcon;
         /// <summary>Every call as "method arg, arg" (for tests).</summary>
         public static readonly List<string> Calls = new List<string>();
 
@@ -23,13 +25,14 @@ namespace UnityEngine.Android
                     SendMessage(HandleName, "handleResult", "1");
                     break;
                 case "showVideoIcon":
-                    VideoIconShown = true;
+                    VideoIcon = new Rect((int)args[2], (int)args[3], (int)args[4], (int)args[5]);
                     break;
                 case "hiddenVideoIcon":
-                    VideoIconShown = false;
+                    VideoIcon = null;
                     break;
                 case "checkVideoIconClick":
-                    return false;
+                    float x = (float)args[0], y = (float)args[1];
+                    return VideoIcon is Rect icon && x >= icon.xMin && x < icon.xMax && y >= icon.yMin && y < icon.yMax;
             }
             return null;
         }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Input, KeyCode, Touch and TouchPhase: keys come from the host (Input.Press); there are no touches.
+// Stands in for UnityEngine.Input, KeyCode, Touch and TouchPhase: keys and one-finger taps come from the host (Input.Press, Input.Tap).
 using System;
 using System.Collections.Generic;
 
@@ -7,10 +7,12 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<KeyCode, int> downFrames = new Dictionary<KeyCode, int>();
+        static Touch tap;
+        static int tapFrame = -1;
 
         public static bool multiTouchEnabled { get; set; } = true;
 
-        public static int touchCount => 0;
+        public static int touchCount => tapFrame == Engine.Frame ? 1 : 0;
 
         public static bool anyKeyDown
         {
@@ -32,7 +34,14 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => downFrames.TryGetValue(key, out int frame) && frame == Engine.Frame;
 
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+        /// <summary>Stand-in only: a finger touches down at position (screen pixels) during the next frame only.</summary>
+        public static void Tap(Vector2 position)
+        {
+            tap = new Touch { position = position, phase = TouchPhase.Began };
+            tapFrame = Engine.Frame + 1;
+        }
+
+        public static Touch GetTouch(int index) => index < touchCount ? tap : throw new ArgumentException("Index out of bounds.");
     }
 
     public enum KeyCode

@@ -94,7 +94,23 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable, IPointerClickHandler
     {
-        public string text = "";
+        string m_Text = "";
+
+        /// <summary>What is typed; the text component shows it.</summary>
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                m_Text = value;
+                if (textComponent != null)
+                {
+                    textComponent.text = value;
+                }
+            }
+        }
+
+        public Text textComponent { get; set; }
 
         /// <summary>Unity focuses the field for typing here; the host's "type" sets the text.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
