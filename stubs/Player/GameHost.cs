@@ -85,10 +85,10 @@ public partial class GameHost
 
     public void Wait(float seconds) => Engine.Run(seconds);
 
-    /// <summary>Clicks the active object NAME (name or path end), then runs a frame. False when there is none or nothing took the click.</summary>
+    /// <summary>Clicks the object NAME that look shows (name or path end, NAME#K the K-th), then runs a frame. False when there is none or nothing took the click.</summary>
     public bool Click(string name)
     {
-        GameObject go = Find(name);
+        GameObject go = Find(Seen(), name);
         bool taken = go != null && PointerInput.Click(go);
         Engine.Step();
         return taken;
@@ -107,33 +107,50 @@ public partial class GameHost
         Engine.Step();
     }
 
-    /// <summary>The last active object in tree order (the one drawn on top) whose name is NAME or whose path ends with "/NAME".</summary>
-    public GameObject Find(string name) => Tree().LastOrDefault(t => t.Path == name || t.Path.EndsWith("/" + name)).Object;
+    /// <summary>The last active object in tree order (the one drawn on top) whose name is NAME or whose path ends with "/NAME"; NAME#K: the K-th of them.</summary>
+    public GameObject Find(string name) => Find(Tree(), name);
+
+    static GameObject Find(IEnumerable<(GameObject Object, string Path, int Depth)> objects, string name)
+    {
+        Match numbered = Regex.Match(name, "^(.+)#([0-9]+)$");
+        string end = numbered.Success ? numbered.Groups[1].Value : name;
+        var found = objects.Where(t => Ends(t.Path, end)).Select(t => t.Object);
+        return numbered.Success ? found.ElementAtOrDefault(int.Parse(numbered.Groups[2].Value) - 1) : found.LastOrDefault();
+    }
+
+    /// <summary>The path is end or ends with "/end".</summary>
+    static bool Ends(string path, string end) => path == end || path.EndsWith("/" + end);
 
     /// <summary>
-    /// The screen: the active scene's name, then each active object that shows a text or takes a click, one a line as the
-    /// shortest path end that click/Find take, with its text in quotes and "[click]" (none under a faded-out CanvasGroup);
-    /// objects in open dialogs come first, marked with the dialog's name.
+    /// The screen: the active scene's name, then each object that Seen holds, one a line as the shortest path end that
+    /// names it alone (else its name and #K, its place among the shown objects of that name), with its text in quotes
+    /// and "[click]"; objects in open dialogs come first, marked with the dialog's name. Click takes these names.
     /// </summary>
     public string Look()
     {
-        var tree = Tree();
-        var shown = tree.Select(t => (t.Object, t.Path, Text: t.Object.GetComponent<UnityEngine.UI.Text>()?.text ?? t.Object.GetComponent<UnityEngine.UI.InputField>()?.text,
-                Click: t.Object.GetComponent<IPointerClickHandler>() != null || t.Object.GetComponent<IPointerDownHandler>() != null))
-            .Where(t => (!string.IsNullOrEmpty(t.Text) || t.Click) && !Faded(t.Object.transform))
-            .OrderBy(t => t.Object.GetComponentInParent<Dialog>() == null).ToList();
+        var seen = Seen();
         var sb = new StringBuilder("scene: " + SceneManager.GetActiveScene().name);
-        foreach (var (go, path, text, click) in shown)
+        foreach (var (go, path, _) in seen.OrderBy(t => t.Object.GetComponentInParent<Dialog>() == null))
         {
             string[] parts = path.Split('/');
             string name = Enumerable.Range(1, parts.Length).Select(n => string.Join("/", parts.Skip(parts.Length - n)))
-                .FirstOrDefault(end => tree.Last(t => t.Path == end || t.Path.EndsWith("/" + end)).Object == go) ?? path;
+                .FirstOrDefault(end => seen.Count(t => Ends(t.Path, end)) == 1)
+                ?? parts.Last() + "#" + (seen.Where(t => Ends(t.Path, parts.Last())).ToList().FindIndex(t => t.Object == go) + 1);
+            string text = Text(go);
             Dialog dialog = go.GetComponentInParent<Dialog>();
             sb.Append('\n').Append(dialog != null ? "[" + dialog.name + "] " : "").Append(name)
-                .Append(string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"").Append(click ? " [click]" : "");
+                .Append(string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"").Append(Clickable(go) ? " [click]" : "");
         }
         return sb.ToString();
     }
+
+    /// <summary>What look shows: active objects in tree order that show a text or take a click, none under a faded-out CanvasGroup.</summary>
+    List<(GameObject Object, string Path, int Depth)> Seen() =>
+        Tree().Where(t => (!string.IsNullOrEmpty(Text(t.Object)) || Clickable(t.Object)) && !Faded(t.Object.transform)).ToList();
+
+    static string Text(GameObject go) => go.GetComponent<UnityEngine.UI.Text>()?.text ?? go.GetComponent<UnityEngine.UI.InputField>()?.text;
+
+    static bool Clickable(GameObject go) => go.GetComponent<IPointerClickHandler>() != null || go.GetComponent<IPointerDownHandler>() != null;
 
     /// <summary>Under a CanvasGroup with alpha 0: not seen.</summary>
     static bool Faded(Transform t) => t != null && (t.GetComponent<CanvasGroup>()?.alpha == 0 || Faded(t.parent));

@@ -493,6 +493,7 @@ public partial class GameHost
             // UserGuid.FirstWord over the level's own letter wheel.
             UnityEngine.Object.FindObjectOfType<FenbeTor.WinDialog>().gameObject.SetActive(false);
             var guide = UnityEngine.Object.FindObjectOfType<FenbeTor.UserGuid>();
+            guide.maskImage.enabled = false; // the guides' mask is saved off (a guide turns it on)
             UnityEngine.Object.Destroy(guide._pan.gameObject);
             guide._pan = guide._levelMaster.gamePtr._pan;
             GameObject first = guide.FirstWord;
@@ -555,7 +556,7 @@ public partial class GameHost
             }
             Button(sidebar.ClickLayer.transform, "ClickLayerButton", sidebar.ClickLayerClickOn);
             // Tabs: ClickButton(i) opens PanelPrefabList[i] (1 rank and 2 inbox as FBLoginPanel tells, 6 the daily sign);
-            // 7 and 8 are the event and quest windows. Panels 3-5 and 8 have no class here.
+            // 7 and 8 are the event and quest windows. Panels 3-5 have no class here.
             var windows = sidebar.EventQuestWindow;
             windows.gameObject.AddComponent<CanvasGroup>();
             foreach (EventQuestWindowParent window in new EventQuestWindowParent[] { windows.eventwindow, windows.questWindow })
@@ -570,7 +571,7 @@ public partial class GameHost
                     OnClick(tab.gameObject, () => sidebar.ClickButton(i));
                     return tab.gameObject.AddComponent<SlideCaseButton>();
                 }).ToArray();
-            sidebar.PanelPrefabList = new[] { "WorldsPanel", "RankPanel", "InboxPanel", null, null, null, "DailySignController", "EventPanel", null }
+            sidebar.PanelPrefabList = new[] { "WorldsPanel", "RankPanel", "InboxPanel", null, null, null, "DailySignController", "EventPanel", "QuestPanel" }
                 .Select(p => p == null ? null : Resources.Load<GameObject>(p)).ToArray();
             sidebar.PanelPrefabList[0].GetComponent<WorldsPanel>().infocard_worlds = Resources.Load<GameObject>("WorldsInfoCard");
             if (sidebar.PanelPrefabList[6].GetComponent<BasePanel>() == null)
@@ -677,6 +678,15 @@ public partial class GameHost
         if (eventClaim.GetComponent<UnityEngine.UI.Button>() == null)
         {
             OnClick(eventClaim, events.EventItem.GetComponent<EventPanelItem>().GetReward);
+        }
+        // The quest panel (sidebar): daily quest rows, whose button (its label on it) claims or goes.
+        var quests = Load("QuestPanel").GetComponent<QuestPanel>();
+        quests.QuestItem = Load("QuestPanelItem");
+        var quest = quests.QuestItem.GetComponent<QuestPanelItem>();
+        if (quest.buttonBG.GetComponent<UnityEngine.UI.Button>() == null)
+        {
+            quest.ButtonDes.transform.SetParent(quest.buttonBG.transform, false);
+            OnClick(quest.buttonBG.gameObject, quest.GoClick);
         }
     }
 

@@ -78,8 +78,8 @@ namespace WordCrossy.Tests
         /// <summary>
         /// Job 32: the activity config (the game server's initConfig answering the activity form, ver 11) runs a level
         /// activity on the Map: its button shows the time left and opens the level panel, whose Go plays the newest level.
-        /// Winning it counts one level; back on the Map the panel opens by itself, pays the one-level gear (50 coins) with
-        /// the reward dialog, and a reopened panel pays nothing more.
+        /// Winning it counts one level; from the next level the settings' back button returns to the Map, where the panel
+        /// opens by itself, pays the one-level gear (50 coins) with the reward dialog, and a reopened panel pays nothing more.
         /// </summary>
         [Fact]
         public void Job32_LevelActivityPaysAtTarget() => Sandbox.Run(() =>
@@ -98,6 +98,8 @@ namespace WordCrossy.Tests
             Assert.True(gear.Finish);
             Assert.False(gear.rewarded);
 
+            Assert.True(host.Click("Btn_Next"));
+            host.Wait(4);
             host.Key(KeyCode.Escape);
             host.Wait(1);
             Assert.True(host.Click("bottomButton"));
@@ -119,9 +121,9 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 33: the daily quests shown on the Map count the coins credited ("Collect 100 coins" finishes at 100);
-        /// its row then reads CLAIM and claiming pays its reward (one hint) and takes it off the list, so it cannot be
-        /// claimed again. (No panel here lists the quest rows: the row is made from its prefab.)
+        /// Job 33: the daily quests shown on the Map count the coins credited ("Collect 100 coins" finishes at 100); the
+        /// quest window opens the quest panel, where its row reads CLAIM. The row's button pays its reward (one hint) and
+        /// takes it off the list, which the panel lists anew without it, so it cannot be claimed again.
         /// </summary>
         [Fact]
         public void Job33_QuestCountsCoinsAndPaysOnce() => Sandbox.Run(() =>
@@ -138,18 +140,21 @@ namespace WordCrossy.Tests
             Assert.True(coinQuest.EventQuestItemFinished());
             Assert.True(quests.HasDailyFinished());
 
-            var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("QuestPanelItem")).GetComponent<QuestPanelItem>();
-            row.SetInfo(coinQuest, null);
-            Assert.Equal("CLAIM", row.ButtonDes.text);
+            Assert.True(host.Click("questWindow"));
+            host.Wait(1);
+            int row = quests.GetCurrentDailyQuest().IndexOf(coinQuest) + 1;
+            Assert.Contains($"des#{row} \"Collect 100 coins\"\nbuttonBG#{row} [click]\nButtonDes#{row} \"CLAIM\"", host.Look());
             var skills = Game.Data.SkillData;
             int hints = skills.NormalHintRemainCount;
-            row.GoClick();
+            Assert.True(host.Click("buttonBG#" + row));
             Assert.Equal(hints + 1, skills.NormalHintRemainCount);
             Assert.IsType<ActivitysRewardDialog>(DialogController.instance.current);
             Assert.DoesNotContain(coinQuest, quests.GetCurrentDailyQuest());
             Assert.DoesNotContain("\"" + coinQuest.itemID + "\"", CPlayerPrefs.GetString("currentShowDailyQuest"));
             Assert.False(coinQuest.EventQuestItemFinished());
             host.Wait(1);
+            Assert.DoesNotContain("Collect 100 coins", host.Look());
+            Assert.DoesNotContain("CLAIM", host.Look());
             Game.NoExceptions();
         });
     }

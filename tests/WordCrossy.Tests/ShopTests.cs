@@ -30,8 +30,9 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 26: the Map's shop button opens the shop listing the business config's store with the store's prices; a
-        /// coin pack's click charges the pay SDK, which answers unpaid: nothing changes. With a paid answer the same
-        /// clicks credit the remove-ads item (ads go off) and the coin pack.
+        /// coin pack's click charges the pay SDK, which answers unpaid: nothing changes. With a paid answer the remove-ads
+        /// item's click credits it (ads go off), and so does a click on the second coin pack by the name look shows for it
+        /// (ShopNormalItem(Clone)#2).
         /// </summary>
         [Fact]
         public void Job26_ShopListsTheStoreAndCreditsOnlyAPaidAnswer() => Sandbox.Run(() =>
@@ -61,8 +62,10 @@ namespace WordCrossy.Tests
             Assert.Equal(coins + 300, Game.Coins);
             AppFacade.Instance.GetAdManager().ShowInterstitialIgnoreCondition("complete");
             Assert.Equal(ads + 1, UnityCallAug.Calls.Count(c => c.StartsWith("showFullAd")));
-            Click(host, rows[0]);
-            Assert.Equal(coins + 800, Game.Coins);
+            Assert.True(host.Click("ShopNormalItem(Clone)#2"));
+            host.Wait(1);
+            Assert.Equal("doCharge 2", PayCalls.Calls.Last());
+            Assert.Equal(coins + 2100, Game.Coins);
             Game.NoExceptions();
         });
 
@@ -70,8 +73,10 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job26_RestoreWithNothingBoughtRestoresNothing() => Sandbox.Run(() =>
         {
-            var host = Game.Map(1);
+            var host = Game.Map(1, signSeen: true);
             int coins = Game.Coins;
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
             Assert.True(host.Click("RestoreButton"));
             host.Wait(1);
             Assert.Equal(coins, Game.Coins);
