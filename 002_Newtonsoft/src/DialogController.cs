@@ -109,12 +109,14 @@ public class DialogController : MonoBehaviour
     }
 
     /// <summary>
-    /// Forgets all dialogs; called on scene loads, which destroy them.
+    /// Forgets all dialogs; called on scene loads, which destroy them (a closing one before its DoClose clears
+    /// StaticUI.isDialogInClosing, so it is cleared here).
     /// </summary>
     public void Release()
     {
         current = null;
         m_previous.Clear();
+        MonoSingleton<StaticUI>.Instance.isDialogInClosing = false;
     }
 
     private void OnDialogClosed(Dialog dialog)

@@ -17,7 +17,7 @@ public partial class GameHost
         SceneManager.RegisterScene("SplashScene", Roots("Skip", "LogoSwitch"));
         SceneManager.RegisterScene("Init", Roots("StartApp", "Main", "AppConnectSer", "LoginBgController", "StaticUI")
             .Append(Root("DialogController", "PromoteController", "PurchedController")).Concat(Roots(audio)).ToArray());
-        SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript", "AdjustLoginUI", "AdsOnSaleIconCtrl").Concat(Roots(audio)).ToArray());
+        SceneManager.RegisterScene("Login", Roots("LoginSceneController", "LoginSceneAdapt", "SettingButtonScript", "AdjustLoginUI", "AdsOnSaleIconCtrl", "DailyGiftButton").Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("Map", Roots("MapView", "MapWorld", "MapSidebar", "MapSlideButton", "MapActivityCanvas")
             .Append(Root("MapDailySlider", "DailySelectController")).Concat(Roots("MapPiggyBankButton", "MapSceneAdapt", "BackgroundChanger", "AdjustMapUI", "PushLogic", "AdsOnSaleIconCtrl", "TestButterFly")).Concat(Roots(audio)).ToArray());
         SceneManager.RegisterScene("PlayScene", Roots(hints).Prepend(Root("LevelMaster", "ClassicGame"))
@@ -37,13 +37,15 @@ public partial class GameHost
         Resources.PrefabMade += WireHints;
         SceneManager.sceneLoaded += (scene, mode) => WireModes(scene.name);
         Resources.PrefabMade += WireModes;
+        Resources.PrefabMade += WireMap;
     }
 
     /// <summary>
     /// The daily puzzle's scene beyond the table: the win dialog saved hidden with its Next button, stars and coin; the
     /// butterfly prefab; the progress bar's three stars and the catch's target; the score flower's flight path; the daily
     /// word guides. The Map's daily calendar on the sliding panel: date texts, the play button on its backing image, today's
-    /// stars, the star total, the 30 stones (each a button with a text and an image), exit and help; the butterfly test button.
+    /// stars, the star total, the 30 stones (each a button with a text and an image), exit and help; the panel's guide; the
+    /// butterfly test button.
     /// </summary>
     static void WireModes(string scene)
     {
@@ -111,6 +113,14 @@ public partial class GameHost
                 OnClick(go, () => calendar.ClickStone(stone));
             }
             Button(slider.content, "DailyHelpButton", slider.ClickHelp);
+            // The daily panel's guide, saved hidden: its click closes it and lets the activity panels open again.
+            var dailyGuide = slider.MapDailyGuid.AddComponent<MapDailyGuid>();
+            dailyGuide.gameObject.SetActive(false);
+            OnClick(dailyGuide.gameObject, () =>
+            {
+                dailyGuide.MapDailyGuidClose();
+                dailyGuide.MapDailyGuidCloseShowActivity();
+            });
             // The butterfly mode's only entry, a test button.
             var butterfly = UnityEngine.Object.FindObjectOfType<TestButterFly>();
             OnClick(butterfly.gameObject, butterfly.EnterButterFlyMode);
@@ -123,6 +133,21 @@ public partial class GameHost
         if (prefab.GetComponent<DailyItem>() is DailyItem item)
         {
             OnClick(prefab, item.Go);
+        }
+    }
+
+    /// <summary>The Map's prefabs beyond their script: a sub-world button's animated object with its collider; the new sub-world guide is a button.</summary>
+    static void WireMap(GameObject prefab)
+    {
+        switch (prefab.GetComponent<MonoBehaviour>())
+        {
+            case MapSubWorldButton subWorld:
+                subWorld.animator = AddChild(prefab.transform, "animator").AddComponent<Animator>();
+                subWorld.animator.gameObject.AddComponent<BoxCollider>();
+                break;
+            case SubGuideScript guide:
+                OnClick(prefab, guide.OnClick);
+                break;
         }
     }
 
@@ -194,8 +219,8 @@ public partial class GameHost
     }
 
     /// <summary>
-    /// The video (TV) button of the play scenes, Login's settings button and the settings panel (kept from Init): its
-    /// buttons and its sound and music toggles, each with a label telling its state.
+    /// The video (TV) button and the limited sale's button (with its clock) of the play scenes, Login's settings button and
+    /// the settings panel (kept from Init): its buttons and its sound and music toggles, each with a label telling its state.
     /// </summary>
     static void WireSettingsAndAds(string scene)
     {
@@ -203,6 +228,14 @@ public partial class GameHost
         {
             var master = UnityEngine.Object.FindObjectOfType<LevelMaster>();
             OnClick(master.gameTV.gameObject, master.TVButtonClick);
+            // The limited sale's button (LevelMaster shows it while a sale runs): its script takes the button when enabled.
+            GameObject sale = master.shopButtonLimitSale;
+            sale.SetActive(false);
+            var saleButton = sale.AddComponent<ShopLimitSaleButton>();
+            saleButton.button = sale.AddComponent<UnityEngine.UI.Button>();
+            saleButton.clockText = AddChild(sale.transform, "clockText").AddComponent<ShopClockText>();
+            saleButton.clockText.textClock = AddChild(saleButton.clockText.transform, "textClock").AddComponent<UnityEngine.UI.Text>();
+            sale.SetActive(true);
         }
         else if (scene == "Login")
         {
@@ -239,7 +272,10 @@ public partial class GameHost
         }
     }
 
-    /// <summary>The Inspector's buttons of the reward-video, gift, email, rate, comment and push dialog prefabs (Resources.PrefabMade).</summary>
+    /// <summary>
+    /// The Inspector's buttons of the reward-video, gift, email, rate, comment and push dialog prefabs (Resources.PrefabMade);
+    /// the sub-world video's coin; the daily gift's coin dialog's two animations.
+    /// </summary>
     static void WireAdsAndGifts(GameObject prefab)
     {
         switch (prefab.GetComponent<Dialog>())
@@ -254,7 +290,14 @@ public partial class GameHost
                 Button(reward, "ClaimButton", reward.Claim);
                 break;
             case WinVideoRewardDialog win:
+                win.rubyFly = Resources.Load<GameObject>("RubyFly");
                 win.ClaimButton = Button(win, "ClaimButton", win.ClaimButtonClick);
+                break;
+            case DailyRewardDialog coinGift:
+                coinGift.SpinesGameObjects = new[] { AddChild(coinGift.transform, "Spine0"), AddChild(coinGift.transform, "Spine1") };
+                break;
+            case DailyRewardCostLessDialog costLess:
+                Button(costLess, "ClaimButton", costLess.Claim);
                 break;
             case GiftDialog gift:
                 gift.claimButton = Button(gift, "claimButton", gift.Claim).gameObject;
@@ -535,10 +578,13 @@ public partial class GameHost
         {
             var login = UnityEngine.Object.FindObjectOfType<LoginSceneController>();
             Button(login.transform, "PlayButton", login.ClickPlayButton);
+            UnityEngine.Object.FindObjectOfType<DailyGiftButton>().gameObject.AddComponent<UnityEngine.UI.Button>();
         }
         else if (scene == "Map")
         {
-            UnityEngine.Object.FindObjectOfType<MapView>().SlideSliceNum = new int[3];
+            var map = UnityEngine.Object.FindObjectOfType<MapView>();
+            map.SlideSliceNum = new int[3];
+            map.NewSubworldGuidePrefab = Resources.Load<GameObject>("SubGuideScript");
             UnityEngine.Object.FindObjectOfType<MapSlideButton>().gameObject.AddComponent<CanvasGroup>();
             // The daily calendar's 42 day cells, each holding its stars.
             var calendar = UnityEngine.Object.FindObjectOfType<DailySelectController>();
@@ -583,9 +629,8 @@ public partial class GameHost
 
     /// <summary>
     /// The Map's daily sign and activity prefabs (jobs 30-33): the sign panel's day tile, gift dialogs, gift icon and help
-    /// button; the wheel's eight slots and prize panels; the daily gift's coin dialog with its two animations; the activity
-    /// buttons, panels (rows, reward icons for reward ids 0-7, Go/Close) and the event panel's rows; the reward dialog's
-    /// gift items with their name text.
+    /// button; the wheel's eight slots and prize panels; the activity buttons, panels (rows, reward icons for reward ids 0-7,
+    /// Go/Close) and the event panel's rows; the reward dialog's gift items with their name text.
     /// </summary>
     static void WireDaily()
     {
@@ -619,11 +664,6 @@ public partial class GameHost
             {
                 AddChild(award.transform, "Count").AddComponent<UnityEngine.UI.Text>();
             }
-        }
-        var coinGift = Load("Dialogs/DailyRewardDialog").GetComponent<DailyRewardDialog>();
-        if (coinGift.SpinesGameObjects.Length == 0)
-        {
-            coinGift.SpinesGameObjects = new[] { AddChild(coinGift.transform, "Spine0"), AddChild(coinGift.transform, "Spine1") };
         }
         // The map's coin, rank and piggy buttons fade with the activity panels (MapView.ActivityPanelShow).
         var map = UnityEngine.Object.FindObjectOfType<MapView>();
@@ -665,7 +705,7 @@ public partial class GameHost
         comb.Comb_imageItem_content = Load("CombPanelContent");
         comb.Gift_Item = rewards;
         comb.Comb_imageItem_content.GetComponent<CombPanelContent>().ProgressBar.length = new[] { 0, 400 };
-        // The event panel (sidebar): timed event rows with their claim button, the activity rows opening their panels.
+        // The event panel (sidebar): timed event rows with their claim and go buttons, the activity rows opening their panels.
         var events = Load("EventPanel").GetComponent<EventPanel>();
         events.EventItem = Load("EventPanelItem");
         events.DailyItem = Load("DailyItem");
@@ -676,7 +716,9 @@ public partial class GameHost
         GameObject eventClaim = events.EventItem.transform.Find("GetRewardButton").gameObject;
         if (eventClaim.GetComponent<UnityEngine.UI.Button>() == null)
         {
-            OnClick(eventClaim, events.EventItem.GetComponent<EventPanelItem>().GetReward);
+            var eventRow = events.EventItem.GetComponent<EventPanelItem>();
+            OnClick(eventClaim, eventRow.GetReward);
+            OnClick(events.EventItem.transform.Find("GoButton").gameObject, eventRow.ClickGo);
         }
     }
 

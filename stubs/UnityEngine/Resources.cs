@@ -61,7 +61,7 @@ namespace UnityEngine
         /// </summary>
         public static event Action<GameObject> PrefabMade;
 
-        static GameObject Prefab(string name)
+        internal static GameObject Prefab(string name)
         {
             bool building = Engine.BuildingAsset;
             Engine.BuildingAsset = true;

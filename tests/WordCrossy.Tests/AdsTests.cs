@@ -68,6 +68,21 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
+        /// <summary>Jobs 19 and 23: on the last level of a sub-world the win screen's video pays the config's 150 coins through its claim, then the Map loads.</summary>
+        [Fact]
+        public void Job23_SubWorldVideoPaysAndGoesToMap() => Sandbox.Run(() =>
+        {
+            var host = Game.Continue(11);
+            Game.Win(host);
+            host.Wait(5);
+            int coins = Game.Coins;
+            Assert.True(host.Click("Btn_Video"));
+            Game.RunUntil(() => host.Click("ClaimButton"), 2);
+            Game.RunUntil(() => Game.Scene == "Map", 5);
+            Assert.Equal(coins + 150, Game.Coins);
+            Game.NoExceptions();
+        });
+
         /// <summary>
         /// Job 23's limits: the config's 10th video of the cycle (VideoMaxCount) hides the TV button, and the check forced by
         /// WrongTimes (5) wrong words, which ignores the wait, keeps it hidden; once the cycle began 8 hours ago

@@ -44,32 +44,29 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 31: the daily gift button picks its dialog by the main config's Rate_HintHalf: at 100 the half-price hint
+        /// Job 31: Login's daily gift (flower) picks its dialog by the main config's Rate_HintHalf: at 100 the half-price hint
         /// dialog, whose claim turns "HintHalf" on and closes it; at 0 the coin dialog. Each click saves the time and
-        /// schedules the answer notification. (No scene here holds the button: it is made from its prefab.)
+        /// schedules the answer notification.
         /// </summary>
         [Fact]
         public void Job31_DailyGiftPicksDialogByRate() => Sandbox.Run(() =>
         {
-            var host = Game.Map(1);
-            host.Wait(3);
+            var host = Game.Login(1);
             var config = Game.Data.SourceData.dailyRewardData;
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DailyGiftButton")).AddComponent<UnityEngine.UI.Button>();
-            host.Wait(0.1f);
             LocalNotification.Scheduled.Clear();
 
             config.Rate_HintHalf = "100";
-            Assert.True(host.Click("DailyGiftButton(Clone)"));
+            Assert.True(host.Click("DailyGiftButton"));
             var costLess = Assert.IsType<DailyRewardCostLessDialog>(DialogController.instance.current);
             Assert.True(CPlayerPrefs.HasKey("DailyRewardTime"));
             Assert.Contains(LocalNotification.Scheduled, n => n.Tag == "Answer");
             Assert.False(CPlayerPrefs.GetBool("HintHalf", false));
-            costLess.Claim();
+            Assert.True(host.Click("ClaimButton"));
             Assert.True(CPlayerPrefs.GetBool("HintHalf", false));
             Assert.False(costLess.IsShowing());
 
             config.Rate_HintHalf = "0";
-            Assert.True(host.Click("DailyGiftButton(Clone)"));
+            Assert.True(host.Click("DailyGiftButton"));
             Assert.IsType<DailyRewardDialog>(DialogController.instance.current);
             host.Wait(1);
             Game.NoExceptions();

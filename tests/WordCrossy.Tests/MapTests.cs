@@ -8,7 +8,10 @@ namespace WordCrossy.Tests
 {
     public class MapTests
     {
-        /// <summary>Jobs 11 and 12: Play opens the map of the word library's sub-worlds with the player's progress; a locked node loads nothing, an unlocked one sets its level and loads PlayScene.</summary>
+        /// <summary>
+        /// Jobs 11 and 12: Play opens the map of the word library's sub-worlds with the player's progress; a sub-world's button
+        /// plays its opening (its name shows); a locked node loads nothing, an unlocked one sets its level and loads PlayScene.
+        /// </summary>
         [Fact]
         public void Job11_12_PlayOpensMapAndNodeStartsLevel() => Sandbox.Run(() =>
         {
@@ -21,6 +24,10 @@ namespace WordCrossy.Tests
             Assert.NotNull(host.Find("Level5/curLevelParticlePrefab(Clone)"));
             Assert.Null(host.Find("Level5/lockedRender"));
             Assert.NotNull(host.Find("Level6/lockedRender"));
+            var subWorld = host.Find("SubWorld0_1").GetComponent<MapSubWorldButton>();
+            Assert.True(host.Click("SubWorld0_1"));
+            Assert.True(subWorld.animator.GetCurrentAnimatorStateInfo(0).IsName("ClickSubworld"));
+            Assert.Equal(1f, subWorld.text.color.a);
 
             var loaded = new List<string>();
             SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
@@ -54,6 +61,19 @@ namespace WordCrossy.Tests
             host.Click("SidebarButton0");
             host.Wait(1);
             Assert.Null(host.Find("WorldsPanel(Clone)"));
+            Game.NoExceptions();
+        });
+
+        /// <summary>Jobs 12 and 33: past level 15 the event panel lists the timed events; GO on a row (ClickGoID 0) plays the furthest level.</summary>
+        [Fact]
+        public void Job12_EventRowGoPlaysTheFurthestLevel() => Sandbox.Run(() =>
+        {
+            var host = Game.Map(4, 1, signSeen: true);
+            host.Wait(2);
+            Assert.True(host.Click("eventwindow"));
+            host.Wait(1);
+            Assert.True(host.Click("GoButton"));
+            Game.RunUntil(() => Game.Level?.levelName.text == "LEVEL 17");
             Game.NoExceptions();
         });
     }

@@ -26,15 +26,22 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 20: at level 22 the daily panel's play loads today's daily level (DayOfYear % 7) with the butterfly on the
-        /// first word; each word found under it catches it (5 coins) and it moves on to the next word. Six catches of
-        /// seven words record three stars for today; Next pays 25 and the Map shows today as played with its stars.
+        /// Jobs 20 and 22: at level 22 the Map's daily guide shows; its click closes it, and Escape opens the settings again.
+        /// The daily panel's play loads today's daily level (DayOfYear % 7) with the butterfly on the first word; each word
+        /// found under it catches it (5 coins) and it moves on to the next word. Six catches of seven words record three
+        /// stars for today; Next pays 25 and the Map shows today as played with its stars.
         /// </summary>
         [Fact]
         public void Job20_DailyPuzzlePaysAndRecordsTheDay() => Sandbox.Run(() =>
         {
             var host = OpenMap(1, 9);
             Assert.Equal(22, Game.Progress.CurrentAbsUnlockLevel);
+            Assert.True(host.Click("MapDailyGuid"));
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
+            Assert.True(StaticUI.Instance.IsSettingShowing());
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
             OpenDailyPanel(host);
             Assert.True(StaticUI.Instance.isMapDailyShowing);
             Assert.True(host.Click("PlayButtonGameObject"));

@@ -97,7 +97,10 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 19: Next on the last level of a sub-world pays 25 coins and goes to the map, with the next sub-world unlocked.</summary>
+        /// <summary>
+        /// Jobs 19 and 22: Next on the last level of a sub-world pays 25 coins and goes to the map, with the next sub-world
+        /// unlocked; there the new sub-world's guide shows, and its click opens level 13.
+        /// </summary>
         [Fact]
         public void Job19_SubWorldEndPaysAndGoesToMap() => Sandbox.Run(() =>
         {
@@ -109,6 +112,8 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("Btn_Next"));
             Game.RunUntil(() => Game.Scene == "Map", 5);
             Assert.Equal(coins + 25, Game.Coins);
+            Game.RunUntil(() => host.Click("SubGuideScript(Clone)"), 3);
+            Game.RunUntil(() => Game.Level?.levelName.text == "LEVEL 13", 5);
             Game.NoExceptions();
         });
 

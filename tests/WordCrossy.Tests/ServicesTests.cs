@@ -93,18 +93,23 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 6: on Wi-Fi the start downloads the onlineimg list's backgrounds named "1_..." into the data folder and sets
-        /// "downloadbackground"; a start with that flag set downloads none, and neither does one on mobile data.
+        /// "downloadbackground"; the Map's background 1_1 gets its snow effect. A start with that flag set downloads none,
+        /// and neither does one on mobile data.
         /// </summary>
         [Fact]
         public void Job06_BackgroundsDownloadOnceOnWiFi()
         {
             Sandbox.Run(() =>
             {
-                Game.Start("PlayScene");
+                var host = Game.Start("PlayScene");
                 Game.RunUntil(() => Game.Data.PlayerData.Downloadbackground);
                 Assert.Equal(new[] { "1_1.jpg", "1_1_1.jpg", "1_1_2.jpg", "1_1_3.jpg", "1_2.jpg", "1_3.jpg" },
                     Directory.GetFiles(Application.persistentDataPath, "*.jpg").Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
                 Assert.True(CPlayerPrefs.GetBool("downloadbackground", false));
+                host.Key(KeyCode.Escape);
+                host.Wait(1);
+                Assert.True(host.Click("bottomButton"));
+                Game.RunUntil(() => host.Find("BackgroundChanger/snow(Clone)") != null);
                 Game.NoExceptions();
             });
             Sandbox.Run(() => NoBackgrounds(NetworkReachability.ReachableViaLocalAreaNetwork, true));

@@ -104,7 +104,10 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 27: the order's next slot (-1) opens the limited sale (the default offer 79), which starts its 24-hour clock.</summary>
+        /// <summary>
+        /// Job 27: the order's next slot (-1) opens the limited sale (the default offer 79), which starts its 24-hour clock;
+        /// a level shows it again, and once it is closed there, the level's sale button shows the clock and opens it again.
+        /// </summary>
         [Fact]
         public void Job27_LimitSaleStartsItsClock() => Sandbox.Run(() =>
         {
@@ -119,6 +122,19 @@ namespace WordCrossy.Tests
             Assert.InRange(left, 24 * 3600 - 5, 24 * 3600);
             host.Wait(3);
             Assert.Equal(left - 3, PromoteController.Instance.limitSaleRemainingTime);
+
+            Assert.True(host.Click("CloseButton"));
+            CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
+            Game.ToMap(host);
+            host.Wait(2);
+            Assert.True(host.Click("Level9"));
+            Game.RunUntil(() => Game.Scene == "PlayScene" && Shown<LimitSaleDialog>() != null);
+            host.Wait(1);
+            Assert.True(host.Click("CloseButton"));
+            Assert.Null(Shown<LimitSaleDialog>());
+            Assert.StartsWith("23:59:", host.Find("shopButtonLimitSale/clockText/textClock").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(host.Click("shopButtonLimitSale"));
+            Assert.Equal("79", Shown<LimitSaleDialog>().promotionItem.iapItem.id);
             Game.NoExceptions();
         });
 

@@ -166,6 +166,22 @@ namespace WordCrossy.Tests
             Sandbox.Run(() => StartWithOnlineLevel(0));
         }
 
+        /// <summary>Jobs 10 and 40: Play pressed while Login asks which save to keep leaves the back key working on the Map.</summary>
+        [Fact]
+        public void Job40_PlayDuringTheChoiceKeepsTheBackKey() => Sandbox.Run(() =>
+        {
+            FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++").SetRawJsonValueAsync("{\"UserId\":\"+++\",\"SyncDateTime\":\"1797206400\",\"UnlockedLevel\":4,\"UnlockedMapLevel\":4,\"LastDailySignClaimDate\":\"\"}");
+            CPlayerPrefs.SetInt("PlayerDailySignPanelShowTimes", 1);
+            var host = Game.Login(1);
+            Game.RunUntil(() => DialogController.instance.current is ChooseSyncDataDialog, 5);
+            Game.ToMap(host);
+            host.Wait(2);
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
+            Assert.True(StaticUI.Instance.IsSettingShowing());
+            Game.NoExceptions();
+        });
+
         /// <summary>A player who chose before (at level index 1) starts with the online copy at level index online.</summary>
         static void StartWithOnlineLevel(int online)
         {

@@ -25,7 +25,10 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>AssetBundleManifest: an empty manifest; Texture2D: a blank texture; TextAsset: the text of the file &lt;name&gt;.*; else null.</summary>
+        /// <summary>
+        /// AssetBundleManifest: an empty manifest; Texture2D: a blank texture; TextAsset: the text of the file &lt;name&gt;.*;
+        /// GameObject: where that file is, a blank prefab as Resources.Load makes; else null.
+        /// </summary>
         public T LoadAsset<T>(string name) where T : Object
         {
             if (typeof(T) == typeof(AssetBundleManifest))
@@ -39,6 +42,10 @@ namespace UnityEngine
             string file = Directory.Exists(folder)
                 ? Directory.GetFiles(folder).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, System.StringComparison.OrdinalIgnoreCase))
                 : null;
+            if (file != null && typeof(T) == typeof(GameObject))
+            {
+                return Resources.Prefab(name) as T;
+            }
             return file != null && typeof(T) == typeof(TextAsset) ? new TextAsset(File.ReadAllText(file)) as T : null;
         }
 
