@@ -33,7 +33,7 @@ public class DialogData
 
 
     //4中参数构造
-    public DialogData(Dictionary<string, int> RewarDictionary, string RewardDes, int RewardType = 0,
+    public DialogData(Dictionary<string, int> RewarDictionary, string RewardDes, int RewardType = 1,
         Action ondialogclosed = null)
     {
         this.RewarDictionary = RewarDictionary;

@@ -109,8 +109,9 @@ public static class FBGraph
     private static void SetGiftData(string result)
     {
         List<Gift> giftlistTemp = new List<Gift>();
-        // Replaces the stored gift list outright with what the database returned.
-        giftlistTemp = JsonConvert.DeserializeObject<List<Gift>>(result);
+        // Replaces the stored gift list outright with what the database returned; nothing stored
+        // (an empty answer) gives an empty list.
+        giftlistTemp = JsonConvert.DeserializeObject<List<Gift>>(result) ?? new List<Gift>();
         AppFacade.Instance.GetDataManager().FireBaseData.Gifts = giftlistTemp;
         FaceBookManager.FacebookFriendGiftLoad = true;
         TalvoZa.Log.Info("Gift Data load success");

@@ -3,7 +3,8 @@ public class FireBaseConfig
     public const string DataURL = " https://YOUR-PROJECT-ID.firebaseio.com/";
     public const string StorageURL = "gs://YOUR-PROJECT-ID.appspot.com/";
 
-    public static string ShareURL;
+    public static string ShareURL =
+        "https://us-central1-YOUR-PROJECT-ID.cloudfunctions.net/share?image={0}";
 
     public const string GiftURL =
         "https://us-central1-YOUR-PROJECT-ID.cloudfunctions.net/sendGift?";

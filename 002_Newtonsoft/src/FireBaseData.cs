@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-/// <summary>
-/// Every property ignores writes and returns a constant. Collections return null, strings return
-/// "+++", the download flag returns true and the show count returns 1. Nothing assigned is ever
-/// read back.
-/// </summary>
 public class FireBaseData
 {
     private string fBUsername = string.Empty;
@@ -22,8 +17,7 @@ public class FireBaseData
     {
         get
         {
-          // Callers must handle null here even though a list field exists.
-          return null;
+          return GiftList;
         }
 
 
@@ -38,11 +32,12 @@ public class FireBaseData
     {
         get
         {
-            return "+++";
+            return fBUsername;
         }
 
         set
         {
+            fBUsername = value;
         }
     }
 
@@ -50,10 +45,11 @@ public class FireBaseData
     {
         get
         {
-            return "+++";
+            return fBUserID;
         }
         set
         {
+            fBUserID = value;
         }
     }
 
@@ -61,10 +57,11 @@ public class FireBaseData
     {
         get
         {
-            return "+++";
+            return fBUserEmail;
         }
         set
         {
+            fBUserEmail = value;
         }
     }
     private Dictionary<string, FBFriendItem> m_listFriend = new Dictionary<string,FBFriendItem>();
@@ -72,11 +69,11 @@ public class FireBaseData
     {
         get
         {
-            // Callers must handle null, so friend lookups need a null check.
-            return null;
+            return m_listFriend;
         }
         set
         {
+            m_listFriend = value;
         }
     }
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -85,11 +82,11 @@ public class FireBaseData
     {
         get
         {
-            // Always true, so anything waiting for the friend download proceeds at once.
-            return true;
+            return friendDownLoadFinished;
         }
         set
         {
+            friendDownLoadFinished = value;
         }
     }
 
@@ -98,26 +95,27 @@ public class FireBaseData
     {
         get
         {
-            return null;
+            return _Gifts;
         }
         set
         {
+            _Gifts = value;
         }
     }
     /// <summary>
     /// 假好友，机器人用的
     /// </summary>
     /// <value>The fake friends.</value>
-    Dictionary<string, FBFriendItem> m_fakeFriends;
+    Dictionary<string, FBFriendItem> m_fakeFriends = new Dictionary<string, FBFriendItem>();
     public Dictionary<string, FBFriendItem> FakeFriends
     {
         get
         {
-            
-            return null;
+            return m_fakeFriends;
         }
         set
         {
+            m_fakeFriends = value;
         }
     }
     int facebookPanelShowTimes;
@@ -125,22 +123,23 @@ public class FireBaseData
     {
         get
         {
-            // Always 1, whatever was assigned before.
-            return 1;
+            return facebookPanelShowTimes;
         }
         set
         {
+            facebookPanelShowTimes = value;
         }
     }
-    string FacebookImageUrl;
+    string FacebookImageUrl = string.Empty;
     public string FaceBookImageUrl
     {
         get
         {
-            return "+++";
+            return FacebookImageUrl;
         }
         set
         {
+            FacebookImageUrl = value;
         }
     }
 }

@@ -44,7 +44,7 @@ public static class FireBaseGragh
     System.Action<string> downloadUrl = null)
     {
         StorageReference picName = FireBaseGragh.storage.GetReferenceFromUrl(FireBaseConfig.StorageURL + uploadName);
-        picName.GetMetadataAsync().ContinueWith(task =>
+        picName.PutFileAsync(filePath).ContinueWith(task =>
         {
             if (task.IsFaulted || task.IsCanceled)
             {

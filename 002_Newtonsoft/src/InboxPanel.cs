@@ -82,7 +82,7 @@
 	        var uniqlist = list.Where((x, i) => list.FindIndex(z => z.fromfbid == x.fromfbid && x.type == "1") == i).ToList();
 	        // Waits for the friend gift load to finish before building cards, then a short extra
 	        // delay before hiding the spinner.
-	        yield return new WaitUntil(() => !FaceBookManager.FacebookFriendGiftLoad);
+	        yield return new WaitUntil(() => FaceBookManager.FacebookFriendGiftLoad);
 	        yield return new WaitForSeconds(0.2f);
 	        loading.SetActive(false);
 	        if (countList == 0)

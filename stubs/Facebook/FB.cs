@@ -79,6 +79,7 @@ namespace Facebook.Unity
 
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
         {
+            Debug.Log("FB.ShareLink " + contentURL);
             string postId = LocalUserId + "_" + ++postCount;
             Later(() => callback?.Invoke(Answer(new Dictionary<string, object> { { "postId", postId } }, new Result())));
         }

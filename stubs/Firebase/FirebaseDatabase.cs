@@ -1,10 +1,9 @@
-// Stands in for the Firebase Realtime Database (Firebase.Database): one in-memory JSON tree, saved as firebase-db.json under Application.persistentDataPath.
+// Stands in for the Firebase Realtime Database (Firebase.Database): one in-memory JSON tree, saved as firebase-db.json in the server's folder (GameServer.CloudFolder), which every device shares.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 
 namespace Firebase.Database
 {
@@ -23,12 +22,12 @@ namespace Firebase.Database
             root = File.Exists(file) ? JToken.Parse(File.ReadAllText(file)) : null;
         }
 
-        /// <summary>The database of the current Application.persistentDataPath (a new folder gives a new database).</summary>
+        /// <summary>The database of the current server folder (a new folder gives a new database).</summary>
         public static FirebaseDatabase DefaultInstance
         {
             get
             {
-                string path = Path.Combine(Application.persistentDataPath, "firebase-db.json");
+                string path = Path.Combine(GameServer.GameServer.CloudFolder, "firebase-db.json");
                 if (instance == null || instance.file != path)
                 {
                     instance = new FirebaseDatabase(path);

@@ -1,7 +1,6 @@
-// Stands in for Firebase Storage (Firebase.Storage): objects are files in a firebase-storage folder under Application.persistentDataPath.
+// Stands in for Firebase Storage (Firebase.Storage): objects are files in a firebase-storage folder in the server's folder (GameServer.CloudFolder).
 using System;
 using System.IO;
-using UnityEngine;
 
 namespace Firebase.Storage
 {
@@ -34,7 +33,7 @@ namespace Firebase.Storage
 
         string LocalFile
         {
-            get { return System.IO.Path.Combine(Application.persistentDataPath, "firebase-storage", Path); }
+            get { return System.IO.Path.Combine(GameServer.GameServer.CloudFolder, "firebase-storage", Path); }
         }
 
         /// <summary>Copies the object to destinationFilePath; faults when no such object is stored.</summary>
@@ -44,11 +43,16 @@ namespace Firebase.Storage
             return new FrameTask(() => File.Copy(Found(file), destinationFilePath, true));
         }
 
-        /// <summary>Faults when no such object is stored.</summary>
-        public FrameTask<StorageMetadata> GetMetadataAsync()
+        /// <summary>Stores a copy of the file at filePath as this object; faults when there is no such file.</summary>
+        public FrameTask<StorageMetadata> PutFileAsync(string filePath)
         {
             string file = LocalFile;
-            return new FrameTask<StorageMetadata>(() => new StorageMetadata(new Uri(Found(file))));
+            return new FrameTask<StorageMetadata>(() =>
+            {
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+                File.Copy(filePath, file, true);
+                return new StorageMetadata(new Uri(file));
+            });
         }
 
         static string Found(string file)

@@ -1,4 +1,4 @@
-// Stands in for the rank server (score/getListV2, uploadScore; kept in rank-server.json under Application.persistentDataPath) and the Firebase Cloud Function uploadAndroidSyncData: answers from what was uploaded.
+// Stands in for the rank server (score/getListV2, uploadScore; kept in rank-server.json in the server's folder) and the Firebase Cloud Functions uploadAndroidSyncData, sendGift and checkFriends: answers from what was uploaded.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,7 +7,6 @@ using System.Text;
 using Firebase.Database;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 
 namespace GameServer
 {
@@ -22,7 +21,7 @@ namespace GameServer
             public Dictionary<string, int> Gains = new Dictionary<string, int>();
         }
 
-        static string Saved => Path.Combine(Application.persistentDataPath, "rank-server.json");
+        static string Saved => Path.Combine(GameServer.CloudFolder, "rank-server.json");
 
         static Dictionary<long, Dictionary<string, Entry>> weeks;
 
@@ -96,6 +95,42 @@ namespace GameServer
             string msg = r.Fields["msg"];
             FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/" + (string)JObject.Parse(msg)["UserId"]).SetRawJsonValueAsync(msg);
             return Json(new { code = 200, msg = "ok" });
+        }
+
+        /// <summary>
+        /// fromid, toid, type, count: files a gift in the receiver's list (androidGift/&lt;toid&gt;) with the sender's name and
+        /// picture from their record; a NormalGift is of type "1", the kind the inbox lists. A count below one files nothing.
+        /// </summary>
+        internal static (int, byte[]) SendGift(Request r)
+        {
+            if (int.TryParse(r.Fields["count"], out int count) && count > 0)
+            {
+                var database = FirebaseDatabase.DefaultInstance;
+                JObject from = JObject.Parse(database.GetReference("androidUserInfo/" + r.Fields["fromid"]).GetValueAsync().Result.GetRawJsonValue() ?? "{}");
+                DatabaseReference inbox = database.GetReference("androidGift/" + r.Fields["toid"]);
+                JArray gifts = JArray.Parse(inbox.GetValueAsync().Result.GetRawJsonValue() ?? "[]");
+                gifts.Add(JObject.FromObject(new
+                {
+                    id = Guid.NewGuid().ToString("N"),
+                    type = r.Fields["type"] == "NormalGift" ? "1" : "2",
+                    count = count.ToString(),
+                    time = Seconds.ToString(),
+                    fromfbid = r.Fields["fromid"],
+                    fromfbName = (string)from["name"],
+                    fromfbPhotoUrl = (string)from["photoUrl"],
+                }));
+                inbox.SetRawJsonValueAsync(gifts.ToString(Formatting.None));
+            }
+            return Json(new { code = 200, msg = "ok" });
+        }
+
+        /// <summary>fbid, friends (the player's entry, then invitable contacts): answers the contacts who have no record (androidUserInfo/&lt;id&gt;), the robots, by id.</summary>
+        internal static (int, byte[]) CheckFriends(Request r)
+        {
+            var robots = JArray.Parse(r.Fields["friends"]).Skip(1)
+                .Where(f => !FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/" + (string)f["id"]).GetValueAsync().Result.Exists)
+                .GroupBy(f => (string)f["id"]).ToDictionary(g => g.Key, g => g.First());
+            return (200, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(robots)));
         }
 
         static (int, byte[]) Json(object value) => (200, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value)));

@@ -304,10 +304,11 @@ public partial class GameHost
     }
 
     /// <summary>
-    /// The social prefabs beyond their script (Resources.PrefabMade): the global rank panel's global tab and close button;
-    /// that tab's recycled list of rank cards, its pinned "Self" card, last week's top three and last week's list (under
-    /// an inactive holder, as ClickMoreInfo copies it); a rank card's login button; the sync choice dialogs' buttons; the
-    /// score share dialog's share button.
+    /// The social prefabs beyond their script (Resources.PrefabMade): the global rank panel's global and friends tabs (two
+    /// toggles of one group) and close button; the global tab's recycled list of rank cards, its pinned "Self" card, last
+    /// week's top three and last week's list (under an inactive holder, as ClickMoreInfo copies it); a rank card's login
+    /// button; the friends tab's recycled list of friend cards and its pinned "self" card; the inbox's gift and rank reward
+    /// rows with their claim buttons; the sync choice dialogs' buttons; the score share dialog's share button.
     /// </summary>
     static void WireSocial(GameObject prefab)
     {
@@ -323,7 +324,33 @@ public partial class GameHost
         {
             case GlobalRankPanel rank:
                 Set(rank, "gloPanel", Resources.Load<GameObject>("GloFriendsPanel"));
+                Set(rank, "localPanel", Resources.Load<GameObject>("LocalFriendsPanel"));
+                var tabs = AddChild(rank.transform, "Tabs").AddComponent<UnityEngine.UI.ToggleGroup>();
+                var toggles = new[] { "GlobalToggle", "FriendsToggle" }.Select(tab => AddChild(tabs.transform, tab).AddComponent<UnityEngine.UI.Toggle>()).ToArray();
+                toggles[0].isOn = true;
+                foreach (var toggle in toggles)
+                {
+                    toggle.group = tabs;
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(toggle.onValueChanged, rank.ClickGlobleRank);
+                }
+                Set(rank, "toggles", toggles);
                 Button(rank, "CloseButton", rank.Close);
+                break;
+            case LocalFriendsPanel local:
+                Set(local, "warpContent", List<RankInfoCard>(local));
+                var pinned = Item<RankInfoCard>(local, "self");
+                pinned.gameObject.AddComponent<CanvasGroup>();
+                Set(local, "selfItem", pinned.transform);
+                break;
+            case InboxPanel inbox:
+                inbox.InfocardGameObject = Resources.Load<GameObject>("InBoxItem");
+                inbox.RankGiftItem = Resources.Load<GameObject>("InboxRankPanelItem");
+                break;
+            case InBoxItem gift:
+                gift.buton = Button(gift, "ClaimButton", gift.ClickClaim);
+                break;
+            case InboxRankPanelItem rankGift:
+                Button(rankGift, "ClaimButton", rankGift.Claim);
                 break;
             case GloFriendsPanel glo:
                 Set(glo, "warpContent", List<RankGloInfoCard>(glo));
@@ -554,8 +581,8 @@ public partial class GameHost
                 off.SetActive(false);
             }
             Button(sidebar.ClickLayer.transform, "ClickLayerButton", sidebar.ClickLayerClickOn);
-            // Tabs: ClickButton(i) opens PanelPrefabList[i] (1 rank and 2 inbox as FBLoginPanel tells, 6 the daily sign);
-            // 7 and 8 are the event and quest windows. Panels 3-5 and 8 have no class here.
+            // Tabs: ClickButton(i) opens PanelPrefabList[i] (1 rank, the global rank panel with its friends tab, and 2 inbox, as
+            // FBLoginPanel tells; 6 the daily sign); 7 and 8 are the event and quest windows. Panels 3-5 and 8 have no class here.
             var windows = sidebar.EventQuestWindow;
             windows.gameObject.AddComponent<CanvasGroup>();
             foreach (EventQuestWindowParent window in new EventQuestWindowParent[] { windows.eventwindow, windows.questWindow })
@@ -570,7 +597,7 @@ public partial class GameHost
                     OnClick(tab.gameObject, () => sidebar.ClickButton(i));
                     return tab.gameObject.AddComponent<SlideCaseButton>();
                 }).ToArray();
-            sidebar.PanelPrefabList = new[] { "WorldsPanel", "RankPanel", "InboxPanel", null, null, null, "DailySignController", "EventPanel", null }
+            sidebar.PanelPrefabList = new[] { "WorldsPanel", "GlobalRankPanel", "InboxPanel", null, null, null, "DailySignController", "EventPanel", null }
                 .Select(p => p == null ? null : Resources.Load<GameObject>(p)).ToArray();
             sidebar.PanelPrefabList[0].GetComponent<WorldsPanel>().infocard_worlds = Resources.Load<GameObject>("WorldsInfoCard");
             if (sidebar.PanelPrefabList[6].GetComponent<BasePanel>() == null)

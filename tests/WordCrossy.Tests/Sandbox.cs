@@ -1,5 +1,6 @@
-// Test isolation: the game keeps static state (singletons), so each test body runs in a fresh, collectible load context with its own data folder.
+// Test isolation: the game keeps static state (singletons), so each test body runs in a fresh, collectible load context with its own data and server folders.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,18 +16,60 @@ namespace WordCrossy.Tests
     {
         static readonly string[] Isolated = { "WordCrossy.Tests", "Player", "WordCrossy", "Stubs", "Newtonsoft.Json" };
 
-        /// <summary>The current test's data folder (Application.persistentDataPath reads it from WORDCROSSY_DATA_PATH).</summary>
-        public static string DataFolder => Environment.GetEnvironmentVariable("WORDCROSSY_DATA_PATH");
+        /// <summary>The current test's server folder (the stand-ins' server side reads it from WORDCROSSY_SERVER_PATH).</summary>
+        public static string ServerFolder => Environment.GetEnvironmentVariable("WORDCROSSY_SERVER_PATH");
 
         /// <summary>
         /// Runs body (a static method or a lambda that captures nothing from outside) in a new load context holding
-        /// fresh copies of the test, game and stand-in assemblies, with a new empty data folder.
+        /// fresh copies of the test, game and stand-in assemblies, with a new empty data folder and server folder.
         /// </summary>
-        public static void Run(Action body)
+        public static void Run(Action body) => Run(false, body);
+
+        /// <summary>
+        /// Runs the bodies one after another as Run does, each a new start of the game, all with one server folder (the
+        /// cloud): on one device (one data folder) when sameDevice, else each on a device of its own.
+        /// </summary>
+        public static void Run(bool sameDevice, params Action[] bodies)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "wordcrossy-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("WORDCROSSY_DATA_PATH", folder);
+            var folders = new List<string>();
+            void NewFolder(string variable)
+            {
+                string folder = Path.Combine(Path.GetTempPath(), "wordcrossy-test-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(folder);
+                folders.Add(folder);
+                Environment.SetEnvironmentVariable(variable, folder);
+            }
+            try
+            {
+                NewFolder("WORDCROSSY_SERVER_PATH");
+                for (int i = 0; i < bodies.Length; i++)
+                {
+                    if (i == 0 || !sameDevice)
+                    {
+                        NewFolder("WORDCROSSY_DATA_PATH");
+                    }
+                    RunInContext(bodies[i]);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WORDCROSSY_DATA_PATH", null);
+                Environment.SetEnvironmentVariable("WORDCROSSY_SERVER_PATH", null);
+                foreach (string folder in folders)
+                {
+                    try
+                    {
+                        Directory.Delete(folder, true);
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
+            }
+        }
+
+        static void RunInContext(Action body)
+        {
             var context = new Context(Path.GetDirectoryName(typeof(Sandbox).Assembly.Location));
             try
             {
@@ -47,14 +90,6 @@ namespace WordCrossy.Tests
             finally
             {
                 context.Unload();
-                Environment.SetEnvironmentVariable("WORDCROSSY_DATA_PATH", null);
-                try
-                {
-                    Directory.Delete(folder, true);
-                }
-                catch (IOException)
-                {
-                }
             }
         }
 

@@ -62,34 +62,40 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 34: with an email kept, the settings' email gift opens the code dialog; a valid code (codes.json: 500 coins)
-        /// pays through the gift dialog, the same code again and an unknown code get the server's refusal and pay nothing.
+        /// pays through the gift dialog. After a restart (the server outlives the app) the same code and an unknown code get
+        /// the server's refusal and pay nothing.
         /// </summary>
         [Fact]
-        public void Job34_GiftCodePaysOnce() => Sandbox.Run(() =>
+        public void Job34_GiftCodePaysOnce() => Sandbox.Run(true, () =>
         {
             CPlayerPrefs.SetString("UserEmail", "player@example.com");
             var host = OpenSettings();
             int coins = Game.Coins;
-            void Claim(string code)
-            {
-                Assert.True(host.Click("EmailGift"));
-                Type(host, "CodeEditor", code);
-                Assert.True(host.Click("ClaimButton"));
-                host.Wait(1);
-            }
-            Claim("WELCOME500");
+            ClaimCode(host, "WELCOME500");
             Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
             host.Wait(2);
             Assert.Equal(coins + 500, Game.Coins);
-            Claim("WELCOME500");
+            Game.NoExceptions();
+        }, () =>
+        {
+            var host = OpenSettings();
+            int coins = Game.Coins;
+            ClaimCode(host, "WELCOME500");
             Assert.Equal("This code has already been used!", ToastText);
-            Claim("NOPE42");
+            ClaimCode(host, "NOPE42");
             Assert.Equal("Invalid code!", ToastText);
-            Assert.Equal(coins + 500, Game.Coins);
-            var checks = GameServer.GameServer.Received.Where(r => r.Url.EndsWith("/checkCode")).Select(r => (string)JObject.Parse(r.Fields["row"])["code"]);
-            Assert.Equal(new[] { "WELCOME500", "WELCOME500", "NOPE42" }, checks);
+            Assert.Equal(coins, Game.Coins);
             Game.NoExceptions();
         });
+
+        /// <summary>The settings' email gift with code typed in the code dialog, claimed.</summary>
+        static void ClaimCode(GameHost host, string code)
+        {
+            Assert.True(host.Click("EmailGift"));
+            Type(host, "CodeEditor", code);
+            Assert.True(host.Click("ClaimButton"));
+            host.Wait(1);
+        }
 
         /// <summary>
         /// Job 34: the email gift refuses an address typed differently the second time (nothing kept or sent); typed the

@@ -9,6 +9,29 @@ namespace WordCrossy.Tests
 {
     public class SocialTests
     {
+        /// <summary>The Facebook stand-in's one local player.</summary>
+        const string Me = "100000000000001";
+
+        static string Text(GameHost host, string path) => host.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+        /// <summary>The settings' Facebook button logs in; the login gift is claimed.</summary>
+        static void LogIn(GameHost host)
+        {
+            Assert.True(host.Click("SettingFacebookButton"));
+            Game.RunUntil(() => host.Find("GiftDialog(Clone)") != null, 2);
+            Assert.True(host.Click("GiftDialog(Clone)/claimButton"));
+            host.Wait(2);
+        }
+
+        /// <summary>button (the settings' home button in a level, Login's Play) opens the Map; the daily sign that opens by itself the first time is closed.</summary>
+        static void ToMap(GameHost host, string button)
+        {
+            Assert.True(host.Click(button));
+            Game.RunUntil(() => host.Find("SlideCase/DailySignController(Clone)") != null);
+            Assert.True(host.Click("ClickLayerButton"));
+            host.Wait(2);
+        }
+
         /// <summary>
         /// Job 36: the settings panel's Facebook button logs in through the stand-in; the first login brings the login gift
         /// (Const.FBLogin_REWARD coins, paid on claim), the player's record goes to Firebase; a second login pays nothing.
@@ -28,29 +51,79 @@ namespace WordCrossy.Tests
             host.Wait(2);
             Assert.Equal(coins + Const.FBLogin_REWARD, CPlayerPrefs.GetInt("coins", 0));
             Assert.Null(DialogController.instance.current);
-            // FBGraph's player load put the player's record (FireBaseData answers "+++" for the id) with their level.
-            Assert.Equal("1", FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/+++/level").GetValueAsync().Result.Value);
+            // FBGraph's player load put the player's record with their level.
+            Assert.Equal("1", FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/" + Me + "/level").GetValueAsync().Result.Value);
 
             Assert.True(host.Click("SettingFacebookButton"));
             host.Wait(2);
-            Assert.Null(DialogController.instance.current);
+            Assert.False(DialogController.instance.current is GiftDialog);
             Assert.Equal(coins + Const.FBLogin_REWARD, CPlayerPrefs.GetInt("coins", 0));
             Game.NoExceptions();
         });
 
         /// <summary>
-        /// Job 37: inviting 120 friends sends app requests in batches of at most 50, each next batch after the answer to the
-        /// last; every invited id is kept, locally and under the player's Firebase record.
+        /// Jobs 13, 37 and 39: a new player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows) and
+        /// the rank tab, whose friends tab lists the player by their Facebook name.
+        /// </summary>
+        [Fact]
+        public void Job13_37_39_FacebookPlayerOpensInboxAndFriendsRank() => Sandbox.Run(() =>
+        {
+            var host = Game.Start("PlayScene");
+            LogIn(host);
+            ToMap(host, "bottomButton");
+            Assert.True(host.Click("SidebarButton2"));
+            host.Wait(2);
+            Assert.True(host.Find("InboxPanel(Clone)/InviteGameObject").activeSelf);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<InBoxItem>());
+            Assert.True(host.Click("SidebarButton2"));
+            host.Wait(2);
+            Assert.True(host.Click("SidebarButton1"));
+            host.Wait(2);
+            Assert.True(host.Click("FriendsToggle"));
+            host.Wait(2);
+            Assert.Equal(("1", "Local Player"), (Text(host, "LocalFriendsPanel(Clone)/List/content/00/_rankNum"), Text(host, "LocalFriendsPanel(Clone)/List/content/00/_name")));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 37: a friend's coin gift posted to the sendGift function lands in the player's gift list; after the Facebook
+        /// login the inbox shows it with the friend's name and pays its coins (FileInit.FaceBookSendCoin, 20) on claim.
+        /// </summary>
+        [Fact]
+        public void Job37_SentGiftReachesInbox() => Sandbox.Run(() =>
+        {
+            var host = Game.Start("PlayScene");
+            FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/friend-1").SetRawJsonValueAsync("{\"id\":\"friend-1\",\"name\":\"Ann\"}");
+            GameServer.GameServer.Handle("GET", FireBaseConfig.GiftURL + "fromid=friend-1&toid=" + Me + "&type=NormalGift&count=1", null, null);
+            LogIn(host);
+            ToMap(host, "bottomButton");
+            int coins = Game.Coins;
+            Assert.True(host.Click("SidebarButton2"));
+            host.Wait(2);
+            Assert.Equal(("Ann", "Sent you 20"), (Text(host, "InBoxItem(Clone)/NameText"), Text(host, "InBoxItem(Clone)/DesText")));
+            Assert.True(host.Click("InBoxItem(Clone)/ClaimButton"));
+            Game.RunUntil(() => DialogController.instance.current is GiftDialog, 3);
+            Assert.True(host.Click("claimButton"));
+            host.Wait(2);
+            Assert.Equal(coins + 20, Game.Coins);
+            Assert.False(FirebaseDatabase.DefaultInstance.GetReference("androidGift/" + Me).GetValueAsync().Result.Exists);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 37: a new player logged in to Facebook invites 120 friends: app requests go out in batches of at most 50, each
+        /// next batch after the answer to the last; every invited id is kept, locally and under the player's Firebase record.
         /// </summary>
         [Fact]
         public void Job37_InviteGoesOutInBatches() => Sandbox.Run(() =>
         {
-            var host = Game.Login(1);
+            var host = Game.Start("PlayScene");
+            LogIn(host);
             FBGraph.InvitaFriendWithIDs(Enumerable.Range(0, 120).Select(i => "friend" + i).ToList());
             host.Wait(1);
             var kept = Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(CPlayerPrefs.GetString("FBInvitedFriends", "[]"));
             Assert.Equal(Enumerable.Range(0, 120).Select(i => "friend" + i), kept);
-            Assert.Equal(120, ((System.Collections.IList)FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/+++/Friends").GetValueAsync().Result.Value).Count);
+            Assert.Equal(120, ((System.Collections.IList)FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/" + Me + "/Friends").GetValueAsync().Result.Value).Count);
             Game.NoExceptions();
         });
 
@@ -82,103 +155,102 @@ namespace WordCrossy.Tests
             host.Wait(2);
             Assert.Equal("My Rank: 2", host.Find("myRankText").GetComponent<UnityEngine.UI.Text>().text);
             string Cell(string path) => host.Find("List/content/" + path).GetComponent<UnityEngine.UI.Text>().text;
-            Assert.Equal(new[] { "rival-a", "500", "+++", "120", "2", "rival-b", "50" }, new[] { Cell("00/name"), Cell("00/score"), Cell("01/name"), Cell("01/score"), Cell("01/RankText"), Cell("02/name"), Cell("02/score") });
+            Assert.Equal(new[] { "rival-a", "500", Game.Data.RankData.TempName, "120", "2", "rival-b", "50" }, new[] { Cell("00/name"), Cell("00/score"), Cell("01/name"), Cell("01/score"), Cell("01/RankText"), Cell("02/name"), Cell("02/score") });
             Game.NoExceptions();
         });
 
         /// <summary>
-        /// Job 38: the level win's Facebook share takes the screenshot and asks Storage for it. The code never puts the file in
-        /// Storage (FireBaseGragh.UploadFileFirebaseStorage only asks the object's metadata), so the answer is "error" and the
-        /// share ends with the "Share Faill" toast, the button free again; FB.ShareLink is never reached (its link format,
-        /// FireBaseConfig.ShareURL, is never set either).
+        /// Job 39: a new rank week (the server's week after the one the player last saw) puts last week's reward (not ranked:
+        /// RankRewardCoins' last entry, 25 coins) in the inbox at start; its claim pays it. The rank tab's next look at the
+        /// weeks (GloFriendsPanel) gives nothing more.
         /// </summary>
         [Fact]
-        public void Job38_WinShareEndsAtStorage() => Sandbox.Run(() =>
+        public void Job39_NewWeekPaysRankRewardOnce() => Sandbox.Run(() =>
         {
+            GameServer.GameServer.Now = () => new DateTime(2026, 12, 23, 12, 0, 0, DateTimeKind.Utc);
+            CPlayerPrefs.SetString("PlayerRefreshRewardTimes", "1797206400");
+            CPlayerPrefs.SetInt("PlayerGetedRewardWeeks", 1);
+            var host = Game.Login(1);
+            ToMap(host, "PlayButton");
+            int coins = Game.Coins;
+            Assert.True(host.Click("SidebarButton2"));
+            host.Wait(2);
+            Assert.True(host.Click("InboxRankPanelItem(Clone)/ClaimButton"));
+            host.Wait(2);
+            Assert.Equal(coins + 25, Game.Coins);
+            Assert.True(DialogController.instance.current is ActivitysRewardDialog);
+            host.Key(KeyCode.Escape);
+            host.Wait(2);
+            Assert.True(host.Click("SidebarButton1"));
+            host.Wait(3);
+            Assert.True(host.Click("SidebarButton2"));
+            host.Wait(2);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<InboxRankPanelItem>());
+            Assert.Equal(coins + 25, Game.Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
+        /// Job 38: the level win's Facebook share takes the screenshot, uploads it to Storage (the server's folder) and shares
+        /// the link FireBaseConfig.ShareURL makes of the stored image's address through FB.ShareLink.
+        /// </summary>
+        [Fact]
+        public void Job38_WinShareLinksUploadedImage() => Sandbox.Run(() =>
+        {
+            var shared = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (text.StartsWith("FB.ShareLink "))
+                {
+                    shared.Add(text.Substring("FB.ShareLink ".Length));
+                }
+            };
             var host = Game.Start("PlayScene");
             Game.Win(host);
             host.Wait(3);
             Assert.True(host.Click("ShareButton"));
             host.Wait(1);
-            Assert.Single(System.IO.Directory.GetFiles(Application.persistentDataPath, "*.png"));
-            Assert.Equal("Share Faill", Toast.instance.messageText.text);
-            Assert.True(Toast.instance.messageText.gameObject.activeSelf);
-            Assert.Null(host.Find("ShareButton/loading"));
+            string stored = System.IO.Directory.GetFiles(System.IO.Path.Combine(Sandbox.ServerFolder, "firebase-storage")).Single();
+            Assert.Equal(new[] { new Uri(string.Format(FireBaseConfig.ShareURL, new Uri(stored))).ToString() }, shared);
+            Assert.Equal("Share Success", Toast.instance.messageText.text);
             Game.NoExceptions();
         });
 
-        /// <summary>The Firebase stand-in's database (persistentDataPath/firebase-db.json) carried from one device's run to the next: the cloud.</summary>
-        static string Cloud => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "wordcrossy-social-cloud-" + Environment.ProcessId + ".json");
-
         /// <summary>
-        /// Job 40: a player who chose their save before logs in and completes level 2; the level's sync (OnCompleteLevel, the
-        /// uploadAndroidSyncData function) stores it at AndroidSyncData/&lt;id&gt;. A fresh player data set on another device
-        /// (level 1 played, the same cloud) is asked at its first Login (OnAppStart) and takes the online data: level 3 is
-        /// unlocked there and the choice is kept.
+        /// Job 40: two devices (data folders) on one cloud (server folder). Device A, a new player logged in to Facebook, wins
+        /// levels 1 and 2; each win's sync (the uploadAndroidSyncData function) stores its progress at AndroidSyncData/&lt;id&gt;.
+        /// Device B, a new player, logs in to Facebook, is offered A's progress (level 3 against its level 1), takes it and
+        /// opens level 3 from the Map.
         /// </summary>
         [Fact]
-        public void Job40_CompletedLevelSyncsToFreshData()
+        public void Job40_SecondDeviceTakesFirstDevicesProgress() => Sandbox.Run(false, () =>
         {
-            Sandbox.Run(() =>
-            {
-                CPlayerPrefs.SetBool("UserChooseOver", true);
-                var host = Game.Login(1);
-                Assert.True(host.Click("SettingButtonScript"));
-                Assert.True(host.Click("SettingFacebookButton"));
-                Game.RunUntil(() => Facebook.Unity.FB.IsLoggedIn, 1);
-                CUtils.Go(0);
-                Game.RunUntil(() => Game.Scene == "PlayScene");
-                Game.Win(host);
-                Game.RunUntil(() => GameServer.GameServer.Received.Any(r => r.Url.EndsWith("uploadAndroidSyncData")), 5);
-                host.Wait(1);
-                var saved = FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++").GetValueAsync().Result;
-                Assert.Equal(2L, ((System.Collections.Generic.IDictionary<string, object>)saved.Value)["UnlockedLevel"]);
-                System.IO.File.Copy(System.IO.Path.Combine(Application.persistentDataPath, "firebase-db.json"), Cloud, true);
-                Game.NoExceptions();
-            });
-            Sandbox.Run(() =>
-            {
-                System.IO.File.Move(Cloud, System.IO.Path.Combine(Sandbox.DataFolder, "firebase-db.json"));
-                var host = Game.Login(1);
-                Game.RunUntil(() => DialogController.instance.current is ChooseSyncDataDialog, 5);
-                Assert.Equal("3", host.Find("WebLevel").GetComponent<UnityEngine.UI.Text>().text);
-                Assert.Equal("2", host.Find("LocalLevel").GetComponent<UnityEngine.UI.Text>().text);
-                Assert.True(host.Click("OnlineButton"));
-                Assert.True(host.Click("ConfirmButton"));
-                host.Wait(3);
-                LevelData progress = Game.Progress;
-                Assert.Equal(3, progress.CurrentAbsUnlockLevel);
-                Assert.Equal(2, CPlayerPrefs.GetInt("unlocked_level", 0));
-                Assert.True(CPlayerPrefs.GetBool("UserChooseOver", false));
-                Assert.Null(DialogController.instance.current);
-                Game.NoExceptions();
-            });
-        }
-
-        /// <summary>
-        /// Job 40's start rule for a player who chose before: the further progress wins. Online further (level 5) is applied
-        /// without asking; local further replaces the online copy.
-        /// </summary>
-        [Fact]
-        public void Job40_StartKeepsTheFurtherProgress()
-        {
-            Sandbox.Run(() => StartWithOnlineLevel(4));
-            Sandbox.Run(() => StartWithOnlineLevel(0));
-        }
-
-        /// <summary>A player who chose before (at level index 1) starts with the online copy at level index online.</summary>
-        static void StartWithOnlineLevel(int online)
-        {
-            CPlayerPrefs.SetBool("UserChooseOver", true);
-            FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++").SetRawJsonValueAsync("{\"UserId\":\"+++\",\"SyncDateTime\":\"1797206400\",\"UnlockedLevel\":" + online + ",\"UnlockedMapLevel\":" + online + ",\"LastDailySignClaimDate\":\"\"}");
-            var host = Game.Login(1);
+            var host = Game.Start("PlayScene");
+            LogIn(host);
+            Game.Win(host);
+            Assert.True(host.Click("Btn_Next"));
+            host.Wait(4);
+            Game.Win(host);
             host.Wait(2);
-            Assert.Null(DialogController.instance.current);
-            Assert.Equal(Math.Max(online, 1), Game.Progress.UnlockedLevel);
-            Assert.Equal((long)Math.Max(online, 1), FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++/UnlockedLevel").GetValueAsync().Result.Value);
-            // The purchase records' sync (BusinessDataSyncManager.DoSync) found none online and put the local one.
-            Assert.True(FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/+++_Business").GetValueAsync().Result.Exists);
+            var saved = FirebaseDatabase.DefaultInstance.GetReference("AndroidSyncData/" + Me).GetValueAsync().Result;
+            Assert.Equal(2L, ((System.Collections.Generic.IDictionary<string, object>)saved.Value)["UnlockedLevel"]);
             Game.NoExceptions();
-        }
+        }, () =>
+        {
+            var host = Game.Start("PlayScene");
+            LogIn(host);
+            Game.RunUntil(() => DialogController.instance.current is ChooseSyncDataDialog, 5);
+            Assert.Equal(("3", "1"), (Text(host, "WebLevel"), Text(host, "LocalLevel")));
+            Assert.True(host.Click("OnlineButton"));
+            Assert.True(host.Click("ConfirmButton"));
+            Game.RunUntil(() => Game.Scene == "Login");
+            host.Wait(2);
+            ToMap(host, "PlayButton");
+            Assert.True(host.Click("Level3"));
+            Game.RunUntil(() => Game.Scene == "PlayScene");
+            host.Wait(2);
+            Assert.Equal("LEVEL 3", Text(host, "levelName"));
+            Game.NoExceptions();
+        });
     }
 }

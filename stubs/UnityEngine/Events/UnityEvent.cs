@@ -55,6 +55,10 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            foreach (UnityAction<T0> l in persistent.ToArray())
+            {
+                l(arg0);
+            }
             foreach (var l in listeners.ToArray())
             {
                 l(arg0);
@@ -71,5 +75,7 @@ namespace UnityEditor.Events
     {
         /// <summary>Wires a listener as the Inspector does (saved with the object: Instantiate calls it on the copy of its target).</summary>
         public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.persistent.Add(call);
+
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => unityEvent.persistent.Add(call);
     }
 }

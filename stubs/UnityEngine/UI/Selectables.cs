@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.UI's Selectable, Button, Toggle, InputField and ScrollRect: clicks and values change real state.
+// Stands in for UnityEngine.UI's Selectable, Button, Toggle, ToggleGroup, InputField and ScrollRect: clicks and values change real state.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -69,6 +69,7 @@ namespace UnityEngine.UI
         ToggleEvent m_OnValueChanged;
         public ToggleEvent onValueChanged => m_OnValueChanged ??= new ToggleEvent();
         [SerializeField] bool m_IsOn;
+        public ToggleGroup group { get; set; }
 
         public bool isOn
         {
@@ -78,16 +79,36 @@ namespace UnityEngine.UI
                 if (m_IsOn != value)
                 {
                     m_IsOn = value;
+                    if (value && group != null)
+                    {
+                        group.NotifyToggleOn(this);
+                    }
                     onValueChanged.Invoke(value);
                 }
             }
         }
 
+        /// <summary>In a group the toggle that is on stays on (Unity's default: the group does not allow switching off).</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable())
+            if (IsActive() && IsInteractable() && !(isOn && group != null))
             {
                 isOn = !isOn;
+            }
+        }
+    }
+
+    /// <summary>The toggles whose group this is: turning one on turns the others off.</summary>
+    public class ToggleGroup : UIBehaviour
+    {
+        internal void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in FindObjectsOfType<Toggle>())
+            {
+                if (other.group == this && other != toggle)
+                {
+                    other.isOn = false;
+                }
             }
         }
     }
