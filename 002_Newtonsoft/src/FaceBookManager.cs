@@ -88,7 +88,19 @@ public class FaceBookManager : MonoBehaviour
         {
             TalvoZa.Log.Info("FB init finished");
             callback();
+            // A login kept from an earlier run counts once the database is ready: the player's info is fetched as after a login.
+            if (FB.IsLoggedIn)
+            {
+                StartCoroutine(GetPlayerInfoWhenReady());
+            }
         });
+    }
+
+    private System.Collections.IEnumerator GetPlayerInfoWhenReady()
+    {
+        yield return new WaitUntil(() => FireBaseGragh.data != null);
+        AppFacade.Instance.GetFireBaseManager().isLogIn = true;
+        FBGraph.GetPlayerInfo();
     }
 
     /// <summary>
