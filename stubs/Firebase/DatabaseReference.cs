@@ -23,11 +23,6 @@ namespace Firebase.Database
 
         internal string Path { get; }
 
-        public string Key
-        {
-            get { return FirebaseDatabase.Keys(Path).LastOrDefault(); }
-        }
-
         public DatabaseReference Child(string pathString)
         {
             return new DatabaseReference(database, string.Join("/", FirebaseDatabase.Keys(Path + "/" + pathString)));
@@ -35,7 +30,7 @@ namespace Firebase.Database
 
         public FrameTask<DataSnapshot> GetValueAsync()
         {
-            DataSnapshot snapshot = new DataSnapshot(Key, database.Get(Path));
+            DataSnapshot snapshot = new DataSnapshot(database.Get(Path));
             return new FrameTask<DataSnapshot>(() => snapshot);
         }
 
@@ -72,7 +67,7 @@ namespace Firebase.Database
             {
                 Watch();
                 valueChanged += value;
-                var args = new ValueChangedEventArgs(new DataSnapshot(Key, last));
+                var args = new ValueChangedEventArgs(new DataSnapshot(last));
                 FrameTask.Later(() => value(this, args));
             }
             remove { valueChanged -= value; }
@@ -85,7 +80,7 @@ namespace Firebase.Database
             {
                 Watch();
                 childAdded += value;
-                foreach (var args in FirebaseDatabase.Children(last).Select(c => new ChildChangedEventArgs(new DataSnapshot(c.Key, c.Value))).ToList())
+                foreach (var args in FirebaseDatabase.Children(last).Select(c => new ChildChangedEventArgs(new DataSnapshot(c.Value))).ToList())
                 {
                     FrameTask.Later(() => value(this, args));
                 }
@@ -134,7 +129,7 @@ namespace Firebase.Database
             var raise = new List<Action>();
             foreach (var child in after)
             {
-                var args = new ChildChangedEventArgs(new DataSnapshot(child.Key, child.Value));
+                var args = new ChildChangedEventArgs(new DataSnapshot(child.Value));
                 if (!before.TryGetValue(child.Key, out JToken old))
                 {
                     raise.Add(() => childAdded?.Invoke(this, args));
@@ -146,10 +141,10 @@ namespace Firebase.Database
             }
             foreach (var child in before.Where(c => !after.ContainsKey(c.Key)))
             {
-                var args = new ChildChangedEventArgs(new DataSnapshot(child.Key, child.Value));
+                var args = new ChildChangedEventArgs(new DataSnapshot(child.Value));
                 raise.Add(() => childRemoved?.Invoke(this, args));
             }
-            var valueArgs = new ValueChangedEventArgs(new DataSnapshot(Key, last));
+            var valueArgs = new ValueChangedEventArgs(new DataSnapshot(last));
             raise.Add(() => valueChanged?.Invoke(this, valueArgs));
             foreach (Action action in raise)
             {
@@ -162,13 +157,10 @@ namespace Firebase.Database
     {
         readonly JToken token;
 
-        internal DataSnapshot(string key, JToken token)
+        internal DataSnapshot(JToken token)
         {
-            Key = key;
             this.token = token?.DeepClone();
         }
-
-        public string Key { get; }
 
         public bool Exists
         {
