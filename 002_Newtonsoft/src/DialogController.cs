@@ -205,8 +205,6 @@ public class DialogController : MonoBehaviour
             case DialogType.PushDisAbleDialog:
             case DialogType.PushContinueDialog:
                 return "PushDialog";
-            case DialogType.PromoteVideoDialog:
-                return "RewardVideoDialog";
             case DialogType.EmailGiftDialog:
                 return "MailGiftDialog";
             case DialogType.EmailCodeDialog:

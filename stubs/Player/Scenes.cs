@@ -38,6 +38,7 @@ public partial class GameHost
         SceneManager.sceneLoaded += (scene, mode) => WireModes(scene.name);
         Resources.PrefabMade += WireModes;
         Resources.PrefabMade += WireMap;
+        Resources.PrefabScripts["PromoteVideoDialog"] = "RewardVideoDialog";
     }
 
     /// <summary>
@@ -278,7 +279,7 @@ public partial class GameHost
     }
 
     /// <summary>
-    /// The Inspector's buttons of the reward-video, gift, email, rate, comment, push and console dialog prefabs (Resources.PrefabMade);
+    /// The Inspector's buttons of the reward-video, gift, email, rate, push and console dialog prefabs (Resources.PrefabMade);
     /// the sub-world video's coin; the daily gift's coin dialog's two animations.
     /// </summary>
     static void WireAdsAndGifts(GameObject prefab)
@@ -287,10 +288,10 @@ public partial class GameHost
         {
             case RewardVideoDialog offer:
                 GameObject claim = offer.claimButton = AddChild(offer.transform, "claimButton");
-                // One prefab for the shop's and PromoteVideoDialog's offers; its button is set to the shop video.
+                // The shop's offer and PromoteVideoDialog (the low-balance offer, a prefab of the same script) each set their video.
                 var video = claim.AddComponent<RewardedButton>();
                 video.rewardButton = claim;
-                video.buttonType = RewardedButton.RewardVideoType.ShopVideo;
+                video.buttonType = prefab.name == "PromoteVideoDialog" ? RewardedButton.RewardVideoType.PromoteVideo : RewardedButton.RewardVideoType.ShopVideo;
                 OnClick(claim, video.OnClick);
                 Button(offer, "CloseButton", offer.CloseButton);
                 break;
@@ -324,9 +325,6 @@ public partial class GameHost
             case PushDialog push:
                 Button(push, "SureButton", push.OnSureClick);
                 Button(push, "CloseButton", push.CloseButton);
-                break;
-            case CommentDialog comment:
-                Button(comment, "CommentButton", comment.OnClickComment);
                 break;
             case RateGiftDialog rateGift:
                 rateGift.claimButton = Button(rateGift, "claimButton", rateGift.Claim).gameObject;

@@ -61,6 +61,9 @@ namespace UnityEngine
         /// </summary>
         public static event Action<GameObject> PrefabMade;
 
+        /// <summary>Stand-in only: prefabs whose script is named otherwise, by prefab name (the host's part, as PrefabMade is).</summary>
+        public static readonly Dictionary<string, string> PrefabScripts = new Dictionary<string, string>();
+
         internal static GameObject Prefab(string name)
         {
             bool building = Engine.BuildingAsset;
@@ -69,7 +72,7 @@ namespace UnityEngine
             {
                 var go = new GameObject(name);
                 go.AddComponent<Canvas>();
-                Type script = Engine.FindType(name);
+                Type script = Engine.FindType(PrefabScripts.TryGetValue(name, out string scriptName) ? scriptName : name);
                 if (script != null && typeof(MonoBehaviour).IsAssignableFrom(script))
                 {
                     var c = go.AddComponent(script);

@@ -139,6 +139,29 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
+        /// Job 23: with fewer coins than LackCoins (50), closing an offer for the CloseTimes-th time (2) opens the low-balance
+        /// video offer (PromoteVideoDialog); its claim plays the video and pays that offer's reward (50), not the shop video's.
+        /// </summary>
+        [Fact]
+        public void Job23_LowBalanceOfferVideoPaysItsOwnReward() => Sandbox.Run(() =>
+        {
+            CPlayerPrefs.SetInt("coins", 20);
+            CPlayerPrefs.SetInt("LackCoinsClose", 1);
+            Game.Returning(8);
+            var host = Game.Start("Login");
+            Game.RunUntil(() => DialogController.instance.current is PromoteDialog);
+            host.Wait(1);
+            Assert.True(host.Click("CloseButton"));
+            Game.RunUntil(() => DialogController.instance.current is RewardVideoDialog, 5);
+            Assert.True(host.Click("PromoteVideoDialog(Clone)/claimButton"));
+            Game.RunUntil(() => host.Find("RewardedVideoDialog(Clone)/ClaimButton") != null, 5);
+            Assert.True(host.Click("RewardedVideoDialog(Clone)/ClaimButton"));
+            host.Wait(2);
+            Assert.Equal(70, Game.Coins);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
         /// Job 24: Next on the win screen shows AdManager's interstitial only from the config's InterstitialBeginLevel (12):
         /// none on unlocking level 11, one on unlocking level 12; the banner's room is made from BannerBeginLevel (5).
         /// </summary>
