@@ -140,7 +140,8 @@ public class DialogController : MonoBehaviour
     }
 
     /// <summary>
-    /// The Dialog subclass serving each type whose name differs from the type's own name.
+    /// The Dialog subclass serving each type whose name differs from the type's own name (FBSignInDialog is a prefab of
+    /// the Dialog class itself).
     /// </summary>
     private static string GetClassName(DialogType type)
     {
@@ -167,7 +168,7 @@ public class DialogController : MonoBehaviour
             case DialogType.DailyRewardCoinDialog:
                 return "DailyRewardDialog";
             case DialogType.FBSignIn:
-                return "Dialog";
+                return "FBSignInDialog";
             case DialogType.PromptForPublishDialog:
                 return "OkDialog";
             case DialogType.PromotionIphoneX:

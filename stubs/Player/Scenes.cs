@@ -39,6 +39,7 @@ public partial class GameHost
         Resources.PrefabMade += WireModes;
         Resources.PrefabMade += WireMap;
         Resources.PrefabScripts["PromoteVideoDialog"] = "RewardVideoDialog";
+        Resources.PrefabScripts["FBSignInDialog"] = "Dialog";
     }
 
     /// <summary>
@@ -280,7 +281,7 @@ public partial class GameHost
 
     /// <summary>
     /// The Inspector's buttons of the reward-video, gift, email, rate, push and console dialog prefabs (Resources.PrefabMade);
-    /// the sub-world video's coin; the daily gift's coin dialog's two animations.
+    /// the sub-world video's coin; the daily gift's coin dialog's two animations and close; the Facebook sign-in prompt.
     /// </summary>
     static void WireAdsAndGifts(GameObject prefab)
     {
@@ -304,6 +305,7 @@ public partial class GameHost
                 break;
             case DailyRewardDialog coinGift:
                 coinGift.SpinesGameObjects = new[] { AddChild(coinGift.transform, "Spine0"), AddChild(coinGift.transform, "Spine1") };
+                Button(coinGift, "CloseButton", coinGift.CloseButton);
                 break;
             case DailyRewardCostLessDialog costLess:
                 Button(costLess, "ClaimButton", costLess.Claim);
@@ -335,6 +337,12 @@ public partial class GameHost
                 command.textComponent = console.commondText = AddChild(command.transform, "commondText").AddComponent<UnityEngine.UI.Text>();
                 Button(console, "CommandButton", console.ClickCommond);
                 Button(console, "CloseButton", console.CloseButton);
+                break;
+            case Dialog signIn when prefab.name == "FBSignInDialog":
+                // The Facebook sign-in prompt: the login button (its badge tells of the login gift) and a close button.
+                var login = AddChild(signIn.transform, "FBLoginButton").AddComponent<FBLoginButton>();
+                login.reward = AddChild(login.transform, "reward");
+                Button(signIn, "CloseButton", signIn.CloseButton);
                 break;
         }
     }
@@ -499,7 +507,7 @@ public partial class GameHost
 
     /// <summary>
     /// Prefabs beyond their script (Resources.PrefabMade): the bonus-word list dialog's claim button and coin; the
-    /// how-to-play menu's buttons; a how-to-play dialog's page navigation (three page dots, back and next buttons).
+    /// multi hint guide's close; the how-to-play menu's buttons; a how-to-play dialog's page navigation (three page dots, back and next buttons).
     /// </summary>
     static void WireHints(GameObject prefab)
     {
@@ -508,6 +516,9 @@ public partial class GameHost
             case ExtraWordDialog words:
                 words.rubyFly = Resources.Load<GameObject>("RubyFly");
                 words.ClaimButton = Button(words, "ClaimButton", words.ClickClaimButton);
+                break;
+            case MultiHintGuideDialog multiHint:
+                Button(multiHint, "CloseButton", multiHint.CloseButton);
                 break;
             case SelectHowToPlay select:
                 Button(select, "HowToPlayButton", select.OpenHowToPlayDialog);
@@ -594,6 +605,12 @@ public partial class GameHost
             win.Btn_Next.onClick.AddListener(win.NextClick);
             win.Btn_GroupNext.onClick.AddListener(win.NextClick);
             win.Btn_Video.onClick.AddListener(win.VideoButtonClick);
+            // Next alone, or Next with the video (a sub-world's last level, CheckUnlock shows it): the group and the single Next's coin are saved hidden.
+            win.Btn_Next.transform.SetParent(win.NextButton.transform, false);
+            win.Btn_GroupNext.transform.SetParent(win.NextVideoButtonGroup.transform, false);
+            win.Btn_Video.transform.SetParent(win.NextVideoButtonGroup.transform, false);
+            win.NextVideoButtonGroup.SetActive(false);
+            win.SingleNextButtonCoins.gameObject.SetActive(false);
             AddChild(win.Btn_Video.transform, "Text").AddComponent<UnityEngine.UI.Text>();
             win.rubyFly = Resources.Load<GameObject>("RubyFly");
             ObjectPool.instance.cellPrefab.letterText.gameObject.AddComponent<Animator>();

@@ -45,8 +45,8 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 31: Login's daily gift (flower) picks its dialog by the main config's Rate_HintHalf: at 100 the half-price hint
-        /// dialog, whose claim turns "HintHalf" on and closes it; at 0 the coin dialog. Each click saves the time and
-        /// schedules the answer notification.
+        /// dialog, whose claim turns "HintHalf" on and closes it; at 0 the coin dialog, whose close button gives Login's
+        /// back key (the quit dialog) back. Each click saves the time and schedules the answer notification.
         /// </summary>
         [Fact]
         public void Job31_DailyGiftPicksDialogByRate() => Sandbox.Run(() =>
@@ -69,6 +69,10 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("DailyGiftButton"));
             Assert.IsType<DailyRewardDialog>(DialogController.instance.current);
             host.Wait(1);
+            Assert.True(host.Click("CloseButton"));
+            host.Wait(1);
+            host.Key(KeyCode.Escape);
+            Assert.IsType<QuitDialog>(DialogController.instance.current);
             Game.NoExceptions();
         });
 

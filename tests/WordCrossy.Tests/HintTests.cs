@@ -112,7 +112,8 @@ namespace WordCrossy.Tests
             Assert.Empty(Shown);
             Assert.Equal(300, Game.Coins);
 
-            DialogController.instance.CloseCurrentDialog();
+            host.Wait(1);
+            Assert.True(host.Click("CloseButton"));
             Game.Data.SkillData.MultiHintUnlock = true;
             host.Wait(1);
             host.Click("MultiHint");

@@ -49,6 +49,7 @@ namespace WordCrossy.Tests
             Assert.Equal(2, Game.Progress.CurrentAbsLevel);
             host.Wait(5);
             Assert.Equal("2", Game.Level.winDialog.TotalText.text);
+            Assert.Null(host.Find("Btn_Video"));
             Assert.True(host.Click("Btn_Next"));
             Game.RunUntil(() => Object.FindObjectOfType<ClassicGame>()?.levelName.text == "LEVEL 2", 5);
             Assert.NotNull(host.Find("Letter0_D"));
@@ -98,8 +99,8 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Jobs 19 and 22: Next on the last level of a sub-world pays 25 coins and goes to the map, with the next sub-world
-        /// unlocked; there the new sub-world's guide shows, and its click opens level 13.
+        /// Jobs 19 and 22: Next on the last level of a sub-world (beside its video) pays 25 coins and goes to the map, with the
+        /// next sub-world unlocked; there the new sub-world's guide shows, and its click opens level 13.
         /// </summary>
         [Fact]
         public void Job19_SubWorldEndPaysAndGoesToMap() => Sandbox.Run(() =>
@@ -109,7 +110,7 @@ namespace WordCrossy.Tests
             Assert.Equal((0, 1, 0), (Game.Progress.UnlockedWorld, Game.Progress.UnlockedSubWorld, Game.Progress.UnlockedLevel));
             int coins = Game.Coins;
             host.Wait(5);
-            Assert.True(host.Click("Btn_Next"));
+            Assert.True(host.Click("Btn_GroupNext"));
             Game.RunUntil(() => Game.Scene == "Map", 5);
             Assert.Equal(coins + 25, Game.Coins);
             Game.RunUntil(() => host.Click("SubGuideScript(Clone)"), 3);

@@ -64,6 +64,29 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
+        /// Jobs 10 and 36: from the second day Login prompts a player who never logged in to sign in; its login button logs
+        /// in and brings the login gift, and its close button closes it.
+        /// </summary>
+        [Fact]
+        public void Job36_DayTwoSignInPromptLogsIn() => Sandbox.Run(() =>
+        {
+            // Installed yesterday.
+            PlayerPrefs.SetString("FirstPlayInstall", "not");
+            CPlayerPrefs.SetString("FirstInstallDay", DateTime.Now.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            var host = Game.Login(1);
+            int coins = Game.Coins;
+            Assert.True(host.Click("FBSignInDialog(Clone)/FBLoginButton"));
+            Game.RunUntil(() => host.Click("GiftDialog(Clone)/claimButton"), 2);
+            host.Wait(2);
+            Assert.Equal(coins + Const.FBLogin_REWARD, Game.Coins);
+            Assert.True(Facebook.Unity.FB.IsLoggedIn);
+            Assert.True(host.Click("FBSignInDialog(Clone)/CloseButton"));
+            host.Wait(1);
+            Assert.Null(DialogController.instance.current);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
         /// Jobs 13, 37 and 39: a player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows) and
         /// the rank tab, whose friends tab lists the player by their Facebook name.
         /// </summary>
