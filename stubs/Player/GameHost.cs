@@ -34,7 +34,7 @@ public partial class GameHost
     }
 
     /// <summary>
-    /// One command: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | tap X Y (a finger at screen pixel X, Y) | type NAME TEXT (into an input field) | look | pause | quit.
+    /// One command: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | tap X Y (a finger at screen pixel X, Y) | type NAME TEXT (into an input field) | look | pause | notify ID | quit.
     /// Names may be quoted. Returns what to show ("" when nothing).
     /// </summary>
     public string Execute(string line)
@@ -80,11 +80,28 @@ public partial class GameHost
                 Engine.Pause(false);
                 Engine.Step();
                 return "";
+            case "notify" when words.Count == 2 && int.TryParse(words[1], out int id):
+                return Notify(id) ? "" : "no notification " + id;
             case "quit":
                 Application.Quit();
                 return "";
         }
-        return "commands: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | tap X Y | type NAME TEXT | look | pause | quit";
+        return "commands: wait SECONDS | click NAME | drag NAME NAME ... | key KEYCODE | tap X Y | type NAME TEXT | look | pause | notify ID | quit";
+    }
+
+    /// <summary>The player taps the scheduled notification id: the app goes to the background and comes back opened from it. False when id is not scheduled.</summary>
+    public bool Notify(int id)
+    {
+        if (!LocalNotification.Scheduled.Any(e => e.Id == id))
+        {
+            return false;
+        }
+        Engine.Pause(true);
+        Engine.Step();
+        LocalNotification.Open(id);
+        Engine.Pause(false);
+        Engine.Step();
+        return true;
     }
 
     public void Wait(float seconds) => Engine.Run(seconds);

@@ -142,7 +142,10 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 43: winning the first level posts insertlevel with its level number.</summary>
+        /// <summary>
+        /// Job 43: winning the first level posts insertlevel with its level number, and (getListWordInit.json: levels 1-20
+        /// report) insertwordlist with the word found (CAT; ACT revealed itself) and the level's letters.
+        /// </summary>
         [Fact]
         public void Job43_FinishedLevelReportsLevel() => Sandbox.Run(() =>
         {
@@ -152,6 +155,8 @@ namespace WordCrossy.Tests
             JObject row = JObject.Parse(GameServer.GameServer.Received.Single(r => r.Url.EndsWith("/insertlevel")).Fields["row"]);
             Assert.Equal(1, (int)row["levelNum"]);
             Assert.Equal("normal", (string)row["levelType"]);
+            row = JObject.Parse(GameServer.GameServer.Received.Single(r => r.Url.EndsWith("/insertwordlist")).Fields["row"]);
+            Assert.Equal(("CAT", "CAT", 1), ((string)row["wordN"], (string)row["word"], (int)row["levelNum"]));
             Game.NoExceptions();
         });
 

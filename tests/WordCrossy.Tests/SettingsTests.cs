@@ -153,22 +153,26 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 42: on Login the answer notification names the first answer of the unlocked level that progress shows
-        /// unsolved (DOG found, GOD not); opened from that notification, the level shows the same answer in AnswerDialog.
+        /// unsolved (DOG found, GOD not); opened from that notification (notify 1), the level shows the same answer in
+        /// AnswerDialog and logs local_notice_click.
         /// </summary>
         [Fact]
         public void Job42_AnswerNotificationNamesFirstUnsolved() => Sandbox.Run(() =>
         {
+            var logs = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, stack, type) => logs.Add(message);
             CryptoPlayerPrefsX.SetStringArray("level_progress", new[] { "111", "100" });
             var host = Game.Login(1);
             var answer = LocalNotification.Scheduled.Single(e => e.Id == 1);
             Assert.Equal("Stuck? Try the word \"GOD\"!", answer.Message);
 
-            LocalNotification.Open(1);
+            Assert.Equal("", host.Execute("notify 1"));
             Game.ToMap(host);
             host.Wait(2);
             Assert.True(host.Click("Level2"));
             Game.RunUntil(() => host.Find("AnswerDialog(Clone)/answerText") != null, 10);
             Assert.Equal("GOD", host.Find("AnswerDialog(Clone)/answerText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Contains("[Analytics] local_notice_click", logs);
             Game.NoExceptions();
         });
     }
