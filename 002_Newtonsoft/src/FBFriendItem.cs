@@ -10,7 +10,10 @@ public class FBFriendItem
     public string world;
     public string subWorld;
     public string level;
-    public string score;
+    /// <summary>
+    /// "0" for an invitable contact, who has no record.
+    /// </summary>
+    public string score = "0";
 
     /// <summary>
     /// The score as a number; 0 when it is missing or not a number.

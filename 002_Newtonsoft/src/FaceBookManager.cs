@@ -88,7 +88,7 @@ public class FaceBookManager : MonoBehaviour
         {
             TalvoZa.Log.Info("FB init finished");
             callback();
-            // A login kept from an earlier run counts once the database is ready: the player's info is fetched as after a login.
+            // A login kept from an earlier run counts once the database is ready: the player's info, friends and invitable contacts are fetched as after a login.
             if (FB.IsLoggedIn)
             {
                 StartCoroutine(GetPlayerInfoWhenReady());
@@ -101,11 +101,13 @@ public class FaceBookManager : MonoBehaviour
         yield return new WaitUntil(() => FireBaseGragh.data != null);
         AppFacade.Instance.GetFireBaseManager().isLogIn = true;
         FBGraph.GetPlayerInfo();
+        FBGraph.GetFriends();
+        FBGraph.GetInvitableFriends();
     }
 
     /// <summary>
     /// Signs in with read permissions. The first sign-in brings the login gift (a Gift dialog);
-    /// then the player's info and friends are fetched.
+    /// then the player's info, friends and invitable contacts are fetched.
     /// </summary>
     public void OnLoginClick()
     {
@@ -136,5 +138,6 @@ public class FaceBookManager : MonoBehaviour
         FBEvents.LoginSucceed();
         FBGraph.GetPlayerInfo();
         FBGraph.GetFriends();
+        FBGraph.GetInvitableFriends();
     }
 }

@@ -7,7 +7,7 @@ public class FireBaseData
     private string fBUsername = string.Empty;
     private string fBUserID = string.Empty;
     private string fBUserEmail = string.Empty;
-    private List<Gift> GiftList = new List<Gift>();
+    private List<Gift> GiftList;
     public void Initilize()
     {
         Debug.Log("+++ firebase1");
@@ -17,6 +17,10 @@ public class FireBaseData
     {
         get
         {
+          if (GiftList == null)
+          {
+              GiftList = JsonConvert.DeserializeObject<List<Gift>>(CPlayerPrefs.GetString("PlayerGiftList", "[]"));
+          }
           return GiftList;
         }
 
@@ -25,6 +29,7 @@ public class FireBaseData
 
     public void SaveGiftList()
     {
+        CPlayerPrefs.SetString("PlayerGiftList", JsonConvert.SerializeObject(giftList));
     }
 
 

@@ -191,7 +191,8 @@ public class FireBaseManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Asks the checkFriends cloud function which invitable friends are robots.
+    /// Asks the checkFriends cloud function which invitable friends are robots; they rank among
+    /// the friends, to be invited from there.
     /// </summary>
     public void CheckFakeFriends(string friendsJson)
     {
@@ -202,6 +203,10 @@ public class FireBaseManager : MonoBehaviour
             (string text, Dictionary<string, string> responseHeaders) =>
             {
                 Data.FakeFriends = JsonConvert.DeserializeObject<Dictionary<string, FBFriendItem>>(text);
+                foreach (FBFriendItem robot in Data.FakeFriends.Values)
+                {
+                    Data.listFriend[robot.id] = robot;
+                }
             },
             (string error) => TalvoZa.Log.Info("checkFriends failed: " + error));
     }

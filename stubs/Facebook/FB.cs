@@ -1,4 +1,4 @@
-// Stands in for the Facebook SDK's FB class (Facebook.Unity): a local sign-in with one player and no friends; calls answer on the next frame from their own input.
+// Stands in for the Facebook SDK's FB class (Facebook.Unity): a local sign-in, by default one player with no friends; calls answer on the next frame from their own input.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +10,10 @@ namespace Facebook.Unity
 {
     public static class FB
     {
-        const string LocalUserId = "100000000000001";
-        const string LocalUserName = "Local Player";
+        /// <summary>WORDCROSSY_FACEBOOK ("id=name,id=name,..."): the signed-in player, then his contacts; an id longer than 30 characters is an invitable contact.</summary>
+        static readonly string[][] People = (Environment.GetEnvironmentVariable("WORDCROSSY_FACEBOOK") ?? "100000000000001=Local Player").Split(',').Select(p => p.Split('=')).ToArray();
+        static readonly string LocalUserId = People[0][0];
+        static readonly string LocalUserName = People[0][1];
         /// <summary>The granted permissions, kept like the SDK keeps its token so a login survives a restart.</summary>
         const string TokenKey = "FacebookStandIn.Permissions";
 
@@ -113,7 +115,8 @@ namespace Facebook.Unity
             }
             else if (path == "me/friends" || path == "me/invitable_friends")
             {
-                data["data"] = new List<object>();
+                data["data"] = People.Skip(1).Where(p => p[0].Length > 30 == (path == "me/invitable_friends"))
+                    .Select(p => new Dictionary<string, object> { { "id", p[0] }, { "name", p[1] }, { "picture", new Dictionary<string, object> { { "data", Picture(p[0], 120, 120) } } } }).ToList<object>();
             }
             else if (path == "me/scores" && method == HttpMethod.POST)
             {

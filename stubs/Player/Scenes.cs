@@ -363,8 +363,9 @@ public partial class GameHost
     /// The social prefabs beyond their script (Resources.PrefabMade): the global rank panel's global and friends tabs (two
     /// toggles of one group) and close button; the global tab's recycled list of rank cards, its pinned "Self" card, last
     /// week's top three and last week's list (under an inactive holder, as ClickMoreInfo copies it); a rank card's login
-    /// button; the friends tab's recycled list of friend cards and its pinned "self" card; the inbox's gift and rank reward
-    /// rows with their claim buttons; the sync choice dialogs' buttons; the score share dialog's share button.
+    /// and share buttons; the friends tab's recycled list of friend cards and its pinned "self" card; a friend card's send
+    /// (or share) button, holding its image and text; the inbox's gift and rank reward rows with their claim buttons; the
+    /// sync choice dialogs' buttons; the score and rank share dialogs' share buttons.
     /// </summary>
     static void WireSocial(GameObject prefab)
     {
@@ -425,6 +426,12 @@ public partial class GameHost
                 break;
             case RankGloInfoCard card:
                 Set(card, "LoginFB", Button(card, "LoginFB", card.LoginFBClick).gameObject);
+                Set(card, "Share", Button(card, "Share", card.ShareClick).gameObject);
+                break;
+            case RankInfoCard friend:
+                var send = Button(friend, "SendButton", friend.SendCoin);
+                friend.buttonImage = AddChild(send.transform, "buttonImage").AddComponent<UnityEngine.UI.Image>();
+                friend.buttonText = AddChild(send.transform, "buttonText").AddComponent<UnityEngine.UI.Text>();
                 break;
             case ChooseSyncDataDialog choose:
                 Button(choose, "OnlineButton", choose.OnChooseOnlineData);
@@ -435,6 +442,9 @@ public partial class GameHost
                 break;
             case ShareScoreDialog score:
                 AddShareButton(score, (RectTransform)score.transform, share => share.ShareMain);
+                break;
+            case ShareRankDialog rankShare:
+                AddShareButton(rankShare, (RectTransform)rankShare.transform, share => share.ShareRank);
                 break;
         }
     }

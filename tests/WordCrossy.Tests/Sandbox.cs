@@ -29,9 +29,13 @@ namespace WordCrossy.Tests
         /// Runs the bodies one after another as Run does, each a new start of the game, all with one server folder (the
         /// cloud): on one device (one data folder) when sameDevice, else each on a device of its own.
         /// </summary>
-        public static void Run(bool sameDevice, params Action[] bodies)
+        public static void Run(bool sameDevice, params Action[] bodies) => Run(bodies.Select((b, i) => sameDevice ? 0 : i).ToArray(), bodies);
+
+        /// <summary>Runs the bodies as Run does, body i on device devices[i] (bodies with one number share a data folder).</summary>
+        public static void Run(int[] devices, params Action[] bodies)
         {
             var folders = new List<string>();
+            var data = new Dictionary<int, string>();
             void NewFolder(string variable)
             {
                 string folder = Path.Combine(Path.GetTempPath(), "wordcrossy-test-" + Guid.NewGuid().ToString("N"));
@@ -44,10 +48,12 @@ namespace WordCrossy.Tests
                 NewFolder("WORDCROSSY_SERVER_PATH");
                 for (int i = 0; i < bodies.Length; i++)
                 {
-                    if (i == 0 || !sameDevice)
+                    if (!data.ContainsKey(devices[i]))
                     {
                         NewFolder("WORDCROSSY_DATA_PATH");
+                        data[devices[i]] = folders.Last();
                     }
+                    Environment.SetEnvironmentVariable("WORDCROSSY_DATA_PATH", data[devices[i]]);
                     RunInContext(bodies[i]);
                 }
             }
@@ -55,6 +61,7 @@ namespace WordCrossy.Tests
             {
                 Environment.SetEnvironmentVariable("WORDCROSSY_DATA_PATH", null);
                 Environment.SetEnvironmentVariable("WORDCROSSY_SERVER_PATH", null);
+                Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", null);
                 foreach (string folder in folders)
                 {
                     try

@@ -87,17 +87,65 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
+        /// <summary>The Facebook stand-in's players (WORDCROSSY_FACEBOOK): Ann and Bob are friends; Carl, Ann's contact, is invitable.</summary>
+        const string Ann = "200000000000001=Ann,200000000000002=Bob,AVkQ3sLr9xZ0Invitable0Contact0Token0Carl=Carl", Bob = "200000000000002=Bob,200000000000001=Ann";
+
+        /// <summary>Signs in as the first of people at Login (kept from an earlier run when login is false), with score; opens the Map's friends rank.</summary>
+        static GameHost FriendsRank(string people, int score, bool login)
+        {
+            Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", people);
+            CPlayerPrefs.SetInt("All_PlayerScore", score);
+            var host = Game.Login(1);
+            if (login)
+            {
+                LogIn(host);
+                ToMap(host);
+            }
+            else
+            {
+                Game.ToMap(host);
+                host.Wait(2);
+            }
+            Assert.True(host.Click("SidebarButton1"));
+            host.Wait(2);
+            Assert.True(host.Click("FriendsToggle"));
+            host.Wait(2);
+            Assert.Equal(new[] { "Bob", "30", "Ann", "10", "Carl", "0" }, Enumerable.Range(0, 3).SelectMany(i => new[] { "_name", "_score" }.Select(f => Text(host, "LocalFriendsPanel(Clone)/List/content/0" + i + "/" + f))));
+            return host;
+        }
+
         /// <summary>
-        /// Job 37: a friend's coin gift posted to the sendGift function lands in the player's gift list; after the Facebook
-        /// login the inbox shows it with the friend's name and pays its coins (FileInit.FaceBookSendCoin, 20) on claim.
+        /// Jobs 37 and 39, two devices on one cloud: Bob logs in on B. Ann logs in on A; her friends rank lists Bob, her and
+        /// her invitable contact Carl. Send on Bob's card posts sendGift, a second Send tells when sending resets; Carl's
+        /// card invites him, and the invite is kept. Ann's restart (the kept login) lists the same. Bob's restart: the inbox
+        /// shows Ann's gift and its claim pays FileInit.FaceBookSendCoin (20).
         /// </summary>
         [Fact]
-        public void Job37_SentGiftReachesInbox() => Sandbox.Run(() =>
+        public void Job37_39_FriendsSendGiftAndInvite() => Sandbox.Run(new[] { 0, 1, 1, 0 }, () =>
         {
+            Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", Bob);
+            CPlayerPrefs.SetInt("All_PlayerScore", 30);
+            LogIn(Game.Login(1));
+        }, () =>
+        {
+            var host = FriendsRank(Ann, 10, true);
+            Assert.True(host.Click("00/SendButton"));
+            host.Wait(1);
+            Assert.Equal("Send Successful", Toast.instance.messageText.text);
+            Assert.True(host.Click("00/SendButton"));
+            Assert.StartsWith("Send coins!Resets in 05:59:", Toast.instance.messageText.text);
+            Assert.True(host.Click("02/SendButton"));
+            host.Wait(1);
+            Assert.Equal("[\"AVkQ3sLr9xZ0Invitable0Contact0Token0Carl\"]", CPlayerPrefs.GetString("FBInvitedFriends", ""));
+            Game.NoExceptions();
+        }, () =>
+        {
+            FriendsRank(Ann, 10, false);
+            Game.NoExceptions();
+        }, () =>
+        {
+            Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", Bob);
             var host = Game.Login(1);
-            FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/friend-1").SetRawJsonValueAsync("{\"id\":\"friend-1\",\"name\":\"Ann\"}");
-            GameServer.GameServer.Handle("GET", FireBaseConfig.GiftURL + "fromid=friend-1&toid=" + Me + "&type=NormalGift&count=1", null, null);
-            LogIn(host);
             ToMap(host);
             int coins = Game.Coins;
             Assert.True(host.Click("SidebarButton2"));
@@ -108,7 +156,7 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("claimButton"));
             host.Wait(2);
             Assert.Equal(coins + 20, Game.Coins);
-            Assert.False(FirebaseDatabase.DefaultInstance.GetReference("androidGift/" + Me).GetValueAsync().Result.Exists);
+            Assert.False(FirebaseDatabase.DefaultInstance.GetReference("androidGift/200000000000002").GetValueAsync().Result.Exists);
             Game.NoExceptions();
         });
 
@@ -163,17 +211,26 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 39: a new rank week (the server's week after the one the player last saw) puts last week's reward (not ranked:
-        /// RankRewardCoins' last entry, 25 coins) in the inbox at start; its claim pays it. The rank tab's next look at the
-        /// weeks (GloFriendsPanel) gives nothing more.
+        /// RankRewardCoins' last entry, 25 coins) in the inbox at start; left unclaimed, it is still there after a restart,
+        /// and its claim pays it. The rank tab's next look at the weeks (GloFriendsPanel) gives nothing more.
         /// </summary>
         [Fact]
-        public void Job39_NewWeekPaysRankRewardOnce() => Sandbox.Run(() =>
+        public void Job39_NewWeekPaysRankRewardOnce() => Sandbox.Run(true, () =>
         {
             GameServer.GameServer.Now = () => new DateTime(2026, 12, 23, 12, 0, 0, DateTimeKind.Utc);
             CPlayerPrefs.SetString("PlayerRefreshRewardTimes", "1797206400");
             CPlayerPrefs.SetInt("PlayerGetedRewardWeeks", 1);
             var host = Game.Login(1);
             ToMap(host);
+            Assert.True(host.Click("SidebarButton2"));
+            host.Wait(2);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<InboxRankPanelItem>());
+        }, () =>
+        {
+            GameServer.GameServer.Now = () => new DateTime(2026, 12, 23, 12, 0, 0, DateTimeKind.Utc);
+            var host = Game.Login(1);
+            Game.ToMap(host);
+            host.Wait(2);
             int coins = Game.Coins;
             Assert.True(host.Click("SidebarButton2"));
             host.Wait(2);
@@ -199,6 +256,20 @@ namespace WordCrossy.Tests
         [Fact]
         public void Job38_WinShareLinksUploadedImage() => Sandbox.Run(() =>
         {
+            var shared = ShareLinks();
+            var host = Game.Start("PlayScene");
+            Game.Win(host);
+            host.Wait(3);
+            Assert.True(host.Click("ShareButton"));
+            host.Wait(1);
+            Assert.Equal(StoredImageLinks(), shared);
+            Assert.Equal("Share Success", Toast.instance.messageText.text);
+            Game.NoExceptions();
+        });
+
+        /// <summary>The links FB.ShareLink is given from now on.</summary>
+        static System.Collections.Generic.List<string> ShareLinks()
+        {
             var shared = new System.Collections.Generic.List<string>();
             Application.logMessageReceived += (text, stack, type) =>
             {
@@ -207,14 +278,40 @@ namespace WordCrossy.Tests
                     shared.Add(text.Substring("FB.ShareLink ".Length));
                 }
             };
-            var host = Game.Start("PlayScene");
-            Game.Win(host);
-            host.Wait(3);
+            return shared;
+        }
+
+        /// <summary>The share link (FireBaseConfig.ShareURL) of the one image in Storage (the server's folder).</summary>
+        static string[] StoredImageLinks() => new[] { new Uri(string.Format(FireBaseConfig.ShareURL, new Uri(System.IO.Directory.GetFiles(System.IO.Path.Combine(Sandbox.ServerFolder, "firebase-storage")).Single()))).ToString() };
+
+        /// <summary>
+        /// Job 38: the global rank's Share button on the player's own row opens ShareRankDialog, whose share uploads the
+        /// screenshot and shares its link; the friends rank's own card (Share) opens the dialog too.
+        /// </summary>
+        [Fact]
+        public void Job38_RankShareLinksUploadedImage() => Sandbox.Run(() =>
+        {
+            var shared = ShareLinks();
+            var host = Game.Login(1);
+            LogIn(host);
+            ToMap(host);
+            Assert.True(host.Click("RankButton"));
+            host.Wait(2);
+            Assert.True(host.Click("00/Share"));
+            host.Wait(1);
+            Assert.True(DialogController.instance.current is ShareRankDialog);
             Assert.True(host.Click("ShareButton"));
             host.Wait(1);
-            string stored = System.IO.Directory.GetFiles(System.IO.Path.Combine(Sandbox.ServerFolder, "firebase-storage")).Single();
-            Assert.Equal(new[] { new Uri(string.Format(FireBaseConfig.ShareURL, new Uri(stored))).ToString() }, shared);
-            Assert.Equal("Share Success", Toast.instance.messageText.text);
+            Assert.Equal(StoredImageLinks(), shared);
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
+            Assert.True(host.Click("SidebarButton1"));
+            host.Wait(2);
+            Assert.True(host.Click("FriendsToggle"));
+            host.Wait(2);
+            Assert.True(host.Click("00/SendButton"));
+            host.Wait(1);
+            Assert.True(DialogController.instance.current is ShareRankDialog);
             Game.NoExceptions();
         });
 
