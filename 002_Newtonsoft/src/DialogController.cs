@@ -3,8 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Opens dialogs and keeps track of the current one. A dialog is made from the prefab
-/// Resources/Dialogs/&lt;class name&gt;, where the class is the Dialog subclass that serves the
-/// DialogType. Dialogs covered by STACK, SHOW_PREVIOUS or OVER_CURRENT wait in a list and come
+/// Resources/Dialogs/&lt;prefab name&gt;, the prefab of the Dialog script that serves the DialogType. Dialogs covered by STACK, SHOW_PREVIOUS or OVER_CURRENT wait in a list and come
 /// back when the dialog above them closes.
 /// </summary>
 public class DialogController : MonoBehaviour
@@ -140,8 +139,8 @@ public class DialogController : MonoBehaviour
     }
 
     /// <summary>
-    /// The Dialog subclass serving each type whose name differs from the type's own name (FBSignInDialog is a prefab of
-    /// the Dialog class itself).
+    /// The prefab serving each type whose name differs from the type's own name (FBSignInDialog is a prefab of the
+    /// Dialog class itself).
     /// </summary>
     private static string GetClassName(DialogType type)
     {

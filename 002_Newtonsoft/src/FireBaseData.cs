@@ -7,7 +7,7 @@ public class FireBaseData
     private string fBUsername = string.Empty;
     private string fBUserID = string.Empty;
     private string fBUserEmail = string.Empty;
-    private List<Gift> GiftList;
+    private List<Gift> GiftList = JsonConvert.DeserializeObject<List<Gift>>(CPlayerPrefs.GetString("PlayerGiftList", "[]"));
     public void Initilize()
     {
         Debug.Log("+++ firebase1");
@@ -17,10 +17,6 @@ public class FireBaseData
     {
         get
         {
-          if (GiftList == null)
-          {
-              GiftList = JsonConvert.DeserializeObject<List<Gift>>(CPlayerPrefs.GetString("PlayerGiftList", "[]"));
-          }
           return GiftList;
         }
 

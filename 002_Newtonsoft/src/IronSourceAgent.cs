@@ -38,11 +38,13 @@ public static class IronSourceAgent
     }
 
     /// <summary>
-    /// The id of the notification that opened the app, 0 if none.
+    /// The id of the notification that opened the app, 0 if none; it is answered once.
     /// </summary>
     public static int GetNotificationBackId()
     {
-        return LocalNotification.OpenedId;
+        int id = LocalNotification.OpenedId;
+        LocalNotification.OpenedId = 0;
+        return id;
     }
 
     /// <summary>

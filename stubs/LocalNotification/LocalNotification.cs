@@ -20,8 +20,8 @@ public static class LocalNotification
     /// <summary>Stand-in only: what is scheduled now, one entry per id (a new one with the same id replaces it, as on the device).</summary>
     public static readonly List<Entry> Scheduled = new List<Entry>();
 
-    /// <summary>Stand-in only: the id of the notification the app was opened from, 0 if none.</summary>
-    public static int OpenedId { get; private set; }
+    /// <summary>Stand-in only: the id of the notification the app was opened from, 0 if none (or once it is taken).</summary>
+    public static int OpenedId { get; set; }
 
     /// <summary>Stand-in only: the player opens the app from the scheduled notification id, as the device delivers it.</summary>
     public static void Open(int id)

@@ -615,10 +615,11 @@ public partial class GameHost
             win.Btn_Next.onClick.AddListener(win.NextClick);
             win.Btn_GroupNext.onClick.AddListener(win.NextClick);
             win.Btn_Video.onClick.AddListener(win.VideoButtonClick);
-            // Next alone, or Next with the video (a sub-world's last level, CheckUnlock shows it): the group and the single Next's coin are saved hidden.
+            // Next alone, or Next with the video and its coins (a sub-world's last level, CheckUnlock shows it): the group and the single Next's coin are saved hidden.
             win.Btn_Next.transform.SetParent(win.NextButton.transform, false);
             win.Btn_GroupNext.transform.SetParent(win.NextVideoButtonGroup.transform, false);
             win.Btn_Video.transform.SetParent(win.NextVideoButtonGroup.transform, false);
+            win.videoCoinsText.transform.SetParent(win.NextVideoButtonGroup.transform, false);
             win.NextVideoButtonGroup.SetActive(false);
             win.SingleNextButtonCoins.gameObject.SetActive(false);
             AddChild(win.Btn_Video.transform, "Text").AddComponent<UnityEngine.UI.Text>();

@@ -114,6 +114,7 @@ namespace WordCrossy.Tests
 
             host.Wait(1);
             Assert.True(host.Click("CloseButton"));
+            Assert.Null(DialogController.instance.current);
             Game.Data.SkillData.MultiHintUnlock = true;
             host.Wait(1);
             host.Click("MultiHint");

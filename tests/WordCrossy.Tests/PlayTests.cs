@@ -49,7 +49,7 @@ namespace WordCrossy.Tests
             Assert.Equal(2, Game.Progress.CurrentAbsLevel);
             host.Wait(5);
             Assert.Equal("2", Game.Level.winDialog.TotalText.text);
-            Assert.Null(host.Find("Btn_Video"));
+            Assert.Null(host.Find("videoCoinsText"));
             Assert.True(host.Click("Btn_Next"));
             Game.RunUntil(() => Object.FindObjectOfType<ClassicGame>()?.levelName.text == "LEVEL 2", 5);
             Assert.NotNull(host.Find("Letter0_D"));

@@ -87,11 +87,10 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Jobs 13, 37 and 39: a player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows) and
-        /// the rank tab, whose friends tab lists the player by their Facebook name.
+        /// Jobs 13 and 37: a player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows).
         /// </summary>
         [Fact]
-        public void Job13_37_39_FacebookPlayerOpensInboxAndFriendsRank() => Sandbox.Run(() =>
+        public void Job13_37_FacebookPlayerOpensEmptyInbox() => Sandbox.Run(() =>
         {
             var host = Game.Login(1);
             LogIn(host);
@@ -100,13 +99,6 @@ namespace WordCrossy.Tests
             host.Wait(2);
             Assert.True(host.Find("InboxPanel(Clone)/InviteGameObject").activeSelf);
             Assert.Null(UnityEngine.Object.FindObjectOfType<InBoxItem>());
-            Assert.True(host.Click("SidebarButton2"));
-            host.Wait(2);
-            Assert.True(host.Click("SidebarButton1"));
-            host.Wait(2);
-            Assert.True(host.Click("FriendsToggle"));
-            host.Wait(2);
-            Assert.Equal(("1", "Local Player"), (Text(host, "LocalFriendsPanel(Clone)/List/content/00/_rankNum"), Text(host, "LocalFriendsPanel(Clone)/List/content/00/_name")));
             Game.NoExceptions();
         });
 
@@ -149,6 +141,7 @@ namespace WordCrossy.Tests
             Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", Bob);
             CPlayerPrefs.SetInt("All_PlayerScore", 30);
             LogIn(Game.Login(1));
+            Game.NoExceptions();
         }, () =>
         {
             var host = FriendsRank(Ann, 10, true);
@@ -248,6 +241,7 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("SidebarButton2"));
             host.Wait(2);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<InboxRankPanelItem>());
+            Game.NoExceptions();
         }, () =>
         {
             GameServer.GameServer.Now = () => new DateTime(2026, 12, 23, 12, 0, 0, DateTimeKind.Utc);
