@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Opens dialogs and keeps track of the current one. A dialog is made from the prefab
-/// Resources/Dialogs/&lt;prefab name&gt;, the prefab of the Dialog script that serves the DialogType. Dialogs covered by STACK, SHOW_PREVIOUS or OVER_CURRENT wait in a list and come
-/// back when the dialog above them closes.
+/// Resources/Dialogs/&lt;prefab name&gt;, the prefab of the Dialog script that serves the DialogType.
+/// Dialogs covered by STACK, SHOW_PREVIOUS or OVER_CURRENT wait in a list and come back when the
+/// dialog above them closes.
 /// </summary>
 public class DialogController : MonoBehaviour
 {

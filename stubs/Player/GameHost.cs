@@ -75,10 +75,7 @@ public partial class GameHost
             case "look":
                 return Look();
             case "pause":
-                Engine.Pause(true);
-                Engine.Step();
-                Engine.Pause(false);
-                Engine.Step();
+                Background(() => { });
                 return "";
             case "notify" when words.Count == 2 && int.TryParse(words[1], out int id):
                 return Notify(id) ? "" : "no notification " + id;
@@ -96,12 +93,18 @@ public partial class GameHost
         {
             return false;
         }
+        Background(() => LocalNotification.Open(id));
+        return true;
+    }
+
+    /// <summary>The app goes to the background, away happens meanwhile, and the app comes back.</summary>
+    static void Background(Action away)
+    {
         Engine.Pause(true);
         Engine.Step();
-        LocalNotification.Open(id);
+        away();
         Engine.Pause(false);
         Engine.Step();
-        return true;
     }
 
     public void Wait(float seconds) => Engine.Run(seconds);
