@@ -253,7 +253,7 @@ public class ReportDataManager : MonoBehaviour {
         wordInfo["appid"] = Application.identifier;
         wordInfo["wordVersion"] = CUtils.GetWordVersionInfo();
         wordInfo["wordN"] = wordNum;
-        wordInfo["word"] = word;
+        wordInfo["word"] = DESEncrypt.DesDecrypt(word);
 
         WWWForm form = new WWWForm();
         form.AddField("row", wordInfo.ToString());

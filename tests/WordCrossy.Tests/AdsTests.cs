@@ -172,7 +172,7 @@ namespace WordCrossy.Tests
             WinAndNext(host);
             Assert.Equal(11, Game.Progress.CurrentAbsUnlockLevel);
             Assert.Equal(0, FullScreenAds("11"));
-            Game.RunUntil(() => Game.Progress.gameLevelData.word == "GARDEN" && Game.Level != null, 5);
+            Game.RunUntil(() => DESEncrypt.DesDecrypt(Game.Progress.gameLevelData.word) == "GARDEN" && Game.Level != null, 5);
             WinAndNext(host);
             Assert.Equal(12, Game.Progress.CurrentAbsUnlockLevel);
             Assert.Equal(1, FullScreenAds("11"));

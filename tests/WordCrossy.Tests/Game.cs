@@ -100,7 +100,7 @@ namespace WordCrossy.Tests
         /// <summary>Swipes word over the wheel's letters (Letter{i}_{L}), each letter used once.</summary>
         public static void Spell(GameHost host, string word)
         {
-            string letters = Progress.gameLevelData.word.ToUpper();
+            string letters = DESEncrypt.DesDecrypt(Progress.gameLevelData.word).ToUpper();
             var used = new bool[letters.Length];
             host.Drag(word.Select(ch =>
             {

@@ -137,7 +137,7 @@ namespace WordCrossy.Tests
             host.Wait(1);
             Assert.Equal(LevelData.GameMode.ButterFly, Game.Progress.gameMode);
             GameLevelData level = Game.Progress.gameLevelData;
-            Assert.Equal(("GARDEN", 6), (level.word, level.moves));
+            Assert.Equal(("GARDEN", 6), (DESEncrypt.DesDecrypt(level.word), level.moves));
             Assert.Equal(new[] { "GARDEN", "DANGER", "RANGE", "GRAND", "DEAR" }, level.answerList);
             (int, int) At(Cell cell) => (cell.row, cell.col);
             var butterflies = UnityEngine.Object.FindObjectsOfType<ButterFly>();

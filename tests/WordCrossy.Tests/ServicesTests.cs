@@ -56,7 +56,7 @@ namespace WordCrossy.Tests
             Game.RunUntil(() => data.WordData.WordInfo.wordVersion == 2);
             Assert.NotNull(data.WordData.AttatchWordInfo);
             Assert.Contains(GameServer.GameServer.Received, r => r.Url == "http://files.cdn.example/WordCrossy_ABC_Android/wordlib0_B.json");
-            Assert.Equal("CAT", data.WordData.WordInfo.GetGameLevel(0, 0, 0).word);
+            Assert.Equal("CAT", DESEncrypt.DesDecrypt(data.WordData.WordInfo.GetGameLevel(0, 0, 0).word));
             Game.NoExceptions();
         });
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace FenbeTor
 {
     /// <summary>
-    /// The letter wheel. Load lays the level's letters out on a circle as PanLetter children. A swipe
+    /// The letter wheel. Load decodes the level's letters and lays them out on a circle as PanLetter children. A swipe
     /// selects letters (pointer down on one, enter on the next ones, going back to the previous one
     /// takes the last one off), draws the line through them and, on release, hands the word to the
     /// game's answer check.
@@ -31,7 +31,7 @@ namespace FenbeTor
         public void Load(BaseGame game, string word)
         {
             this.game = game;
-            this.word = word;
+            this.word = word = DESEncrypt.DesDecrypt(word);
             GameObject prefab = Resources.Load<GameObject>("PanLetter");
             for (int i = 0; i < word.Length; i++)
             {
