@@ -46,8 +46,8 @@ public partial class GameHost
     /// The daily puzzle's scene beyond the table: the win dialog saved hidden with its Next button, stars and coin; the
     /// butterfly prefab; the progress bar's three stars and the catch's target; the score flower's flight path; the daily
     /// word guides. The Map's daily calendar on the sliding panel: date texts, the play button on its backing image, today's
-    /// stars, the star total, the 30 stones (each a button with a text and an image), exit and help; the panel's guide; the
-    /// butterfly test button.
+    /// stars, the star total, the 30 stones (each a button with a text and an image), exit, help, last and next month; the
+    /// panel's guide; the butterfly test button.
     /// </summary>
     static void WireModes(string scene)
     {
@@ -115,6 +115,8 @@ public partial class GameHost
                 OnClick(go, () => calendar.ClickStone(stone));
             }
             Button(slider.content, "DailyHelpButton", slider.ClickHelp);
+            Button(slider.content, "LastMonthButton", calendar.LastMonth);
+            Button(slider.content, "NextMonthButton", calendar.NestMonth);
             // The daily panel's guide, saved hidden: its click closes it and lets the activity panels open again.
             var dailyGuide = slider.MapDailyGuid.AddComponent<MapDailyGuid>();
             dailyGuide.gameObject.SetActive(false);
@@ -138,7 +140,11 @@ public partial class GameHost
         }
     }
 
-    /// <summary>The Map's prefabs beyond their script: a sub-world button's animated object with its collider; the new sub-world guide is a button.</summary>
+    /// <summary>
+    /// The Map's prefabs beyond their script: a sub-world button's animated object with its collider; the new sub-world
+    /// guide is a button; the activity panels' rule buttons, the coin and combo panels' close and the coin panel's Go; the
+    /// rule dialog's close.
+    /// </summary>
     static void WireMap(GameObject prefab)
     {
         switch (prefab.GetComponent<MonoBehaviour>())
@@ -149,6 +155,21 @@ public partial class GameHost
                 break;
             case SubGuideScript guide:
                 OnClick(prefab, guide.OnClick);
+                break;
+            case CoinsPanel coins:
+                Button(coins, "RuleButton", coins.ClickDes);
+                Button(coins, "GoButton", coins.Go);
+                Button(coins, "CloseButton", coins.CloseThisPanel);
+                break;
+            case CombPanel comb:
+                Button(comb, "RuleButton", comb.ClickDes);
+                Button(comb, "CloseButton", comb.CloseThisPanel);
+                break;
+            case LevelPanel level:
+                Button(level, "RuleButton", level.ClickDes);
+                break;
+            case ActivitysHelpDialog rule:
+                Button(rule, "CloseButton", rule.CloseButton);
                 break;
         }
     }
@@ -370,10 +391,11 @@ public partial class GameHost
     /// <summary>
     /// The social prefabs beyond their script (Resources.PrefabMade): the global rank panel's global and friends tabs (two
     /// toggles of one group) and close button; the global tab's recycled list of rank cards, its pinned "Self" card, last
-    /// week's top three and last week's list (under an inactive holder, as ClickMoreInfo copies it); a rank card's login
-    /// and share buttons; the friends tab's recycled list of friend cards and its pinned "self" card; a friend card's send
-    /// (or share) button, holding its image and text; the inbox's gift and rank reward rows with their claim buttons; the
-    /// sync choice dialogs' buttons; the score and rank share dialogs' share buttons.
+    /// week's top three and last week's list (under an inactive holder, as ClickMoreInfo copies it), the weekly rewards'
+    /// preview (its button, a slot per rank, its close); a rank card's login and share buttons; the friends tab's recycled
+    /// list of friend cards and its pinned "self" card; a friend card's send (or share) button, holding its image and text;
+    /// the inbox's gift and rank reward rows with their claim buttons; the sync choice dialogs' buttons; the score and rank
+    /// share dialogs' share buttons, the score share's help.
     /// </summary>
     static void WireSocial(GameObject prefab)
     {
@@ -427,6 +449,15 @@ public partial class GameHost
                 holder.SetActive(false);
                 Set(glo, "PreViewPanel", Item<PreViewPanel>(holder.transform, "PreViewPanel"));
                 Button(glo, "MoreInfoButton", glo.ClickMoreInfo);
+                // The weekly rewards' preview, saved hidden: a slot per rank (RankRewardCoins) in its scroll view, and its close.
+                GameObject rewards = AddChild(glo.transform, "PreViewRewardPanel");
+                rewards.SetActive(false);
+                Set(glo, "PreViewRewardPanel", rewards);
+                Transform scroll = AddChild(rewards.transform, "PreViewRewardScrowView").transform;
+                Set(glo, "PreViewRewardScrowView", scroll);
+                Set(glo, "rewardGifts", Enumerable.Range(1, 8).Select(i => AddChild(scroll, "Rank" + i).transform).ToArray());
+                Button(rewards.transform, "CloseButton", glo.ClosePreviewReward);
+                Button(glo, "PreviewRewardsButton", glo.ClickPreViewRewards);
                 break;
             case PreViewPanel preview:
                 Set(preview, "warpContent", List<PreviewItem>(preview));
@@ -450,6 +481,7 @@ public partial class GameHost
                 break;
             case ShareScoreDialog score:
                 AddShareButton(score, (RectTransform)score.transform, share => share.ShareMain);
+                Button(score, "HelpButton", score.HelpClick);
                 break;
             case ShareRankDialog rankShare:
                 AddShareButton(rankShare, (RectTransform)rankShare.transform, share => share.ShareRank);

@@ -81,6 +81,7 @@ namespace WordCrossy.Tests
         /// activity on the Map: its button shows the time left and opens the level panel, whose Go plays the newest level.
         /// Winning it counts one level; from the next level the settings' back button returns to the Map, where the panel
         /// opens by itself, pays the one-level gear (50 coins) with the reward dialog, and a reopened panel pays nothing more.
+        /// Each activity panel's rule button shows its rule, which closes; the coin panel's Go opens the shop; each closes.
         /// </summary>
         [Fact]
         public void Job32_LevelActivityPaysAtTarget() => Sandbox.Run(() =>
@@ -118,6 +119,31 @@ namespace WordCrossy.Tests
             Assert.NotNull(host.Find("LevelPanel(Clone)"));
             Assert.Null(DialogController.instance.current);
             Assert.Equal(coins + 50, Game.Coins);
+            Assert.True(host.Click("CloseButton"));
+            host.Wait(2);
+
+            foreach (var (button, panel, rule) in new[] { ("levelButton", "LevelPanel", "Pass new levels"), ("coinButton", "CoinsPanel", "Collect coins"), ("comobButton", "CombPanel", "Make combos") })
+            {
+                Assert.True(host.Click(button));
+                host.Wait(2);
+                Assert.True(host.Click("RuleButton"));
+                host.Wait(1);
+                Assert.Equal(rule + " to win rewards.", host.Find("ActivitysHelpDialog(Clone)/des").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.True(host.Click("ActivitysHelpDialog(Clone)/CloseButton"));
+                host.Wait(1);
+                Assert.Null(DialogController.instance.current);
+                if (panel == "CoinsPanel")
+                {
+                    Assert.True(host.Click("GoButton"));
+                    Assert.IsType<StoreDialog>(DialogController.instance.current);
+                    host.Wait(1);
+                    host.Key(KeyCode.Escape);
+                    host.Wait(1);
+                }
+                Assert.True(host.Click(panel + "(Clone)/CloseButton"));
+                host.Wait(2);
+                Assert.Null(host.Find(panel + "(Clone)"));
+            }
             Game.NoExceptions();
         });
 

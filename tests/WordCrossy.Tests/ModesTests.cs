@@ -98,7 +98,8 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 20: the panel's stones unlock by the total of daily stars (5 stars: the first); an unlocked stone opens
-        /// StoneDialog with its theme, a locked one opens nothing; help opens SpecialLevelDialog.
+        /// StoneDialog with its theme, a locked one opens nothing; the previous month shows last month's name, the next brings
+        /// this month back; help opens SpecialLevelDialog.
         /// </summary>
         [Fact]
         public void Job20_StonesUnlockByStarsAndHelpOpens() => Sandbox.Run(() =>
@@ -118,6 +119,12 @@ namespace WordCrossy.Tests
             Assert.Equal("PEACE", stone.textTheme.text);
             stone.Close();
             host.Wait(1);
+
+            string Month(int months) => DateTime.Now.AddMonths(months).ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture);
+            Assert.True(host.Click("LastMonthButton"));
+            Assert.Equal(Month(-1), host.Find("monthNameText").GetComponent<UnityEngine.UI.Text>().text.Trim());
+            Assert.True(host.Click("NextMonthButton"));
+            Assert.Equal(Month(0), host.Find("monthNameText").GetComponent<UnityEngine.UI.Text>().text.Trim());
 
             Assert.True(host.Click("DailyHelpButton"));
             Assert.Equal(DialogType.SpecialLevelDialog, Assert.IsType<HowToPlayDialog>(DialogController.instance.current).dialogType);

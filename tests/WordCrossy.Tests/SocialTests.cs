@@ -195,7 +195,8 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 39: the score gained since the last upload (120) is uploaded at start (LoadRankRefreshTime) and comes back in
-        /// the global rank list (the Map's rank button) in its place between two other players, as rank 2.
+        /// the global rank list (the Map's rank button) in its place between two other players, as rank 2. The weekly reward
+        /// preview lists RankRewardCoins by rank and closes.
         /// </summary>
         [Fact]
         public void Job39_UploadedScoreRanksInGlobalList() => Sandbox.Run(() =>
@@ -222,6 +223,12 @@ namespace WordCrossy.Tests
             Assert.Equal("My Rank: 2", host.Find("myRankText").GetComponent<UnityEngine.UI.Text>().text);
             string Cell(string path) => host.Find("List/content/" + path).GetComponent<UnityEngine.UI.Text>().text;
             Assert.Equal(new[] { "rival-a", "500", Game.Data.RankData.TempName, "120", "2", "rival-b", "50" }, new[] { Cell("00/name"), Cell("00/score"), Cell("01/name"), Cell("01/score"), Cell("01/RankText"), Cell("02/name"), Cell("02/score") });
+            Assert.True(host.Click("PreviewRewardsButton"));
+            host.Wait(1);
+            Assert.Equal(new[] { "x1000", "x800", "x600" }, new[] { 1, 2, 3 }.Select(i => host.Find("Rank" + i + "/Reward_0").GetComponent<UnityEngine.UI.Text>().text));
+            Assert.True(host.Click("PreViewRewardPanel/CloseButton"));
+            host.Wait(1);
+            Assert.Null(host.Find("Rank1/Reward_0"));
             Game.NoExceptions();
         });
 
@@ -302,14 +309,24 @@ namespace WordCrossy.Tests
         static string[] StoredImageLinks() => new[] { new Uri(string.Format(FireBaseConfig.ShareURL, new Uri(System.IO.Directory.GetFiles(System.IO.Path.Combine(Sandbox.ServerFolder, "firebase-storage")).Single()))).ToString() };
 
         /// <summary>
-        /// Job 38: the global rank's Share button on the player's own row opens ShareRankDialog, whose share uploads the
-        /// screenshot and shares its link; the friends rank's own card (Share) opens the dialog too.
+        /// Job 38: Login's score share dialog's help opens the good-score how-to-play page. The global rank's Share button on
+        /// the player's own row opens ShareRankDialog, whose share uploads the screenshot and shares its link; the friends
+        /// rank's own card (Share) opens the dialog too.
         /// </summary>
         [Fact]
         public void Job38_RankShareLinksUploadedImage() => Sandbox.Run(() =>
         {
             var shared = ShareLinks();
             var host = Game.Login(1);
+            Assert.True(host.Click("ScoreButton"));
+            Assert.True(host.Click("HelpButton"));
+            Assert.Equal(DialogType.HowToPlayGoodScoreDialog, Assert.IsType<HowToPlayDialog>(DialogController.instance.current).dialogType);
+            host.Wait(1);
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
+            Assert.Null(DialogController.instance.current);
             LogIn(host);
             ToMap(host);
             Assert.True(host.Click("RankButton"));
