@@ -199,7 +199,6 @@ public class DialogController : MonoBehaviour
             case DialogType.SelectHowToPlayDialog:
                 return "SelectHowToPlay";
             case DialogType.ShopPiggyBankDialog:
-            case DialogType.PiggyBankWinDialog:
                 return "PiggyBankDialog";
             case DialogType.CommentText:
                 return "CommentDialog";

@@ -40,6 +40,7 @@ public partial class GameHost
         Resources.PrefabMade += WireMap;
         Resources.PrefabScripts["PromoteVideoDialog"] = "RewardVideoDialog";
         Resources.PrefabScripts["FBSignInDialog"] = "Dialog";
+        Resources.PrefabScripts["PiggyBankWinDialog"] = "PiggyBankDialog";
     }
 
     /// <summary>
@@ -187,7 +188,12 @@ public partial class GameHost
             case PiggyBankDialog piggy:
                 piggy.claimItem = Item<ShopPiggyBankClaimItem>(piggy, "claimItem");
                 piggy.promotionItemList = new List<ShopBaseItem> { Item<ShopPiggyBankItem>(piggy, "promotionItem") };
-                Button(piggy, "CloseButton", piggy.CloseButton);
+                var close = Button(piggy, "CloseButton", piggy.CloseButton);
+                if (prefab.name == "PiggyBankWinDialog")
+                {
+                    // The win's offer (a prefab of the same script): its close also lets the win go on.
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(close.onClick, piggy.OnPiggyBankFinish);
+                }
                 break;
             case LimitSaleDialog sale:
                 sale.promotionItem = Item<ShopLimitSaleItem>(sale, "promotionItem");
@@ -371,9 +377,10 @@ public partial class GameHost
     /// The social prefabs beyond their script (Resources.PrefabMade): the global rank panel's global and friends tabs (two
     /// toggles of one group) and close button; the global tab's recycled list of rank cards, its pinned "Self" card, last
     /// week's top three and last week's list (under an inactive holder, as ClickMoreInfo copies it); a rank card's login
-    /// and share buttons; the friends tab's recycled list of friend cards and its pinned "self" card; a friend card's send
-    /// (or share) button, holding its image and text; the inbox's gift and rank reward rows with their claim buttons; the
-    /// sync choice dialogs' buttons; the score and rank share dialogs' share buttons.
+    /// and share buttons; the friends tab's recycled list of friend cards, its pinned "self" card, sign-in prompt and invite
+    /// button; a friend card's send (or share) button, holding its image and text; the inbox's gift and rank reward rows
+    /// with their claim buttons, its claim-all and invite buttons; the sync choice dialogs' buttons; the score and rank
+    /// share dialogs' share buttons.
     /// </summary>
     static void WireSocial(GameObject prefab)
     {
@@ -406,10 +413,18 @@ public partial class GameHost
                 var pinned = Item<RankInfoCard>(local, "self");
                 pinned.gameObject.AddComponent<CanvasGroup>();
                 Set(local, "selfItem", pinned.transform);
+                // The sign-in prompt, saved hidden (shown to a player not logged in), with its login button; the invite button.
+                var signIn = AddChild(local.transform, "FBLoginPanel");
+                signIn.SetActive(false);
+                Set(local, "FBLoginPanel", signIn);
+                Button(signIn.transform, "LoginButton", local.ClickLoginFB);
+                Button(local, "InviteButton", local.InviteFriend);
                 break;
             case InboxPanel inbox:
                 inbox.InfocardGameObject = Resources.Load<GameObject>("InBoxItem");
                 inbox.RankGiftItem = Resources.Load<GameObject>("InboxRankPanelItem");
+                OnClick(inbox.ClaimAllGameObject = AddChild(inbox.transform, "ClaimAllGameObject"), inbox.ClickAll);
+                Button((inbox.InviteGameObject = AddChild(inbox.transform, "InviteGameObject")).transform, "InviteButton", inbox.InviteFriend);
                 break;
             case InBoxItem gift:
                 gift.buton = Button(gift, "ClaimButton", gift.ClickClaim);
@@ -517,7 +532,8 @@ public partial class GameHost
 
     /// <summary>
     /// Prefabs beyond their script (Resources.PrefabMade): the bonus-word list dialog's claim button and coin; the
-    /// multi hint guide's close; the how-to-play menu's buttons; a how-to-play dialog's page navigation (three page dots, back and next buttons).
+    /// answer dialog's claim; the multi hint guide's close; the how-to-play menu's buttons; a how-to-play dialog's page
+    /// navigation (three page dots, back and next buttons).
     /// </summary>
     static void WireHints(GameObject prefab)
     {
@@ -526,6 +542,9 @@ public partial class GameHost
             case ExtraWordDialog words:
                 words.rubyFly = Resources.Load<GameObject>("RubyFly");
                 words.ClaimButton = Button(words, "ClaimButton", words.ClickClaimButton);
+                break;
+            case AnswerDialog answer:
+                Button(answer, "ClaimButton", answer.Claim);
                 break;
             case MultiHintGuideDialog multiHint:
                 Button(multiHint, "CloseButton", multiHint.CloseButton);
@@ -622,6 +641,11 @@ public partial class GameHost
             win.videoCoinsText.transform.SetParent(win.NextVideoButtonGroup.transform, false);
             win.NextVideoButtonGroup.SetActive(false);
             win.SingleNextButtonCoins.gameObject.SetActive(false);
+            // Both sit in winNextButton, saved faded out and not interactable: ShowWinDialog lets the player go on.
+            win.NextButton.transform.SetParent(win.winNextButton.transform, false);
+            win.NextVideoButtonGroup.transform.SetParent(win.winNextButton.transform, false);
+            win.winNextButton.alpha = 0;
+            win.winNextButton.interactable = false;
             AddChild(win.Btn_Video.transform, "Text").AddComponent<UnityEngine.UI.Text>();
             win.rubyFly = Resources.Load<GameObject>("RubyFly");
             ObjectPool.instance.cellPrefab.letterText.gameObject.AddComponent<Animator>();
@@ -638,8 +662,10 @@ public partial class GameHost
         }
         if (scene == "Map" || scene == "PlayScene")
         {
-            // The coin bar's shop button.
-            AddChild(null, "ShopButton").AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<ButtonOpenDialog>().dialogType = DialogType.Shop;
+            // The coin bar's shop button, which carries the no-ads sale badge.
+            var shop = AddChild(null, "ShopButton").AddComponent<UnityEngine.UI.Button>();
+            shop.gameObject.AddComponent<ButtonOpenDialog>().dialogType = DialogType.Shop;
+            shop.onClick.AddListener(UnityEngine.Object.FindObjectOfType<AdsOnSaleIconCtrl>().OnClickStore);
         }
         if (scene == "Login")
         {
@@ -668,7 +694,8 @@ public partial class GameHost
             }
             Button(sidebar.ClickLayer.transform, "ClickLayerButton", sidebar.ClickLayerClickOn);
             // Tabs: ClickButton(i) opens PanelPrefabList[i] (1 rank, the global rank panel with its friends tab, and 2 inbox, as
-            // FBLoginPanel tells; 6 the daily sign); 7 and 8 are the event and quest windows. Panels 3-5 have no class here.
+            // FBLoginPanel tells; 6 the daily sign); 7 and 8 are the event and quest windows, whose Click also refreshes their
+            // badges. Panels 3-5 have no class here.
             var windows = sidebar.EventQuestWindow;
             windows.gameObject.AddComponent<CanvasGroup>();
             foreach (EventQuestWindowParent window in new EventQuestWindowParent[] { windows.eventwindow, windows.questWindow })
@@ -683,6 +710,8 @@ public partial class GameHost
                     OnClick(tab.gameObject, () => sidebar.ClickButton(i));
                     return tab.gameObject.AddComponent<SlideCaseButton>();
                 }).ToArray();
+            windows.eventwindow.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(windows.eventwindow.Click);
+            windows.questWindow.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(windows.questWindow.Click);
             sidebar.PanelPrefabList = new[] { "WorldsPanel", "GlobalRankPanel", "InboxPanel", null, null, null, "DailySignController", "EventPanel", "QuestPanel" }
                 .Select(p => p == null ? null : Resources.Load<GameObject>(p)).ToArray();
             sidebar.PanelPrefabList[0].GetComponent<WorldsPanel>().infocard_worlds = Resources.Load<GameObject>("WorldsInfoCard");

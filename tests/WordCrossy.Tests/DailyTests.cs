@@ -123,12 +123,14 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 33: the daily quests shown on the Map count the coins credited ("Collect 100 coins" finishes at 100); the
-        /// quest window opens the quest panel, where its row reads CLAIM. The row's button pays its reward (one hint) and
+        /// quest window opens the quest panel, where its row reads CLAIM, and logs the quest tab's click. The row's button pays its reward (one hint) and
         /// takes it off the list, which the panel lists anew without it, so it cannot be claimed again.
         /// </summary>
         [Fact]
         public void Job33_QuestCountsCoinsAndPaysOnce() => Sandbox.Run(() =>
         {
+            var logs = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, stack, type) => logs.Add(message);
             var host = Game.Map(1, signSeen: true);
             host.Wait(1);
             var quests = AppFacade.Instance.GetEventQuestManager();
@@ -143,6 +145,7 @@ namespace WordCrossy.Tests
 
             Assert.True(host.Click("questWindow"));
             host.Wait(1);
+            Assert.Contains("[Analytics] Map_Activity_buttun type=Quests_buttun", logs);
             int row = quests.GetCurrentDailyQuest().IndexOf(coinQuest) + 1;
             Assert.Contains($"des#{row} \"Collect 100 coins\"\nbuttonBG#{row} [click]\nButtonDes#{row} \"CLAIM\"", host.Look());
             var skills = Game.Data.SkillData;

@@ -64,14 +64,17 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Jobs 12 and 33: past level 15 the event panel lists the timed events; GO on a row (ClickGoID 0) plays the furthest level.</summary>
+        /// <summary>Jobs 12 and 33: past level 15 the event tab (its click logged) lists the timed events; GO on a row (ClickGoID 0) plays the furthest level.</summary>
         [Fact]
         public void Job12_EventRowGoPlaysTheFurthestLevel() => Sandbox.Run(() =>
         {
+            var logs = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => logs.Add(message);
             var host = Game.Map(4, 1, signSeen: true);
             host.Wait(2);
             Assert.True(host.Click("eventwindow"));
             host.Wait(1);
+            Assert.Contains("[Analytics] Map_Activity_buttun type=Events_buttun", logs);
             Assert.True(host.Click("GoButton"));
             Game.RunUntil(() => Game.Level?.levelName.text == "LEVEL 17");
             Game.NoExceptions();

@@ -154,7 +154,7 @@ namespace WordCrossy.Tests
         /// <summary>
         /// Job 42: on Login the answer notification names the first answer of the unlocked level that progress shows
         /// unsolved (DOG found, GOD not); opened from that notification (notify 1), the level shows the same answer in
-        /// AnswerDialog and logs local_notice_click.
+        /// AnswerDialog and logs local_notice_click; the dialog's claim button closes it.
         /// </summary>
         [Fact]
         public void Job42_AnswerNotificationNamesFirstUnsolved() => Sandbox.Run(() =>
@@ -173,6 +173,9 @@ namespace WordCrossy.Tests
             Game.RunUntil(() => host.Find("AnswerDialog(Clone)/answerText") != null, 10);
             Assert.Equal("GOD", host.Find("AnswerDialog(Clone)/answerText").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Contains("[Analytics] local_notice_click", logs);
+            Assert.True(host.Click("AnswerDialog(Clone)/ClaimButton"));
+            host.Wait(1);
+            Assert.Null(host.Find("AnswerDialog(Clone)"));
             Game.NoExceptions();
         });
     }

@@ -32,14 +32,17 @@ namespace WordCrossy.Tests
         /// Job 26: the Map's shop button opens the shop listing the business config's store, each row at its store price; a
         /// coin pack's click charges the pay SDK, which answers unpaid ("0,1"): nothing changes. With a paid answer the
         /// remove-ads item's click credits it (ads go off), and so does a click on the second coin pack by the name look
-        /// shows for it (ShopNormalItem(Clone)#2).
+        /// shows for it (ShopNormalItem(Clone)#2). The shop button clears the no-ads sale badge (kept from an earlier level).
         /// </summary>
         [Fact]
         public void Job26_ShopListsTheStoreAndCreditsOnlyAPaidAnswer() => Sandbox.Run(() =>
         {
             var logs = new System.Collections.Generic.List<string>();
             Application.logMessageReceived += (message, stack, type) => logs.Add(message);
+            CPlayerPrefs.SetBool("ShowNoAdsSale", true);
             var host = OpenShop();
+            Assert.False(Game.Data.ShopData.ShowNoAdsSale);
+            Assert.False(AdsOnSaleIconCtrl.instance.saleIcon.enabled);
             var rows = UnityEngine.Object.FindObjectsOfType<ShopBaseItem>();
             Assert.Equal(new[] { "74", "75", "76", "77", "78", "80", "86", "87", "83" }, rows.Select(r => r.iapItem.id));
             Assert.Equal(new[] { "500", "1800", "6500" }, rows.OfType<ShopNormalItem>().Select(r => r.textCoins.text));
@@ -230,22 +233,31 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 29: level 13's load turns the piggy bank on and shows it; winning the level pours its flowers into the
-        /// bank (coinaccumulation 2 per flower, at most 200).
+        /// bank (coinaccumulation 2 per flower, at most 200). Past piggybankadjustcoins (1500; 1499 before) the bank then
+        /// offers itself (PiggyBankWinDialog); the win's Next and video icon wait for the offer's close.
         /// </summary>
         [Fact]
         public void Job29_PiggyBankFillsOnAWinFromLevel13() => Sandbox.Run(() =>
         {
+            CPlayerPrefs.SetInt("pb_currency", 1499);
             var host = Game.Continue(0, 1);
             Game.RunUntil(() => Shown<PiggyBankDialog>() != null);
             PiggyBankData bank = Game.Data.PiggyBankData;
             Assert.True(bank.IsActive);
-            Assert.Equal(0, bank.CurrencyBalance);
             Assert.True(host.Click("CloseButton"));
             Game.Win(host);
             Game.RunUntil(() => Shown<PiggyBankAccountDialog>() != null, 10);
-            host.Wait(3);
+            Game.RunUntil(() => Shown<PiggyBankDialog>()?.dialogType == DialogType.PiggyBankWinDialog, 10);
+            host.Wait(1);
             Assert.True(bank.FlowerScore > 0);
-            Assert.Equal(Math.Min(bank.FlowerScore * 2, 200), bank.CurrencyBalance);
+            Assert.Equal(1499 + Math.Min(bank.FlowerScore * 2, 200), bank.CurrencyBalance);
+            Assert.False(host.Click("Btn_Next"));
+            Assert.Null(UnityCallAug.VideoIcon);
+            Assert.True(host.Click("CloseButton"));
+            host.Wait(1);
+            Assert.NotNull(UnityCallAug.VideoIcon);
+            Assert.True(host.Click("Btn_Next"));
+            Game.RunUntil(() => Game.Level?.levelName.text == "LEVEL 14");
             Game.NoExceptions();
         });
 

@@ -35,17 +35,23 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 36: the settings panel's Facebook button logs in through the stand-in; the first login brings the login gift
-        /// (Const.FBLogin_REWARD coins, paid on claim), the player's record goes to Firebase; a second login pays nothing.
+        /// Job 36: logged out, the Map's friends tab shows the sign-in prompt; its invite asks to check the connection, its
+        /// login logs in through the stand-in. The first login brings the login gift (Const.FBLogin_REWARD coins, paid on
+        /// claim), the player's record goes to Firebase; a second login (the settings panel's Facebook button) pays nothing.
         /// </summary>
         [Fact]
         public void Job36_LoginPaysGiftOnce() => Sandbox.Run(() =>
         {
             var host = Game.Login(1);
+            ToMap(host);
             int coins = CPlayerPrefs.GetInt("coins", 200);
-            Assert.True(host.Click("SettingButtonScript"));
-            host.Wait(1);
-            Assert.True(host.Click("SettingFacebookButton"));
+            Assert.True(host.Click("SidebarButton1"));
+            host.Wait(2);
+            Assert.True(host.Click("FriendsToggle"));
+            host.Wait(2);
+            Assert.True(host.Click("InviteButton"));
+            Assert.Equal("Please check your network connection.", Toast.instance.messageText.text);
+            Assert.True(host.Click("FBLoginPanel/LoginButton"));
             Game.RunUntil(() => DialogController.instance.current is GiftDialog, 2);
             Assert.True(Facebook.Unity.FB.IsLoggedIn);
             Assert.True(Game.Data.PlayerData.FbLogined);
@@ -56,6 +62,8 @@ namespace WordCrossy.Tests
             // FBGraph's player load put the player's record with their level.
             Assert.Equal("1", FirebaseDatabase.DefaultInstance.GetReference("androidUserInfo/" + Me + "/level").GetValueAsync().Result.Value);
 
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
             Assert.True(host.Click("SettingFacebookButton"));
             host.Wait(2);
             Assert.False(DialogController.instance.current is GiftDialog);
@@ -87,7 +95,8 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Jobs 13 and 37: a player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows).
+        /// Jobs 13 and 37: a player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows); claim-all,
+        /// with nothing to claim, hides itself; the invite button closes the inbox.
         /// </summary>
         [Fact]
         public void Job13_37_FacebookPlayerOpensEmptyInbox() => Sandbox.Run(() =>
@@ -99,6 +108,11 @@ namespace WordCrossy.Tests
             host.Wait(2);
             Assert.True(host.Find("InboxPanel(Clone)/InviteGameObject").activeSelf);
             Assert.Null(UnityEngine.Object.FindObjectOfType<InBoxItem>());
+            Assert.True(host.Click("ClaimAllGameObject"));
+            Assert.Null(host.Find("ClaimAllGameObject"));
+            Assert.True(host.Click("InviteButton"));
+            host.Wait(2);
+            Assert.Null(host.Find("InboxPanel(Clone)"));
             Game.NoExceptions();
         });
 
@@ -132,11 +146,12 @@ namespace WordCrossy.Tests
         /// <summary>
         /// Jobs 37 and 39, two devices on one cloud: Bob logs in on B. Ann logs in on A; her friends rank lists Bob, her and
         /// her invitable contact Carl. Send on Bob's card posts sendGift, a second Send tells when sending resets; Carl's
-        /// card invites him, and the invite is kept. Ann's restart (the kept login) lists the same. Bob's restart: the inbox
-        /// shows Ann's gift and its claim pays FileInit.FaceBookSendCoin (20).
+        /// card invites him, and the invite is kept. Ann's restart (the kept login) lists the same. Cid and Dan, on devices
+        /// of their own, send Bob a gift each. Bob's restart: the inbox shows Ann's gift first and its claim pays
+        /// FileInit.FaceBookSendCoin (20); claim-all pays the two others in one gift dialog (40) and empties the inbox.
         /// </summary>
         [Fact]
-        public void Job37_39_FriendsSendGiftAndInvite() => Sandbox.Run(new[] { 0, 1, 1, 0 }, () =>
+        public void Job37_39_FriendsSendGiftAndInvite() => Sandbox.Run(new[] { 0, 1, 1, 2, 3, 0 }, () =>
         {
             Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", Bob);
             CPlayerPrefs.SetInt("All_PlayerScore", 30);
@@ -158,7 +173,7 @@ namespace WordCrossy.Tests
         {
             FriendsRank(Ann, 10, false);
             Game.NoExceptions();
-        }, () =>
+        }, () => SendToTop("200000000000003=Cid,200000000000002=Bob"), () => SendToTop("200000000000004=Dan,200000000000002=Bob"), () =>
         {
             Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", Bob);
             var host = Game.Login(1);
@@ -166,15 +181,41 @@ namespace WordCrossy.Tests
             int coins = Game.Coins;
             Assert.True(host.Click("SidebarButton2"));
             host.Wait(2);
-            Assert.Equal(("Ann", "Sent you 20"), (Text(host, "InBoxItem(Clone)/NameText"), Text(host, "InBoxItem(Clone)/DesText")));
-            Assert.True(host.Click("InBoxItem(Clone)/ClaimButton"));
+            Assert.Equal(("Ann", "Sent you 20"), (Text(host, "NameText#1"), Text(host, "DesText#1")));
+            Assert.True(host.Click("ClaimButton#1"));
             Game.RunUntil(() => DialogController.instance.current is GiftDialog, 3);
             Assert.True(host.Click("claimButton"));
             host.Wait(2);
             Assert.Equal(coins + 20, Game.Coins);
+            Assert.True(host.Click("SidebarButton2"));
+            host.Wait(2);
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<InBoxItem>().Length);
+            Assert.True(host.Click("ClaimAllGameObject"));
+            Game.RunUntil(() => DialogController.instance.current is GiftDialog, 3);
+            Assert.True(host.Click("claimButton"));
+            host.Wait(2);
+            Assert.Equal(coins + 60, Game.Coins);
+            Assert.Null(DialogController.instance.current);
             Assert.False(FirebaseDatabase.DefaultInstance.GetReference("androidGift/200000000000002").GetValueAsync().Result.Exists);
             Game.NoExceptions();
         });
+
+        /// <summary>Signs in as the first of people and sends a gift from the top card of his friends rank.</summary>
+        static void SendToTop(string people)
+        {
+            Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", people);
+            var host = Game.Login(1);
+            LogIn(host);
+            ToMap(host);
+            Assert.True(host.Click("SidebarButton1"));
+            host.Wait(2);
+            Assert.True(host.Click("FriendsToggle"));
+            host.Wait(2);
+            Assert.True(host.Click("00/SendButton"));
+            host.Wait(1);
+            Assert.Equal("Send Successful", Toast.instance.messageText.text);
+            Game.NoExceptions();
+        }
 
         /// <summary>
         /// Job 37: a player logged in to Facebook invites 120 friends: app requests go out in batches of at most 50, each
