@@ -143,8 +143,7 @@ public partial class GameHost
 
     /// <summary>
     /// The Map's prefabs beyond their script: a sub-world button's animated object with its collider; the new sub-world
-    /// guide is a button; the activity panels' rule buttons, the coin and combo panels' close and the coin panel's Go; the
-    /// rule dialog's close.
+    /// guide is a button; the coin and combo panels' rule buttons and close, the coin panel's Go; the rule dialog's close.
     /// </summary>
     static void WireMap(GameObject prefab)
     {
@@ -165,9 +164,6 @@ public partial class GameHost
             case CombPanel comb:
                 Button(comb, "RuleButton", comb.ClickDes);
                 Button(comb, "CloseButton", comb.CloseThisPanel);
-                break;
-            case LevelPanel level:
-                Button(level, "RuleButton", level.ClickDes);
                 break;
             case ActivitysHelpDialog rule:
                 Button(rule, "CloseButton", rule.CloseButton);
@@ -399,10 +395,10 @@ public partial class GameHost
     /// toggles of one group) and close button; the global tab's recycled list of rank cards, its pinned "Self" card, last
     /// week's top three and last week's list (under an inactive holder, as ClickMoreInfo copies it), the weekly rewards'
     /// preview (its button, a slot per rank, its close); a rank card's login and share buttons; the friends tab's recycled
-    /// list of friend cards, its pinned "self" card, sign-in prompt and invite button; a friend card's send (or share)
-    /// button, holding its image and text; the inbox's gift and rank reward rows with their claim buttons, its claim-all and
-    /// invite buttons; the sync choice dialogs' buttons; the score and rank share dialogs' share buttons, the score share's
-    /// help.
+    /// list of friend cards, its pinned "self" card, sign-in prompt with its login and invite buttons; a friend card's send
+    /// (or share) button, holding its image and text; the inbox's gift and rank reward rows with their claim buttons, its
+    /// claim-all and invite buttons; the sync choice dialogs' buttons; the score and rank share dialogs' share buttons, the
+    /// score share's help.
     /// </summary>
     static void WireSocial(GameObject prefab)
     {
@@ -440,7 +436,7 @@ public partial class GameHost
                 signIn.SetActive(false);
                 Set(local, "FBLoginPanel", signIn);
                 Button(signIn.transform, "LoginButton", local.ClickLoginFB);
-                Button(local, "InviteButton", local.InviteFriend);
+                Button(signIn.transform, "InviteButton", local.InviteFriend);
                 break;
             case InboxPanel inbox:
                 inbox.InfocardGameObject = Resources.Load<GameObject>("InBoxItem");
@@ -758,7 +754,7 @@ public partial class GameHost
     /// <summary>
     /// The Map's daily sign and activity prefabs (jobs 30-33): the sign panel's day tile, gift dialogs, gift icon and help
     /// button; the wheel's eight slots and prize panels; the activity buttons, panels (rows, reward icons for reward ids 0-7,
-    /// Go/Close) and the event panel's rows; the reward dialog's gift items with their name text.
+    /// the level panel's Go, Close and rules) and the event panel's rows; the reward dialog's gift items with their name text.
     /// </summary>
     static void WireDaily()
     {
@@ -823,6 +819,7 @@ public partial class GameHost
         {
             Button(level.transform, "GoButton", level.Go);
             Button(level.transform, "CloseButton", level.CloseThisPanel);
+            Button(level.transform, "RuleButton", level.ClickDes);
         }
         foreach (GameObject go in new[] { level.ActivityItmes.GetComponent<LevelPanelContent>().Getbutton, Load("CombPanelContent").GetComponent<CombPanelContent>().Getbutton }
             .Where(g => g.GetComponent<UnityEngine.UI.Button>() == null))
