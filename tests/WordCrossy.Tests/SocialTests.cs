@@ -34,6 +34,15 @@ namespace WordCrossy.Tests
             host.Wait(2);
         }
 
+        /// <summary>On the Map, the sidebar's rank tab, then its friends tab.</summary>
+        static void FriendsTab(GameHost host)
+        {
+            Assert.True(host.Click("SidebarButton1"));
+            host.Wait(2);
+            Assert.True(host.Click("FriendsToggle"));
+            host.Wait(2);
+        }
+
         /// <summary>
         /// Job 36: logged out, the Map's friends tab shows the sign-in prompt; its invite asks to check the connection, its
         /// login logs in through the stand-in. The first login brings the login gift (Const.FBLogin_REWARD coins, paid on
@@ -45,10 +54,7 @@ namespace WordCrossy.Tests
             var host = Game.Login(1);
             ToMap(host);
             int coins = CPlayerPrefs.GetInt("coins", 200);
-            Assert.True(host.Click("SidebarButton1"));
-            host.Wait(2);
-            Assert.True(host.Click("FriendsToggle"));
-            host.Wait(2);
+            FriendsTab(host);
             Assert.True(host.Click("InviteButton"));
             Assert.Equal("Please check your network connection.", Toast.instance.messageText.text);
             Assert.True(host.Click("FBLoginPanel/LoginButton"));
@@ -135,10 +141,7 @@ namespace WordCrossy.Tests
                 Game.ToMap(host);
                 host.Wait(2);
             }
-            Assert.True(host.Click("SidebarButton1"));
-            host.Wait(2);
-            Assert.True(host.Click("FriendsToggle"));
-            host.Wait(2);
+            FriendsTab(host);
             Assert.Equal(new[] { "Bob", "30", "Ann", "10", "Carl", "0" }, Enumerable.Range(0, 3).SelectMany(i => new[] { "_name", "_score" }.Select(f => Text(host, "LocalFriendsPanel(Clone)/List/content/0" + i + "/" + f))));
             return host;
         }
@@ -207,10 +210,7 @@ namespace WordCrossy.Tests
             var host = Game.Login(1);
             LogIn(host);
             ToMap(host);
-            Assert.True(host.Click("SidebarButton1"));
-            host.Wait(2);
-            Assert.True(host.Click("FriendsToggle"));
-            host.Wait(2);
+            FriendsTab(host);
             Assert.True(host.Click("00/SendButton"));
             host.Wait(1);
             Assert.Equal("Send Successful", Toast.instance.messageText.text);
@@ -380,10 +380,7 @@ namespace WordCrossy.Tests
             Assert.Equal(StoredImageLinks(), shared);
             host.Key(KeyCode.Escape);
             host.Wait(1);
-            Assert.True(host.Click("SidebarButton1"));
-            host.Wait(2);
-            Assert.True(host.Click("FriendsToggle"));
-            host.Wait(2);
+            FriendsTab(host);
             Assert.True(host.Click("00/SendButton"));
             host.Wait(1);
             Assert.True(DialogController.instance.current is ShareRankDialog);
