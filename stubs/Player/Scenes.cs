@@ -143,7 +143,8 @@ public partial class GameHost
 
     /// <summary>
     /// The Map's prefabs beyond their script: a sub-world button's animated object with its collider; the new sub-world
-    /// guide is a button; the coin and combo panels' rule buttons and close, the coin panel's Go; the rule dialog's close.
+    /// guide is a button; the coin and combo panels' rule buttons and close, the coin panel's Go; the close of the rule and
+    /// reward dialogs, the sign-in's gift dialogs and help, and the calendar stone's dialog.
     /// </summary>
     static void WireMap(GameObject prefab)
     {
@@ -165,15 +166,15 @@ public partial class GameHost
                 Button(comb, "RuleButton", comb.ClickDes);
                 Button(comb, "CloseButton", comb.CloseThisPanel);
                 break;
-            case ActivitysHelpDialog rule:
-                Button(rule, "CloseButton", rule.CloseButton);
+            case Dialog dialog when dialog is ActivitysHelpDialog or ActivitysRewardDialog or DailyGiftDialog or DailySignHelpDialog or StoneClickDialog:
+                Button(dialog, "CloseButton", dialog.CloseButton);
                 break;
         }
     }
 
     /// <summary>
     /// The shop's prefabs beyond their script (Resources.PrefabMade): shop rows are buttons; StoreDialog's row prefabs;
-    /// the offer dialogs' item rows; the Inspector's buttons (claim, close).
+    /// the offer dialogs' item rows; the Inspector's buttons (claim, close); the piggy bank account's skip mask.
     /// </summary>
     static void WireShop(GameObject prefab)
     {
@@ -211,6 +212,10 @@ public partial class GameHost
                     // The win's offer (a prefab of the same script): its close also lets the win go on.
                     UnityEditor.Events.UnityEventTools.AddPersistentListener(close.onClick, piggy.OnPiggyBankFinish);
                 }
+                break;
+            case PiggyBankAccountDialog account:
+                // The mask over the account's count: a click skips to its end.
+                account.MaskButton = Button(account, "MaskButton", account.OnSkipAnimation);
                 break;
             case LimitSaleDialog sale:
                 sale.promotionItem = Item<ShopLimitSaleItem>(sale, "promotionItem");
@@ -397,8 +402,8 @@ public partial class GameHost
     /// preview (its button, a slot per rank, its close); a rank card's login and share buttons; the friends tab's recycled
     /// list of friend cards, its pinned "self" card, sign-in prompt with its login and invite buttons; a friend card's send
     /// (or share) button, holding its image and text; the inbox's gift and rank reward rows with their claim buttons, its
-    /// claim-all and invite buttons; the sync choice dialogs' buttons; the score and rank share dialogs' share buttons, the
-    /// score share's help.
+    /// claim-all and invite buttons; the sync choice dialogs' buttons; the score and rank share dialogs' share and close
+    /// buttons, the score share's help.
     /// </summary>
     static void WireSocial(GameObject prefab)
     {
@@ -493,9 +498,11 @@ public partial class GameHost
             case ShareScoreDialog score:
                 AddShareButton(score, (RectTransform)score.transform, share => share.ShareMain);
                 Button(score, "HelpButton", score.HelpClick);
+                Button(score, "CloseButton", score.CloseButton);
                 break;
             case ShareRankDialog rankShare:
                 AddShareButton(rankShare, (RectTransform)rankShare.transform, share => share.ShareRank);
+                Button(rankShare, "CloseButton", rankShare.CloseButton);
                 break;
         }
     }
@@ -559,7 +566,7 @@ public partial class GameHost
     }
 
     /// <summary>
-    /// Prefabs beyond their script (Resources.PrefabMade): the bonus-word list dialog's claim button and coin; the
+    /// Prefabs beyond their script (Resources.PrefabMade): the bonus-word list dialog's claim button, close and coin; the
     /// answer dialog's claim; the multi hint guide's close; the how-to-play menu's buttons; a how-to-play dialog's page
     /// navigation (three page dots, back and next buttons).
     /// </summary>
@@ -570,6 +577,7 @@ public partial class GameHost
             case ExtraWordDialog words:
                 words.rubyFly = Resources.Load<GameObject>("RubyFly");
                 words.ClaimButton = Button(words, "ClaimButton", words.ClickClaimButton);
+                Button(words, "CloseButton", words.CloseButton);
                 break;
             case AnswerDialog answer:
                 Button(answer, "ClaimButton", answer.Claim);
@@ -597,13 +605,14 @@ public partial class GameHost
         }
     }
 
-    /// <summary>Names a placed cell after its grid position, so the player can pick it.</summary>
+    /// <summary>Names a placed cell after its grid position, so the player can pick it, and calls its show clip's event (CellShowAni).</summary>
     class CellName : MonoBehaviour
     {
         void Start()
         {
             Cell cell = GetComponent<Cell>();
             name = "Cell" + cell.row + "_" + cell.col;
+            cell.CellShowAni();
         }
     }
 

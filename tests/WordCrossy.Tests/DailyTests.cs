@@ -10,8 +10,9 @@ namespace WordCrossy.Tests
     {
         /// <summary>
         /// Job 30: on the Map the due sign-in panel opens by itself; its claim pays day 1 of the business config (50 coins)
-        /// and shows the gift dialog. The same day nothing is claimable. With the last claim a day back (as the debug
-        /// console's roll-back sets it), the reopened panel pays day 2 (80 coins).
+        /// and shows the gift dialog, whose close asks for notifications (SignFinished). The same day nothing is claimable;
+        /// the panel's help opens and closes. With the last claim a day back (as the debug console's roll-back sets it), the
+        /// reopened panel pays day 2 (80 coins).
         /// </summary>
         [Fact]
         public void Job30_SignInPaysEachDayOnce() => Sandbox.Run(() =>
@@ -23,7 +24,10 @@ namespace WordCrossy.Tests
             Assert.Equal(coins + 50, Game.Coins);
             Assert.IsType<DailyGiftDialog>(DialogController.instance.current);
             host.Wait(1);
-            host.Key(KeyCode.Escape);
+            Assert.True(host.Click("DailyGiftDialog(Clone)/CloseButton"));
+            Assert.IsType<PushDialog>(DialogController.instance.current);
+            host.Wait(1);
+            Assert.True(host.Click("PushDialog(Clone)/CloseButton"));
             Assert.True(host.Click("ClickLayerButton"));
             host.Wait(2);
 
@@ -31,6 +35,12 @@ namespace WordCrossy.Tests
             host.Wait(1);
             Assert.NotNull(host.Find("DailySignController(Clone)"));
             Assert.Null(host.Find("Claim"));
+            Assert.True(host.Click("HelpButton"));
+            Assert.IsType<DailySignHelpDialog>(DialogController.instance.current);
+            host.Wait(1);
+            Assert.True(host.Click("DailySignHelpDialog(Clone)/CloseButton"));
+            Assert.Null(DialogController.instance.current);
+            host.Wait(1);
             Assert.True(host.Click("SidebarButton6"));
             host.Wait(2);
 
@@ -80,7 +90,8 @@ namespace WordCrossy.Tests
         /// Job 32: the activity config (the game server's initConfig answering the activity form, ver 11) runs a level
         /// activity on the Map: its button shows the time left and opens the level panel, whose Go plays the newest level.
         /// Winning it counts one level; from the next level the settings' back button returns to the Map, where the panel
-        /// opens by itself, pays the one-level gear (50 coins) with the reward dialog, and a reopened panel pays nothing more.
+        /// opens by itself, pays the one-level gear (50 coins) with the reward dialog, whose close closes the panel, and a
+        /// reopened panel pays nothing more.
         /// Each activity panel's rule button shows its rule, which closes; the coin panel's Go opens the shop; each closes.
         /// </summary>
         [Fact]
@@ -111,7 +122,7 @@ namespace WordCrossy.Tests
             Assert.Equal(coins + 50, Game.Coins);
             Assert.True(gear.rewarded);
             host.Wait(1);
-            host.Key(KeyCode.Escape);
+            Assert.True(host.Click("ActivitysRewardDialog(Clone)/CloseButton"));
             host.Wait(3);
             Assert.Null(host.Find("LevelPanel(Clone)"));
             Assert.True(host.Click("levelButton"));

@@ -129,7 +129,7 @@ namespace WordCrossy.Tests
         /// <summary>
         /// Job 18 (and 22's bonus guide): the first extra word opens the bonus guide, which Got it closes, and counts once;
         /// the same word again does not count. The fifth pays the first target's 25 coins through the reward box and the
-        /// target moves to 10; the ExtraWord dialog lists the words found and the new progress.
+        /// target moves to 10; the ExtraWord dialog lists the words found and the new progress, and closes.
         /// </summary>
         [Fact]
         public void Job18_ExtraWordCountsOnceAndTargetPays() => Sandbox.Run(() =>
@@ -159,6 +159,8 @@ namespace WordCrossy.Tests
             host.Wait(1);
             Assert.Equal("Sat\nSet\nAte\nEats\nTeas\n", host.Find("BonusWordListText").GetComponent<Text>().text);
             Assert.Equal("0/10", host.Find("ProgressText").GetComponent<Text>().text);
+            Assert.True(host.Click("ExtraWordDialog(Clone)/CloseButton"));
+            Assert.Null(DialogController.instance.current);
             Game.NoExceptions();
         });
 

@@ -98,8 +98,8 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 20: the panel's stones unlock by the total of daily stars (5 stars: the first); an unlocked stone opens
-        /// StoneDialog with its theme, a locked one opens nothing; the previous month shows last month's name, the next brings
-        /// this month back; help opens SpecialLevelDialog.
+        /// StoneDialog with its theme, which closes; a locked one opens nothing; the previous month shows last month's name,
+        /// the next brings this month back; help opens SpecialLevelDialog.
         /// </summary>
         [Fact]
         public void Job20_StonesUnlockByStarsAndHelpOpens() => Sandbox.Run(() =>
@@ -117,7 +117,9 @@ namespace WordCrossy.Tests
             var stone = Assert.IsType<StoneClickDialog>(DialogController.instance.current);
             Assert.Equal(DialogType.StoneDialog, stone.dialogType);
             Assert.Equal("PEACE", stone.textTheme.text);
-            stone.Close();
+            host.Wait(1);
+            Assert.True(host.Click("StoneClickDialog(Clone)/CloseButton"));
+            Assert.Null(DialogController.instance.current);
             host.Wait(1);
 
             string Month(int months) => DateTime.Now.AddMonths(months).ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture);

@@ -162,7 +162,8 @@ namespace WordCrossy.Tests
 
         /// <summary>
         /// Job 44: a debug start (WORDCROSSY_CONSOLE="AppIsRelease=false") shows the settings' console button, which opens
-        /// ConsoleDialog, whose Addcoin command adds coins; a release start (the default) shows no console button.
+        /// ConsoleDialog, whose Addcoin command adds coins and whose Showanswer shows the next level's letters in its cells;
+        /// a release start (the default) shows no console button.
         /// </summary>
         [Fact]
         public void Job44_ConsoleOnlyInADebugStart()
@@ -195,6 +196,15 @@ namespace WordCrossy.Tests
                 Assert.Equal("", host.Execute("type CommandInput Addcoin,100"));
                 Assert.True(host.Click("CommandButton"));
                 Assert.Equal(coins + 100, Game.Coins);
+                host.Wait(1);
+                Assert.True(host.Click("ConsoleEntryGameObject"));
+                host.Wait(1);
+                Assert.Equal("", host.Execute("type CommandInput Showanswer"));
+                Assert.True(host.Click("CommandButton"));
+                CUtils.Go(0);
+                Game.RunUntil(() => Game.Scene == "PlayScene");
+                host.Wait(2);
+                Assert.All(Game.Level.GetCellsHad(), cell => Assert.Equal(cell.letter, cell.letterText.text));
             }
             Game.NoExceptions();
         }

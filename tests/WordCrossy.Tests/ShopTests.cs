@@ -234,7 +234,8 @@ namespace WordCrossy.Tests
         /// <summary>
         /// Job 29: level 13's load turns the piggy bank on and shows it; winning the level pours its flowers into the
         /// bank (coinaccumulation 2 per flower, at most 200). Past piggybankadjustcoins (1500; 1499 before) the bank then
-        /// offers itself (PiggyBankWinDialog); the win's Next and video icon wait for the offer's close.
+        /// offers itself (PiggyBankWinDialog), at once on a click on the account dialog's mask; the win's Next and video
+        /// icon wait for the offer's close.
         /// </summary>
         [Fact]
         public void Job29_PiggyBankFillsOnAWinFromLevel13() => Sandbox.Run(() =>
@@ -246,8 +247,9 @@ namespace WordCrossy.Tests
             Assert.True(bank.IsActive);
             Assert.True(host.Click("CloseButton"));
             Game.Win(host);
-            Game.RunUntil(() => Shown<PiggyBankAccountDialog>() != null, 10);
-            Game.RunUntil(() => Shown<PiggyBankDialog>()?.dialogType == DialogType.PiggyBankWinDialog, 10);
+            Game.RunUntil(() => Shown<PiggyBankAccountDialog>() != null && bank.CurrencyBalance > 1499, 10);
+            Assert.True(host.Click("MaskButton"));
+            Assert.Equal(DialogType.PiggyBankWinDialog, Shown<PiggyBankDialog>()?.dialogType);
             host.Wait(1);
             Assert.True(bank.FlowerScore > 0);
             Assert.Equal(1499 + Math.Min(bank.FlowerScore * 2, 200), bank.CurrencyBalance);

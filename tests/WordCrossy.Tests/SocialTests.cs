@@ -350,9 +350,9 @@ namespace WordCrossy.Tests
         static string[] StoredImageLinks() => new[] { new Uri(string.Format(FireBaseConfig.ShareURL, new Uri(System.IO.Directory.GetFiles(System.IO.Path.Combine(Sandbox.ServerFolder, "firebase-storage")).Single()))).ToString() };
 
         /// <summary>
-        /// Job 38: Login's score share dialog's help opens the good-score how-to-play page. The global rank's Share button on
-        /// the player's own row opens ShareRankDialog, whose share uploads the screenshot and shares its link; the friends
-        /// rank's own card (Share) opens the dialog too.
+        /// Job 38: Login's score share dialog's help opens the good-score how-to-play page; the dialog closes. The global
+        /// rank's Share button on the player's own row opens ShareRankDialog, whose share uploads the screenshot and shares
+        /// its link, and which closes; the friends rank's own card (Share) opens the dialog too.
         /// </summary>
         [Fact]
         public void Job38_RankShareLinksUploadedImage() => Sandbox.Run(() =>
@@ -365,7 +365,7 @@ namespace WordCrossy.Tests
             host.Wait(1);
             host.Key(KeyCode.Escape);
             host.Wait(1);
-            host.Key(KeyCode.Escape);
+            Assert.True(host.Click("ShareScoreDialog(Clone)/CloseButton"));
             host.Wait(1);
             Assert.Null(DialogController.instance.current);
             LogIn(host);
@@ -378,7 +378,8 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("ShareButton"));
             host.Wait(1);
             Assert.Equal(StoredImageLinks(), shared);
-            host.Key(KeyCode.Escape);
+            Assert.True(host.Click("ShareRankDialog(Clone)/CloseButton"));
+            Assert.Null(DialogController.instance.current);
             host.Wait(1);
             FriendsTab(host);
             Assert.True(host.Click("00/SendButton"));
