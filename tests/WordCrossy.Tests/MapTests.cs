@@ -18,9 +18,9 @@ namespace WordCrossy.Tests
             var host = Game.Map(4);
             host.Wait(2);
             Assert.Equal("Sunrise", Object.FindObjectOfType<MapView>().WorldName.text);
-            Assert.NotNull(host.Find("SubWorld0_1"));
-            Assert.NotNull(host.Find("Level22"));
-            Assert.Null(host.Find("Level23"));
+            Assert.NotNull(host.Find("SubWorld0_4"));
+            Assert.NotNull(host.Find("Level84"));
+            Assert.Null(host.Find("Level85"));
             Assert.NotNull(host.Find("Level5/curLevelParticlePrefab(Clone)"));
             Assert.Null(host.Find("Level5/lockedRender"));
             Assert.NotNull(host.Find("Level6/lockedRender"));
@@ -44,7 +44,7 @@ namespace WordCrossy.Tests
             Assert.Equal((0, 0, 2), (level.CurrentWorld, level.CurrentSubWorld, level.CurrentLevel));
         });
 
-        /// <summary>Job 13: the daily sign opens by itself on the first visit and its click layer closes it; a sidebar tab opens its panel (the worlds with the player's progress, 5 of 22 levels), a second click closes it.</summary>
+        /// <summary>Job 13: the daily sign opens by itself on the first visit and its click layer closes it; a sidebar tab opens its panel (the worlds with the player's progress, 5 of 84 levels), a second click closes it.</summary>
         [Fact]
         public void Job13_SidebarOpensPanels() => Sandbox.Run(() =>
         {
@@ -57,7 +57,7 @@ namespace WordCrossy.Tests
             Assert.True(host.Click("SidebarButton0"));
             host.Wait(3);
             var card = Object.FindObjectOfType<WorldsInfoCard>();
-            Assert.Equal(("Sunrise", "22%"), (card.worldNameText.text, card.progressText.text));
+            Assert.Equal(("Sunrise", "5%"), (card.worldNameText.text, card.progressText.text));
             host.Click("SidebarButton0");
             host.Wait(1);
             Assert.Null(host.Find("WorldsPanel(Clone)"));

@@ -119,6 +119,29 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
+        /// Job 19: the world's last level (84, sub-world 4's eighteenth) won, every level is passed and Next goes to the Map,
+        /// where past the daily guide the level activity's panel counts the level; the next start opens Login, and its Play the Map.
+        /// </summary>
+        [Fact]
+        public void Job19_LastLevelEndsTheWorld() => Sandbox.Run(true, () =>
+        {
+            var host = Game.Continue(17, 4);
+            Assert.Equal("LEVEL 84", Game.Level.levelName.text);
+            Game.Win(host);
+            Assert.True(Game.Progress.HasPassAllLevel());
+            Game.RunUntil(() => host.Click("Btn_Next"), 10);
+            Game.RunUntil(() => host.Click("MapDailyGuid"));
+            Assert.True(host.Click("levelButton"));
+            host.Wait(1);
+            Assert.Equal("1LV", host.Find("currentProgressText").GetComponent<UnityEngine.UI.Text>().text);
+            Game.NoExceptions();
+        }, () =>
+        {
+            Game.ToMap(Game.Start("Login"));
+            Game.NoExceptions();
+        });
+
+        /// <summary>
         /// Job 14: the furthest level keeps its progress ("level_progress"): a level left with one of three words found opens
         /// again with that word shown and counted, and only that one.
         /// </summary>
