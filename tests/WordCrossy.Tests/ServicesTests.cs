@@ -204,6 +204,7 @@ namespace WordCrossy.Tests
                 CUtils.Go(0);
                 Game.RunUntil(() => Game.Scene == "PlayScene");
                 host.Wait(2);
+                Assert.NotEmpty(Game.Level.GetCellsHad());
                 Assert.All(Game.Level.GetCellsHad(), cell => Assert.Equal(cell.letter, cell.letterText.text));
             }
             Game.NoExceptions();
