@@ -45,13 +45,13 @@ public class ActivitysRewardDialog : Dialog
         {
             foreach (string itemstr in giftList.Keys)
             {
-                gameObject1 = Instantiate<GameObject>(Resources.Load<GameObject>("GiftItemEvent"));
-                // The check reads the prefab's own NameText before SetText runs, so it depends
-                // only on the prefab's default text.
-                if (gameObject1.transform.Find("NameText").GetComponent<Text>().text.Equals("coins"))
+                // The prefab's own NameText picks the prefab before one instance is created.
+                GameObject prefab = Resources.Load<GameObject>("GiftItemEvent");
+                if (prefab.transform.Find("NameText").GetComponent<Text>().text.Equals("coins"))
                 {
-                    gameObject1 = Instantiate<GameObject>(Resources.Load<GameObject>("GiftItem"));
+                    prefab = Resources.Load<GameObject>("GiftItem");
                 }
+                gameObject1 = Instantiate<GameObject>(prefab);
                 gameObject1.GetComponent<GiftItem>().SetText(itemstr + string.Empty);
                 gameObject1.GetComponent<GiftItem>().SetTittleText(giftList[itemstr] + string.Empty);
                 gameObject1.transform.SetParent(content, false);
