@@ -181,7 +181,7 @@ public class AsyncTaskQueue
 
         task.State = state;
 
-        // Only the next slot is run here. Slots after it wait until that one reports done or fail.
+        // The next waiting slot is run; slots already done or failed are passed over.
         CheckToStartTask(index + 1);
     }
 
@@ -214,7 +214,14 @@ public class AsyncTaskQueue
         AsyncTask task = GetAsyncTask(taskIndex);
         if(task != null)
         {
-            task.Run();
+            if (task.State == AsyncTaskState.waiting)
+            {
+                task.Run();
+            }
+            else if (task.State == AsyncTaskState.done || task.State == AsyncTaskState.fail)
+            {
+                CheckToStartTask(taskIndex + 1);
+            }
         }
     }
 
