@@ -484,6 +484,10 @@ public class BaseGame : MonoBehaviour
 		{
 			cell.HideLastWordImage();
 		}
+		if (isFinish)
+		{
+			yield break;
+		}
 		foreach (KeyValuePair<int, List<Cell>> pair in cellsDictionary)
 		{
 			// Finds the word's key by list reference, so this must be the same list instance

@@ -56,6 +56,20 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
+        /// <summary>The last word spelled while it shows itself counts once: level 1 completes once and unlocks only level 2.</summary>
+        [Fact]
+        public void LastWordSpelledDuringItsRevealCountsOnce() => Sandbox.Run(() =>
+        {
+            var host = Game.Start("PlayScene");
+            host.Wait(2);
+            Game.Spell(host, "CAT");
+            Game.Spell(host, "ACT");
+            host.Wait(6);
+            Assert.Equal(new[] { 0, 1 }, Game.Level.GetAnswerHasFindIndex());
+            Assert.Equal(2, Game.Progress.CurrentAbsUnlockLevel);
+            Game.NoExceptions();
+        });
+
         /// <summary>
         /// Job 15: on level 5 (SEAT) the wheel's shuffle button keeps the level's letters but moves them to other places on
         /// the wheel, and a swipe over the moved letters still finds the answer.
