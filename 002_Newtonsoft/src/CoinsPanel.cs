@@ -296,7 +296,7 @@ public class CoinsPanel : ActivityPanel
             TalvoZa.Log.Error("活动长度小于7");
         }
         // The extra entry one above the top gear gives the last real gear a span to interpolate
-        // toward. With more than six gears, indices run past the eight heights in progressbarGear.
+        // toward. With more than six gears, the upper slots share the last height in progressbarGear.
         Progress_Gears.Add(Progress_Gears[Progress_Gears.Count - 1] + 1);
     }
     /// <summary>
@@ -350,8 +350,8 @@ public class CoinsPanel : ActivityPanel
         // progressbarGear by index. With gears 10 and 30 at indices 1 and 2, a progress of 20
         // gives (20-10)/(30-10)*(180-40)+40 = 110.
         int[] gearNum = GetAreaNum(progress);
-        int progressHight = progressbarGear[gearNum[0]];
-        int endHigth = progressbarGear[gearNum[1]];
+        int progressHight = progressbarGear[Mathf.Min(gearNum[0], progressbarGear.Length - 1)];
+        int endHigth = progressbarGear[Mathf.Min(gearNum[1], progressbarGear.Length - 1)];
         int area = endHigth - progressHight;
         int gearArea = Progress_Gears[gearNum[1]] - Progress_Gears[gearNum[0]];
         int progressOffset = progress - Progress_Gears[gearNum[0]];

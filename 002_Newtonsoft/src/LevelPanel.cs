@@ -537,11 +537,10 @@ public class LevelPanel : ActivityPanel
         int[] num = GetAreaNum(progress);
 
         //真实线性图长度
-        int h1 = progressbarGear[num[0]];
-        // Both indices come from GetAreaNum and stay below Progress_Gears.Count, so
-        // progressbarGear must hold at least as many entries as Progress_Gears (eight here: 0, six
-        // gears and the sentinel).
-        int h2 = progressbarGear[num[1]];
+        int h1 = progressbarGear[Mathf.Min(num[0], progressbarGear.Length - 1)];
+        // Both indices come from GetAreaNum and stay below Progress_Gears.Count; with more than
+        // six gears, the upper slots share the last height in progressbarGear.
+        int h2 = progressbarGear[Mathf.Min(num[1], progressbarGear.Length - 1)];
         int LenghtH = h2 - h1;
 
         //真实线性图档位长度
