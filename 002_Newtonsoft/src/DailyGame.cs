@@ -153,9 +153,9 @@ public class DailyGame : BaseGame
             var progress = new StringBuilder();
             foreach (var cell in cellsDictionary[i])
             {
-                // A butterfly cell is written as '2' even if it is shown, so on load it is not
-                // restored as shown.
-                if (cell.hasButterfly)
+                // A hidden butterfly cell is written as '2'; a shown one is written as '1' so on
+                // load it is restored as shown.
+                if (cell.hasButterfly && !cell.isShown)
                 {
                     progress.Append('2');
                     continue;
@@ -283,7 +283,7 @@ public class DailyGame : BaseGame
         // Only the first butterfly cell among the hinted cells triggers a move.
         foreach (Cell cell in cells)
         {
-            if (cell.hasButterfly)
+            if (cell.hasButterfly && butterFlyCell)
             {
                 MoveNextLetter();
                 break;
