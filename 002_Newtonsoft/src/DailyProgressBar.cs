@@ -89,7 +89,7 @@ public class DailyProgressBar : MonoBehaviour
     private void SetDailyLevel(DateTime today)
     {
         // The key changes each day, so a new date starts from a stored count of 0.
-        todayKey = "PB" + today.Year + "" + today.Month + "" + today.Day;
+        todayKey = "PB" + today.Year + "" + today.Month + "" + today.Day.ToString("00");
         CurrentLenth = CPlayerPrefs.GetInt(todayKey, 0);
         // 3 of 12 gives a fill of 0.25.
         picImage.fillAmount = CurrentLenth / MaxNums;
