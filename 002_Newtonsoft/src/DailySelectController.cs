@@ -378,8 +378,8 @@ public class DailySelectController : BaseController
 
     public void PlayerWinThisLevel()
     {
-        // The date uses the month offset, so it is today only while the current month is shown.
-        System.DateTime currentDateTimes = System.DateTime.Now.AddMonths(monthNum);
+        // The date is always today, whichever month is shown.
+        System.DateTime currentDateTimes = System.DateTime.Now;
         CUtils.SetDailyStars(currentDateTimes.Year, currentDateTimes.Month, currentDateTimes.Day, FindObjectOfType<DailyProgressBar>().GetCurrentCatchedNums());
         GlobalGameValue.instance.isDailyLevel = false;
     }
