@@ -236,9 +236,8 @@ public class DownLoadManager:MonoBehaviour
 		{
 			if(assetBundle != null)
 			{
-				byte[] bytes = request.downloadHandler.data;
-				// The bundle is rebuilt from the raw downloaded bytes with LoadFromMemory.
-				assetBundle(AssetBundle.LoadFromMemory(bytes));
+				// The bundle is taken from the asset bundle download handler.
+				assetBundle(DownloadHandlerAssetBundle.GetContent(request));
 			}
 			else
 			{

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Networking DownloadHandler/DownloadHandlerBuffer and UploadHandler/UploadHandlerRaw: plain byte holders.
+// Stands in for UnityEngine.Networking DownloadHandler/DownloadHandlerBuffer/DownloadHandlerAssetBundle and UploadHandler/UploadHandlerRaw: plain byte holders.
 using System.Text;
 
 namespace UnityEngine.Networking
@@ -11,6 +11,15 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler
     {
+    }
+
+    /// <summary>The bundle of a GetAssetBundle request, made from its bytes.</summary>
+    public class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        public static AssetBundle GetContent(UnityWebRequest www)
+        {
+            return AssetBundle.LoadFromMemory(www.downloadHandler.data);
+        }
     }
 
     public class UploadHandler

@@ -18,10 +18,10 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
         }
 
-        /// <summary>Version and crc are ignored; the bytes land in a buffer handler.</summary>
+        /// <summary>Version and crc are ignored.</summary>
         public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc)
         {
-            return Get(uri);
+            return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerAssetBundle() };
         }
 
         public string url { get; set; }
