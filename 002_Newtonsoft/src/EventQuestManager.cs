@@ -67,12 +67,14 @@ public class EventQuestManager : MonoBehaviour
         if (QuestController != null)
             QuestController.AddItemNum(type, num);
 
-        // Event items are saved after every increment, before the tips refresh is broadcast.
-        SaveEventCurrentItems();
+        // Once Start has built the controllers, event items are saved after every increment, before
+        // the tips refresh is broadcast.
+        if (EventController != null)
+            SaveEventCurrentItems();
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.ReflashTips);
 
         // At unlock level 15 exactly, every increment also rebuilds the current event items.
-        if (AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel == 15)
+        if (EventController != null && AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel == 15)
             RefreshItem();
     }
 
