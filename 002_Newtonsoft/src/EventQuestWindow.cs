@@ -46,6 +46,7 @@ public class EventQuestWindow : MonoBehaviour {
 		}
 		else
 		{
+            transform.GetComponent<CanvasGroup>().DOKill();
             transform.localScale = Vector3.one;
             transform.GetComponent<CanvasGroup>().DOFade(1,0.5f).SetDelay(0.1f).SetEase(Ease.Linear);
             DoChildMove(true);

@@ -43,6 +43,17 @@ namespace DG.Tweening
             tweens.Remove(t);
         }
 
+        /// <summary>Kills every running tween on target; answers how many.</summary>
+        internal static int Kill(Object target, bool complete)
+        {
+            Tween[] found = tweens.FindAll(t => ReferenceEquals(t.target, target) && !t.killed).ToArray();
+            foreach (Tween t in found)
+            {
+                t.DoKill(complete);
+            }
+            return found.Length;
+        }
+
         static void Update()
         {
             foreach (Tween t in tweens.ToArray())

@@ -1,4 +1,4 @@
-// Stands in for DOTween's ShortcutExtensions: the DO* tweens on Transform, CanvasGroup, UI graphics and SpriteRenderer.
+// Stands in for DOTween's ShortcutExtensions: the DO* tweens on Transform, CanvasGroup, UI graphics and SpriteRenderer, and DOKill.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -178,6 +178,11 @@ namespace DG.Tweening
             return new Tweener(target, duration, () => from = target.color, k => target.color = new Color(
                 from.r + (endValue.r - from.r) * k, from.g + (endValue.g - from.g) * k,
                 from.b + (endValue.b - from.b) * k, from.a + (endValue.a - from.a) * k));
+        }
+
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
