@@ -35,6 +35,8 @@ public class ExtraWordBox : MonoBehaviour
     public void GetExtraWordReward()
     {
         SetActive(true);
+        totalCanvasGroup.alpha = 1f;
+        watchButton.interactable = true;
         int targetCount = AppFacade.Instance.GetDataManager().PlayerData.ExtraTarget;
         // Surplus progress carries over to the next target instead of resetting to zero.
         AppFacade.Instance.GetDataManager().PlayerData.ExtraProgress -= targetCount;

@@ -164,6 +164,27 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
+        /// <summary>A second bonus target reached in the same level shows its reward popup again, over the closed first one.</summary>
+        [Fact]
+        public void SecondExtraWordTargetShowsItsPopup() => Sandbox.Run(() =>
+        {
+            var host = Continue(100);
+            Game.Spell(host, "SAT");
+            host.Wait(1);
+            Assert.True(host.Click("GotItButton"));
+            Game.Data.PlayerData.ExtraProgress = 4;
+            Game.Spell(host, "SET");
+            Game.RunUntil(() => Game.Coins == 125, 10);
+            host.Wait(1);
+            Assert.True(host.Click("closeButton"));
+            host.Wait(2);
+            Game.Data.PlayerData.ExtraProgress = 9;
+            Game.Spell(host, "ATE");
+            Game.RunUntil(() => Game.Coins == 150, 10);
+            Assert.Equal(1f, Object.FindObjectOfType<ExtraWordBox>().totalCanvasGroup.alpha);
+            Game.NoExceptions();
+        });
+
         /// <summary>
         /// Job 16: a right word scores 1; a second right word in a row makes a combo ("Good") worth one more point on the
         /// furthest level; a wrong word breaks it, so the next right word scores 1 alone.
