@@ -116,7 +116,7 @@ public static class FireBaseGragh
                 Firebase.Database.DataSnapshot snapshot = task.Result;
                 if (result != null)
                 {
-                    result.Invoke(snapshot.Value.ToString());
+                    result.Invoke(snapshot?.Value?.ToString() ?? string.Empty);
                 }
                 TalvoZa.Log.Info("FireBase 4");
 
@@ -207,30 +207,45 @@ public static class FireBaseGragh
 
     #region ListenerFirbaseEvent
 
+    private class ListenerHandlers
+    {
+        public IFireBaseListener Listener;
+        public string Path;
+        public DatabaseReference Reference;
+        public System.EventHandler<ValueChangedEventArgs> ValueChanged;
+        public System.EventHandler<ChildChangedEventArgs> ChildAdded;
+        public System.EventHandler<ChildChangedEventArgs> ChildChanged;
+        public System.EventHandler<ChildChangedEventArgs> ChildMoved;
+        public System.EventHandler<ChildChangedEventArgs> ChildRemoved;
+    }
+    private static readonly List<ListenerHandlers> registeredHandlers = new List<ListenerHandlers>();
+
     public static void RegisterListener(IFireBaseListener listener, string path)
     {
         DatabaseReference reference = data.RootReference.Child(path);
-        reference.ValueChanged += (object sender, ValueChangedEventArgs e) =>
+        ListenerHandlers handlers = new ListenerHandlers { Listener = listener, Path = path, Reference = reference };
+        registeredHandlers.Add(handlers);
+        reference.ValueChanged += handlers.ValueChanged = (object sender, ValueChangedEventArgs e) =>
         {
             listener.OnValueChanged(sender, e);
             TalvoZa.Log.Info("FireBase 9");
         };
-        reference.ChildAdded += (object sender, ChildChangedEventArgs e) =>
+        reference.ChildAdded += handlers.ChildAdded = (object sender, ChildChangedEventArgs e) =>
         {
             listener.OnChildAdded(sender, e);
             TalvoZa.Log.Info("FireBase 10");
         };
-        reference.ChildChanged += (object sender, ChildChangedEventArgs e) =>
+        reference.ChildChanged += handlers.ChildChanged = (object sender, ChildChangedEventArgs e) =>
         {
             listener.OnChildChanged(sender, e);
             TalvoZa.Log.Info("FireBase 11");
         };
-        reference.ChildMoved += (object sender, ChildChangedEventArgs e) =>
+        reference.ChildMoved += handlers.ChildMoved = (object sender, ChildChangedEventArgs e) =>
         {
             listener.OnChildMoved(sender, e);
             TalvoZa.Log.Info("FireBase 12");
         };
-        reference.ChildRemoved += (object sender, ChildChangedEventArgs e) =>
+        reference.ChildRemoved += handlers.ChildRemoved = (object sender, ChildChangedEventArgs e) =>
         {
             listener.OnChildRemoved(sender, e);
             TalvoZa.Log.Info("FireBase 13");
@@ -239,32 +254,18 @@ public static class FireBaseGragh
 
     public static void RemoveListener(IFireBaseListener listener, string path)
     {
-        DatabaseReference reference = data.RootReference.Child(path);
-        reference.ValueChanged += (object sender, ValueChangedEventArgs e) =>
+        // Every registration of this listener at this path is taken off.
+        foreach (ListenerHandlers handlers in registeredHandlers.FindAll(h => h.Listener == listener && h.Path == path))
         {
-            listener.OnValueChanged(sender, e);
-            TalvoZa.Log.Info("FireBase 14");
-        };
-        reference.ChildAdded += (object sender, ChildChangedEventArgs e) =>
-        {
-            listener.OnChildAdded(sender, e);
-            TalvoZa.Log.Info("FireBase 15");
-        };
-        reference.ChildChanged += (object sender, ChildChangedEventArgs e) =>
-        {
-            listener.OnChildChanged(sender, e);
-            TalvoZa.Log.Info("FireBase 16");
-        };
-        reference.ChildMoved += (object sender, ChildChangedEventArgs e) =>
-        {
-            listener.OnChildMoved(sender, e);
-            TalvoZa.Log.Info("FireBase 17");
-        };
-        reference.ChildRemoved += (object sender, ChildChangedEventArgs e) =>
-        {
-            listener.OnChildRemoved(sender, e);
-            TalvoZa.Log.Info("FireBase 18");
-        };
+            registeredHandlers.Remove(handlers);
+            DatabaseReference reference = handlers.Reference;
+            reference.ValueChanged -= handlers.ValueChanged;
+            reference.ChildAdded -= handlers.ChildAdded;
+            reference.ChildChanged -= handlers.ChildChanged;
+            reference.ChildMoved -= handlers.ChildMoved;
+            reference.ChildRemoved -= handlers.ChildRemoved;
+        }
+        TalvoZa.Log.Info("FireBase 14");
     }
 
     #endregion
