@@ -107,15 +107,24 @@ public class GloFriendsPanel : MonoBehaviour
             TalvoZa.Log.Info("===>" + infoList);
 
 
+            //新版本的数据接口
+            try
+            {
+                AppFacade.Instance.GetDataManager().RankData.ScoreRankData = Newtonsoft.Json.JsonConvert.DeserializeObject<ScoreRankData>(infoList);
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                if (Loading) Loading.SetActive(false);
+                GetListCallBackError();
+                return;
+            }
+
             if (parentRankPanel)
             {
                 // Cache the raw response on the parent so a recreated tab can render without a new
                 // request.
                 parentRankPanel.tempRankInfo = infoList;
             }
-
-            //新版本的数据接口
-            AppFacade.Instance.GetDataManager().RankData.ScoreRankData = Newtonsoft.Json.JsonConvert.DeserializeObject<ScoreRankData>(infoList);
             // The countdown starts from the server's time, not the device clock set in Start, so a
             // wrong device clock does not skew it.
             timeNow = CUtils.UnixToDateTime(AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.time + "");
