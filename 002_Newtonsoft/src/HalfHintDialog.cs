@@ -29,7 +29,7 @@ public class HalfHintDialog : Dialog
     {
         base.Close();
         // One hour is 36,000,000,000 ticks, so 2.5 becomes 2 h 30 min.
-        TimeSpan time = new TimeSpan((long)(_halfHintTime * 36000000000f));
+        TimeSpan time = new TimeSpan((long)((double)_halfHintTime * 36000000000d));
         AppFacade.Instance.GetDataManager().SkillData.AddHintHalfTime(time.Hours, time.Minutes);
         AppFacade.Instance.GetDataManager().SkillData.PurchaseHintHalfTime = DateTime.Now;
     }
