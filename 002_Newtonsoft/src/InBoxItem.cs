@@ -134,7 +134,7 @@ public class InBoxItem : MonoBehaviour
         {
             cliamone = false;
 
-            StartCoroutine(GetCoinDialog());
+            StartCoroutine(isRank ? GetCoinDialogRank() : GetCoinDialog());
             buton.interactable = true;
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookNeedRefreshGift);
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.RubyBalanceSet, true, true);
