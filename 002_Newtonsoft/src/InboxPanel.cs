@@ -79,7 +79,7 @@
 	        // Keeps only the first gift of type "1" from each sender, so a friend who sent several
 	        // coins gets one card whose count comes from the full list. Gifts of any other type
 	        // never match their own index and are dropped.
-	        var uniqlist = list.Where((x, i) => list.FindIndex(z => z.fromfbid == x.fromfbid && x.type == "1") == i).ToList();
+	        var uniqlist = list.Where((x, i) => list.FindIndex(z => z.fromfbid == x.fromfbid && z.type == "1") == i).ToList();
 	        // Waits for the friend gift load to finish before building cards, then a short extra
 	        // delay before hiding the spinner.
 	        yield return new WaitUntil(() => FaceBookManager.FacebookFriendGiftLoad);
