@@ -27,9 +27,8 @@ public class ButterFly : MonoBehaviour
             }
         }
 
-        // This expects at least disAppear unshown cells. With an empty list, Random.Range(0, 0)
-        // returns 0 and indexing the list throws.
-        for (int index = 0; index < disAppear; index++)
+        // This reveals up to disAppear unshown cells and stops early when none remain.
+        for (int index = 0; index < disAppear && displays.Count > 0; index++)
         {
             var rand = Random.Range(0, displays.Count);
             displays[rand].SetShown(0);
