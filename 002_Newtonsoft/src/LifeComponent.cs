@@ -86,7 +86,7 @@ public class LifeComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// This credits one life for every full 30 minute span since LatestLifeTime. For example, 70
+    /// This credits one life for every full 30 minute span since LatestLifeTime, up to five lives. For example, 70
     /// minutes elapsed gives 2 lives with 10 minutes left over, and 20 minutes remaining is
     /// returned.
     /// </summary>
@@ -101,7 +101,7 @@ public class LifeComponent : MonoBehaviour
             elapsed -= addLifeSpan;
             count++;
         }
-        AppFacade.Instance.GetDataManager().PlayerData.LifeCount += count;
+        AppFacade.Instance.GetDataManager().PlayerData.LifeCount = Math.Max(AppFacade.Instance.GetDataManager().PlayerData.LifeCount, Math.Min(5, AppFacade.Instance.GetDataManager().PlayerData.LifeCount + count));
         // Moving the time forward only by the credited spans keeps the partial progress toward the
         // next life.
         AppFacade.Instance.GetDataManager().PlayerData.LatestLifeTime = DateTime.Now - elapsed;
