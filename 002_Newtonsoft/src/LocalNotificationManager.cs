@@ -152,9 +152,8 @@ public class LocalNotificationManager : MonoBehaviour
             System.DateTime time = today.AddHours(13);
 
             System.TimeSpan ts = time.Subtract(hour);
-            // This only checks the Hours component, so it turns negative just once a full hour has
-            // passed. At 13:30 Hours is 0, and the rollback to tomorrow does not happen.
-            if (ts.Hours < 0)
+            // Once 13:00 has passed, the target rolls over to 13:00 tomorrow.
+            if (ts.Ticks < 0)
             {
                 time = today.AddDays(1);
                 time = time.AddHours(13);
