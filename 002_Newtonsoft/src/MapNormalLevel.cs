@@ -71,7 +71,7 @@ public class MapNormalLevel : MapBaseLevel, IFBListener
         {
             // Alpha 0 hides the number at first, so something else has to fade it in.
             levelText.color = new Color(77f / 255, 77f / 255, 85f / 255, 0f);
-            lockedRender.sprite = solvedSprite;
+            unlockedRender.sprite = solvedSprite;
             lockedRender.gameObject.SetActive(false);
             unlockedRender.gameObject.SetActive(true);
         }

@@ -24,6 +24,8 @@ namespace WordCrossy.Tests
             Assert.NotNull(host.Find("Level5/curLevelParticlePrefab(Clone)"));
             Assert.Null(host.Find("Level5/lockedRender"));
             Assert.NotNull(host.Find("Level6/lockedRender"));
+            var solved = host.Find("Level3").GetComponent<MapNormalLevel>();
+            Assert.Same(solved.solvedSprite, solved.unlockedRender.sprite);
             var subWorld = host.Find("SubWorld0_1").GetComponent<MapSubWorldButton>();
             Assert.True(host.Click("SubWorld0_1"));
             Assert.True(subWorld.animator.GetCurrentAnimatorStateInfo(0).IsName("ClickSubworld"));
