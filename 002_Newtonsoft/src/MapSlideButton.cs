@@ -86,6 +86,7 @@ public class MapSlideButton : MonoBehaviour {
         else {
             // Scale is restored before fading in, so the bar can be seen and clicked while it
             // fades back.
+            transform.GetComponent<CanvasGroup>().DOKill();
             transform.localScale = Vector3.one;
             transform.GetComponent<CanvasGroup>().DOFade(1, 0.5f).SetDelay(0.1f).SetEase(Ease.Linear);
 

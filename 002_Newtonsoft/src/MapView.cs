@@ -117,6 +117,7 @@ public class MapView : MonoBehaviour
         }
         else
         {
+            UIRankGroup.DOKill();
             UIRankGroup.interactable = true;
             UIRankGroup.DOFade(1, 0.5f);
             WorldName.DOFade(1, 0.5f);
