@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using EventUtil;
 using DG.Tweening;
 using Spine;
@@ -115,8 +116,8 @@ public class PiggyBankAccountDialog : ShopBaseDialog
         _rewardCoins = 0;
         _finallyRewardedCoins = 0;
         // Worked example: 40 flowers at a coinaccumulation of "2.5" plan 100 coins, which are then
-        // capped at accumulationlimit. The config strings are parsed with the current culture.
-        _planRewardCoins = Mathf.FloorToInt(flower*float.Parse(_item.coinaccumulation));
+        // capped at accumulationlimit. The rate string is parsed with the invariant culture.
+        _planRewardCoins = Mathf.FloorToInt(flower*float.Parse(_item.coinaccumulation, CultureInfo.InvariantCulture));
         _currentCoins = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
 
         _planRewardCoins = (_planRewardCoins <= int.Parse(_item.accumulationlimit))
