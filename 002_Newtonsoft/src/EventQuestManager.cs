@@ -34,9 +34,9 @@ public class EventQuestManager : MonoBehaviour
 
     private void LoadTime()
     {
-        // With no saved value this parses a 1970 date, so a first run always counts as elapsed.
-        // The string is written and parsed with the current culture's DateTime format.
-        time = DateTime.Parse(CPlayerPrefs.GetString("EventQuestPlayerLastTime", new System.DateTime(1970, 1, 1).ToString()));
+        // With no saved value, or one the current culture cannot read, this is a 1970 date, so the
+        // run counts as elapsed. The string is written with the current culture's DateTime format.
+        time = CUtils.ConvertTime(CPlayerPrefs.GetString("EventQuestPlayerLastTime", string.Empty), new System.DateTime(1970, 1, 1));
         DateTime current = DateTime.Now;
         // Only a saved time later than now, such as after the device clock is moved back, leaves
         // CanCreatItem false; any elapsed time re-stamps the key with now.

@@ -80,7 +80,7 @@ public class LocalFriendsPanel : MonoBehaviour
         // is recent, and a string without '!' would throw there.
         string[] parts = sendIds.Split('!');
         string str = parts[0].ToString();
-        olDateTime = DateTime.Parse(str);
+        olDateTime = CUtils.ConvertTime(str, DateTime.MinValue);
         DateTime timeNow = DateTime.Now, timeOld = DateTime.Now.AddHours(-6);
 
         // Records older than six hours are reset and the sent list cleared.

@@ -42,7 +42,11 @@ public class PiggyBankData : IData
         // setter and is read back with the current culture.
         if (CPlayerPrefs.HasKey("pb_c_2"))
         {
-            this.m_ClaimTime = Convert.ToDateTime(CPlayerPrefs.GetString("pb_c_2"));
+            DateTime claimTime;
+            if (DateTime.TryParse(CPlayerPrefs.GetString("pb_c_2"), out claimTime))
+            {
+                this.m_ClaimTime = claimTime;
+            }
         }
         // When ab_purchase is present, the bank resets to a balance of 50 with levels and active
         // flag cleared. The setters persist each value, and deleting the key keeps the reset from
@@ -226,7 +230,7 @@ public class PiggyBankData : IData
         set
         {
             this.m_ClaimTime = value;
-            // Written as culture-dependent text and parsed back by Convert.ToDateTime in
+            // Written as culture-dependent text and parsed back in
             // Initilize.
             CPlayerPrefs.SetString("pb_c_2", value.ToString());
         }

@@ -72,7 +72,7 @@ public class RankPanel : BasePanel
 
         string[] temp = sendIds.Split('!');
         string time = temp[0].ToString();
-        olDateTime = DateTime.Parse(time);
+        olDateTime = CUtils.ConvertTime(time, DateTime.MinValue);
         DateTime nowTime;
         nowTime = System.DateTime.Now;
         // A timestamp older than six hours clears the send list and restarts the cooldown from

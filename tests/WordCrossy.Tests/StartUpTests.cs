@@ -1,6 +1,7 @@
 // Job tests for the start-up chain (JOBS.md section A), scene navigation and the back key (job 10) and the log file (job 44).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +69,25 @@ namespace WordCrossy.Tests
             var host = Game.Login(4, settle: 10);
             Assert.Equal("Login", Game.Scene);
             Game.NoExceptions();
+        });
+
+        /// <summary>A piggy bank claim time saved in another region's date format (day first) still lets the player reach Login.</summary>
+        [Fact]
+        public void ClaimTimeSavedInAnotherRegionStillStarts() => Sandbox.Run(() =>
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                CPlayerPrefs.SetString("pb_c_2", "25/12/2025 10:00:00");
+                Game.Login(4);
+                Assert.Equal("Login", Game.Scene);
+                Game.NoExceptions();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         });
 
         /// <summary>Job 8: the local config's arrival counts the login day and the opening, gives the version's 2 specific hints and uploads the rank info.</summary>
