@@ -80,6 +80,7 @@ public class PlayerData : IData
         m_IsBuy = CUtils.GetBoolPlayerPrefs("buy_item", false);
         m_IsRemoveAd = CUtils.GetBoolPlayerPrefs("remove_ads", false);
         m_RateGame = CUtils.GetBoolPlayerPrefs("rate_game", false);
+        m_LocalNotification = CUtils.GetBoolPlayerPrefs("localnotification_enabled", false);
         m_Downloadbackground = CUtils.GetBoolPlayerPrefs("downloadbackground", false);
         m_FbLogined = CUtils.GetBoolPlayerPrefs("PlayerFaceBookLogined", false);
         mapDailyGuidIsShowed = CUtils.GetBoolPlayerPrefs("PlayerMapDailyGuidIsShowed", false);
@@ -464,7 +465,7 @@ public class PlayerData : IData
         set
         {
             m_LocalNotification = value;
-            // Saved but not restored in Initilize, so it starts false each launch.
+            // Saved here and restored in Initilize.
             CPlayerPrefs.SetBool("localnotification_enabled", value);
         }
     }
