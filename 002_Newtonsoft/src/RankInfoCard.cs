@@ -190,7 +190,7 @@ public class RankInfoCard : MonoBehaviour
 
     void Update()
     {
-        if(isSelf)
+        if(isSelf && selfTransform != transform)
         {
             Vector3 pos = transform.position;
             if (pos.y >= selfTransform.position.y)
