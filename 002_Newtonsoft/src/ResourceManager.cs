@@ -179,7 +179,16 @@ public class ResourceManager:MonoBehaviour
         }
         string path = Path.Combine(url, assetbundleName).Replace('\\', '/');
 
-        LoadDependencies(manifest, url, abname);
+        string[] dependencies = manifest.GetAllDependencies(assetbundleName);
+        List<AssetBundle> dependencyBundles = new List<AssetBundle>();
+        for (int i = 0; i < dependencies.Length; i++)
+        {
+            string dependencyName = RemapVariantName(manifest, dependencies[i]);
+            WWW dependencyWww = WWW.LoadFromCacheOrDownload(Path.Combine(url, dependencyName).Replace('\\', '/'), manifest.GetAssetBundleHash(dependencyName));
+            yield return dependencyWww;
+            if (string.IsNullOrEmpty(dependencyWww.error) && dependencyWww.assetBundle != null)
+                dependencyBundles.Add(dependencyWww.assetBundle);
+        }
         // The cached copy is reused only while the version matches. Any other version downloads
         // the bundle again.
         WWW www = WWW.LoadFromCacheOrDownload(path, version);
@@ -222,6 +231,8 @@ public class ResourceManager:MonoBehaviour
             www.Dispose();
             www = null;
         }
+        for (int i = 0; i < dependencyBundles.Count; i++)
+            dependencyBundles[i].Unload(false);
     }
 
     private void OnLineLoadError(string error)

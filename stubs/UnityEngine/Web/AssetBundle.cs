@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.AssetBundle/AssetBundleManifest/AssetBundleRequest: a bundle is a plain folder (its path without ".unity3d") of files named after its assets.
+// Stands in for UnityEngine.AssetBundle/AssetBundleManifest/AssetBundleRequest/Hash128: a bundle is a plain folder (its path without ".unity3d") of files named after its assets.
 using System.IO;
 using System.Linq;
 
@@ -65,6 +65,12 @@ namespace UnityEngine
         public string[] GetAllAssetBundles() => new string[0];
         public string[] GetAllDependencies(string assetBundleName) => new string[0];
         public string[] GetAllAssetBundlesWithVariant() => new string[0];
+        public Hash128 GetAssetBundleHash(string assetBundleName) => default;
+    }
+
+    /// <summary>Stands in for UnityEngine.Hash128: a bundle's version hash, unused without a bundle cache.</summary>
+    public struct Hash128
+    {
     }
 
     /// <summary>Stands in for UnityEngine.AssetBundleRequest: loads at once, so it is already done.</summary>

@@ -25,6 +25,11 @@ namespace UnityEngine
             return new WWW(url);
         }
 
+        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
+        {
+            return new WWW(url);
+        }
+
         public override bool keepWaiting => !call.IsDone;
         public bool isDone => call.IsDone;
         public string error => call.Error;
