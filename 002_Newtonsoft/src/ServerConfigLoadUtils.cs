@@ -34,8 +34,7 @@ public class ServerConfigLoadUtils
 		if (backText.Length > 22)
 		{
 			IronSourceEntity ironSourceEntity = JsonConvert.DeserializeObject<IronSourceEntity>(backText);
-			// With null data the callback is never called, but GetMainConfig is still set true
-			// below.
+			// With null data the callback reports failure and GetMainConfig is set false.
 			if (ironSourceEntity.data != null)
 			{
 				AppFacade.Instance.GetDataManager().SourceData = ironSourceEntity.data;
@@ -43,8 +42,16 @@ public class ServerConfigLoadUtils
 				{
 					callback(obj: true);
 				}
+				AppFacade.Instance.GetDataManager().ProcessData.GetMainConfig = true;
 			}
-			AppFacade.Instance.GetDataManager().ProcessData.GetMainConfig = true;
+			else
+			{
+				if (callback != null)
+				{
+					callback(obj: false);
+				}
+				AppFacade.Instance.GetDataManager().ProcessData.GetMainConfig = false;
+			}
 
 		}
 		else
@@ -129,8 +136,7 @@ public class ServerConfigLoadUtils
 	private void OnReportWordCallBack(string backText, Dictionary<string, string> responseHeaders)
 	{
 		TalvoZa.Log.Info("服务器配置:" + backText);
-		// Uses the same 22-character cutoff as the main config. Null data leaves the callback
-		// uncalled and sets no flag.
+		// Uses the same 22-character cutoff as the main config.
 		if (backText.Length > 22)
 		{
 			ReportWordEntity reportWordEntity = JsonConvert.DeserializeObject<ReportWordEntity>(backText);
@@ -141,6 +147,10 @@ public class ServerConfigLoadUtils
 				{
 					callback(obj: true);
 				}
+			}
+			else if (callback != null)
+			{
+				callback(obj: false);
 			}
 		}
 		else if (callback != null)
