@@ -74,7 +74,7 @@ public class ShopPiggyBankItem : ShopBaseItem
 	string CaculateSaleMore()
 	{
 		int coins = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
-		float price = float.Parse(iapItem.productDollarPrice);
+		float price = float.Parse(iapItem.productDollarPrice, System.Globalization.CultureInfo.InvariantCulture);
 		// Percent of extra value over 200 coins per dollar, e.g. 500 × 3 / (200 × 2.99) − 1 ≈
 		// 150%.
 		int percent = Mathf.FloorToInt((coins * int.Parse(iapItem.piggybankmultiple) / (200 * price) - 1) * 100);
