@@ -22,7 +22,7 @@ public class SpecificHint : HintBase
     public GameObject SpecificHintEffect;
     public bool freeTime;
     private Cell selectedCell;
-    private System.Collections.Generic.List<Cell> cellsHad;
+    private System.Collections.Generic.List<Cell> cellsHad = new System.Collections.Generic.List<Cell>();
     private Tweener rawImageFadeTween;
     public bool isActive = false;
     private GameObject specificSelectEffect = null;
@@ -88,12 +88,13 @@ public class SpecificHint : HintBase
     {
         Debug.Log("+++ CheckRemainCount");
         int remainCount = AppFacade.Instance.GetDataManager().SkillData.SpecificHintRemainCount;
-        // This only hides the coin display. With no uses left it leaves the current display as it
-        // is.
+        // This hides the coin display and shows the count. With no uses left it leaves the current
+        // display as it is.
         if (remainCount > 0)
         {
             _remainCount.text = remainCount.ToString();
             _coinsObject.SetActive(false);
+            _skillCountObject.SetActive(true);
         }
 
         int cost = AppFacade.Instance.GetDataManager().SkillData.SpecificHintCost;
@@ -117,10 +118,11 @@ public class SpecificHint : HintBase
         else
         {
             _hintHalfComp.enabled = false;
+            _coinsObject.SetActive(remainCount < 1);
         }
 
         int cost = AppFacade.Instance.GetDataManager().SkillData.SpecificHintCost;
-        _hint_Cost.text = "";
+        _hint_Cost.text = (isHalfTime && remainCount < 1) ? "" : cost.ToString();
         _hintHalfComp.hintCost = cost;
     }
 
@@ -259,8 +261,8 @@ public class SpecificHint : HintBase
 
             SpecificHintEffect.SetActive(true);
 
-            // Refreshed on every open. Select and Cancel iterate this list, so they expect an open
-            // to have run first.
+            // Refreshed on every open. Select and Cancel iterate this list; before the first open it
+            // is empty.
             cellsHad = _levelMaster.gamePtr.GetCellsHad();
             foreach (var item in cellsHad)
             {

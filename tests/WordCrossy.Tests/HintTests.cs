@@ -100,6 +100,35 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
+        /// With no counts left the specific hint offers its video, and Escape there cancels without an error; once the last
+        /// count is spent the hint shows its 100-coin price, and a count given back shows again.
+        /// </summary>
+        [Fact]
+        public void SpecificHintWithoutCountsShowsItsPrice() => Sandbox.Run(() =>
+        {
+            var host = Continue(200);
+            SkillData skills = Game.Data.SkillData;
+            SpecificHint hint = Object.FindObjectOfType<SpecificHint>();
+            skills.SpecificHintRemainCount = 0;
+            host.Click("SpecificHint");
+            Assert.IsType<RewardVideoDialog>(DialogController.instance.current);
+            host.Key(KeyCode.Escape);
+            host.Wait(1);
+            Game.NoExceptions();
+
+            skills.AddSpecificHintCount(1);
+            host.Click("SpecificHint");
+            host.Click("Cell0_2");
+            Assert.True(host.Click("YesButton"));
+            host.Wait(1);
+            Assert.Equal((0, true, "100"), (skills.SpecificHintRemainCount, hint._coinsObject.activeSelf, hint._hint_Cost.text));
+            skills.AddSpecificHintCount(1);
+            host.Wait(1);
+            Assert.True(hint._skillCountObject.activeSelf);
+            Game.NoExceptions();
+        });
+
+        /// <summary>
         /// Job 17: a locked multi hint opens its guide dialog and spends nothing; once unlocked it reveals one cell in each
         /// of the five unfound words for 280 coins; with 20 coins left it reveals nothing and opens the shop.
         /// </summary>
