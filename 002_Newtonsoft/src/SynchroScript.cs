@@ -28,7 +28,7 @@ public class SynchroScript
     /// <param name="valueDictionary">属性字典</param>
     public static Task ChangeUserValues(string userID,Dictionary<string,object> valueDictionary, string dataroot = "UserData")
     {
-        return FireBaseGragh.data.RootReference.UpdateChildrenAsync(valueDictionary);
+        return FireBaseGragh.data.RootReference.Child(dataroot).Child(userID).UpdateChildrenAsync(valueDictionary);
     }
 
     public static void DownLoadString(string userID, Action<bool,DataSnapshot> taskAction)
