@@ -31,7 +31,7 @@ public class UIScrollMoveItem : MonoBehaviour
     {
         if (transform)
         {
-            SetChildActive(XUtils.IsOutOfScreen(transform.position, 100));
+            SetChildActive(!XUtils.IsOutOfScreen(transform.position, 100));
         }
     }
  
