@@ -92,7 +92,7 @@ public class WordStockUtils
 	{
         // Either check alone makes the player organic. A ChannelGroupId without "non-organic",
         // including an empty one, counts as organic.
-        if (AppFacade.Instance.GetDataManager().AdData.ChannelConversion.ToLower().Contains("organic") || !AppFacade.Instance.GetDataManager().AdData.ChannelGroupId.ToLower().Contains("non-organic"))
+        if ((AppFacade.Instance.GetDataManager().AdData.ChannelConversion.ToLower().Contains("organic") && !AppFacade.Instance.GetDataManager().AdData.ChannelConversion.ToLower().Contains("non-organic")) || !AppFacade.Instance.GetDataManager().AdData.ChannelGroupId.ToLower().Contains("non-organic"))
         {
             return true;
         }
