@@ -84,6 +84,8 @@ public class WorldScrollCtrl : MonoBehaviour
 		{
 			j = worldCount - 1;
 		}
+		currentIndex = j;
+		scrollContent.localPosition = new Vector3(-j * worldDelta, scrollContent.localPosition.y, scrollContent.localPosition.z);
 		SetThemeStatus(j);
 		StartCoroutine(WorldItemAppear(worldList[j]));
 
