@@ -279,7 +279,7 @@ public class winFriendComp : MonoBehaviour
                 }
                 else if (arrayIndex > indexArray.Length - _endRank)
                 {
-                    winInfoList[i].SetInfo(_friend[arrayIndex].score.ToString(), _friend[arrayIndex].photoUrl, indexArray.Length - arrayIndex);
+                    winInfoList[i].SetInfo(_friend[arrayIndex - 1].score.ToString(), _friend[arrayIndex - 1].photoUrl, indexArray.Length - arrayIndex);
                 }
                 else
                 {
