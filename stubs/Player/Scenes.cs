@@ -761,7 +761,7 @@ public partial class GameHost
     }
 
     /// <summary>
-    /// The Map's daily sign and activity prefabs (jobs 30-33): the sign panel's day tile, gift dialogs, gift icon and help
+    /// The Map's daily sign and activity prefabs: the sign panel's day tile, gift dialogs, gift icon and help
     /// button; the wheel's eight slots and prize panels; the activity buttons, panels (rows, reward icons for reward ids 0-7,
     /// the level panel's Go, Close and rules) and the event panel's rows; the reward dialog's gift items with their name text.
     /// </summary>

@@ -1,4 +1,4 @@
-// Job tests for reward videos, interstitials and the banner (JOBS.md jobs 23 and 24); the ad bridge stand-in plays every video to its end.
+// Tests for reward videos, interstitials and the banner; the ad bridge stand-in plays every video to its end.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Android;
@@ -42,12 +42,12 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 23: at level 6 (the game video begins at 5) the TV button shows; its video pays the config's 25 coins once,
+        /// At level 6 (the game video begins at 5) the TV button shows; its video pays the config's 25 coins once,
         /// through the reward dialog's claim, and counts one video; the button hides and comes back after the 60 s wait
         /// (VideoWaitTime), at the next 10 s check.
         /// </summary>
         [Fact]
-        public void Job23_TVVideoPaysOnceAndCounts() => Sandbox.Run(() =>
+        public void TVVideoPaysOnceAndCounts() => Sandbox.Run(() =>
         {
             var host = StartLevel(5);
             Game.RunUntil(() => TV.activeSelf, 3);
@@ -68,9 +68,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Jobs 19 and 23: on the last level of a sub-world the win screen's video pays the config's 150 coins through its claim, then the Map loads.</summary>
+        /// <summary>On the last level of a sub-world the win screen's video pays the config's 150 coins through its claim, then the Map loads.</summary>
         [Fact]
-        public void Job23_SubWorldVideoPaysAndGoesToMap() => Sandbox.Run(() =>
+        public void SubWorldVideoPaysAndGoesToMap() => Sandbox.Run(() =>
         {
             var host = Game.Continue(11);
             Game.Win(host);
@@ -84,12 +84,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 23's limits: the config's 10th video of the cycle (VideoMaxCount) hides the TV button, and the check forced by
+        /// The video limits: the config's 10th video of the cycle (VideoMaxCount) hides the TV button, and the check forced by
         /// WrongTimes (5) wrong words, which ignores the wait, keeps it hidden; once the cycle began 8 hours ago
         /// (VideoCycleHours) the count starts again and the next forced check shows the button.
         /// </summary>
         [Fact]
-        public void Job23_DailyLimitAndCycleReset() => Sandbox.Run(() =>
+        public void DailyLimitAndCycleReset() => Sandbox.Run(() =>
         {
             // Nine videos in a cycle begun an hour ago, by a player last seen an hour ago (LoginPerDay's 8 hours not up).
             CPlayerPrefs.SetInt("shop_video_showtimes", 9);
@@ -115,11 +115,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 23: the win screen shows the native 50-coin video icon (look gives its rectangle); a tap outside it does
+        /// The win screen shows the native 50-coin video icon (look gives its rectangle); a tap outside it does
         /// nothing, a tap inside plays the video, which pays 50 coins and hides the icon.
         /// </summary>
         [Fact]
-        public void Job23_WinScreenVideoIconPaysFiftyCoins() => Sandbox.Run(() =>
+        public void WinScreenVideoIconPaysFiftyCoins() => Sandbox.Run(() =>
         {
             var host = Game.Start("PlayScene");
             Game.Win(host);
@@ -139,11 +139,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 23: with fewer coins than LackCoins (50), closing an offer for the CloseTimes-th time (2) opens the low-balance
+        /// With fewer coins than LackCoins (50), closing an offer for the CloseTimes-th time (2) opens the low-balance
         /// video offer (PromoteVideoDialog); its claim plays the video and pays that offer's reward (50), not the shop video's.
         /// </summary>
         [Fact]
-        public void Job23_LowBalanceOfferVideoPaysItsOwnReward() => Sandbox.Run(() =>
+        public void LowBalanceOfferVideoPaysItsOwnReward() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetInt("coins", 20);
             CPlayerPrefs.SetInt("LackCoinsClose", 1);
@@ -162,11 +162,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 24: Next on the win screen shows AdManager's interstitial only from the config's InterstitialBeginLevel (12):
+        /// Next on the win screen shows AdManager's interstitial only from the config's InterstitialBeginLevel (12):
         /// none on unlocking level 11, one on unlocking level 12; the banner's room is made from BannerBeginLevel (5).
         /// </summary>
         [Fact]
-        public void Job24_InterstitialAfterWinFollowsLevelRules() => Sandbox.Run(() =>
+        public void InterstitialAfterWinFollowsLevelRules() => Sandbox.Run(() =>
         {
             var host = StartLevel(9, () => Assert.Equal(50f, LoginBannerShift));
             WinAndNext(host);
@@ -179,9 +179,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 24: a player who bought remove-ads (remove_ads) gets no TV video, no banner room and no full-screen ad after a win.</summary>
+        /// <summary>A player who bought remove-ads (remove_ads) gets no TV video, no banner room and no full-screen ad after a win.</summary>
         [Fact]
-        public void Job24_RemoveAdsStopsAds() => Sandbox.Run(() =>
+        public void RemoveAdsStopsAds() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetBool("remove_ads", true);
             var host = StartLevel(10, () => Assert.Equal(0f, LoginBannerShift));
@@ -193,11 +193,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 25: through the injected bridge (Adunion4Unity) a reward video plays and reaches AdVedioCallBack's callback
+        /// Through the injected bridge (Adunion4Unity) a reward video plays and reaches AdVedioCallBack's callback
         /// once, while a payment stays unpaid and never reaches AdPayCallback's callback.
         /// </summary>
         [Fact]
-        public void Job25_BridgeVideoRewardsPaymentStaysUnpaid() => Sandbox.Run(() =>
+        public void BridgeVideoRewardsPaymentStaysUnpaid() => Sandbox.Run(() =>
         {
             var host = Game.Start("Init");
             int rewarded = 0, paid = 0;

@@ -1,4 +1,4 @@
-// Job tests for the daily sign-in, daily gift, activities and quests (JOBS.md jobs 30-33), on the Map of a returning player.
+// Tests for the daily sign-in, daily gift, activities and quests, on the Map of a returning player.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -9,13 +9,13 @@ namespace WordCrossy.Tests
     public class DailyTests
     {
         /// <summary>
-        /// Job 30: on the Map the due sign-in panel opens by itself; its claim pays day 1 of the business config (50 coins)
+        /// On the Map the due sign-in panel opens by itself; its claim pays day 1 of the business config (50 coins)
         /// and shows the gift dialog, whose close asks for notifications (SignFinished). The same day nothing is claimable;
         /// the panel's help opens and closes. With the last claim a day back (as the debug console's roll-back sets it), the
         /// reopened panel pays day 2 (80 coins).
         /// </summary>
         [Fact]
-        public void Job30_SignInPaysEachDayOnce() => Sandbox.Run(() =>
+        public void SignInPaysEachDayOnce() => Sandbox.Run(() =>
         {
             var host = Game.Map(1);
             Game.RunUntil(() => host.Find("Claim") != null);
@@ -54,12 +54,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 31: Login's daily gift (flower) picks its dialog by the main config's Rate_HintHalf: at 100 the half-price hint
+        /// Login's daily gift (flower) picks its dialog by the main config's Rate_HintHalf: at 100 the half-price hint
         /// dialog, whose claim turns "HintHalf" on and closes it; at 0 the coin dialog, whose close button gives Login's
         /// back key (the quit dialog) back. Each click saves the time and schedules the answer notification.
         /// </summary>
         [Fact]
-        public void Job31_DailyGiftPicksDialogByRate() => Sandbox.Run(() =>
+        public void DailyGiftPicksDialogByRate() => Sandbox.Run(() =>
         {
             var host = Game.Login(1);
             var config = Game.Data.SourceData.dailyRewardData;
@@ -87,7 +87,7 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 32: the activity config (the game server's initConfig answering the activity form, ver 11) runs a level
+        /// The activity config (the game server's initConfig answering the activity form, ver 11) runs a level
         /// activity on the Map: its button shows the time left and opens the level panel, whose Go plays the newest level.
         /// Winning it counts one level; from the next level the settings' back button returns to the Map, where the panel
         /// opens by itself, pays the one-level gear (50 coins) with the reward dialog, whose close closes the panel, and a
@@ -95,7 +95,7 @@ namespace WordCrossy.Tests
         /// Each activity panel's rule button shows its rule, which closes; the coin panel's Go opens the shop; each closes.
         /// </summary>
         [Fact]
-        public void Job32_LevelActivityPaysAtTarget() => Sandbox.Run(() =>
+        public void LevelActivityPaysAtTarget() => Sandbox.Run(() =>
         {
             var host = Game.Map(1, signSeen: true);
             host.Wait(1);
@@ -159,12 +159,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 33: the daily quests shown on the Map count the coins credited ("Collect 100 coins" finishes at 100); the
+        /// The daily quests shown on the Map count the coins credited ("Collect 100 coins" finishes at 100); the
         /// quest window opens the quest panel, where its row reads CLAIM, and logs the quest tab's click. The row's button pays its reward (one hint) and
         /// takes it off the list, which the panel lists anew without it, so it cannot be claimed again.
         /// </summary>
         [Fact]
-        public void Job33_QuestCountsCoinsAndPaysOnce() => Sandbox.Run(() =>
+        public void QuestCountsCoinsAndPaysOnce() => Sandbox.Run(() =>
         {
             var logs = new System.Collections.Generic.List<string>();
             Application.logMessageReceived += (message, stack, type) => logs.Add(message);

@@ -1,4 +1,4 @@
-// Shared steps of the job tests: start the game through the start's host, set up a returning player, play a level.
+// Shared steps of the tests: start the game through the start's host, set up a returning player, play a level.
 using System;
 using System.Linq;
 using UnityEngine;

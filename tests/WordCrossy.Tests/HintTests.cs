@@ -1,4 +1,4 @@
-// Job tests for hints, extra words, combos and the tutorials inside a level (JOBS.md jobs 16-18 and 22).
+// Tests for hints, extra words, combos and the tutorials inside a level.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,12 +32,12 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 17: the normal hint spends a free count first (coins kept), then 50 coins; each reveals the first hidden cell
+        /// The normal hint spends a free count first (coins kept), then 50 coins; each reveals the first hidden cell
         /// of the first unfound word, whose letter lands on the grid. With 20 coins left it reveals nothing, keeps the coins
         /// and offers the reward video instead.
         /// </summary>
         [Fact]
-        public void Job17_NormalHintUsesCountThenCoinsThenOffersVideo() => Sandbox.Run(() =>
+        public void NormalHintUsesCountThenCoinsThenOffersVideo() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetInt("normalhint_remain_count", 1);
             var host = Continue(70);
@@ -56,11 +56,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 17: an hour of half-price hints (as a purchase or a daily gift grants) shows the badge with its countdown
+        /// An hour of half-price hints (as a purchase or a daily gift grants) shows the badge with its countdown
         /// and the price 25, which the next hint costs.
         /// </summary>
         [Fact]
-        public void Job17_HalfPriceHintShowsCountdownAndCostsHalf() => Sandbox.Run(() =>
+        public void HalfPriceHintShowsCountdownAndCostsHalf() => Sandbox.Run(() =>
         {
             var host = Continue(100);
             Assert.Null(host.Find("NormalHint/_hintHalfComp/hintHalfObject"));
@@ -75,11 +75,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 17: the specific hint highlights the hidden cells; No after picking one reveals nothing, Yes after picking a
+        /// The specific hint highlights the hidden cells; No after picking one reveals nothing, Yes after picking a
         /// cell reveals that cell and spends one of the two counts a new player gets, not coins.
         /// </summary>
         [Fact]
-        public void Job17_SpecificHintRevealsThePickedCell() => Sandbox.Run(() =>
+        public void SpecificHintRevealsThePickedCell() => Sandbox.Run(() =>
         {
             var host = Continue(200);
             Assert.Equal(2, Game.Data.SkillData.SpecificHintRemainCount);
@@ -129,11 +129,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 17: a locked multi hint opens its guide dialog and spends nothing; once unlocked it reveals one cell in each
+        /// A locked multi hint opens its guide dialog and spends nothing; once unlocked it reveals one cell in each
         /// of the five unfound words for 280 coins; with 20 coins left it reveals nothing and opens the shop.
         /// </summary>
         [Fact]
-        public void Job17_MultiHintLockedSpendsNothingUnlockedRevealsEachWord() => Sandbox.Run(() =>
+        public void MultiHintLockedSpendsNothingUnlockedRevealsEachWord() => Sandbox.Run(() =>
         {
             var host = Continue(300);
             Assert.True(host.Click("MultiHint"));
@@ -156,12 +156,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 18 (and 22's bonus guide): the first extra word opens the bonus guide, which Got it closes, and counts once;
+        /// The first extra word opens the bonus guide, which Got it closes, and counts once;
         /// the same word again does not count. The fifth pays the first target's 25 coins through the reward box and the
         /// target moves to 10; the ExtraWord dialog lists the words found and the new progress, and closes.
         /// </summary>
         [Fact]
-        public void Job18_ExtraWordCountsOnceAndTargetPays() => Sandbox.Run(() =>
+        public void ExtraWordCountsOnceAndTargetPays() => Sandbox.Run(() =>
         {
             var host = Continue(100);
             Game.Spell(host, "SAT");
@@ -215,11 +215,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 16: a right word scores 1; a second right word in a row makes a combo ("Good") worth one more point on the
+        /// A right word scores 1; a second right word in a row makes a combo ("Good") worth one more point on the
         /// furthest level; a wrong word breaks it, so the next right word scores 1 alone.
         /// </summary>
         [Fact]
-        public void Job16_TwoRightWordsMakeAComboAWrongOneBreaksIt() => Sandbox.Run(() =>
+        public void TwoRightWordsMakeAComboAWrongOneBreaksIt() => Sandbox.Run(() =>
         {
             var host = Continue(100);
             var combo = Object.FindObjectOfType<ComboManager>();
@@ -241,11 +241,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 22: a new player's first level shows the first-word guide (CAT); once CAT is made it gives way to the
+        /// A new player's first level shows the first-word guide (CAT); once CAT is made it gives way to the
         /// second-word guide (ACT). Once the level is passed, level 1 played again shows no guide, not even after a wrong word.
         /// </summary>
         [Fact]
-        public void Job22_FirstLevelGuideShowsUntilPassed() => Sandbox.Run(() =>
+        public void FirstLevelGuideShowsUntilPassed() => Sandbox.Run(() =>
         {
             var host = Game.Start("PlayScene");
             host.Wait(2);

@@ -1,4 +1,4 @@
-// Job tests for the home screen, the world map and its sidebar (JOBS.md jobs 11-13).
+// Tests for the home screen, the world map and its sidebar.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,11 +9,11 @@ namespace WordCrossy.Tests
     public class MapTests
     {
         /// <summary>
-        /// Jobs 11 and 12: Play opens the map of the word library's sub-worlds with the player's progress; a sub-world's button
+        /// Play opens the map of the word library's sub-worlds with the player's progress; a sub-world's button
         /// plays its opening (its name shows); a locked node loads nothing, an unlocked one sets its level and loads PlayScene.
         /// </summary>
         [Fact]
-        public void Job11_12_PlayOpensMapAndNodeStartsLevel() => Sandbox.Run(() =>
+        public void PlayOpensMapAndNodeStartsLevel() => Sandbox.Run(() =>
         {
             var host = Game.Map(4);
             host.Wait(2);
@@ -46,9 +46,9 @@ namespace WordCrossy.Tests
             Assert.Equal((0, 0, 2), (level.CurrentWorld, level.CurrentSubWorld, level.CurrentLevel));
         });
 
-        /// <summary>Job 13: the daily sign opens by itself on the first visit and its click layer closes it; a sidebar tab opens its panel (the worlds with the player's progress, 5 of 84 levels), a second click closes it.</summary>
+        /// <summary>The daily sign opens by itself on the first visit and its click layer closes it; a sidebar tab opens its panel (the worlds with the player's progress, 5 of 84 levels), a second click closes it.</summary>
         [Fact]
-        public void Job13_SidebarOpensPanels() => Sandbox.Run(() =>
+        public void SidebarOpensPanels() => Sandbox.Run(() =>
         {
             var host = Game.Map(4);
             Game.RunUntil(() => host.Find("SlideCase/DailySignController(Clone)") != null, 5);
@@ -66,9 +66,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Jobs 12 and 33: past level 15 the event tab (its click logged) lists the timed events; GO on a row (ClickGoID 0) plays the furthest level.</summary>
+        /// <summary>Past level 15 the event tab (its click logged) lists the timed events; GO on a row (ClickGoID 0) plays the furthest level.</summary>
         [Fact]
-        public void Job12_EventRowGoPlaysTheFurthestLevel() => Sandbox.Run(() =>
+        public void EventRowGoPlaysTheFurthestLevel() => Sandbox.Run(() =>
         {
             var logs = new List<string>();
             Application.logMessageReceived += (message, stack, type) => logs.Add(message);

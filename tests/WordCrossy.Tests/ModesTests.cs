@@ -1,4 +1,4 @@
-// Job tests for the daily puzzle and butterfly mode (JOBS.md jobs 20 and 21).
+// Tests for the daily puzzle and butterfly mode.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -26,13 +26,13 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Jobs 20 and 22: at level 22 the Map's daily guide shows; its click closes it, and Escape opens the settings again.
+        /// At level 22 the Map's daily guide shows; its click closes it, and Escape opens the settings again.
         /// The daily panel's play loads today's daily level (DayOfYear % 7) with the butterfly on the first word; each word
         /// found under it catches it (5 coins) and it moves on to the next word. Six catches of seven words record three
         /// stars for today; Next pays 25 and the Map shows today as played with its stars.
         /// </summary>
         [Fact]
-        public void Job20_DailyPuzzlePaysAndRecordsTheDay() => Sandbox.Run(() =>
+        public void DailyPuzzlePaysAndRecordsTheDay() => Sandbox.Run(() =>
         {
             var host = OpenMap(1, 9);
             Assert.Equal(22, Game.Progress.CurrentAbsUnlockLevel);
@@ -84,9 +84,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 20: at level 21 the daily entry only tells when the daily puzzle unlocks; the panel stays closed.</summary>
+        /// <summary>At level 21 the daily entry only tells when the daily puzzle unlocks; the panel stays closed.</summary>
         [Fact]
-        public void Job20_DailyStaysLockedBelowLevel22() => Sandbox.Run(() =>
+        public void DailyStaysLockedBelowLevel22() => Sandbox.Run(() =>
         {
             var host = OpenMap(1, 8);
             OpenDailyPanel(host);
@@ -97,12 +97,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 20: the panel's stones unlock by the total of daily stars (5 stars: the first); an unlocked stone opens
+        /// The panel's stones unlock by the total of daily stars (5 stars: the first); an unlocked stone opens
         /// StoneDialog with its theme, which closes; a locked one opens nothing; the previous month shows last month's name,
         /// the next brings this month back; help opens SpecialLevelDialog.
         /// </summary>
         [Fact]
-        public void Job20_StonesUnlockByStarsAndHelpOpens() => Sandbox.Run(() =>
+        public void StonesUnlockByStarsAndHelpOpens() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetInt("DialyChallengeStars", 5);
             var host = OpenMap(1, 9);
@@ -134,11 +134,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 21: the Map's butterfly test button sets the mode and loads level 1 of the butterfly library (GARDEN, 6 moves)
+        /// The Map's butterfly test button sets the mode and loads level 1 of the butterfly library (GARDEN, 6 moves)
         /// with its items on their cells: butterflies at (3,1) and (0,1), a PreCell at (5,0).
         /// </summary>
         [Fact]
-        public void Job21_ButterflyModeLoadsItsLevelWithItems() => Sandbox.Run(() =>
+        public void ButterflyModeLoadsItsLevelWithItems() => Sandbox.Run(() =>
         {
             var host = OpenMap(0, 4);
             Assert.True(host.Click("TestButterFly"));

@@ -1,4 +1,4 @@
-// Job tests for playing a classic level (JOBS.md jobs 14-16 and 19): level data, the letter wheel, the answer check, the win screen.
+// Tests for playing a classic level: level data, the letter wheel, the answer check, the win screen.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,12 +10,12 @@ namespace WordCrossy.Tests
         static bool[] Shown(int answer) => Game.Level.GetCellsDictionary()[answer].Select(c => c.isShown).ToArray();
 
         /// <summary>
-        /// Jobs 14, 15 and 19: a new player's first level (CAT, ACT, extra AT) loads with its grid; a non-word counts as wrong,
+        /// A new player's first level (CAT, ACT, extra AT) loads with its grid; a non-word counts as wrong,
         /// the extra word is taken, an answer reveals its cells, the same answer again is "exist"; the last word then shows
         /// itself, the win screen opens with the score (a point for CAT, one for AT) and level 2 is unlocked; Next loads level 2.
         /// </summary>
         [Fact]
-        public void Job14_15_19_FirstLevelPlayedToTheNext() => Sandbox.Run(() =>
+        public void FirstLevelPlayedToTheNext() => Sandbox.Run(() =>
         {
             var host = Game.Start("PlayScene");
             PlayerData player = Game.Data.PlayerData;
@@ -71,11 +71,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 15: on level 5 (SEAT) the wheel's shuffle button keeps the level's letters but moves them to other places on
+        /// On level 5 (SEAT) the wheel's shuffle button keeps the level's letters but moves them to other places on
         /// the wheel, and a swipe over the moved letters still finds the answer.
         /// </summary>
         [Fact]
-        public void Job15_ShuffleMovesLettersAndSwipeStillWorks() => Sandbox.Run(() =>
+        public void ShuffleMovesLettersAndSwipeStillWorks() => Sandbox.Run(() =>
         {
             var host = Game.Continue(4);
             host.Wait(2);
@@ -90,11 +90,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 16: on a first try at a StarTag level (index 3: TEN, NET) the last word carries coins; once TEN is found NET
+        /// On a first try at a StarTag level (index 3: TEN, NET) the last word carries coins; once TEN is found NET
         /// reveals itself, each coin cell pays 1 and the coin word 100 more in a dialog whose claim completes the level.
         /// </summary>
         [Fact]
-        public void Job16_CoinWordPaysAndCompletesTheLevel() => Sandbox.Run(() =>
+        public void CoinWordPaysAndCompletesTheLevel() => Sandbox.Run(() =>
         {
             var host = Game.Continue(3);
             Assert.All(Game.Level.GetCellsDictionary()[1], c => Assert.True(c.isCoin));
@@ -113,11 +113,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Jobs 19 and 22: Next on the last level of a sub-world (beside its video) pays 25 coins and goes to the map, with the
+        /// Next on the last level of a sub-world (beside its video) pays 25 coins and goes to the map, with the
         /// next sub-world unlocked; there the new sub-world's guide shows, and its click opens level 13.
         /// </summary>
         [Fact]
-        public void Job19_SubWorldEndPaysAndGoesToMap() => Sandbox.Run(() =>
+        public void SubWorldEndPaysAndGoesToMap() => Sandbox.Run(() =>
         {
             var host = Game.Continue(11);
             Game.Win(host);
@@ -133,11 +133,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 19: the world's last level (84, sub-world 4's eighteenth) won, every level is passed and Next goes to the Map,
+        /// The world's last level (84, sub-world 4's eighteenth) won, every level is passed and Next goes to the Map,
         /// where past the daily guide the level activity's panel counts the level; the next start opens Login, and its Play the Map.
         /// </summary>
         [Fact]
-        public void Job19_LastLevelEndsTheWorld() => Sandbox.Run(true, () =>
+        public void LastLevelEndsTheWorld() => Sandbox.Run(true, () =>
         {
             var host = Game.Continue(17, 4);
             Assert.Equal("LEVEL 84", Game.Level.levelName.text);
@@ -156,11 +156,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 14: the furthest level keeps its progress ("level_progress"): a level left with one of three words found opens
+        /// The furthest level keeps its progress ("level_progress"): a level left with one of three words found opens
         /// again with that word shown and counted, and only that one.
         /// </summary>
         [Fact]
-        public void Job14_HalfDoneLevelIsRestored() => Sandbox.Run(() =>
+        public void HalfDoneLevelIsRestored() => Sandbox.Run(() =>
         {
             var host = Game.Continue(2);
             host.Wait(1);

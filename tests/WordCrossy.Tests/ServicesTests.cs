@@ -1,4 +1,4 @@
-// Job tests for the background services (JOBS.md jobs 3-7, 43, 44): config, word bank, server time, reports, console.
+// Tests for the background services: config, word bank, server time, reports, console.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,9 +13,9 @@ namespace WordCrossy.Tests
         /// <summary>The word bank check (AppResources.Check) runs once the server config, bundles and FB init are done.</summary>
         static bool BankChecked() => GameServer.GameServer.Received.Any(r => r.Url.EndsWith("/version.json"));
 
-        /// <summary>Job 3: the main config comes from initConfig (with initConfigV3's DES-encoded initUrl decoded); refused, the local AdsConfig stays.</summary>
+        /// <summary>The main config comes from initConfig (with initConfigV3's DES-encoded initUrl decoded); refused, the local AdsConfig stays.</summary>
         [Fact]
-        public void Job03_MainConfigFromServerElseLocal()
+        public void MainConfigFromServerElseLocal()
         {
             Sandbox.Run(FromServer);
             Sandbox.Run(ServerDown);
@@ -46,9 +46,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         }
 
-        /// <summary>Jobs 4 and 5: a group-B player gets the B libraries; the server's newer bank is saved with the bundles and used.</summary>
+        /// <summary>A group-B player gets the B libraries; the server's newer bank is saved with the bundles and used.</summary>
         [Fact]
-        public void Job04_NewerWordBankDownloadedAndUsed() => Sandbox.Run(() =>
+        public void NewerWordBankDownloadedAndUsed() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetString("PlayerWordGroup", "B");
             Game.Start("PlayScene");
@@ -61,12 +61,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 5: when the local config arrives (AppsflyerManager) an English player of a non-organic channel draws the word
+        /// When the local config arrives (AppsflyerManager) an English player of a non-organic channel draws the word
         /// group from the A/B/C odds (pinned here to C) and gets the C library; a stored group (B) is kept under the same
         /// odds; a French player is set to A.
         /// </summary>
         [Fact]
-        public void Job05_WordGroupFromChannelOdds()
+        public void WordGroupFromChannelOdds()
         {
             Sandbox.Run(() => Grouped(null, 0, "C", "wordlib0_C"));
             Sandbox.Run(() => Grouped("B", 0, "B", "wordlib0_B"));
@@ -92,12 +92,12 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 6: on Wi-Fi the start downloads the onlineimg list's backgrounds named "1_..." into the data folder and sets
+        /// On Wi-Fi the start downloads the onlineimg list's backgrounds named "1_..." into the data folder and sets
         /// "downloadbackground"; the Map's background 1_1 gets its snow effect. A start with that flag set downloads none,
         /// and neither does one on mobile data.
         /// </summary>
         [Fact]
-        public void Job06_BackgroundsDownloadOnceOnWiFi()
+        public void BackgroundsDownloadOnceOnWiFi()
         {
             Sandbox.Run(() =>
             {
@@ -129,9 +129,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         }
 
-        /// <summary>Job 7: checkCurTime's time (not the device's) becomes the activities' server time and RetentionLogic's first-open time.</summary>
+        /// <summary>CheckCurTime's time (not the device's) becomes the activities' server time and RetentionLogic's first-open time.</summary>
         [Fact]
-        public void Job07_ServerTimeReachesTimers() => Sandbox.Run(() =>
+        public void ServerTimeReachesTimers() => Sandbox.Run(() =>
         {
             GameServer.GameServer.Now = () => new DateTime(2031, 5, 6, 12, 0, 0, DateTimeKind.Utc);
             Game.Start("PlayScene");
@@ -143,11 +143,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 43: winning the first level posts insertlevel with its level number, and (getListWordInit.json: levels 1-20
+        /// Winning the first level posts insertlevel with its level number, and (getListWordInit.json: levels 1-20
         /// report) insertwordlist with the word found (CAT; ACT revealed itself) and the level's letters.
         /// </summary>
         [Fact]
-        public void Job43_FinishedLevelReportsLevel() => Sandbox.Run(() =>
+        public void FinishedLevelReportsLevel() => Sandbox.Run(() =>
         {
             GameHost host = Game.Start("PlayScene");
             Game.Win(host);
@@ -161,12 +161,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 44: a debug start (WORDCROSSY_CONSOLE="AppIsRelease=false") shows the settings' console button, which opens
+        /// A debug start (WORDCROSSY_CONSOLE="AppIsRelease=false") shows the settings' console button, which opens
         /// ConsoleDialog, whose Addcoin command adds coins and whose Showanswer shows the next level's letters in its cells;
         /// a release start (the default) shows no console button.
         /// </summary>
         [Fact]
-        public void Job44_ConsoleOnlyInADebugStart()
+        public void ConsoleOnlyInADebugStart()
         {
             Sandbox.Run(() => ConsoleStart(true));
             Sandbox.Run(() => ConsoleStart(false));

@@ -1,4 +1,4 @@
-// Job tests for the settings panel, the email gift and gift codes, rating and comments, local notifications (JOBS.md jobs 34, 35, 41 and 42).
+// Tests for the settings panel, the email gift and gift codes, rating and comments, local notifications.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -23,11 +23,11 @@ namespace WordCrossy.Tests
         static void Type(GameHost host, string field, string text) => Assert.Equal("", host.Execute("type " + field + " " + text));
 
         /// <summary>
-        /// Job 41: the settings' sound toggle mutes the scene's Sound and keeps "sound_enabled" off; the next scene's
+        /// The settings' sound toggle mutes the scene's Sound and keeps "sound_enabled" off; the next scene's
         /// fresh Sound reads it back muted.
         /// </summary>
         [Fact]
-        public void Job41_SoundOffKeptAcrossSceneLoad() => Sandbox.Run(() =>
+        public void SoundOffKeptAcrossSceneLoad() => Sandbox.Run(() =>
         {
             var host = OpenSettings();
             Sound login = Sound.instance;
@@ -46,11 +46,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 41: a stored French choice ("Player_Languages_info_word" 1) switches the text tables and the word library:
+        /// A stored French choice ("Player_Languages_info_word" 1) switches the text tables and the word library:
         /// the Login's answer notification is French and names level 2's answer in the French library.
         /// </summary>
         [Fact]
-        public void Job41_StoredFrenchSwitchesTables() => Sandbox.Run(() =>
+        public void StoredFrenchSwitchesTables() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetInt("Player_Languages_info_word", 1);
             var host = Game.Login(1);
@@ -61,12 +61,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 34: with an email kept, the settings' email gift opens the code dialog; a valid code (codes.json: 500 coins)
+        /// With an email kept, the settings' email gift opens the code dialog; a valid code (codes.json: 500 coins)
         /// pays through the gift dialog. After a restart (the server outlives the app) the same code and an unknown code get
         /// the server's refusal and pay nothing.
         /// </summary>
         [Fact]
-        public void Job34_GiftCodePaysOnce() => Sandbox.Run(true, () =>
+        public void GiftCodePaysOnce() => Sandbox.Run(true, () =>
         {
             CPlayerPrefs.SetString("UserEmail", "player@example.com");
             var host = OpenSettings();
@@ -98,11 +98,11 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 34: the email gift refuses an address typed differently the second time (nothing kept or sent); typed the
+        /// The email gift refuses an address typed differently the second time (nothing kept or sent); typed the
         /// same, it is kept, sent to userEmail and pays the email gift's 1000 coins.
         /// </summary>
         [Fact]
-        public void Job34_EmailTypedTwice() => Sandbox.Run(() =>
+        public void EmailTypedTwice() => Sandbox.Run(() =>
         {
             var host = OpenSettings();
             int coins = Game.Coins;
@@ -125,9 +125,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 35: the settings' rate button opens the rate dialog; rating pays the configured 50 coins once, through RateGiftDialog.</summary>
+        /// <summary>The settings' rate button opens the rate dialog; rating pays the configured 50 coins once, through RateGiftDialog.</summary>
         [Fact]
-        public void Job35_RatePaysOnce() => Sandbox.Run(() =>
+        public void RatePaysOnce() => Sandbox.Run(() =>
         {
             var host = OpenSettings();
             int coins = Game.Coins;
@@ -152,12 +152,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 42: on Login the answer notification names the first answer of the unlocked level that progress shows
+        /// On Login the answer notification names the first answer of the unlocked level that progress shows
         /// unsolved (DOG found, GOD not); opened from that notification (notify 1), the level shows the same answer in
         /// AnswerDialog and logs local_notice_click; the dialog's claim button closes it.
         /// </summary>
         [Fact]
-        public void Job42_AnswerNotificationNamesFirstUnsolved() => Sandbox.Run(() =>
+        public void AnswerNotificationNamesFirstUnsolved() => Sandbox.Run(() =>
         {
             var logs = new System.Collections.Generic.List<string>();
             Application.logMessageReceived += (message, stack, type) => logs.Add(message);

@@ -1,4 +1,4 @@
-// Job tests for the shop, in-app purchases, promotions, subscription and piggy bank (JOBS.md jobs 26-29). Billing
+// Tests for the shop, in-app purchases, promotions, subscription and piggy bank. Billing
 // answers unpaid; a test sets PayCalls.AnswerPaid itself to prove the crediting.
 using System;
 using System.Linq;
@@ -29,13 +29,13 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 26: the Map's shop button opens the shop listing the business config's store, each row at its store price; a
+        /// The Map's shop button opens the shop listing the business config's store, each row at its store price; a
         /// coin pack's click charges the pay SDK, which answers unpaid ("0,1"): nothing changes. With a paid answer the
         /// remove-ads item's click credits it (ads go off), and so does a click on the second coin pack by the name look
         /// shows for it (ShopNormalItem(Clone)#2). The shop button clears the no-ads sale badge (kept from an earlier level).
         /// </summary>
         [Fact]
-        public void Job26_ShopListsTheStoreAndCreditsOnlyAPaidAnswer() => Sandbox.Run(() =>
+        public void ShopListsTheStoreAndCreditsOnlyAPaidAnswer() => Sandbox.Run(() =>
         {
             var logs = new System.Collections.Generic.List<string>();
             Application.logMessageReceived += (message, stack, type) => logs.Add(message);
@@ -75,9 +75,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 26: the settings' restore button with nothing bought restores nothing (Google Play restores at the store's start).</summary>
+        /// <summary>The settings' restore button with nothing bought restores nothing (Google Play restores at the store's start).</summary>
         [Fact]
-        public void Job26_RestoreWithNothingBoughtRestoresNothing() => Sandbox.Run(() =>
+        public void RestoreWithNothingBoughtRestoresNothing() => Sandbox.Run(() =>
         {
             var host = Game.Map(1, signSeen: true);
             int coins = Game.Coins;
@@ -92,11 +92,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 27: at the offers' begin level (9) Login shows the first offer of iapPopupOrder (78, the sale pack) and counts
+        /// At the offers' begin level (9) Login shows the first offer of iapPopupOrder (78, the sale pack) and counts
         /// the view; buying it is charged and answers unpaid.
         /// </summary>
         [Fact]
-        public void Job27_PromotionOpensAtTheBeginLevel() => Sandbox.Run(() =>
+        public void PromotionOpensAtTheBeginLevel() => Sandbox.Run(() =>
         {
             Game.Returning(8);
             var host = Game.Start("Login");
@@ -116,12 +116,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 27: the order's later slots, at the begin level, open the no-ads offer (80, its remove-ads extras shown), the
+        /// The order's later slots, at the begin level, open the no-ads offer (80, its remove-ads extras shown), the
         /// half-price-hint offer (86) and the free-hint offer (87); buying is charged and answers unpaid: no coins, no ad
         /// removal, no hint time.
         /// </summary>
         [Fact]
-        public void Job27_NoAdsHalfHintAndFreeHintOffers()
+        public void NoAdsHalfHintAndFreeHintOffers()
         {
             Sandbox.Run(() => Offer(2, DialogType.PromotionNoAds, "80", "doCharge 7"));
             Sandbox.Run(() => Offer(3, DialogType.PromotionHalfHint, "86", "doCharge 13"));
@@ -149,11 +149,11 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 27: the order's next slot (-1) opens the limited sale (the default offer 79), which starts its 24-hour clock;
+        /// The order's next slot (-1) opens the limited sale (the default offer 79), which starts its 24-hour clock;
         /// a level shows it again, and once it is closed there, the level's sale button shows the clock and opens it again.
         /// </summary>
         [Fact]
-        public void Job27_LimitSaleStartsItsClock() => Sandbox.Run(() =>
+        public void LimitSaleStartsItsClock() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetInt("P_PopupProgress", 1);
             Game.Returning(8);
@@ -183,11 +183,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 28: the shop's subscription row with a paid answer (pay id 10) credits its coins and hints, halves the
+        /// The shop's subscription row with a paid answer (pay id 10) credits its coins and hints, halves the
         /// multi-hint cost and grants the subscriber's first multi-hint.
         /// </summary>
         [Fact]
-        public void Job28_SubscriptionBoughtInTheShop() => Sandbox.Run(() =>
+        public void SubscriptionBoughtInTheShop() => Sandbox.Run(() =>
         {
             var host = OpenShop();
             var row = UnityEngine.Object.FindObjectOfType<ShopSubscriptionItem>();
@@ -203,9 +203,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 28: a subscriber whose multi-hint was used 7 hours ago gets the next one when Login first loads (every 6 hours).</summary>
+        /// <summary>A subscriber whose multi-hint was used 7 hours ago gets the next one when Login first loads (every 6 hours).</summary>
         [Fact]
-        public void Job28_SubscriberGetsAMultiHintAfterSixHours() => Sandbox.Run(() =>
+        public void SubscriberGetsAMultiHintAfterSixHours() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetBool("Player_Subscription", true);
             CPlayerPrefs.SetString("sub_multihint_begin_time", DateTime.Now.AddHours(-7).ToString());
@@ -216,9 +216,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 28: a store subscription the store no longer holds a receipt for expires when the store starts: the privileges go.</summary>
+        /// <summary>A store subscription the store no longer holds a receipt for expires when the store starts: the privileges go.</summary>
         [Fact]
-        public void Job28_SubscriptionExpiresWithoutAReceipt() => Sandbox.Run(() =>
+        public void SubscriptionExpiresWithoutAReceipt() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetBool("Player_Subscription", true);
             CPlayerPrefs.SetString("SubscriptionItem", "GPA.0000-0000");
@@ -232,13 +232,13 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 29: level 13's load turns the piggy bank on and shows it; winning the level pours its flowers into the
+        /// Level 13's load turns the piggy bank on and shows it; winning the level pours its flowers into the
         /// bank (coinaccumulation 2 per flower, at most 200). Past piggybankadjustcoins (1500; 1499 before) the bank then
         /// offers itself (PiggyBankWinDialog), at once on a click on the account dialog's mask; the win's Next and video
         /// icon wait for the offer's close.
         /// </summary>
         [Fact]
-        public void Job29_PiggyBankFillsOnAWinFromLevel13() => Sandbox.Run(() =>
+        public void PiggyBankFillsOnAWinFromLevel13() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetInt("pb_currency", 1499);
             var host = Game.Continue(0, 1);
@@ -264,11 +264,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 29: the first free claim needs a full bank (3000); it pays the bank out and the next claim waits the
+        /// The first free claim needs a full bank (3000); it pays the bank out and the next claim waits the
         /// second cooldown (172800 s) from the server's time.
         /// </summary>
         [Fact]
-        public void Job29_PiggyBankClaimNeedsAFullBankThenWaits() => Sandbox.Run(() =>
+        public void PiggyBankClaimNeedsAFullBankThenWaits() => Sandbox.Run(() =>
         {
             CPlayerPrefs.SetBool("pb_active", true);
             CPlayerPrefs.SetInt("pb_currency", 2999);

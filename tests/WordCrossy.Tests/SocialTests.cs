@@ -1,4 +1,4 @@
-// Job tests for Facebook login, sharing, the leaderboard and cloud save (JOBS.md section E), against the Facebook, Firebase and GameServer stand-ins.
+// Tests for Facebook login, sharing, the leaderboard and cloud save, against the Facebook, Firebase and GameServer stand-ins.
 using System;
 using System.Linq;
 using Firebase.Database;
@@ -44,12 +44,12 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 36: logged out, the Map's friends tab shows the sign-in prompt; its invite asks to check the connection, its
+        /// Logged out, the Map's friends tab shows the sign-in prompt; its invite asks to check the connection, its
         /// login logs in through the stand-in. The first login brings the login gift (Const.FBLogin_REWARD coins, paid on
         /// claim), the player's record goes to Firebase; a second login (the settings panel's Facebook button) pays nothing.
         /// </summary>
         [Fact]
-        public void Job36_LoginPaysGiftOnce() => Sandbox.Run(() =>
+        public void LoginPaysGiftOnce() => Sandbox.Run(() =>
         {
             var host = Game.Login(1);
             ToMap(host);
@@ -78,11 +78,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Jobs 10 and 36: from the second day Login prompts a player who never logged in to sign in; its login button logs
+        /// From the second day Login prompts a player who never logged in to sign in; its login button logs
         /// in and brings the login gift, and its close button closes it.
         /// </summary>
         [Fact]
-        public void Job36_DayTwoSignInPromptLogsIn() => Sandbox.Run(() =>
+        public void DayTwoSignInPromptLogsIn() => Sandbox.Run(() =>
         {
             // Installed yesterday.
             PlayerPrefs.SetString("FirstPlayInstall", "not");
@@ -101,11 +101,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Jobs 13 and 37: a player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows); claim-all,
+        /// A player logged in to Facebook opens the Map's inbox (empty: the invite prompt, no rows); claim-all,
         /// with nothing to claim, hides itself; the invite button closes the inbox.
         /// </summary>
         [Fact]
-        public void Job13_37_FacebookPlayerOpensEmptyInbox() => Sandbox.Run(() =>
+        public void FacebookPlayerOpensEmptyInbox() => Sandbox.Run(() =>
         {
             var host = Game.Login(1);
             LogIn(host);
@@ -147,14 +147,14 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Jobs 37 and 39, two devices on one cloud: Bob logs in on B. Ann logs in on A; her friends rank lists Bob, her and
+        /// Two devices on one cloud: Bob logs in on B. Ann logs in on A; her friends rank lists Bob, her and
         /// her invitable contact Carl. Send on Bob's card posts sendGift, a second Send tells when sending resets; Carl's
         /// card invites him, and the invite is kept. Ann's restart (the kept login) lists the same. Cid and Dan, on devices
         /// of their own, send Bob a gift each. Bob's restart: the inbox shows Ann's gift first and its claim pays
         /// FileInit.FaceBookSendCoin (20); claim-all pays the two others in one gift dialog (40) and empties the inbox.
         /// </summary>
         [Fact]
-        public void Job37_39_FriendsSendGiftAndInvite() => Sandbox.Run(new[] { 0, 1, 1, 2, 3, 0 }, () =>
+        public void FriendsSendGiftAndInvite() => Sandbox.Run(new[] { 0, 1, 1, 2, 3, 0 }, () =>
         {
             Environment.SetEnvironmentVariable("WORDCROSSY_FACEBOOK", Bob);
             CPlayerPrefs.SetInt("All_PlayerScore", 30);
@@ -218,11 +218,11 @@ namespace WordCrossy.Tests
         }
 
         /// <summary>
-        /// Job 37: a player logged in to Facebook invites 120 friends: app requests go out in batches of at most 50, each
+        /// A player logged in to Facebook invites 120 friends: app requests go out in batches of at most 50, each
         /// next batch after the answer to the last; every invited id is kept, locally and under the player's Firebase record.
         /// </summary>
         [Fact]
-        public void Job37_InviteGoesOutInBatches() => Sandbox.Run(() =>
+        public void InviteGoesOutInBatches() => Sandbox.Run(() =>
         {
             var host = Game.Login(1);
             LogIn(host);
@@ -235,12 +235,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 39: the score gained since the last upload (120) is uploaded at start (LoadRankRefreshTime) and comes back in
+        /// The score gained since the last upload (120) is uploaded at start (LoadRankRefreshTime) and comes back in
         /// the global rank list (the Map's rank button) in its place between two other players, as rank 2. The weekly reward
         /// preview lists RankRewardCoins by rank and closes.
         /// </summary>
         [Fact]
-        public void Job39_UploadedScoreRanksInGlobalList() => Sandbox.Run(() =>
+        public void UploadedScoreRanksInGlobalList() => Sandbox.Run(() =>
         {
             // The server's week starts Monday 2026-12-14 00:00 UTC (1797206400), the week this player last saw.
             GameServer.GameServer.Now = () => new DateTime(2026, 12, 16, 12, 0, 0, DateTimeKind.Utc);
@@ -274,12 +274,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 39: a new rank week (the server's week after the one the player last saw) puts last week's reward (not ranked:
+        /// A new rank week (the server's week after the one the player last saw) puts last week's reward (not ranked:
         /// RankRewardCoins' last entry, 25 coins) in the inbox at start; left unclaimed, it is still there after a restart,
         /// and its claim pays it. The rank tab's next look at the weeks (GloFriendsPanel) gives nothing more.
         /// </summary>
         [Fact]
-        public void Job39_NewWeekPaysRankRewardOnce() => Sandbox.Run(true, () =>
+        public void NewWeekPaysRankRewardOnce() => Sandbox.Run(true, () =>
         {
             GameServer.GameServer.Now = () => new DateTime(2026, 12, 23, 12, 0, 0, DateTimeKind.Utc);
             CPlayerPrefs.SetString("PlayerRefreshRewardTimes", "1797206400");
@@ -315,11 +315,11 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 38: the level win's Facebook share takes the screenshot, uploads it to Storage (the server's folder) and shares
+        /// The level win's Facebook share takes the screenshot, uploads it to Storage (the server's folder) and shares
         /// the link FireBaseConfig.ShareURL makes of the stored image's address through FB.ShareLink.
         /// </summary>
         [Fact]
-        public void Job38_WinShareLinksUploadedImage() => Sandbox.Run(() =>
+        public void WinShareLinksUploadedImage() => Sandbox.Run(() =>
         {
             var shared = ShareLinks();
             var host = Game.Start("PlayScene");
@@ -350,12 +350,12 @@ namespace WordCrossy.Tests
         static string[] StoredImageLinks() => new[] { new Uri(string.Format(FireBaseConfig.ShareURL, new Uri(System.IO.Directory.GetFiles(System.IO.Path.Combine(Sandbox.ServerFolder, "firebase-storage")).Single()))).ToString() };
 
         /// <summary>
-        /// Job 38: Login's score share dialog's help opens the good-score how-to-play page; the dialog closes. The global
+        /// Login's score share dialog's help opens the good-score how-to-play page; the dialog closes. The global
         /// rank's Share button on the player's own row opens ShareRankDialog, whose share uploads the screenshot and shares
         /// its link, and which closes; the friends rank's own card (Share) opens the dialog too.
         /// </summary>
         [Fact]
-        public void Job38_RankShareLinksUploadedImage() => Sandbox.Run(() =>
+        public void RankShareLinksUploadedImage() => Sandbox.Run(() =>
         {
             var shared = ShareLinks();
             var host = Game.Login(1);
@@ -389,13 +389,13 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 40: two devices (data folders) on one cloud (server folder). Device A, a player at level 2 logged in to Facebook,
+        /// Two devices (data folders) on one cloud (server folder). Device A, a player at level 2 logged in to Facebook,
         /// wins level 2; the win's sync (the uploadAndroidSyncData function) stores its progress at AndroidSyncData/&lt;id&gt;.
         /// Device B, at level 2, logs in to Facebook, is offered A's progress (level 3 against its level 2), takes it and opens
         /// level 3 from the Map.
         /// </summary>
         [Fact]
-        public void Job40_SecondDeviceTakesFirstDevicesProgress() => Sandbox.Run(false, () =>
+        public void SecondDeviceTakesFirstDevicesProgress() => Sandbox.Run(false, () =>
         {
             var host = Game.Login(1);
             LogIn(host);
@@ -427,12 +427,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 40's start rule, for a player whose Facebook login is kept from an earlier run: one who chose before gets the
+        /// The start's sync rule, for a player whose Facebook login is kept from an earlier run: one who chose before gets the
         /// further online progress without being asked; one who never chose is asked, and Play pressed during that choice
-        /// leaves the back key working on the Map (job 10).
+        /// leaves the back key working on the Map.
         /// </summary>
         [Fact]
-        public void Job40_StartSyncsAKeptLogin() => Sandbox.Run(true, () =>
+        public void StartSyncsAKeptLogin() => Sandbox.Run(true, () =>
         {
             var host = Game.Login(1);
             LogIn(host);

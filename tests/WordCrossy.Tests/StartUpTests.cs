@@ -1,4 +1,4 @@
-// Job tests for the start-up chain (JOBS.md section A), scene navigation and the back key (job 10) and the log file (job 44).
+// Tests for the start-up chain, scene navigation and the back key, and the log file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,9 +14,9 @@ namespace WordCrossy.Tests
 {
     public class StartUpTests
     {
-        /// <summary>Job 1: the splash (Skip.Start) loads Init asynchronously, with no error logged up to Init's load.</summary>
+        /// <summary>The splash (Skip.Start) loads Init asynchronously, with no error logged up to Init's load.</summary>
         [Fact]
-        public void Job01_SplashLoadsInit() => Sandbox.Run(() =>
+        public void SplashLoadsInit() => Sandbox.Run(() =>
         {
             var loaded = new List<string>();
             string[] errorsAtInit = null;
@@ -39,9 +39,9 @@ namespace WordCrossy.Tests
             Assert.True(errorsAtInit.Length == 0, string.Join("\n", errorsAtInit));
         });
 
-        /// <summary>Job 2: a new player's start counts the loading text up to 99% and lands in PlayScene on level 1 with its guide, with no exception for 10 s.</summary>
+        /// <summary>A new player's start counts the loading text up to 99% and lands in PlayScene on level 1 with its guide, with no exception for 10 s.</summary>
         [Fact]
-        public void Job02_NewPlayerStartsInPlayScene() => Sandbox.Run(() =>
+        public void NewPlayerStartsInPlayScene() => Sandbox.Run(() =>
         {
             var texts = new List<string>();
             var host = new GameHost();
@@ -62,9 +62,9 @@ namespace WordCrossy.Tests
             Game.NoExceptions();
         });
 
-        /// <summary>Job 2, the other branch: a player who has unlocked level 5 lands in Login, with no exception for 10 s.</summary>
+        /// <summary>A player who has unlocked level 5 lands in Login, with no exception for 10 s.</summary>
         [Fact]
-        public void Job02_ReturningPlayerStartsInLogin() => Sandbox.Run(() =>
+        public void ReturningPlayerStartsInLogin() => Sandbox.Run(() =>
         {
             var host = Game.Login(4, settle: 10);
             Assert.Equal("Login", Game.Scene);
@@ -90,9 +90,9 @@ namespace WordCrossy.Tests
             }
         });
 
-        /// <summary>Job 8: the local config's arrival counts the login day and the opening, gives the version's 2 specific hints and uploads the rank info.</summary>
+        /// <summary>The local config's arrival counts the login day and the opening, gives the version's 2 specific hints and uploads the rank info.</summary>
         [Fact]
-        public void Job08_LocalConfigRunsLoginBookkeeping() => Sandbox.Run(() =>
+        public void LocalConfigRunsLoginBookkeeping() => Sandbox.Run(() =>
         {
             var host = new GameHost();
             host.Start();
@@ -107,12 +107,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 9: regaining focus at once keeps the scene; after more than two hours away the open dialog closes, Login
+        /// Regaining focus at once keeps the scene; after more than two hours away the open dialog closes, Login
         /// loads, the main and activity configs are posted again and the per-login bookkeeping runs again (not the
         /// once-per-version gift).
         /// </summary>
         [Fact]
-        public void Job09_FocusAfterTwoHoursResetsToLogin() => Sandbox.Run(() =>
+        public void FocusAfterTwoHoursResetsToLogin() => Sandbox.Run(() =>
         {
             var host = Game.Start("PlayScene");
             host.Wait(5);
@@ -141,12 +141,12 @@ namespace WordCrossy.Tests
         });
 
         /// <summary>
-        /// Job 10: Login plays the menu music and Escape opens the quit dialog (Escape again closes it); PlayScene, loaded
+        /// Login plays the menu music and Escape opens the quit dialog (Escape again closes it); PlayScene, loaded
         /// through SceneLoadManager, plays the sub-world's track and there Escape opens the settings and closes them
         /// again; back in Login the quit dialog's quit button ends the app.
         /// </summary>
         [Fact]
-        public void Job10_SceneMusicAndBackKey() => Sandbox.Run(() =>
+        public void SceneMusicAndBackKey() => Sandbox.Run(() =>
         {
             var host = Game.Login(4, settle: 5);
             Assert.Same(Music.instance.musicClips[(int)Music.Type.Menu], Music.instance.audioSource.clip);
@@ -179,9 +179,9 @@ namespace WordCrossy.Tests
             Assert.True(host.HasQuit);
         });
 
-        /// <summary>Job 44: the game's log (TalvoZa.Log) goes to persistentDataPath/logs/log_yyyyMMdd.txt from the start on.</summary>
+        /// <summary>The game's log (TalvoZa.Log) goes to persistentDataPath/logs/log_yyyyMMdd.txt from the start on.</summary>
         [Fact]
-        public void Job44_StartWritesLogFile() => Sandbox.Run(() =>
+        public void StartWritesLogFile() => Sandbox.Run(() =>
         {
             Game.Start("Init");
             Engine.Step();
