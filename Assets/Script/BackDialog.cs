@@ -45,7 +45,7 @@ public class BackDialog : Dialog
 		// about 0.4s in total.
 		for (int i = 0; i < 5; ++i)
 		{
-			GameObject gameObj = Instantiate(rubyFly) as GameObject;
+			GameObject gameObj = Instantiate(rubyFly);
 			
 			gameObj.transform.position = path[0];
             gameObj.transform.localScale = 1.5f * Vector3.one;

@@ -163,7 +163,7 @@ public class ExtraWordDialog : Dialog
         // after the sixth coin, and the dialog closes after the last.
         for (int i = 0; i < 10; i++)
         {
-            GameObject gameObj = GameObject.Instantiate(rubyFly) as GameObject;
+            GameObject gameObj = GameObject.Instantiate(rubyFly);
             // Each coin is destroyed after 1 s, matching its 1 s path.
             gameObj.GetComponent<RubyFly>().DelayDestroy(1f);
             gameObj.transform.position = paths[0];

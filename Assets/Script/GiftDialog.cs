@@ -63,7 +63,7 @@ public class GiftDialog : Dialog
 
         for (int i = 0; i < 5; i++)
         {
-            GameObject gameObj = Instantiate(rubyFly) as GameObject;
+            GameObject gameObj = Instantiate(rubyFly);
 
             gameObj.transform.position = paths[0];
             gameObj.transform.localScale = 0.5f * Vector3.one;

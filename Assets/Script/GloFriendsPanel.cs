@@ -366,7 +366,7 @@ public class GloFriendsPanel : MonoBehaviour
     /// </summary>
     public void ClickMoreInfo()
     {
-        GameObject go = Instantiate(PreViewPanel.transform.parent.gameObject) as GameObject;
+        GameObject go = Instantiate(PreViewPanel.transform.parent.gameObject);
         go.transform.GetChild(0).GetComponent<PreViewPanel>().InitSelf(AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.lastWeekgloInfoList);
         go.transform.SetParent(this.transform, false);
         go.SetActive(true);

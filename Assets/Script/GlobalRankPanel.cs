@@ -93,11 +93,11 @@ public class GlobalRankPanel : ActivityPanel
             }
             if (index == 0)
             {
-                currentPanel = Instantiate(gloPanel) as GameObject;
+                currentPanel = Instantiate(gloPanel);
             }
             else
             {
-                currentPanel = Instantiate(localPanel) as GameObject;
+                currentPanel = Instantiate(localPanel);
                 currentPanel.GetComponent<LocalFriendsPanel>().SetNecessary(mapSidebar);
             }
             currentPanel.transform.SetParent(this.transform, false);

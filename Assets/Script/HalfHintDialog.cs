@@ -28,8 +28,8 @@ public class HalfHintDialog : Dialog
     public override void Close()
     {
         base.Close();
-        // One hour is 36,000,000,000 ticks, so 2.5 becomes 2 h 30 min.
-        TimeSpan time = new TimeSpan((long)((double)_halfHintTime * 36000000000d));
+        // Counted in ticks (in double, so a half hour stays whole), 2.5 becomes 2 h 30 min.
+        TimeSpan time = new TimeSpan((long)(_halfHintTime * (double)TimeSpan.TicksPerHour));
         AppFacade.Instance.GetDataManager().SkillData.AddHintHalfTime(time.Hours, time.Minutes);
         AppFacade.Instance.GetDataManager().SkillData.PurchaseHintHalfTime = DateTime.Now;
     }

@@ -73,7 +73,7 @@ public class NoAdsOnSaleDialog : Dialog
        
         for (int i = 0; i < 5; i++)
         {
-            GameObject gameObj = Instantiate(rubyFly) as GameObject;
+            GameObject gameObj = Instantiate(rubyFly);
 
             gameObj.transform.position = paths[0];
             gameObj.transform.localScale = 0.5f * Vector3.one;		

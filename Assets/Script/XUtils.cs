@@ -58,14 +58,12 @@ public static class XUtils
 
     public static bool IsValidDate(string text)
     {
-        DateTime date;
-        return DateTime.TryParse(text, out date);
+        return DateTime.TryParse(text, out _);
     }
 
     public static bool IsValidInt32(string text)
     {
-        int value;
-        return int.TryParse(text, out value);
+        return int.TryParse(text, out _);
     }
 
     /// <summary>

@@ -90,7 +90,7 @@ public class complimentPack : MonoBehaviour {
 
 	private void SpawParticle(GameObject prefab) {
 		// The particle is parented to the pop-up so it moves with it, then centred at unit scale.
-		particle = Instantiate (prefab) as GameObject;
+		particle = Instantiate (prefab);
 		particle.transform.SetParent (this.transform);
 		particle.transform.SetAsLastSibling ();
 		particle.transform.localPosition = Vector3.zero;

@@ -60,7 +60,7 @@ public class Adunion4Unity {
             }
             finally
             {
-                if (jc != null) ((System.IDisposable)jc).Dispose();
+                if (jc != null) jc.Dispose();
             }
         }
         if (mAndroidAdClass != null && mActivity != null)

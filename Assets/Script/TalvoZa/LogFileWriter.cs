@@ -35,9 +35,8 @@ namespace TalvoZa
         }
         public void Release()
         {
-            object locker = this.m_locker;
             // Shared with WriteLog so a write never overlaps closing the stream.
-            lock (locker)
+            lock (m_locker)
             {
                 if (this.m_streamWriter != null)
                 {
@@ -53,8 +52,7 @@ namespace TalvoZa
         }
         public void WriteLog(string msg)
         {
-            object locker = this.m_locker;
-            lock (locker)
+            lock (m_locker)
             {
                 try
                 {
