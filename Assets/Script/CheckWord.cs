@@ -52,11 +52,11 @@ public class CheckWord : MonoBehaviour
             World world1 = wordlib.worldlist[i];
             // The sub-world count is fixed at 5 and indexed before any bounds check, so a world
             // with fewer than five sub-worlds throws here.
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < Const.NUM_SUBWORLD; j++)
             {
                 SubWorld subworldlist = world1.subworldlist[j];
                 yield return new WaitForSeconds(0.2f);
-                for (int k = 0; k < 18; k++)
+                for (int k = 0; k < Const.NUM_LEVEL; k++)
                 {
                     // The bounds test guards only the level index k, letting levels with fewer
                     // than 18 entries be skipped instead of throwing.
@@ -92,11 +92,11 @@ public class CheckWord : MonoBehaviour
         for (int i = 0; i < wordlib.worldlist.Count; i++)
         {
             World world1 = wordlib.worldlist[i];
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < Const.NUM_SUBWORLD; j++)
             {
                 SubWorld subworldlist = world1.subworldlist[j];
                 yield return new WaitForSeconds(0.2f);
-                for (int k = 0; k < 18; k++)
+                for (int k = 0; k < Const.NUM_LEVEL; k++)
                 {
                     if (wordlib.worldlist.Count > i && wordlib.worldlist[i].subworldlist.Count > j && wordlib.worldlist[i].subworldlist[j].gamelevellist.Count > k)
                     {

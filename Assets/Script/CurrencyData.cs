@@ -13,7 +13,7 @@ public class CurrencyData : IData
     public void Initilize()
     {
         // A player with no saved "coins" value starts with 200.
-        m_CurrentBalance = CPlayerPrefs.GetInt("coins", 200);
+        m_CurrentBalance = CPlayerPrefs.GetInt("coins", Const.DEFAULT_CURRENCY);
     }
 
     public int CurrentBalance

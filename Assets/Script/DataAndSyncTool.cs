@@ -42,7 +42,7 @@ public class SyncData
 				// Levels counted across all worlds and sub-worlds, 1-based. World 0, sub-world 0
 				// gives UnlockedLevel + 1, so level 3 gives 4. Otherwise, e.g. world 1, sub-world
 				// 2, level 3: ((5 + 2 - 1) * 18) + 12 + 3 + 1 = 124.
-				return (((UnLockedWorld * 5) + UnlockedSubWorld - 1) * 18 + 12 + UnlockedLevel + 1);
+				return (((UnLockedWorld * Const.NUM_SUBWORLD) + UnlockedSubWorld - 1) * Const.NUM_LEVEL + Const.NUM_FIRSTLEVEL + UnlockedLevel + 1);
 			}
 		}
 		// Empty setter: the value is written to JSON but ignored on read, because it is always

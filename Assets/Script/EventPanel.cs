@@ -56,7 +56,7 @@ public class EventPanel : BasePanel
 
 		// Timed tasks are listed only once the absolute unlocked level exceeds 15; at 15 or below
 		// only the fixed rows appear.
-		if (AppFacade.Instance.GetDataManager ().LevelData.CurrentAbsUnlockLevel > 15) {
+		if (AppFacade.Instance.GetDataManager ().LevelData.CurrentAbsUnlockLevel > Const.EventsOpenLevel) {
 			if (eventItemList.Count == 0) {
 
 			} else {

@@ -74,7 +74,7 @@ public class EventQuestManager : MonoBehaviour
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.ReflashTips);
 
         // At unlock level 15 exactly, every increment also rebuilds the current event items.
-        if (EventController != null && AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel == 15)
+        if (EventController != null && AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel == Const.EventsOpenLevel)
             RefreshItem();
     }
 

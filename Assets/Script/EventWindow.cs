@@ -46,7 +46,7 @@ public class EventWindow : EventQuestWindowParent
 		yield return new WaitForSeconds(time);
 		int j = 0;
 		// Matches the level gate at which the panel starts listing timed tasks.
-		if (AppFacade.Instance.GetDataManager ().LevelData.CurrentAbsUnlockLevel > 15) 
+		if (AppFacade.Instance.GetDataManager ().LevelData.CurrentAbsUnlockLevel > Const.EventsOpenLevel) 
 		{
 			j = 1;
 		}

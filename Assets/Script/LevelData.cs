@@ -87,7 +87,7 @@ public class LevelData : IData
         m_CurrentLevelType = (LevelType)CPlayerPrefs.GetInt("LevelType", (int)LevelType.Default);
 
         //LifeCount
-        m_LifeCount = CPlayerPrefs.GetInt("LifeCount", 5);
+        m_LifeCount = CPlayerPrefs.GetInt("LifeCount", Const.LifeMaxCount);
         // With no saved refill time, 1 Jan 2018 is used, so the refill clock counts as long past.
         m_LatestLifeTime = CUtils.ConvertTime(CPlayerPrefs.GetString("LatestLifeTime", new DateTime(2018, 1, 1, 0, 0, 0).ToString(CultureInfo.InvariantCulture)), new DateTime(2018, 1, 1, 0, 0, 0));
     }
@@ -131,9 +131,9 @@ public class LevelData : IData
     {
         if (count > 0)
         {
-            if ((LifeCount + count) >= 5)
+            if ((LifeCount + count) >= Const.LifeMaxCount)
             {
-                LifeCount = 5;
+                LifeCount = Const.LifeMaxCount;
             }
             else
             {
@@ -153,7 +153,7 @@ public class LevelData : IData
         {
             return;
         }
-        else if (LifeCount == 5)
+        else if (LifeCount == Const.LifeMaxCount)
         {
             LifeCount = LifeCount - count;
             LatestLifeTime = DateTime.Now;
@@ -413,7 +413,7 @@ public class LevelData : IData
                 // World 0 sub-world 0 has 12 levels and every later sub-world has 18, with 5
                 // sub-worlds per world. Example: world 0, sub-world 1, level 0 gives
                 // (0*5+1-1)*18+12+1 = 13.
-                return (m_CurrentWorld * 5 + m_CurrentSubWorld - 1) * 18 + 12 + m_CurrentLevel + 1;//world1 1&2&3
+                return (m_CurrentWorld * Const.NUM_SUBWORLD + m_CurrentSubWorld - 1) * Const.NUM_LEVEL + Const.NUM_FIRSTLEVEL + m_CurrentLevel + 1;//world1 1&2&3
             }
         }
     }
@@ -428,7 +428,7 @@ public class LevelData : IData
             }
             else
             {
-                return (m_UnLockedWorld * 5 + m_UnlockedSubWorld - 1) * 18 + 12 + m_UnlockedLevel + 1;//world1 1&2&3
+                return (m_UnLockedWorld * Const.NUM_SUBWORLD + m_UnlockedSubWorld - 1) * Const.NUM_LEVEL + Const.NUM_FIRSTLEVEL + m_UnlockedLevel + 1;//world1 1&2&3
             }
         }
     }
@@ -470,7 +470,7 @@ public class LevelData : IData
         get
         {
             // One-based count of sub-worlds so far, e.g. world 1 sub-world 2 gives 8.
-            return CurrentWorld * 5 + CurrentSubWorld + 1;
+            return CurrentWorld * Const.NUM_SUBWORLD + CurrentSubWorld + 1;
         }
     }
 

@@ -38,7 +38,7 @@ public class LifeComponent : MonoBehaviour
 
         int count = AppFacade.Instance.GetDataManager().PlayerData.LifeCount;
         lifeCountText.text = count.ToString();
-        if (count >= 5)
+        if (count >= Const.LifeMaxCount)
         {
             timeDisplay.text = MaxLabel;
         }
@@ -64,7 +64,7 @@ public class LifeComponent : MonoBehaviour
 
     void SetTimeDisplay()
     {
-        if (AppFacade.Instance.GetDataManager().PlayerData.LifeCount < 5)
+        if (AppFacade.Instance.GetDataManager().PlayerData.LifeCount < Const.LifeMaxCount)
         {
             timeSpanDisplay = AppFacade.Instance.GetDataManager().PlayerData.LatestLifeTime + addLifeSpan - DateTime.Now;
 
@@ -101,7 +101,7 @@ public class LifeComponent : MonoBehaviour
             elapsed -= addLifeSpan;
             count++;
         }
-        AppFacade.Instance.GetDataManager().PlayerData.LifeCount = Math.Max(AppFacade.Instance.GetDataManager().PlayerData.LifeCount, Math.Min(5, AppFacade.Instance.GetDataManager().PlayerData.LifeCount + count));
+        AppFacade.Instance.GetDataManager().PlayerData.LifeCount = Math.Max(AppFacade.Instance.GetDataManager().PlayerData.LifeCount, Math.Min(Const.LifeMaxCount, AppFacade.Instance.GetDataManager().PlayerData.LifeCount + count));
         // Moving the time forward only by the credited spans keeps the partial progress toward the
         // next life.
         AppFacade.Instance.GetDataManager().PlayerData.LatestLifeTime = DateTime.Now - elapsed;
@@ -112,7 +112,7 @@ public class LifeComponent : MonoBehaviour
     public void ReduceButtonClick()
     {
         // At full lives no countdown was running, so the refill timer starts from now.
-        if (AppFacade.Instance.GetDataManager().PlayerData.LifeCount >= 5)
+        if (AppFacade.Instance.GetDataManager().PlayerData.LifeCount >= Const.LifeMaxCount)
         {
             AppFacade.Instance.GetDataManager().PlayerData.LatestLifeTime = DateTime.Now;
         }

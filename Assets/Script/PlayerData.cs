@@ -73,7 +73,7 @@ public class PlayerData : IData
 
         PlayerLanguage = CUtils.GetIntPlayerPrefs("Player_Languages_info_word", (int)LanguagesManager.Languages.LAN_EN);
 
-        m_LifeCount = CPlayerPrefs.GetInt("LifeCount", 5);
+        m_LifeCount = CPlayerPrefs.GetInt("LifeCount", Const.LifeMaxCount);
         // Here a missing refill time defaults to now, while LevelData defaults to 2018.
         m_LatestLifeTime = CUtils.ConvertTime(CPlayerPrefs.GetString("LatestLifeTime",DateTime.Now.ToString(CultureInfo.InvariantCulture)),DateTime.Now);
 
@@ -117,7 +117,7 @@ public class PlayerData : IData
         // neither clamped nor checked for being negative.
         set
         {
-            if (m_LifeCount >= 5)
+            if (m_LifeCount >= Const.LifeMaxCount)
             {
                 LatestLifeTime = DateTime.Now;
             }

@@ -50,10 +50,10 @@ public class SkillData : IData
 
         m_MultiHintRemainCount = CPlayerPrefs.GetInt("multihint_remain_count", 0);// 4 字母闪技能
 
-        m_MultiHintCost = CPlayerPrefs.GetInt("multihint_cost", 280);// 发射 4 letter 和子弹的 费用
+        m_MultiHintCost = CPlayerPrefs.GetInt("multihint_cost", Const.MULTI_HINT_COST);// 发射 4 letter 和子弹的 费用
 
-        m_SpecificHintCost = CPlayerPrefs.GetInt("specifichint_cost", 100);
-        m_NormalHintCost = CPlayerPrefs.GetInt("normalhint_cost", 50);
+        m_SpecificHintCost = CPlayerPrefs.GetInt("specifichint_cost", Const.SPECIFIC_HINT_COST);
+        m_NormalHintCost = CPlayerPrefs.GetInt("normalhint_cost", Const.HINT_COST);
 
         m_SubscriptionMultiHintCount = CPlayerPrefs.GetInt("multihintsubcount", 0);
 
