@@ -350,29 +350,29 @@ public class CoinsPanel : ActivityPanel
         // progressbarGear by index. With gears 10 and 30 at indices 1 and 2, a progress of 20
         // gives (20-10)/(30-10)*(180-40)+40 = 110.
         int[] gearNum = GetAreaNum(progress);
-        int progressHight = progressbarGear[Mathf.Min(gearNum[0], progressbarGear.Length - 1)];
-        int endHigth = progressbarGear[Mathf.Min(gearNum[1], progressbarGear.Length - 1)];
-        int area = endHigth - progressHight;
+        int startHeight = progressbarGear[Mathf.Min(gearNum[0], progressbarGear.Length - 1)];
+        int endHeight = progressbarGear[Mathf.Min(gearNum[1], progressbarGear.Length - 1)];
+        int area = endHeight - startHeight;
         int gearArea = Progress_Gears[gearNum[1]] - Progress_Gears[gearNum[0]];
         int progressOffset = progress - Progress_Gears[gearNum[0]];
         // Only the last slot maps to itself, so a progress past the top gear returns its fixed
         // height without dividing by a zero gear span.
         if (gearNum[0] == gearNum[1])
         {
-            return progressHight;
+            return startHeight;
         }
         else
         {
-            return (float)progressOffset / gearArea * area + progressHight;
+            return (float)progressOffset / gearArea * area + startHeight;
         }
     }
     //保险起见（获得当前档位）
-    int[] GetAreaNum(int progressHight)
+    int[] GetAreaNum(int progress)
     {
         int[] result = { 0, 1 };
         for (int i = 0; i < Progress_Gears.Count; i++)
         {
-            if (progressHight >= Progress_Gears[i])
+            if (progress >= Progress_Gears[i])
             {
                 result[0] = i;
             }

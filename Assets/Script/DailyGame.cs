@@ -215,7 +215,7 @@ public class DailyGame : BaseGame
     private void MoveNextLetter()
     {
         Cell nextCell;
-        int tempi = cellsHad.IndexOf(butterFlyCell);
+        int cellIndex = cellsHad.IndexOf(butterFlyCell);
         // The flag is cleared before the loop, so if the next index runs past cellsHad the
         // butterfly is left with no flagged cell.
         butterFlyCell.hasButterfly = false;
@@ -246,8 +246,8 @@ public class DailyGame : BaseGame
             ButterflyBeCatched();
             return;
         }
-        ++tempi;
-        if (tempi < cellsHad.Count)
+        ++cellIndex;
+        if (cellIndex < cellsHad.Count)
         {
             var sceneButterflyAnim = sceneButterfly.GetComponent<Animator>();
             var flower = sceneButterfly.GetComponent<Flower>();
@@ -257,7 +257,7 @@ public class DailyGame : BaseGame
                 return;
             }
             sceneButterflyAnim.SetTrigger("new");
-            nextCell = cellsHad[tempi];
+            nextCell = cellsHad[cellIndex];
             flower.SetparentTrans(nextCell.transform.transform);
             butterFlyCell = nextCell;
             nextCell.hasButterfly = true;

@@ -568,9 +568,9 @@ public class LevelPanel : ActivityPanel
     /// <summary>
     /// 根据真实进度计算属于哪个区间
     /// </summary>
-    /// <param name="progressHight"></param>
+    /// <param name="progress"></param>
     /// <returns></returns>
-    int[] GetAreaNum(int progressHight)
+    int[] GetAreaNum(int progress)
     {
         int[] num = new int[2] { 0, 1 };
 
@@ -578,7 +578,7 @@ public class LevelPanel : ActivityPanel
         //拆分数据(不会用到Progress_Gears的第一个与最后一个的值)
         for (int i = 0; i < Progress_Gears.Count; i++)
         {
-            if (progressHight >= Progress_Gears[i])
+            if (progress >= Progress_Gears[i])
             {
                 num[0] = i;
             }

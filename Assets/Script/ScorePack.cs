@@ -160,11 +160,11 @@ public class ScorePack : MonoBehaviour
 
         // The middle waypoint is offset by -0.4 so the three-point path bends instead of running
         // straight.
-        Vector3 tagretPos = CUtils.GetMiddlePoint(transform.position, target.position, -0.4f);
+        Vector3 middlePoint = CUtils.GetMiddlePoint(transform.position, target.position, -0.4f);
 
         Vector3[] wayPoints = new Vector3[] {
             flower.transform.position,
-            tagretPos,
+            middlePoint,
             target.position
         };
 

@@ -6,19 +6,19 @@ public class Adunion4Unity {
 
     private static Adunion4Unity mInstance;
 
-    private readonly string AdndroidAdPackageName = "com.aug_sdkcall.UnityCallAug";
+    private readonly string AndroidAdClassName = "com.aug_sdkcall.UnityCallAug";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
     private readonly string AndroidPayClassName = "com.aug_payfunc.aug_paysdk.PayCalls";
 
     private AndroidJavaClass mAndroidAdClass;
     private AndroidJavaClass mAndroidPayClass;
-    private AndroidJavaObject mAdnroidGameObj;
+    private AndroidJavaObject mAndroidGameObj;
 
     private AndroidJavaObject mActivity;
     private AndroidJavaObject mWindow;
 
     private bool isShowVideoIcon = false;
-    private bool notLogin = false;
+    private bool canShareToday = false;
 
     public static Adunion4Unity Instance
     {
@@ -45,7 +45,7 @@ public class Adunion4Unity {
     {
         if (null == mAndroidAdClass)
         {
-            mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+            mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
         }
         if (null == mAndroidPayClass)
         {
@@ -150,9 +150,9 @@ public class Adunion4Unity {
     /// </summary>
     public void ShareFB()
     {
-        if (notLogin)
+        if (canShareToday)
         {
-            notLogin = false;
+            canShareToday = false;
             Debug.Log("+++ ShareFB");
             mAndroidAdClass.CallStatic("shareFb", mActivity);
         }
@@ -170,7 +170,7 @@ public class Adunion4Unity {
         Debug.Log("+++ current day:" + System.DateTime.Now.Day);
         if (System.DateTime.Now.Day != PlayerPrefs.GetInt("last_time", 0))
         {
-            notLogin = true;
+            canShareToday = true;
         }
         PlayerPrefs.SetInt("last_time", System.DateTime.Now.Day);
     }

@@ -17,9 +17,9 @@ namespace TalvoZa
         {
             try
             {
-                string m_logPath = Application.persistentDataPath + "/logs/";
-                if (!Directory.Exists(m_logPath)) Directory.CreateDirectory(m_logPath);
-                string path = m_logPath + string.Format("log_{0}.txt", DateTime.Today.ToString("yyyyMMdd"));
+                string logPath = Application.persistentDataPath + "/logs/";
+                if (!Directory.Exists(logPath)) Directory.CreateDirectory(logPath);
+                string path = logPath + string.Format("log_{0}.txt", DateTime.Today.ToString("yyyyMMdd"));
                 // Append keeps earlier entries from the same day. FileShare.ReadWrite lets other
                 // handles open the file while this one holds it.
                 this.m_fileStream = new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
