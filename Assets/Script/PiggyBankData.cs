@@ -38,15 +38,11 @@ public class PiggyBankData : IData
         }catch(Exception e){
             Log.Exception(e, null);
         }
-        // Without the key, ClaimTime stays at default(DateTime). The text comes from the ClaimTime
-        // setter and is read back with the current culture.
+        // Without the key, or with text the current culture cannot read, ClaimTime stays at
+        // default(DateTime). The text comes from the ClaimTime setter.
         if (CPlayerPrefs.HasKey("pb_c_2"))
         {
-            DateTime claimTime;
-            if (DateTime.TryParse(CPlayerPrefs.GetString("pb_c_2"), out claimTime))
-            {
-                this.m_ClaimTime = claimTime;
-            }
+            this.m_ClaimTime = CUtils.ConvertTime(CPlayerPrefs.GetString("pb_c_2"), default(DateTime));
         }
         // When ab_purchase is present, the bank resets to a balance of 50 with levels and active
         // flag cleared. The setters persist each value, and deleting the key keeps the reset from
