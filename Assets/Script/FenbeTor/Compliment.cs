@@ -39,13 +39,13 @@ namespace FenbeTor
 
         #region 计分板升起
         /// <summary>
-        /// The counter goes up for every call, but a popup only runs on the final level or in daily
-        /// mode.
+        /// A popup only runs on the final level or in daily mode; the counter counts the popups
+        /// that run.
         /// </summary>
         public void showComboNum(int correcTimes) {
-            addScoreCount++;
             if (AppFacade.Instance.GetDataManager().LevelData.IsLastLevel() || AppFacade.Instance.GetDataManager().LevelData.gameMode == LevelData.GameMode.Daily)
             {
+                addScoreCount++;
                 StartCoroutine(ShowComboNum(correcTimes));
             }
         }
